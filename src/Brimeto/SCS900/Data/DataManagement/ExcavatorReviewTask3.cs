@@ -1,0 +1,776 @@
+using System;
+using System.Xml;
+using Brimeto.Notelib;
+using Brimeto.SCS900.Data.JobData;
+using Brimeto.SCS900.Data.ProData;
+using Brimeto.SCS900.Framework.Converter;
+using Brimeto.SCS900.Framework.Workflow;
+using Brimeto.SCS900.Resources;
+using Brimeto.SCS900.UI;
+
+namespace Brimeto.SCS900.Data.DataManagement
+{
+    /// <summary>
+    /// This is a review step. It builds a read-only panel of distances from the stored points, and
+    /// its action does nothing but succeed.
+    /// </summary>
+    internal class ExcavatorReviewTask3 : WorkflowPanelTask
+    {
+        #region Private Methods
+
+        /// <summary>
+        /// toPoint_x - fromPoint_x 
+        /// toPoint_y - fromPoint_y
+        /// </summary>
+        private double ComputeDistance(double fromPoint_x, double toPoint_x, double fromPoint_y, double toPoint_y)
+        {
+            double distance;
+            double x = toPoint_x - fromPoint_x;
+            double y = toPoint_y - fromPoint_y;
+
+            distance = (Math.Sqrt((x * x) + (y * y)));
+            return Math.Round(distance, 3);
+        }
+
+        /// <summary>
+        /// This returns the absolute z difference, so it is never negative and cannot tell whether
+        /// the point is above or below. For example, 10.2 and 9.7 give 0.5 either way. Unlike
+        /// ComputeDistance, the result is not rounded.
+        /// </summary>
+        private double ComputeElevation(double fielPoint_z, double toPoint_z)
+        {
+            double dz;
+            dz = toPoint_z - fielPoint_z;
+
+            if (dz < 0)
+            {
+                dz = dz * -1;
+            }
+            else
+            {
+                return (dz);
+            }
+
+            return (dz);
+        }
+
+        /// <summary>
+        /// This is the absolute difference of two distances along the heading. It is not rounded,
+        /// and it cannot tell which point is further along.
+        /// </summary>
+        private double ComputeDistancediff(double fromPoint_x, double toPoint_x)
+        {
+            double dz;
+            dz = toPoint_x - fromPoint_x;
+
+            if (dz < 0)
+            {
+                dz = dz * -1;
+            }
+            else
+            {
+                return (dz);
+            }
+
+            return (dz);
+        }
+
+        /// <summary>
+        /// This writes the value nested inside an element of the same tag name, using the current
+        /// culture's number format.
+        /// </summary>
+        private void WriteEncodedDistanceMeasurement(XmlWriter writer, string tag, double value)
+        {
+            writer.WriteStartElement(tag);
+            writer.WriteElementString(tag, value.ToString());
+            writer.WriteEndElement();
+        }
+
+        #endregion Methods
+
+
+
+        #region WorkflowProTask Overrides
+
+        public override NLSmartString TaskName
+        {
+            get
+            {
+                return SCS900Strings.Lbl_Excavator_Review;
+            }
+        }
+
+        public ExcavatorReviewTask3(IWorkflowArgs args)
+            : base(args)
+        {
+        }
+
+        /// <summary>
+        /// The labels are added in a fixed order. Some are conditional on the generation setting,
+        /// the VA boom indicator, the automation indicator and the laser catcher indicator, which
+        /// changes the on-screen sequence.
+        /// </summary>
+        protected override bool OnCreatePanel(IGCExpandablePanel panel, IGCUIFactory UIFactory)
+        {
+            double dist_B_Boom = 0.0;
+            double perpendicular_bg_to_LaserCatcher = 0.0;
+            double lenght_l_to_b = 0.0;
+            double perpendicular_bg_to_StickSensor = 0.0;
+            double boomSensor_A_Length = 0.0;
+            double boomSensor_B_Length = 0.0;
+            double stickSensor_B_Length = 0.0;
+            double bucketSensor_D_Length = 0.0;
+            double ab1_to_Sd = 0.0;
+            double bb1_to_Sd = 0.0;
+            double Triangle_Boom_Z = 0.0;
+            double Triangle_Bucket_Z = 0.0;
+            double vertical_Atrack_above_A1 = 0.0;
+
+            // Reference direction of the machine
+            double theta = Math.Atan2((PointMeasureTask.StoredPoint03.y - PointMeasureTask.StoredPoint02.y), (PointMeasureTask.StoredPoint03.x - PointMeasureTask.StoredPoint02.x));
+
+            // Control points: BoomPoint A
+            double startAngle_Boom = Math.Atan2((PointMeasureTask.CheckPointSixteen.y - PointMeasureTask.StoredPoint02.y), (PointMeasureTask.CheckPointSixteen.x - PointMeasureTask.StoredPoint02.x)) - theta;
+            // This is the horizontal distance times the cosine of the angle off the heading, which
+            // gives the signed distance along the heading. A point 3 m from point 02 at 60 degrees
+            // off the heading gives 1.5. A point behind point 02 gives a negative value.
+            double dist_A_Boom = Math.Cos(startAngle_Boom) * Math.Sqrt(((PointMeasureTask.CheckPointSixteen.y - PointMeasureTask.StoredPoint02.y) * (PointMeasureTask.CheckPointSixteen.y - PointMeasureTask.StoredPoint02.y)) + ((PointMeasureTask.CheckPointSixteen.x - PointMeasureTask.StoredPoint02.x) * (PointMeasureTask.CheckPointSixteen.x - PointMeasureTask.StoredPoint02.x)));
+
+            // Control points: StickPoint A
+            double startAngle_Stick = Math.Atan2((PointMeasureTask.CheckPointSeventeen.y - PointMeasureTask.StoredPoint02.y), (PointMeasureTask.CheckPointSeventeen.x - PointMeasureTask.StoredPoint02.x)) - theta;
+            double dist_A_Sd = Math.Cos(startAngle_Stick) * Math.Sqrt(((PointMeasureTask.CheckPointSeventeen.y - PointMeasureTask.StoredPoint02.y) * (PointMeasureTask.CheckPointSeventeen.y - PointMeasureTask.StoredPoint02.y)) + ((PointMeasureTask.CheckPointSeventeen.x - PointMeasureTask.StoredPoint02.x) * (PointMeasureTask.CheckPointSeventeen.x - PointMeasureTask.StoredPoint02.x)));
+
+            // Boom point B is projected only when the indicator is 0. Otherwise dist_B_Boom stays
+            // 0.0, and every later use of it is behind the same check.
+            if (MeasureupSettings.Excavator_VAboom_indicator.IntValue == 0)
+            {
+                double startAngle_BoomSensorB = Math.Atan2((PointMeasureTask.CheckPointEighteen.y - PointMeasureTask.StoredPoint02.y), (PointMeasureTask.CheckPointEighteen.x - PointMeasureTask.StoredPoint02.x)) - theta;
+                dist_B_Boom = Math.Cos(startAngle_BoomSensorB) * Math.Sqrt(((PointMeasureTask.CheckPointEighteen.y - PointMeasureTask.StoredPoint02.y) * (PointMeasureTask.CheckPointEighteen.y - PointMeasureTask.StoredPoint02.y)) + ((PointMeasureTask.CheckPointEighteen.x - PointMeasureTask.StoredPoint02.x) * (PointMeasureTask.CheckPointEighteen.x - PointMeasureTask.StoredPoint02.x)));
+            }
+
+            // Control points: BucketPoint B
+            double startAngle_BucketSensorB = Math.Atan2((PointMeasureTask.CheckPointTwentyOne.y - PointMeasureTask.StoredPoint02.y), (PointMeasureTask.CheckPointTwentyOne.x - PointMeasureTask.StoredPoint02.x)) - theta;
+            double dist_B_Sg = Math.Cos(startAngle_BucketSensorB) * Math.Sqrt(((PointMeasureTask.CheckPointTwentyOne.y - PointMeasureTask.StoredPoint02.y) * (PointMeasureTask.CheckPointTwentyOne.y - PointMeasureTask.StoredPoint02.y)) + ((PointMeasureTask.CheckPointTwentyOne.x - PointMeasureTask.StoredPoint02.x) * (PointMeasureTask.CheckPointTwentyOne.x - PointMeasureTask.StoredPoint02.x)));
+
+            // Control points: StickPoint B
+            double startAngle_StickSensorB = Math.Atan2((PointMeasureTask.CheckPointNineteen.y - PointMeasureTask.StoredPoint02.y), (PointMeasureTask.CheckPointNineteen.x - PointMeasureTask.StoredPoint02.x)) - theta;
+            double dist_B_Sd = Math.Cos(startAngle_StickSensorB) * Math.Sqrt(((PointMeasureTask.CheckPointNineteen.y - PointMeasureTask.StoredPoint02.y) * (PointMeasureTask.CheckPointNineteen.y - PointMeasureTask.StoredPoint02.y)) + ((PointMeasureTask.CheckPointNineteen.x - PointMeasureTask.StoredPoint02.x) * (PointMeasureTask.CheckPointNineteen.x - PointMeasureTask.StoredPoint02.x)));
+
+            // Control points: BucketPoint A
+            double startAngle_Bucket = Math.Atan2((PointMeasureTask.CheckPointTwenty.y - PointMeasureTask.StoredPoint02.y), (PointMeasureTask.CheckPointTwenty.x - PointMeasureTask.StoredPoint02.x)) - theta;
+            double dist_A_Sg = Math.Cos(startAngle_Bucket) * Math.Sqrt(((PointMeasureTask.CheckPointTwenty.y - PointMeasureTask.StoredPoint02.y) * (PointMeasureTask.CheckPointTwenty.y - PointMeasureTask.StoredPoint02.y)) + ((PointMeasureTask.CheckPointTwenty.x - PointMeasureTask.StoredPoint02.x) * (PointMeasureTask.CheckPointTwenty.x - PointMeasureTask.StoredPoint02.x)));
+
+            // Control points: BucketPoint D
+            double startAngle_BucketSensorD = Math.Atan2((PointMeasureTask.CheckPointTwentyTwo.y - PointMeasureTask.StoredPoint02.y), (PointMeasureTask.CheckPointTwentyTwo.x - PointMeasureTask.StoredPoint02.x)) - theta;
+            double dist_D_Sg = Math.Cos(startAngle_BucketSensorD) * Math.Sqrt(((PointMeasureTask.CheckPointTwentyTwo.y - PointMeasureTask.StoredPoint02.y) * (PointMeasureTask.CheckPointTwentyTwo.y - PointMeasureTask.StoredPoint02.y)) + ((PointMeasureTask.CheckPointTwentyTwo.x - PointMeasureTask.StoredPoint02.x) * (PointMeasureTask.CheckPointTwentyTwo.x - PointMeasureTask.StoredPoint02.x)));
+
+            // Control points: BucketPoint E
+            double startAngle_BucketSensorF = Math.Atan2((PointMeasureTask.CheckPointTwentyThree.y - PointMeasureTask.StoredPoint02.y), (PointMeasureTask.CheckPointTwentyThree.x - PointMeasureTask.StoredPoint02.x)) - theta;
+            double dist_E_Sg = Math.Cos(startAngle_BucketSensorF) * Math.Sqrt(((PointMeasureTask.CheckPointTwentyThree.y - PointMeasureTask.StoredPoint02.y) * (PointMeasureTask.CheckPointTwentyThree.y - PointMeasureTask.StoredPoint02.y)) + ((PointMeasureTask.CheckPointTwentyThree.x - PointMeasureTask.StoredPoint02.x) * (PointMeasureTask.CheckPointTwentyThree.x - PointMeasureTask.StoredPoint02.x)));
+
+            // This whole block runs only when the indicator is 0. Otherwise the two catcher values
+            // stay 0.0, and they are displayed only under the same check on line 487.
+            if (MeasureupSettings.Excavator_Laser_Catcher_indicator.IntValue == 0)
+            {
+                // Laser catcher
+                double startAngle_LaserCatcher = Math.Atan2((PointMeasureTask.StoredPoint09.y - PointMeasureTask.StoredPoint02.y), (PointMeasureTask.StoredPoint09.x - PointMeasureTask.StoredPoint02.x)) - theta;
+                double dist_LaserCatcher = Math.Cos(startAngle_LaserCatcher) * Math.Sqrt(((PointMeasureTask.StoredPoint09.y - PointMeasureTask.StoredPoint02.y) * (PointMeasureTask.StoredPoint09.y - PointMeasureTask.StoredPoint02.y)) + ((PointMeasureTask.StoredPoint09.x - PointMeasureTask.StoredPoint02.x) * (PointMeasureTask.StoredPoint09.x - PointMeasureTask.StoredPoint02.x)));
+
+                double horizontal_B_to_Catcher = ComputeDistancediff(dist_A_Sd, dist_LaserCatcher);
+                double vertical_B_to_Catcher = ComputeElevation(PointMeasureTask.CheckPointSeventeen.z, PointMeasureTask.StoredPoint09.z);
+                // Both legs come from ComputeDistancediff and ComputeElevation, which never return
+                // a negative, so Atan2 here always gives an angle from 0 to pi/2 whatever side the
+                // catcher is on.
+                double Catcher_angle = Math.Atan2(vertical_B_to_Catcher, horizontal_B_to_Catcher);
+
+                double horizontal_B_to_G = ComputeDistancediff(dist_A_Sd, dist_B_Sg);
+                double vertical_B_to_G = ComputeElevation(PointMeasureTask.CheckPointSeventeen.z, PointMeasureTask.CheckPointTwentyOne.z);
+                double Stick_angle = Math.Atan2(vertical_B_to_G, horizontal_B_to_G);
+
+                double Bucket_delta_angle = 0.0;
+
+                // The branch compares raw x coordinates, not distances along the heading, so which
+                // formula runs depends on the survey frame as well as the machine's pose.
+                if (PointMeasureTask.CheckPointSeventeen.x - PointMeasureTask.StoredPoint09.x < 0)
+                {
+                    Bucket_delta_angle = Math.Abs(Catcher_angle - Stick_angle);
+                }
+                else
+                {
+                    // When the stick point lies ahead of the catcher in x, this branch uses the
+                    // fixed term of one degree in radians minus the sum of the two angles, instead
+                    // of their difference.
+                    Bucket_delta_angle = 0.017453292519943295 - (Math.Abs(Catcher_angle + Stick_angle));
+                }
+
+                double length_B_to_Catcher = ComputeDistance(dist_LaserCatcher, dist_A_Sd, PointMeasureTask.StoredPoint09.z, PointMeasureTask.CheckPointSeventeen.z);
+                // Sin of the angle between the catcher line and the stick line turns the straight
+                // length into the offset across the stick line. For example, a length of 2.0 and a
+                // delta of 0.5 rad give about 0.959.
+                perpendicular_bg_to_LaserCatcher = length_B_to_Catcher * Math.Sin(Bucket_delta_angle);
+                // The one-degree branch can make the angle negative, and then Sin is negative too.
+                // Only the size of the offset is kept.
+                if (perpendicular_bg_to_LaserCatcher < 0) perpendicular_bg_to_LaserCatcher = perpendicular_bg_to_LaserCatcher * (-1);
+
+                // This is the same call as the length on line 173, so both labels always show
+                // equal numbers.
+                lenght_l_to_b = ComputeDistance(dist_LaserCatcher, dist_A_Sd, PointMeasureTask.StoredPoint09.z, PointMeasureTask.CheckPointSeventeen.z);
+            }
+            // The generation setting 1 gates every sensor length below. When it is any other value
+            // they stay 0.0, and the labels that show them are gated the same way further down.
+            if (MeasureupSettings.Current_or_NextGen_system.IntValue == 1)
+            {
+                double startAngle_BoomSensor = Math.Atan2((PointMeasureTask.StoredPoint05.y - PointMeasureTask.StoredPoint02.y), (PointMeasureTask.StoredPoint05.x - PointMeasureTask.StoredPoint02.x)) - theta;
+                double dist_Boom_A = Math.Cos(startAngle_BoomSensor) * Math.Sqrt(((PointMeasureTask.StoredPoint05.y - PointMeasureTask.StoredPoint02.y) * (PointMeasureTask.StoredPoint05.y - PointMeasureTask.StoredPoint02.y)) + ((PointMeasureTask.StoredPoint05.x - PointMeasureTask.StoredPoint02.x) * (PointMeasureTask.StoredPoint05.x - PointMeasureTask.StoredPoint02.x)));
+
+
+                double startAngle_BoomSensor_B = Math.Atan2((PointMeasureTask.StoredPoint06.y - PointMeasureTask.StoredPoint02.y), (PointMeasureTask.StoredPoint06.x - PointMeasureTask.StoredPoint02.x)) - theta;
+                double dist_Boom_B = Math.Cos(startAngle_BoomSensor_B) * Math.Sqrt(((PointMeasureTask.StoredPoint06.y - PointMeasureTask.StoredPoint02.y) * (PointMeasureTask.StoredPoint06.y - PointMeasureTask.StoredPoint02.y)) + ((PointMeasureTask.StoredPoint06.x - PointMeasureTask.StoredPoint02.x) * (PointMeasureTask.StoredPoint06.x - PointMeasureTask.StoredPoint02.x)));
+
+                double startAngle_StickSensor = Math.Atan2((PointMeasureTask.StoredPoint07.y - PointMeasureTask.StoredPoint02.y), (PointMeasureTask.StoredPoint07.x - PointMeasureTask.StoredPoint02.x)) - theta;
+                double dist_Stick_B = Math.Cos(startAngle_StickSensor) * Math.Sqrt(((PointMeasureTask.StoredPoint07.y - PointMeasureTask.StoredPoint02.y) * (PointMeasureTask.StoredPoint07.y - PointMeasureTask.StoredPoint02.y)) + ((PointMeasureTask.StoredPoint07.x - PointMeasureTask.StoredPoint02.x) * (PointMeasureTask.StoredPoint07.x - PointMeasureTask.StoredPoint02.x)));
+
+                double horizontal_B_to_BoomB = ComputeDistancediff(dist_A_Sd, dist_Boom_B);
+                double vertical_B_to_BoomB = ComputeElevation(PointMeasureTask.CheckPointSeventeen.z, PointMeasureTask.StoredPoint06.z);
+                double BoomSensor_angle = Math.Atan2(vertical_B_to_BoomB, horizontal_B_to_BoomB);
+
+                double horizontal_B_to_G = ComputeDistancediff(dist_A_Sd, dist_B_Sg);
+                double vertical_B_to_G = ComputeElevation(PointMeasureTask.CheckPointSeventeen.z, PointMeasureTask.CheckPointTwentyOne.z);
+                double Stick_angle = Math.Atan2(vertical_B_to_G, horizontal_B_to_G);
+
+                double delta_angle = 0.0;
+                // As on the catcher branch, the sign of a raw x difference picks the formula.
+                if (PointMeasureTask.CheckPointSeventeen.x - PointMeasureTask.StoredPoint06.x < 0)
+                {
+                    delta_angle = Math.Abs(BoomSensor_angle - Stick_angle);
+                }
+                else
+                {
+                    // This is the same one-degree form as the catcher branch, applied to the boom
+                    // sensor B angle and the stick angle.
+                    delta_angle = 0.017453292519943295 - (Math.Abs(BoomSensor_angle + Stick_angle));
+                }
+
+                double length_B_to_BoomB = ComputeDistance(dist_Boom_B, dist_A_Sd, PointMeasureTask.StoredPoint06.z, PointMeasureTask.CheckPointSeventeen.z);
+                perpendicular_bg_to_StickSensor = length_B_to_BoomB * Math.Sin(delta_angle);
+                // The result of the one-degree branch can be negative, so only its size is kept.
+                if (perpendicular_bg_to_StickSensor < 0) perpendicular_bg_to_StickSensor = perpendicular_bg_to_StickSensor * (-1);
+
+                boomSensor_A_Length = ComputeDistance(dist_Boom_A, dist_A_Boom, PointMeasureTask.StoredPoint05.z, PointMeasureTask.CheckPointSixteen.z);
+                boomSensor_B_Length = ComputeDistance(dist_Boom_A, dist_A_Sd, PointMeasureTask.StoredPoint05.z, PointMeasureTask.CheckPointSeventeen.z);
+                stickSensor_B_Length = ComputeDistance(dist_Boom_B, dist_A_Sd, PointMeasureTask.StoredPoint06.z, PointMeasureTask.CheckPointSeventeen.z);
+                bucketSensor_D_Length = ComputeDistance(dist_Stick_B, dist_B_Sd, PointMeasureTask.StoredPoint07.z, PointMeasureTask.CheckPointNineteen.z);
+
+                // This is declared as 0.0 so that it is defined when the VA boom block is skipped.
+                // It is only displayed inside that block.
+                double vaBoomSensor_B1_Length = 0.0;
+
+                // This is the same condition as line 122, so dist_B_Boom has already been computed
+                // when this block uses it.
+                if (MeasureupSettings.Excavator_VAboom_indicator.IntValue == 0)
+                {
+                    double startAngle_VAboomSensor = Math.Atan2((PointMeasureTask.StoredPoint08.y - PointMeasureTask.StoredPoint02.y), (PointMeasureTask.StoredPoint08.x - PointMeasureTask.StoredPoint02.x)) - theta;
+                    double dist_VAboomSensor = Math.Cos(startAngle_VAboomSensor) * Math.Sqrt(((PointMeasureTask.StoredPoint08.y - PointMeasureTask.StoredPoint02.y) * (PointMeasureTask.StoredPoint08.y - PointMeasureTask.StoredPoint02.y)) + ((PointMeasureTask.StoredPoint08.x - PointMeasureTask.StoredPoint02.x) * (PointMeasureTask.StoredPoint08.x - PointMeasureTask.StoredPoint02.x)));
+                    vaBoomSensor_B1_Length = ComputeDistance(dist_VAboomSensor, dist_B_Boom, PointMeasureTask.StoredPoint08.z, PointMeasureTask.CheckPointEighteen.z);
+
+                    double horizontal_B1_to_VAboom = ComputeDistancediff(dist_B_Boom, dist_VAboomSensor);
+                    double vertical_B1_to_VAboom = ComputeElevation(PointMeasureTask.CheckPointEighteen.z, PointMeasureTask.StoredPoint08.z);
+                    double VAboom_angle = Math.Atan2(vertical_B1_to_VAboom, horizontal_B1_to_VAboom);
+
+                    double horizontal_A_to_B1 = ComputeDistancediff(dist_A_Boom, dist_B_Boom);
+                    double vertical_A_to_B1 = ComputeElevation(PointMeasureTask.CheckPointSixteen.z, PointMeasureTask.CheckPointEighteen.z);
+                    double Boom_angle = Math.Atan2(vertical_A_to_B1, horizontal_A_to_B1);
+
+                    double VAboom_delta_angle = Math.Abs(VAboom_angle - Boom_angle);
+                    double length_B1_to_VAboom = ComputeDistance(dist_VAboomSensor, dist_B_Boom, PointMeasureTask.StoredPoint08.z, PointMeasureTask.CheckPointEighteen.z);
+                    // This offset is not made non-negative, unlike the ones on lines 175 and 211.
+                    // It stays non-negative here only because the delta is an absolute value, and
+                    // Sin is non-negative for angles from 0 to pi.
+                    double perpendicular_ab1_to_VAboomSensor = length_B1_to_VAboom * Math.Sin(VAboom_delta_angle);
+
+                    double horizontal_B1_to_BoomSensor = ComputeDistancediff(dist_B_Boom, dist_Boom_A);
+                    double vertical_B1_to_BoomSensor = ComputeElevation(PointMeasureTask.CheckPointEighteen.z, PointMeasureTask.StoredPoint05.z);
+                    double BoomSensor_B1_angle = Math.Atan2(vertical_B1_to_BoomSensor, horizontal_B1_to_BoomSensor);
+
+                    double horizontal_B1_to_B = ComputeDistancediff(dist_B_Boom, dist_A_Sd);
+                    double vertical_B1_to_B = ComputeElevation(PointMeasureTask.CheckPointEighteen.z, PointMeasureTask.CheckPointSeventeen.z);
+                    double B1_to_B_angle = Math.Atan2(vertical_B1_to_B, horizontal_B1_to_B);
+
+                    double BoomSensor_delta_angle = Math.Abs(BoomSensor_B1_angle - B1_to_B_angle);
+                    double length_B1_to_BoomSensor = ComputeDistance(dist_Boom_A, dist_B_Boom, PointMeasureTask.StoredPoint05.z, PointMeasureTask.CheckPointEighteen.z);
+                    // The same reasoning as line 236 applies: both angles lie from 0 to pi/2, so
+                    // their absolute difference keeps Sin non-negative.
+                    double perpendicular_bb1_to_BoomSensor = length_B1_to_BoomSensor * Math.Sin(BoomSensor_delta_angle);
+
+                    var labelLineAB1VAboomSensor = UIFactory.CreateStaticTextControl();
+                    var labelLineAB1VAboomSensorVal = UIFactory.CreateStaticTextControl();
+
+                    labelLineAB1VAboomSensor.StaticTextLabel = SCS900Strings.Lbl_Excavator_Review_Perpendicular_Length_LineAB1_to_VAboomSensor;
+                    labelLineAB1VAboomSensor.IsMultiLine = true;
+                    labelLineAB1VAboomSensorVal.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(perpendicular_ab1_to_VAboomSensor);
+
+                    panel.AddControl(labelLineAB1VAboomSensor);
+                    panel.AddControl(labelLineAB1VAboomSensorVal);
+
+                    var labelLineBB1BoomSensor = UIFactory.CreateStaticTextControl();
+                    var labelLineBB1BoomSensorVal = UIFactory.CreateStaticTextControl();
+
+                    labelLineBB1BoomSensor.StaticTextLabel = SCS900Strings.Lbl_Excavator_Review_Perpendicular_Length_LineBB1_to_BoomSensor;
+                    labelLineBB1BoomSensor.IsMultiLine = true;
+                    labelLineBB1BoomSensorVal.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(perpendicular_bb1_to_BoomSensor);
+
+                    panel.AddControl(labelLineBB1BoomSensor);
+                    panel.AddControl(labelLineBB1BoomSensorVal);
+
+                    var labelVAboomSensorB1 = UIFactory.CreateStaticTextControl();
+                    var labelVAboomSensorB1Val = UIFactory.CreateStaticTextControl();
+
+                    labelVAboomSensorB1.StaticTextLabel = SCS900Strings.Lbl_Excavator_Review_VAboomsensor_B1_Length;
+                    labelVAboomSensorB1.IsMultiLine = true;
+                    labelVAboomSensorB1Val.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(vaBoomSensor_B1_Length);
+
+                    panel.AddControl(labelVAboomSensorB1);
+                    panel.AddControl(labelVAboomSensorB1Val);
+                }
+
+                // The A1/A3/R/S/C points are read only with the automation indicator at 0 and the
+                // VA boom indicator at 1, and they are only inside the generation-1 block.
+                if (MeasureupSettings.Excavator_Automation_Indicator.IntValue == 0 && MeasureupSettings.Excavator_VAboom_indicator.IntValue == 1)
+                {
+                    double startAngle_A1 = Math.Atan2((PointMeasureTask.StoredPoint10.y - PointMeasureTask.StoredPoint02.y), (PointMeasureTask.StoredPoint10.x - PointMeasureTask.StoredPoint02.x)) - theta;
+                    double dist_A1 = Math.Cos(startAngle_A1) * Math.Sqrt(((PointMeasureTask.StoredPoint10.y - PointMeasureTask.StoredPoint02.y) * (PointMeasureTask.StoredPoint10.y - PointMeasureTask.StoredPoint02.y)) + ((PointMeasureTask.StoredPoint10.x - PointMeasureTask.StoredPoint02.x) * (PointMeasureTask.StoredPoint10.x - PointMeasureTask.StoredPoint02.x)));
+
+                    double startAngle_A3 = Math.Atan2((PointMeasureTask.StoredPoint11.y - PointMeasureTask.StoredPoint02.y), (PointMeasureTask.StoredPoint11.x - PointMeasureTask.StoredPoint02.x)) - theta;
+                    double dist_A3 = Math.Cos(startAngle_A3) * Math.Sqrt(((PointMeasureTask.StoredPoint11.y - PointMeasureTask.StoredPoint02.y) * (PointMeasureTask.StoredPoint11.y - PointMeasureTask.StoredPoint02.y)) + ((PointMeasureTask.StoredPoint11.x - PointMeasureTask.StoredPoint02.x) * (PointMeasureTask.StoredPoint11.x - PointMeasureTask.StoredPoint02.x)));
+
+                    double startAngle_R = Math.Atan2((PointMeasureTask.StoredPoint13.y - PointMeasureTask.StoredPoint02.y), (PointMeasureTask.StoredPoint13.x - PointMeasureTask.StoredPoint02.x)) - theta;
+                    double dist_R = Math.Cos(startAngle_R) * Math.Sqrt(((PointMeasureTask.StoredPoint13.y - PointMeasureTask.StoredPoint02.y) * (PointMeasureTask.StoredPoint13.y - PointMeasureTask.StoredPoint02.y)) + ((PointMeasureTask.StoredPoint13.x - PointMeasureTask.StoredPoint02.x) * (PointMeasureTask.StoredPoint13.x - PointMeasureTask.StoredPoint02.x)));
+
+                    double startAngle_S = Math.Atan2((PointMeasureTask.StoredPoint14.y - PointMeasureTask.StoredPoint02.y), (PointMeasureTask.StoredPoint14.x - PointMeasureTask.StoredPoint02.x)) - theta;
+                    double dist_S = Math.Cos(startAngle_S) * Math.Sqrt(((PointMeasureTask.StoredPoint14.y - PointMeasureTask.StoredPoint02.y) * (PointMeasureTask.StoredPoint14.y - PointMeasureTask.StoredPoint02.y)) + ((PointMeasureTask.StoredPoint14.x - PointMeasureTask.StoredPoint02.x) * (PointMeasureTask.StoredPoint14.x - PointMeasureTask.StoredPoint02.x)));
+
+                    double startAngle_C = Math.Atan2((PointMeasureTask.StoredPoint12.y - PointMeasureTask.StoredPoint02.y), (PointMeasureTask.StoredPoint12.x - PointMeasureTask.StoredPoint02.x)) - theta;
+                    double dist_C = Math.Cos(startAngle_C) * Math.Sqrt(((PointMeasureTask.StoredPoint12.y - PointMeasureTask.StoredPoint02.y) * (PointMeasureTask.StoredPoint12.y - PointMeasureTask.StoredPoint02.y)) + ((PointMeasureTask.StoredPoint12.x - PointMeasureTask.StoredPoint02.x) * (PointMeasureTask.StoredPoint12.x - PointMeasureTask.StoredPoint02.x)));
+
+                    double horizontal_A_to_A1 = ComputeDistancediff(dist_A_Boom, dist_A1);
+                    double vertical_A_to_A1 = ComputeElevation(PointMeasureTask.CheckPointSixteen.z, PointMeasureTask.StoredPoint10.z);
+                    double lenght_A_to_A3 = ComputeDistance(dist_A_Boom, dist_A3, PointMeasureTask.CheckPointSixteen.z, PointMeasureTask.StoredPoint11.z);
+                    double lenght_A3_to_R = ComputeDistance(dist_A3, dist_R, PointMeasureTask.StoredPoint11.z, PointMeasureTask.StoredPoint13.z);
+                    double lenght_A3_to_B = ComputeDistance(dist_A3, dist_A_Sd, PointMeasureTask.StoredPoint11.z, PointMeasureTask.CheckPointSeventeen.z);
+                    double lenght_B_to_S = ComputeDistance(dist_A_Sd, dist_S, PointMeasureTask.CheckPointSeventeen.z, PointMeasureTask.StoredPoint14.z);
+                    double lenght_R_to_B = ComputeDistance(dist_R, dist_A_Sd, PointMeasureTask.StoredPoint13.z, PointMeasureTask.CheckPointSeventeen.z);
+                    double lenght_C_to_D = ComputeDistance(dist_C, dist_B_Sd, PointMeasureTask.StoredPoint12.z, PointMeasureTask.CheckPointNineteen.z);
+                    double lenght_S_to_G = ComputeDistance(dist_S, dist_B_Sg, PointMeasureTask.StoredPoint14.z, PointMeasureTask.CheckPointTwentyOne.z);
+                    double lenght_C_to_G = ComputeDistance(dist_C, dist_B_Sg, PointMeasureTask.StoredPoint12.z, PointMeasureTask.CheckPointTwentyOne.z);
+
+                    var labelHorizontalAA1 = UIFactory.CreateStaticTextControl();
+                    var labelHorizontalAA1Val = UIFactory.CreateStaticTextControl();
+
+                    labelHorizontalAA1.StaticTextLabel = SCS900Strings.Lbl_Excavator_Review_Horizontal_Lenght_A_to_A1;
+                    labelHorizontalAA1.IsMultiLine = true;
+                    labelHorizontalAA1Val.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(horizontal_A_to_A1);
+
+                    panel.AddControl(labelHorizontalAA1);
+                    panel.AddControl(labelHorizontalAA1Val);
+
+                    var labelVerticalAA1 = UIFactory.CreateStaticTextControl();
+                    var labelVerticalAA1Val = UIFactory.CreateStaticTextControl();
+
+                    labelVerticalAA1.StaticTextLabel = SCS900Strings.Lbl_Excavator_Review_Vertical_Lenght_A_to_A1;
+                    labelVerticalAA1.IsMultiLine = true;
+                    labelVerticalAA1Val.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(vertical_A_to_A1);
+
+                    panel.AddControl(labelVerticalAA1);
+                    panel.AddControl(labelVerticalAA1Val);
+
+                    var labelLengthAA3 = UIFactory.CreateStaticTextControl();
+                    var labelLengthAA3Val = UIFactory.CreateStaticTextControl();
+
+                    labelLengthAA3.StaticTextLabel = SCS900Strings.Lbl_Excavator_Review_Lenght_A_to_A3;
+                    labelLengthAA3.IsMultiLine = true;
+                    labelLengthAA3Val.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(lenght_A_to_A3);
+
+                    panel.AddControl(labelLengthAA3);
+                    panel.AddControl(labelLengthAA3Val);
+
+                    var labelLengthA3R = UIFactory.CreateStaticTextControl();
+                    var labelLengthA3RVal = UIFactory.CreateStaticTextControl();
+
+                    labelLengthA3R.StaticTextLabel = SCS900Strings.Lbl_Excavator_Review_Lenght_A3_to_R;
+                    labelLengthA3R.IsMultiLine = true;
+                    labelLengthA3RVal.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(lenght_A3_to_R);
+
+                    panel.AddControl(labelLengthA3R);
+                    panel.AddControl(labelLengthA3RVal);
+
+                    var labelLengthA3B = UIFactory.CreateStaticTextControl();
+                    var labelLengthA3BVal = UIFactory.CreateStaticTextControl();
+
+                    labelLengthA3B.StaticTextLabel = SCS900Strings.Lbl_Excavator_Review_Lenght_A3_to_B;
+                    labelLengthA3B.IsMultiLine = true;
+                    labelLengthA3BVal.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(lenght_A3_to_B);
+
+                    panel.AddControl(labelLengthA3B);
+                    panel.AddControl(labelLengthA3BVal);
+
+                    var labelLengthBS = UIFactory.CreateStaticTextControl();
+                    var labelLengthBSVal = UIFactory.CreateStaticTextControl();
+
+                    labelLengthBS.StaticTextLabel = SCS900Strings.Lbl_Excavator_Review_Lenght_B_to_S;
+                    labelLengthBS.IsMultiLine = true;
+                    labelLengthBSVal.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(lenght_B_to_S);
+
+                    panel.AddControl(labelLengthBS);
+                    panel.AddControl(labelLengthBSVal);
+
+                    var labelLengthRB = UIFactory.CreateStaticTextControl();
+                    var labelLengthRBVal = UIFactory.CreateStaticTextControl();
+
+                    labelLengthRB.StaticTextLabel = SCS900Strings.Lbl_Excavator_Review_Lenght_R_to_B;
+                    labelLengthRB.IsMultiLine = true;
+                    labelLengthRBVal.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(lenght_R_to_B);
+
+                    panel.AddControl(labelLengthRB);
+                    panel.AddControl(labelLengthRBVal);
+
+                    var labelLengthCD = UIFactory.CreateStaticTextControl();
+                    var labelLengthCDVal = UIFactory.CreateStaticTextControl();
+
+                    labelLengthCD.StaticTextLabel = SCS900Strings.Lbl_Excavator_Review_Lenght_C_to_D;
+                    labelLengthCD.IsMultiLine = true;
+                    labelLengthCDVal.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(lenght_C_to_D);
+
+                    panel.AddControl(labelLengthCD);
+                    panel.AddControl(labelLengthCDVal);
+
+                    var labelLengthSG = UIFactory.CreateStaticTextControl();
+                    var labelLengthSGVal = UIFactory.CreateStaticTextControl();
+
+                    labelLengthSG.StaticTextLabel = SCS900Strings.Lbl_Excavator_Review_Lenght_S_to_G;
+                    labelLengthSG.IsMultiLine = true;
+                    labelLengthSGVal.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(lenght_S_to_G);
+
+                    panel.AddControl(labelLengthSG);
+                    panel.AddControl(labelLengthSGVal);
+
+                    var labelLengthCG = UIFactory.CreateStaticTextControl();
+                    var labelLengthCGVal = UIFactory.CreateStaticTextControl();
+
+                    labelLengthCG.StaticTextLabel = SCS900Strings.Lbl_Excavator_Review_Lenght_C_to_G;
+                    labelLengthCG.IsMultiLine = true;
+                    labelLengthCGVal.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(lenght_C_to_G);
+
+                    panel.AddControl(labelLengthCG);
+                    panel.AddControl(labelLengthCGVal);
+                }
+            }
+
+            // These lengths are always shown, whatever the options. Each one combines a distance
+            // along the heading with a z difference, so any sideways offset from the heading line
+            // is dropped.
+            double preperndicular_ab_sd = ComputeDistance(dist_A_Boom, dist_A_Sd, PointMeasureTask.CheckPointSixteen.z, PointMeasureTask.CheckPointSeventeen.z);
+            double length_bg_sd = ComputeDistance(dist_A_Sd, dist_B_Sg, PointMeasureTask.CheckPointSeventeen.z, PointMeasureTask.CheckPointTwentyOne.z);
+            double length_dg_sd = ComputeDistance(dist_B_Sd, dist_B_Sg, PointMeasureTask.CheckPointNineteen.z, PointMeasureTask.CheckPointTwentyOne.z);
+            double length_df_sd = ComputeDistance(dist_B_Sd, dist_A_Sg, PointMeasureTask.CheckPointNineteen.z, PointMeasureTask.CheckPointTwenty.z);
+            double length_fh_sd = ComputeDistance(dist_A_Sg, dist_D_Sg, PointMeasureTask.CheckPointTwenty.z, PointMeasureTask.CheckPointTwentyTwo.z);
+            double length_gh_sd = ComputeDistance(dist_B_Sg, dist_D_Sg, PointMeasureTask.CheckPointTwentyOne.z, PointMeasureTask.CheckPointTwentyTwo.z);
+            double length_gj_sd = ComputeDistance(dist_B_Sg, dist_E_Sg, PointMeasureTask.CheckPointTwentyOne.z, PointMeasureTask.CheckPointTwentyThree.z);
+            double length_fg_sd = ComputeDistance(dist_A_Sg, dist_B_Sg, PointMeasureTask.CheckPointTwenty.z, PointMeasureTask.CheckPointTwentyOne.z);
+
+            // This uses the same condition as line 122. When the indicator is not 0, dist_B_Boom
+            // stays 0.0, so this block must not run.
+            if (MeasureupSettings.Excavator_VAboom_indicator.IntValue == 0)
+            {
+                ab1_to_Sd = ComputeDistance(dist_A_Boom, dist_B_Boom, PointMeasureTask.CheckPointSixteen.z, PointMeasureTask.CheckPointEighteen.z);
+                bb1_to_Sd = ComputeDistance(dist_B_Boom, dist_A_Sd, PointMeasureTask.CheckPointEighteen.z, PointMeasureTask.CheckPointSeventeen.z);
+                Triangle_Boom_Z = ComputeElevation(PointMeasureTask.CheckPointSixteen.z, PointMeasureTask.CheckPointEighteen.z);
+                Triangle_Bucket_Z = ComputeElevation(PointMeasureTask.CheckPointEighteen.z, PointMeasureTask.CheckPointSeventeen.z);
+            }
+
+            double vertical_ba = ComputeElevation(PointMeasureTask.CheckPointSixteen.z, PointMeasureTask.CheckPointSeventeen.z);
+            double vertical_bg = ComputeElevation(PointMeasureTask.CheckPointSeventeen.z, PointMeasureTask.CheckPointTwentyOne.z);
+            double Triangle_Gb = ComputeElevation(PointMeasureTask.CheckPointTwenty.z, PointMeasureTask.CheckPointNineteen.z);
+            double Triangle_En = ComputeElevation(PointMeasureTask.CheckPointTwenty.z, PointMeasureTask.CheckPointTwentyOne.z);
+
+            // Point 15 is read only with the VA boom indicator at 1. The label on line 512 uses
+            // the same check.
+            if (MeasureupSettings.Excavator_VAboom_indicator.IntValue == 1)
+            {
+                vertical_Atrack_above_A1 = ComputeElevation(PointMeasureTask.CheckPointSixteen.z, PointMeasureTask.StoredPoint15.z);
+            }
+
+            if (MeasureupSettings.Excavator_VAboom_indicator.IntValue == 0)
+            {
+                var labelLengthB1TO_Sd = UIFactory.CreateStaticTextControl();
+                var labelLengthB1TO_SdVal = UIFactory.CreateStaticTextControl();
+                //Labels
+                labelLengthB1TO_Sd.StaticTextLabel = SCS900Strings.Lbl_Excavator_Review_ab1_Sd;
+                labelLengthB1TO_Sd.IsMultiLine = true;
+
+                labelLengthB1TO_SdVal.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(ab1_to_Sd);
+
+                panel.AddControl(labelLengthB1TO_Sd);
+                panel.AddControl(labelLengthB1TO_SdVal);
+
+                var laniceStaticText = UIFactory.CreateStaticTextControl();
+                var laniceStaticTextVal = UIFactory.CreateStaticTextControl();
+
+                //Labels
+                laniceStaticText.StaticTextLabel = SCS900Strings.Lbl_Excavator_Review_bb1_Sd;
+                laniceStaticText.IsMultiLine = true;
+                laniceStaticTextVal.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(bb1_to_Sd);
+
+                panel.AddControl(laniceStaticText);
+                panel.AddControl(laniceStaticTextVal);
+
+
+                var above_b1_to_b = UIFactory.CreateStaticTextControl();
+                var above_b1_to_bVal = UIFactory.CreateStaticTextControl();
+
+                above_b1_to_b.StaticTextLabel = SCS900Strings.Lbl_Excavator_Review_b_above_b1;
+                above_b1_to_b.IsMultiLine = true;
+
+                above_b1_to_bVal.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(Triangle_Bucket_Z);
+
+                panel.AddControl(above_b1_to_b);
+                panel.AddControl(above_b1_to_bVal);
+
+
+                var above_a_to_b1 = UIFactory.CreateStaticTextControl();
+                var above_a_to_b1Val = UIFactory.CreateStaticTextControl();
+
+                above_a_to_b1.StaticTextLabel = SCS900Strings.Lbl_Excavator_Review_b1_above_a;
+                above_a_to_b1.IsMultiLine = true;
+
+                above_a_to_b1Val.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(Triangle_Boom_Z);
+
+                panel.AddControl(above_a_to_b1);
+                panel.AddControl(above_a_to_b1Val);
+            }
+
+            if (MeasureupSettings.Excavator_Laser_Catcher_indicator.IntValue == 0)
+            {
+                {
+                    //PREPERNDICULAR LENGTH TO LASER CATCHER
+                    var labelLengthBGLaserCatcher = UIFactory.CreateStaticTextControl();
+                    var labelLengthBGLaserCatcherVal = UIFactory.CreateStaticTextControl();
+
+                    labelLengthBGLaserCatcher.StaticTextLabel = SCS900Strings.Lbl_Excavator_Review_Perpendicular_Length_LineBG_to_Laser_Catcher;
+                    labelLengthBGLaserCatcher.IsMultiLine = true;
+                    labelLengthBGLaserCatcherVal.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(perpendicular_bg_to_LaserCatcher);
+
+                    panel.AddControl(labelLengthBGLaserCatcher);
+                    panel.AddControl(labelLengthBGLaserCatcherVal);
+
+                    var labelLengthBB1 = UIFactory.CreateStaticTextControl();
+                    var labelLengthBB1Val = UIFactory.CreateStaticTextControl();
+
+                    labelLengthBB1.StaticTextLabel = SCS900Strings.Lbl_Excavator_Review_Lenght_L_to_B;
+                    labelLengthBB1.IsMultiLine = true;
+                    labelLengthBB1Val.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(lenght_l_to_b);
+
+                    panel.AddControl(labelLengthBB1);
+                    panel.AddControl(labelLengthBB1Val);
+                }
+            }
+            if (MeasureupSettings.Excavator_VAboom_indicator.IntValue == 1)
+            {
+                var labelLengthATrack = UIFactory.CreateStaticTextControl();
+                var labelLengthATrackVal = UIFactory.CreateStaticTextControl();
+
+                labelLengthATrack.StaticTextLabel = SCS900Strings.Lbl_Excavator_Review_ATrack_vertical;
+                labelLengthATrack.IsMultiLine = true;
+                labelLengthATrackVal.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(vertical_Atrack_above_A1);
+
+                panel.AddControl(labelLengthATrack);
+                panel.AddControl(labelLengthATrackVal);
+            }
+            var labelPREPERNDICULARAB = UIFactory.CreateStaticTextControl();
+            var labelPREPERNDICULARABVal = UIFactory.CreateStaticTextControl();
+
+            labelPREPERNDICULARAB.StaticTextLabel = SCS900Strings.Lbl_Excavator_Review_ab_Sd;
+            labelPREPERNDICULARAB.IsMultiLine = true;
+            labelPREPERNDICULARABVal.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(preperndicular_ab_sd);
+
+            panel.AddControl(labelPREPERNDICULARAB);
+            panel.AddControl(labelPREPERNDICULARABVal);
+
+            var labelLENGHTBA1_VERTICAL = UIFactory.CreateStaticTextControl();
+            var labelLENGHTBA1_VERTICALVal = UIFactory.CreateStaticTextControl();
+
+            labelLENGHTBA1_VERTICAL.StaticTextLabel = SCS900Strings.Lbl_Excavator_Review_ba_vertical;
+            labelLENGHTBA1_VERTICAL.IsMultiLine = true;
+            labelLENGHTBA1_VERTICALVal.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(vertical_ba);
+
+            panel.AddControl(labelLENGHTBA1_VERTICAL);
+            panel.AddControl(labelLENGHTBA1_VERTICALVal);
+
+            if (MeasureupSettings.Current_or_NextGen_system.IntValue == 1)
+            {
+                var labelBoomSensor_A_Length = UIFactory.CreateStaticTextControl();
+                var labelBoomSensor_A_LengthVal = UIFactory.CreateStaticTextControl();
+                //Labels
+                labelBoomSensor_A_Length.StaticTextLabel = SCS900Strings.Lbl_Excavator_Review_BoomSensor_A_Length;
+                labelBoomSensor_A_Length.IsMultiLine = true;
+                labelBoomSensor_A_LengthVal.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(boomSensor_A_Length);
+                panel.AddControl(labelBoomSensor_A_Length);
+                panel.AddControl(labelBoomSensor_A_LengthVal);
+                var labelBoomSensor_B_Length = UIFactory.CreateStaticTextControl();
+                var labelBoomSensor_B_Length_labelBoomSensor_B_Length = UIFactory.CreateStaticTextControl();
+                //Labels
+                labelBoomSensor_B_Length.StaticTextLabel = SCS900Strings.Lbl_Excavator_Review_BoomSensor_B_Length;
+                labelBoomSensor_B_Length.IsMultiLine = true;
+                labelBoomSensor_B_Length_labelBoomSensor_B_Length.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(boomSensor_B_Length);
+                panel.AddControl(labelBoomSensor_B_Length);
+                panel.AddControl(labelBoomSensor_B_Length_labelBoomSensor_B_Length);
+            }
+            var labelStickCatcherB1 = UIFactory.CreateStaticTextControl();
+            var labelStickCatcherB1Val = UIFactory.CreateStaticTextControl();
+
+            labelStickCatcherB1.StaticTextLabel = SCS900Strings.Lbl_Excavator_Review_bg_Sd;
+            labelStickCatcherB1.IsMultiLine = true;
+            labelStickCatcherB1Val.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(length_bg_sd);
+
+            panel.AddControl(labelStickCatcherB1);
+            panel.AddControl(labelStickCatcherB1Val);
+
+            if (MeasureupSettings.Current_or_NextGen_system.IntValue == 1)
+            {
+                //StickSensor_B_Length
+                var labelUpperLaderB1 = UIFactory.CreateStaticTextControl();
+                var labelUpperLaderB1Val = UIFactory.CreateStaticTextControl();
+
+                labelUpperLaderB1.StaticTextLabel = SCS900Strings.Lbl_Excavator_Review_StickSensor_B_Length;
+                labelUpperLaderB1.IsMultiLine = true;
+                labelUpperLaderB1Val.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(stickSensor_B_Length);
+
+                panel.AddControl(labelUpperLaderB1);
+                panel.AddControl(labelUpperLaderB1Val);
+
+                var labelPreperLaser = UIFactory.CreateStaticTextControl();
+                var labelPreperLaserVal = UIFactory.CreateStaticTextControl();
+
+                labelPreperLaser.StaticTextLabel = SCS900Strings.Lbl_Excavator_Review_Perpendicular_Length_LineBG_to_StickSensor;
+                labelPreperLaser.IsMultiLine = true;
+                labelPreperLaserVal.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(perpendicular_bg_to_StickSensor);
+
+                panel.AddControl(labelPreperLaser);
+                panel.AddControl(labelPreperLaserVal);
+            }
+
+            var labelbgVERTICAL = UIFactory.CreateStaticTextControl();
+            var labelbgVERTICALVal = UIFactory.CreateStaticTextControl();
+
+            labelbgVERTICAL.StaticTextLabel = SCS900Strings.Lbl_Excavator_Review_bg_vertical;
+            labelbgVERTICAL.IsMultiLine = true;
+            labelbgVERTICALVal.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(vertical_bg);
+
+            panel.AddControl(labelbgVERTICAL);
+            panel.AddControl(labelbgVERTICALVal);
+
+            var labeldgSd = UIFactory.CreateStaticTextControl();
+            var labeldgSdVal = UIFactory.CreateStaticTextControl();
+
+            labeldgSd.StaticTextLabel = SCS900Strings.Lbl_Excavator_Review_dg_Sd;
+            labeldgSd.IsMultiLine = true;
+            labeldgSdVal.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(length_dg_sd);
+
+            panel.AddControl(labeldgSd);
+            panel.AddControl(labeldgSdVal);
+
+            var labelLengthABIC = UIFactory.CreateStaticTextControl();
+            var labelLengthABICVal = UIFactory.CreateStaticTextControl();
+
+            labelLengthABIC.StaticTextLabel = SCS900Strings.Lbl_Excavator_Review_df_Sd;
+            labelLengthABIC.IsMultiLine = true;
+            labelLengthABICVal.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(length_df_sd);
+
+            panel.AddControl(labelLengthABIC);
+            panel.AddControl(labelLengthABICVal);
+
+            var labelBgor = UIFactory.CreateStaticTextControl();
+            var labelBgorVal = UIFactory.CreateStaticTextControl();
+
+            labelBgor.StaticTextLabel = SCS900Strings.Lbl_Excavator_Review_fh_Sd;
+            labelBgor.IsMultiLine = true;
+            labelBgorVal.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(length_fh_sd);
+
+            panel.AddControl(labelBgor);
+            panel.AddControl(labelBgorVal);
+
+            var labelLengthFSdGh = UIFactory.CreateStaticTextControl();
+            var labelLengthFSdGhVal = UIFactory.CreateStaticTextControl();
+
+            labelLengthFSdGh.StaticTextLabel = SCS900Strings.Lbl_Excavator_Review_gh_Sd;
+            labelLengthFSdGh.IsMultiLine = true;
+            labelLengthFSdGhVal.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(length_gh_sd);
+
+            panel.AddControl(labelLengthFSdGh);
+            panel.AddControl(labelLengthFSdGhVal);
+
+            var labelHorizontalBR1 = UIFactory.CreateStaticTextControl();
+            var labelHorizontalBR1Val = UIFactory.CreateStaticTextControl();
+
+            labelHorizontalBR1.StaticTextLabel = SCS900Strings.Lbl_Excavator_Review_fg_Sd;
+            labelHorizontalBR1.IsMultiLine = true;
+            labelHorizontalBR1Val.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(length_fg_sd);
+
+            panel.AddControl(labelHorizontalBR1);
+            panel.AddControl(labelHorizontalBR1Val);
+
+            if (MeasureupSettings.Current_or_NextGen_system.IntValue == 1)
+            {
+                //BucketSensor_D_Length
+                var labelBucketSensor_D_Length = UIFactory.CreateStaticTextControl();
+                var BucketSensor_D_LengthValue = UIFactory.CreateStaticTextControl();
+                //Labels
+                labelBucketSensor_D_Length.StaticTextLabel = SCS900Strings.Lbl_Excavator_Review_BucketSensor_D_Length;
+                labelBucketSensor_D_Length.IsMultiLine = true;
+                BucketSensor_D_LengthValue.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(bucketSensor_D_Length);
+                panel.AddControl(labelBucketSensor_D_Length);
+                panel.AddControl(BucketSensor_D_LengthValue);
+            }
+
+            var labelLengthAA1 = UIFactory.CreateStaticTextControl();
+            var labelLengthAA1Val = UIFactory.CreateStaticTextControl();
+
+            labelLengthAA1.StaticTextLabel = SCS900Strings.Lbl_Excavator_Review_fg_vertical;
+            labelLengthAA1.IsMultiLine = true;
+            labelLengthAA1Val.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(Triangle_En);
+
+            panel.AddControl(labelLengthAA1);
+            panel.AddControl(labelLengthAA1Val);
+
+            var labelgjSd = UIFactory.CreateStaticTextControl();
+            var labelgjSdVal = UIFactory.CreateStaticTextControl();
+
+            labelgjSd.StaticTextLabel = SCS900Strings.Lbl_Excavator_Review_gj_Sd;
+            labelgjSd.IsMultiLine = true;
+            labelgjSdVal.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(length_gj_sd);
+
+            panel.AddControl(labelgjSd);
+            panel.AddControl(labelgjSdVal);
+
+            var labelSd1VERTICAL = UIFactory.CreateStaticTextControl();
+            var labelSd1VERTICALVal = UIFactory.CreateStaticTextControl();
+
+            labelSd1VERTICAL.StaticTextLabel = SCS900Strings.Lbl_Excavator_Review_fd_vertical;
+            labelSd1VERTICAL.IsMultiLine = true;
+            labelSd1VERTICALVal.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(Triangle_Gb);
+
+            panel.AddControl(labelSd1VERTICAL);
+            panel.AddControl(labelSd1VERTICALVal);
+
+            return true;
+        }
+
+        /// <summary>
+        /// The review has nothing to save, so continuing always succeeds.
+        /// </summary>
+        protected override bool OnAction()
+        {
+            return true;
+        }
+        #endregion WorkflowProTask Overrides
+    }
+}

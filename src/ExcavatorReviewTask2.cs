@@ -1,0 +1,207 @@
+using Brimeto.Notelib;
+using Brimeto.SCS900.Framework.Converter;
+using Brimeto.SCS900.Resources;
+using Brimeto.SCS900.UI;
+using Brimeto.SCS900.Framework.Workflow;
+
+/// <summary>
+/// Represents the Excavator review workflow panel task.
+
+/// </summary>
+internal class ExcavatorReviewTask2 : WorkflowPanelTask
+{
+    /// <summary>
+    /// Gets the task name.
+
+    /// </summary>
+    /// <value>The name of the task.</value>
+    public override NLSmartString TaskName
+    {
+        get { return SCS900Strings.Lbl_Excavator_Review; }
+    }
+
+    /// <summary>
+    /// Initializes a new instance of the <see cref="ExcavatorReviewTask2"/> class
+
+    /// </summary>
+    /// <param name="args">The workflow arguments.</param>
+    public ExcavatorReviewTask2(IWorkflowArgs args)
+        : base(args)
+    {
+    }
+
+    /// <summary>
+    /// Called when [create panel].
+
+    /// </summary>
+    /// <param name="panel">The panel.</param>
+    /// <param name="UIFactory">The UI factory.</param>
+    /// <returns></returns>
+    protected override bool OnCreatePanel(IGCExpandablePanel panel, IGCUIFactory UIFactory)
+    {
+        // Each of the eight groups below follows one pattern. It creates a multi-line label
+        // control and three value controls, fills the values from one PointMeasureTask check
+        // point, and adds all four to the panel. The right-side groups A to D come before the
+        // left-side groups A to D.
+        IGCStaticTextControl caField = UIFactory.CreateStaticTextControl();
+        IGCStaticTextControl caFieldX = UIFactory.CreateStaticTextControl();
+        IGCStaticTextControl caFieldY = UIFactory.CreateStaticTextControl();
+        IGCStaticTextControl caFieldZ = UIFactory.CreateStaticTextControl();
+        // The label comes from a shared string resource, and the resource names use the Dozer
+        // prefix even though this is the excavator review.
+        caField.StaticTextLabel = SCS900Strings.Lbl_Label_Dozer_AR_x_y_z;
+        caField.IsMultiLine = true;
+
+        // The point-to-label pairing does not follow the numbering of the check points: AR shows
+        // CheckPointEleven, BR shows Eight, CR shows Nine, DR shows Ten, AL shows Fifteen, BL
+        // shows Twelve, CL shows Thirteen and DL shows Fourteen. Keep each label with its point
+        // when editing any group. Each coordinate is read once here, when the panel is built, and
+        // nothing in this class updates the text afterwards.
+        caFieldX.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.FormattedNumberOnly).ToString(PointMeasureTask.CheckPointEleven.x);
+        caFieldY.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.FormattedNumberOnly).ToString(PointMeasureTask.CheckPointEleven.y);
+        caFieldZ.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.FormattedNumberOnly).ToString(PointMeasureTask.CheckPointEleven.z);
+
+        // Controls appear in the order they are added. Each group adds its label control first and
+        // then the X, Y and Z values, so adding them out of sequence would separate the values
+        // from their heading.
+        panel.AddControl(caField);
+        panel.AddControl(caFieldX);
+        panel.AddControl(caFieldY);
+        panel.AddControl(caFieldZ);
+
+        IGCStaticTextControl cbField = UIFactory.CreateStaticTextControl();
+        IGCStaticTextControl cbFieldX = UIFactory.CreateStaticTextControl();
+        IGCStaticTextControl cbFieldY = UIFactory.CreateStaticTextControl();
+        IGCStaticTextControl cbFieldZ = UIFactory.CreateStaticTextControl();
+        cbField.StaticTextLabel = SCS900Strings.Lbl_Label_Dozer_BR_x_y_z;
+        cbField.IsMultiLine = true;
+
+        // BR takes its coordinates from CheckPointEight, not from the point that follows AR's.
+        cbFieldX.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.FormattedNumberOnly).ToString(PointMeasureTask.CheckPointEight.x);
+        cbFieldY.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.FormattedNumberOnly).ToString(PointMeasureTask.CheckPointEight.y);
+        cbFieldZ.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.FormattedNumberOnly).ToString(PointMeasureTask.CheckPointEight.z);
+
+        panel.AddControl(cbField);
+        panel.AddControl(cbFieldX);
+        panel.AddControl(cbFieldY);
+        panel.AddControl(cbFieldZ);
+
+        IGCStaticTextControl crField = UIFactory.CreateStaticTextControl();
+        IGCStaticTextControl crFieldX = UIFactory.CreateStaticTextControl();
+        IGCStaticTextControl crFieldY = UIFactory.CreateStaticTextControl();
+        IGCStaticTextControl crFieldZ = UIFactory.CreateStaticTextControl();
+        crField.StaticTextLabel = SCS900Strings.Lbl_Label_Dozer_CR_x_y_z;
+        crField.IsMultiLine = true;
+
+        crFieldX.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.FormattedNumberOnly).ToString(PointMeasureTask.CheckPointNine.x);
+        crFieldY.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.FormattedNumberOnly).ToString(PointMeasureTask.CheckPointNine.y);
+        crFieldZ.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.FormattedNumberOnly).ToString(PointMeasureTask.CheckPointNine.z);
+
+        panel.AddControl(crField);
+        panel.AddControl(crFieldX);
+        panel.AddControl(crFieldY);
+        panel.AddControl(crFieldZ);
+
+        IGCStaticTextControl cdField = UIFactory.CreateStaticTextControl();
+        IGCStaticTextControl cdFieldX = UIFactory.CreateStaticTextControl();
+        IGCStaticTextControl cdFieldY = UIFactory.CreateStaticTextControl();
+        IGCStaticTextControl cdFieldZ = UIFactory.CreateStaticTextControl();
+        cdField.StaticTextLabel = SCS900Strings.Lbl_Label_Dozer_DR_x_y_z;
+        cdField.IsMultiLine = true;
+
+        // DR closes the right side with CheckPointTen, so the right-side points used are Eight to
+        // Eleven.
+        cdFieldX.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.FormattedNumberOnly).ToString(PointMeasureTask.CheckPointTen.x);
+        cdFieldY.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.FormattedNumberOnly).ToString(PointMeasureTask.CheckPointTen.y);
+        cdFieldZ.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.FormattedNumberOnly).ToString(PointMeasureTask.CheckPointTen.z);
+
+        panel.AddControl(cdField);
+        panel.AddControl(cdFieldX);
+        panel.AddControl(cdFieldY);
+        panel.AddControl(cdFieldZ);
+
+        IGCStaticTextControl alField = UIFactory.CreateStaticTextControl();
+        IGCStaticTextControl alFieldX = UIFactory.CreateStaticTextControl();
+        IGCStaticTextControl alFieldY = UIFactory.CreateStaticTextControl();
+        IGCStaticTextControl alFieldZ = UIFactory.CreateStaticTextControl();
+        alField.StaticTextLabel = SCS900Strings.Lbl_Label_Dozer_AL_x_y_z;
+        alField.IsMultiLine = true;
+
+        // AL takes its coordinates from CheckPointFifteen. The left side uses points Twelve to
+        // Fifteen, and A is the last of them rather than the first.
+        alFieldX.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.FormattedNumberOnly).ToString(PointMeasureTask.CheckPointFifteen.x);
+        alFieldY.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.FormattedNumberOnly).ToString(PointMeasureTask.CheckPointFifteen.y);
+        alFieldZ.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.FormattedNumberOnly).ToString(PointMeasureTask.CheckPointFifteen.z);
+
+        panel.AddControl(alField);
+        panel.AddControl(alFieldX);
+        panel.AddControl(alFieldY);
+        panel.AddControl(alFieldZ);
+
+        IGCStaticTextControl blField = UIFactory.CreateStaticTextControl();
+        IGCStaticTextControl blFieldX = UIFactory.CreateStaticTextControl();
+        IGCStaticTextControl blFieldY = UIFactory.CreateStaticTextControl();
+        IGCStaticTextControl blFieldZ = UIFactory.CreateStaticTextControl();
+        blField.StaticTextLabel = SCS900Strings.Lbl_Label_Dozer_BL_x_y_z;
+        blField.IsMultiLine = true;
+
+        blFieldX.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.FormattedNumberOnly).ToString(PointMeasureTask.CheckPointTwelve.x);
+        blFieldY.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.FormattedNumberOnly).ToString(PointMeasureTask.CheckPointTwelve.y);
+        blFieldZ.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.FormattedNumberOnly).ToString(PointMeasureTask.CheckPointTwelve.z);
+
+        panel.AddControl(blField);
+        panel.AddControl(blFieldX);
+        panel.AddControl(blFieldY);
+        panel.AddControl(blFieldZ);
+
+        IGCStaticTextControl ccField = UIFactory.CreateStaticTextControl();
+        IGCStaticTextControl ccFieldX = UIFactory.CreateStaticTextControl();
+        IGCStaticTextControl ccFieldY = UIFactory.CreateStaticTextControl();
+        IGCStaticTextControl ccFieldZ = UIFactory.CreateStaticTextControl();
+        ccField.StaticTextLabel = SCS900Strings.Lbl_Label_Dozer_CL_x_y_z;
+        ccField.IsMultiLine = true;
+
+        ccFieldX.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.FormattedNumberOnly).ToString(PointMeasureTask.CheckPointThirteen.x);
+        ccFieldY.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.FormattedNumberOnly).ToString(PointMeasureTask.CheckPointThirteen.y);
+        ccFieldZ.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.FormattedNumberOnly).ToString(PointMeasureTask.CheckPointThirteen.z);
+
+        panel.AddControl(ccField);
+        panel.AddControl(ccFieldX);
+        panel.AddControl(ccFieldY);
+        panel.AddControl(ccFieldZ);
+
+        // The dc* names hold the DL point, which is CheckPointFourteen, in line with the label set
+        // below.
+        IGCStaticTextControl dcField = UIFactory.CreateStaticTextControl();
+        IGCStaticTextControl dcFieldX = UIFactory.CreateStaticTextControl();
+        IGCStaticTextControl dcFieldY = UIFactory.CreateStaticTextControl();
+        IGCStaticTextControl dcFieldZ = UIFactory.CreateStaticTextControl();
+        dcField.StaticTextLabel = SCS900Strings.Lbl_Label_Dozer_DL_x_y_z;
+        dcField.IsMultiLine = true;
+
+        dcFieldX.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.FormattedNumberOnly).ToString(PointMeasureTask.CheckPointFourteen.x);
+        dcFieldY.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.FormattedNumberOnly).ToString(PointMeasureTask.CheckPointFourteen.y);
+        dcFieldZ.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.FormattedNumberOnly).ToString(PointMeasureTask.CheckPointFourteen.z);
+
+        panel.AddControl(dcField);
+        panel.AddControl(dcFieldX);
+        panel.AddControl(dcFieldY);
+        panel.AddControl(dcFieldZ);
+
+        // Returning true reports that the panel was built. No step here can fail, because the
+        // method only reads existing values and creates display controls.
+        return true;
+    }
+
+    /// <summary>
+    /// Called when [action].
+
+    /// </summary>
+    /// <returns></returns>
+    protected override bool OnAction()
+    {
+        // The panel is read-only and holds nothing to check or save, so the action always returns
+        // true and the workflow can move on.
+        return true;
+    }
+}
