@@ -67,7 +67,7 @@ namespace MIME
 
 		public void SetCode(string name, MimeCode code)
 		{
-			mimeCodeTable.Add( name.ToLower() , code );
+			mimeCodeTable[ name.ToLower() ] = code;
 		}
 		public MimeCode GetCode(string name)
 		{

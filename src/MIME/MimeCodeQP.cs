@@ -77,6 +77,18 @@ namespace MIME
         }
 
         /// <summary>
+        /// QP 文字列 → バイト配列 変換
+        /// </summary>
+        /// <param name="s">入力文字列</param>
+        /// <returns>変換結果</returns>
+        public override byte[] DecodeToBytes(string s)
+        {
+            MemoryStream mem = new MemoryStream();
+            Q2Byte(mem, s);
+            return mem.ToArray();
+        }
+
+        /// <summary>
         /// 指定された文字が 16 進数を表す文字かどうかを判定する
         /// </summary>
         private bool IsHex(char chr)

@@ -1,0 +1,96 @@
+using System;
+using System.IO;
+using Brimeto.SCS900.Framework.Settings;
+using Brimeto.SCS900.Framework.Workflow;
+using Brimeto.SCS900.Framework.WorkflowArgs;
+using Brimeto.SCS900.UI;
+
+namespace Brimeto.SCS900.Data.DataManagement
+{
+	/// <summary>
+	/// The program's start: sets up the console host, registers the module's workflows and runs the
+	/// workflow prompt.
+	/// </summary>
+	public static class ModuleStart
+	{
+		public static int Main(string[] args)
+		{
+			string dataFolder = null;
+			string removableFolder = null;
+			for (int i = 0; i + 1 < args.Length; i += 2)
+			{
+				if (args[i] == "--data")
+					dataFolder = args[i + 1];
+				else if (args[i] == "--removable")
+					removableFolder = args[i + 1];
+			}
+			if (dataFolder == null)
+			{
+				Console.Error.WriteLine("usage: DataManagement.exe --data <folder> [--removable <folder>]");
+				return 2;
+			}
+
+			Start(dataFolder, removableFolder, Console.In, Console.Out);
+			Prompt(Console.In, Console.Out);
+			return 0;
+		}
+
+		/// <summary>
+		/// Opens the host settings kept in the data folder, creates the console UI and registers the
+		/// module's workflows.
+		/// </summary>
+		public static void Start(string dataFolder, string removableFolder, TextReader input, TextWriter output)
+		{
+			Directory.CreateDirectory(dataFolder);
+			HostSettings.Open(dataFolder);
+			WorkflowManager.Instance.UIFactory = new ConsoleUIFactory(input, output, dataFolder, removableFolder);
+
+			WorkflowManager manager = WorkflowManager.Instance;
+			manager.Register(typeof(EnterRootDataFolderWorkflow), () => new BaseWorkflowArgs());
+			manager.Register(typeof(SelectChoicesWorkflow), () => new SelectChoicesArgs(), WORKFLOW_TYPE.WTYPE_SELECTCHOICE);
+			manager.Register(typeof(SelectChoicesRadioButtonsWorkflow), () => new SelectChoicesArgs(),
+				WORKFLOW_TYPE.WF_SELECT_ONE_FROM_CHOICES_WORKFLOW, WORKFLOW_TYPE.Workflow_BoundaryChoices);
+			manager.Register(typeof(TestDataGridWorkflow), () => new BaseWorkflowArgs());
+			manager.Register(typeof(MeasureupDescriptionHelpWorkflow), () => new DescHelpArgs());
+		}
+
+		/// <summary>
+		/// The "workflow>" prompt: a workflow's class name or WORKFLOW_TYPE starts it, "list" lists
+		/// them, "quit" or the end of input ends.
+		/// </summary>
+		public static void Prompt(TextReader input, TextWriter output)
+		{
+			while (true)
+			{
+				output.Write("workflow> ");
+				string line = input.ReadLine();
+				if (line == null || line.Trim() == "quit")
+					return;
+				line = line.Trim();
+				if (line.Length == 0)
+					continue;
+				if (line == "list")
+				{
+					foreach (string name in WorkflowManager.Instance.Names)
+						output.WriteLine(name);
+					continue;
+				}
+
+				IWorkflow workflow = WorkflowManager.Instance.CreateWorkflow(line);
+				if (workflow == null)
+				{
+					output.WriteLine("unknown workflow: " + line);
+					continue;
+				}
+				try
+				{
+					output.WriteLine(workflow.Execute() ? "accepted" : "cancelled");
+				}
+				catch (Exception e)
+				{
+					output.WriteLine("Error: " + e.Message);
+				}
+			}
+		}
+	}
+}

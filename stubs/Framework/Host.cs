@@ -1,0 +1,73 @@
+// Stand-ins for the host's instrument driver and its kept settings. No instrument is connected;
+// the settings the host kept are plain "key=value" lines in a file in the data folder.
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+
+namespace Brimeto.SCS900.Driver.Instrument
+{
+	public class InstrumentsInterface
+	{
+		public static readonly InstrumentsInterface TheInstruments = new InstrumentsInterface();
+
+		public bool ConnectedToInstrument
+		{
+			get { return false; }
+		}
+
+		public bool IsBrimetoSSeriesInstrument()
+		{
+			return false;
+		}
+
+		public bool IsConnectionLost()
+		{
+			return false;
+		}
+	}
+}
+
+namespace Brimeto.SCS900.Framework.Settings
+{
+	/// <summary>The host's settings, kept in "host.settings" in the data folder.</summary>
+	public static class HostSettings
+	{
+		private static string s_File;
+		private static Dictionary<string, string> s_Values = new Dictionary<string, string>();
+
+		public static string DataFolder { get; private set; }
+
+		/// <summary>Reads back the settings kept in the data folder.</summary>
+		public static void Open(string dataFolder)
+		{
+			DataFolder = dataFolder;
+			s_File = Path.Combine(dataFolder, "host.settings");
+			s_Values = File.Exists(s_File)
+				? File.ReadAllLines(s_File).Where(l => l.Contains("=")).ToDictionary(l => l.Substring(0, l.IndexOf('=')), l => l.Substring(l.IndexOf('=') + 1))
+				: new Dictionary<string, string>();
+		}
+
+		public static string Get(string key, string defaultValue)
+		{
+			string value;
+			return s_Values.TryGetValue(key, out value) ? value : defaultValue;
+		}
+
+		public static void Set(string key, string value)
+		{
+			s_Values[key] = value;
+			if (s_File != null)
+				File.WriteAllLines(s_File, s_Values.Select(p => p.Key + "=" + p.Value));
+		}
+	}
+
+	public static class AllSiteSettings
+	{
+		/// <summary>The root data (project) folder; the data folder until one is set.</summary>
+		public static string ProjectPath
+		{
+			get { return HostSettings.Get("ProjectPath", HostSettings.DataFolder); }
+			set { HostSettings.Set("ProjectPath", value); }
+		}
+	}
+}

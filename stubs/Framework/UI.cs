@@ -1,0 +1,404 @@
+// Stand-in for the host's Brimeto.SCS900.UI panels and controls: the console UI of DESIGN.md.
+// A panel prints "== <workflow> / <panel>" and one line a control: "[n] <kind> <caption>: <value>".
+// Typed lines: "n text" sets a field or picks a choice, "n" clicks, toggles or empties a text field,
+// "" or "next" accepts,
+// "back", "cancel"; end of input cancels.
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using Brimeto.Notelib;
+
+namespace Brimeto.SCS900.UI
+{
+	public enum UIControlWidthType
+	{
+		Constant, CustomWidth, Default, Double, DoubleWidth, ExtraWide, Fill, FillRemainder, Full, Half,
+		LabelAutoWidthValueSharingRemainingSpace, LabelSharingEqualWidth, Large, Long, MEDIUM, NOLIMIT,
+		Neutral, OneColumn, OneQuarter, Percent50, Quadruple, SMALL, SameAsObjectControl, Short, Single,
+		Small, Wide
+	}
+
+	public enum MessageBoxType
+	{
+		OK, Information, Warning, Error, OKCancel, OkCancel, OkCancelQuestion, YesNo, MB_YESNO_RESULT_YES,
+		yesNoCancel, MB_YESNOCANCEL_RESULT_YES
+	}
+
+	public enum MessageBoxResultType
+	{
+		OK, Ok = OK, Cancel, Yes, YES = Yes, yes = Yes, No, NO = No, no = No
+	}
+
+	public interface IGCUIControl
+	{
+	}
+
+	public interface IGCExpandablePanel
+	{
+		void AddControl(IGCUIControl control);
+	}
+
+	public interface IGCLabeledControl : IGCUIControl
+	{
+		NLSmartString LabelText { get; set; }
+		UIControlWidthType ValueWidthType { get; set; }
+	}
+
+	public interface IGCStaticTextControl : IGCUIControl
+	{
+		NLSmartString StaticText { get; set; }
+		bool IsMultiLine { get; set; }
+		bool HasBorder { get; set; }
+		Color TextColor { get; set; }
+		Color BackColor { get; set; }
+	}
+
+	public interface IGCEditableTextControl : IGCLabeledControl
+	{
+		NLSmartString ValueText { get; set; }
+	}
+
+	public interface IGCListViewControl : IGCUIControl
+	{
+		void AddItem(object item);
+		IList<int> SelectedIndices { get; }
+	}
+
+	public interface IGCRadioButtonGroupControl : IGCUIControl
+	{
+		int AddRadioButton(object item);
+		object SelectedItem { get; }
+		int SelectedIndex { get; set; }
+	}
+
+	public interface IGCDataGrid : IGCUIControl
+	{
+		void AddTextColumn(NLSmartString header, string field);
+		void AddCheckBoxColumn(NLSmartString header, string field, string valueField);
+		object DataSource { get; set; }
+	}
+
+	public interface IGCUIFactory
+	{
+		string DefaultDataDirectory { get; }
+		List<string> GetRemovablePaths();
+		IGCStaticTextControl CreateStaticTextControl();
+		IGCEditableTextControl CreateEditableTextControl();
+		IGCListViewControl CreateSelectChoicesListControl();
+		IGCRadioButtonGroupControl CreateRadioButtonGroupControl();
+		IGCDataGrid CreateDataGrid();
+		MessageBoxResultType ShowMessageBox(NLSmartString text, MessageBoxType type);
+	}
+
+	/// <summary>What the user did with a shown panel.</summary>
+	public enum PanelAnswer
+	{
+		Next,
+		Back,
+		Cancel
+	}
+
+	/// <summary>
+	/// One control as the console shows it; a typed value or a click reaches it by its number.
+	/// </summary>
+	public abstract class ConsoleControl : IGCUIControl
+	{
+		public abstract string Kind { get; }
+		public NLSmartString LabelText { get; set; }
+		public UIControlWidthType ValueWidthType { get; set; }
+		public virtual string Value { get { return string.Empty; } }
+		public virtual IEnumerable<string> Lines { get { return Enumerable.Empty<string>(); } }
+
+		/// <summary>Takes a typed value; false when this control takes none.</summary>
+		public virtual bool Set(string text)
+		{
+			return false;
+		}
+
+		/// <summary>A click or toggle; false when this control takes none.</summary>
+		public virtual bool Click()
+		{
+			return false;
+		}
+
+		protected static int Pick(IList<object> items, string text)
+		{
+			int number;
+			if (int.TryParse(text, out number) && number >= 1 && number <= items.Count)
+				return number - 1;
+			for (int i = 0; i < items.Count; i++)
+				if (string.Equals(Show(items[i]), text, StringComparison.OrdinalIgnoreCase))
+					return i;
+			return -1;
+		}
+
+		protected static string Show(object item)
+		{
+			INLFormattableSmartString smart = item as INLFormattableSmartString;
+			return smart != null ? smart.ToSmartString().ToString() : Convert.ToString(item);
+		}
+
+		protected static IEnumerable<string> Choices(IList<object> items)
+		{
+			return items.Select((item, i) => string.Format("      {0}. {1}", i + 1, Show(item)));
+		}
+	}
+
+	public class ConsoleStaticText : ConsoleControl, IGCStaticTextControl
+	{
+		public override string Kind { get { return "text"; } }
+		public NLSmartString StaticText { get; set; }
+		public bool IsMultiLine { get; set; }
+		public bool HasBorder { get; set; }
+		public Color TextColor { get; set; }
+		public Color BackColor { get; set; }
+		public override string Value { get { return Convert.ToString(StaticText); } }
+	}
+
+	public class ConsoleEditableText : ConsoleControl, IGCEditableTextControl
+	{
+		public override string Kind { get { return "edit"; } }
+		public NLSmartString ValueText { get; set; }
+		public override string Value { get { return Convert.ToString(ValueText); } }
+
+		public override bool Set(string text)
+		{
+			ValueText = NLSmartString.FromFixedText(text);
+			return true;
+		}
+
+		public override bool Click()
+		{
+			return Set(string.Empty);
+		}
+	}
+
+	public class ConsoleList : ConsoleControl, IGCListViewControl
+	{
+		private readonly List<object> m_Items = new List<object>();
+		private readonly List<int> m_Selected = new List<int>();
+
+		public override string Kind { get { return "list"; } }
+		public IList<int> SelectedIndices { get { return m_Selected; } }
+		public override string Value { get { return string.Join(", ", m_Selected.Select(i => Show(m_Items[i]))); } }
+		public override IEnumerable<string> Lines { get { return Choices(m_Items); } }
+
+		public void AddItem(object item)
+		{
+			m_Items.Add(item);
+		}
+
+		public override bool Set(string text)
+		{
+			int index = Pick(m_Items, text);
+			if (index < 0)
+				return false;
+			m_Selected.Clear();
+			m_Selected.Add(index);
+			return true;
+		}
+	}
+
+	public class ConsoleRadioGroup : ConsoleControl, IGCRadioButtonGroupControl
+	{
+		private readonly List<object> m_Items = new List<object>();
+
+		public override string Kind { get { return "radio"; } }
+		public int SelectedIndex { get; set; } = -1;
+		public object SelectedItem { get { return SelectedIndex >= 0 && SelectedIndex < m_Items.Count ? m_Items[SelectedIndex] : null; } }
+		public override string Value { get { return SelectedItem == null ? string.Empty : Show(SelectedItem); } }
+		public override IEnumerable<string> Lines { get { return Choices(m_Items); } }
+
+		public int AddRadioButton(object item)
+		{
+			m_Items.Add(item);
+			return m_Items.Count - 1;
+		}
+
+		public override bool Set(string text)
+		{
+			int index = Pick(m_Items, text);
+			if (index < 0)
+				return false;
+			SelectedIndex = index;
+			return true;
+		}
+	}
+
+	public class ConsoleDataGrid : ConsoleControl, IGCDataGrid
+	{
+		private readonly List<KeyValuePair<string, string>> m_Columns = new List<KeyValuePair<string, string>>();
+		private readonly List<string> m_CheckBoxFields = new List<string>();
+
+		public override string Kind { get { return "grid"; } }
+		public object DataSource { get; set; }
+
+		public void AddTextColumn(NLSmartString header, string field)
+		{
+			m_Columns.Add(new KeyValuePair<string, string>(header.ToString(), field));
+		}
+
+		public void AddCheckBoxColumn(NLSmartString header, string field, string valueField)
+		{
+			m_Columns.Add(new KeyValuePair<string, string>(header.ToString(), valueField));
+			m_CheckBoxFields.Add(valueField);
+		}
+
+		public override string Value
+		{
+			get
+			{
+				DataTable table = DataSource as DataTable;
+				return string.Format("{0} rows", table == null ? 0 : table.Rows.Count);
+			}
+		}
+
+		private string Cell(object value, string field)
+		{
+			if (m_CheckBoxFields.Contains(field))
+				return Convert.ToInt32(value) != 0 ? "[x]" : "[ ]";
+			return Convert.ToString(value);
+		}
+
+		public override IEnumerable<string> Lines
+		{
+			get
+			{
+				DataTable table = DataSource as DataTable;
+				if (table == null)
+					yield break;
+				yield return "      " + string.Join(" | ", m_Columns.Select(c => c.Key));
+				foreach (DataRow row in table.Rows)
+					yield return "      " + string.Join(" | ", m_Columns.Select(c => Cell(row[c.Value], c.Value)));
+			}
+		}
+	}
+
+	public class ConsolePanel : IGCExpandablePanel
+	{
+		public readonly List<ConsoleControl> Controls = new List<ConsoleControl>();
+
+		public void AddControl(IGCUIControl control)
+		{
+			Controls.Add((ConsoleControl)control);
+		}
+	}
+
+	/// <summary>
+	/// The console UI factory: makes the controls, shows panels and messages, and reads the answers.
+	/// </summary>
+	public class ConsoleUIFactory : IGCUIFactory
+	{
+		private readonly TextReader m_In;
+		private readonly TextWriter m_Out;
+		private readonly string m_RemovableFolder;
+
+		public ConsoleUIFactory(TextReader input, TextWriter output, string dataFolder, string removableFolder)
+		{
+			m_In = input;
+			m_Out = output;
+			DefaultDataDirectory = dataFolder;
+			m_RemovableFolder = removableFolder;
+		}
+
+		public string DefaultDataDirectory { get; private set; }
+
+		public List<string> GetRemovablePaths()
+		{
+			List<string> paths = new List<string>();
+			if (!string.IsNullOrEmpty(m_RemovableFolder) && Directory.Exists(m_RemovableFolder))
+				paths.Add(m_RemovableFolder);
+			return paths;
+		}
+
+		public IGCStaticTextControl CreateStaticTextControl() { return new ConsoleStaticText(); }
+		public IGCEditableTextControl CreateEditableTextControl() { return new ConsoleEditableText(); }
+		public IGCListViewControl CreateSelectChoicesListControl() { return new ConsoleList(); }
+		public IGCRadioButtonGroupControl CreateRadioButtonGroupControl() { return new ConsoleRadioGroup(); }
+		public IGCDataGrid CreateDataGrid() { return new ConsoleDataGrid(); }
+
+		/// <summary>Prints the message and its buttons and reads the answer; the end of input cancels.</summary>
+		public MessageBoxResultType ShowMessageBox(NLSmartString text, MessageBoxType type)
+		{
+			MessageBoxResultType[] buttons;
+			if (type < MessageBoxType.OKCancel)
+				buttons = new[] { MessageBoxResultType.OK };
+			else if (type < MessageBoxType.YesNo)
+				buttons = new[] { MessageBoxResultType.OK, MessageBoxResultType.Cancel };
+			else if (type < MessageBoxType.yesNoCancel)
+				buttons = new[] { MessageBoxResultType.Yes, MessageBoxResultType.No };
+			else
+				buttons = new[] { MessageBoxResultType.Yes, MessageBoxResultType.No, MessageBoxResultType.Cancel };
+			WriteLine("message: " + text);
+			WriteLine("buttons: " + string.Join(", ", buttons.Select(b => b.ToString().ToLower())));
+			while (true)
+			{
+				string line = ReadLine();
+				if (line == null)
+					return buttons.Contains(MessageBoxResultType.Cancel) ? MessageBoxResultType.Cancel : buttons.Last();
+				foreach (MessageBoxResultType button in buttons)
+					if (string.Equals(button.ToString(), line.Trim(), StringComparison.OrdinalIgnoreCase))
+						return button;
+				WriteLine("?");
+			}
+		}
+
+		public string ReadLine()
+		{
+			return m_In.ReadLine();
+		}
+
+		public void WriteLine(string text)
+		{
+			m_Out.WriteLine(text);
+		}
+
+		private void ShowControl(int number, ConsoleControl control)
+		{
+			string caption = Convert.ToString(control.LabelText);
+			WriteLine(string.Format("[{0}] {1}{2}: {3}", number, control.Kind, caption.Length > 0 ? " " + caption : string.Empty, control.Value));
+			foreach (string line in control.Lines)
+				WriteLine(line);
+		}
+
+		/// <summary>Shows a panel and reads typed lines until it is accepted, backed out of or cancelled.</summary>
+		public PanelAnswer ShowPanel(string workflowName, string panelTitle, ConsolePanel panel, bool okShown, string buttons)
+		{
+			WriteLine(string.Format("== {0} / {1}", workflowName, panelTitle));
+			for (int i = 0; i < panel.Controls.Count; i++)
+				ShowControl(i + 1, panel.Controls[i]);
+			if (buttons != null)
+				WriteLine("buttons: " + buttons);
+			while (true)
+			{
+				string line = ReadLine();
+				if (line == null)
+					return PanelAnswer.Cancel;
+				line = line.Trim();
+				if ((line.Length == 0 || line == "next") && okShown)
+					return PanelAnswer.Next;
+				if (line == "back")
+					return PanelAnswer.Back;
+				if (line == "cancel")
+					return PanelAnswer.Cancel;
+
+				int space = line.IndexOf(' ');
+				int number;
+				if (!int.TryParse(space < 0 ? line : line.Substring(0, space), out number) || number < 1 || number > panel.Controls.Count)
+				{
+					WriteLine("?");
+					continue;
+				}
+				ConsoleControl control = panel.Controls[number - 1];
+				bool taken = space < 0 ? control.Click() : control.Set(line.Substring(space + 1).Trim());
+				if (taken)
+					ShowControl(number, control);
+				else
+					WriteLine("?");
+			}
+		}
+	}
+}

@@ -1,0 +1,419 @@
+// Stand-in for the host's workflow engine (Brimeto.SCS900.Framework.Workflow): workflows of panel
+// tasks joined by links, shown through the console UI. A task is validated, then its action runs; the
+// final task's command and the workflow's accept end the workflow; a cancelled workflow does nothing.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using Brimeto.Notelib;
+using Brimeto.SCS900.UI;
+
+namespace Brimeto.SCS900.Framework.Workflow
+{
+	public enum WORKFLOW_TYPE
+	{
+		ABM_REFLECTORLESS, ANB, ANB_AVG, CHANGE_TARGET, CHANGE_TARGET_TYPE_WORKFLOW, CHANGE_TARGET_WORKFLOW,
+		COMPASS_RULE, CONFIGURE, CS900_INSTRUMENT_CONFIGURATION, ChangeTarget, DOZER_SELECTION_CHANGE_TARGET,
+		DR_AVERAGE_MEASURE, DR_MEASURE, DR_MEASUREMENT, DR_TARGET_WORKFLOW, DirectReflexAverageMeasure,
+		DirectReflexMeasure, EXCAVATOR_SELECTION_CHANGE_TARGET, GCW_REF_LINE_SETTING, GeneralReport,
+		INSTRUMENT_WIZARD, InstrumentCalibration, Login, MAP_SELECT_ACTIVE_ALIGNMENT,
+		MEASUREUP_TARGETTYPE_SELECTION, MEAS_INTERVALS_HELP, MeasureDRMultipleObservations,
+		MeasureDRSingleObservation, MeasureUp_Options, PointManager, SCS700, SITE_SELECT_LOCATION_FILE,
+		SOFT_KBD_WORKFLOW, STYLEGUIDELIST_CLICK, Sec_MTCalibrationFlow, SetupInstrumentTarget,
+		TARGET_TYPES_WORKFLOW, TapHoldStakeMarking, WF_ANTENNA_HEIGHT, WF_CHANGE_TARGET,
+		WF_CREATE_BOUNDARY_WORKFLOW, WF_CREATE_DESIGN_FILE, WF_INPUT_MEASURE_RESULT_VIEW, WF_MEASURE_HEIGHT,
+		WF_SELECT_BOUNDARY_WORKFLOW, WF_SELECT_FILE, WF_SELECT_ONE_FROM_CHOICES_WORKFLOW,
+		WF_SETTING_STAKE_MARKING_PARAMETERS, WF_SET_CHOOSE_DIRECTION_WORKFLOW, WF_SHOW_STAKE_MARKING_DIAGRAM,
+		WF_SelectFileDialog, WF_SelectFolderDialog, WF_TARGET_HEIGHT, WORKFLOW_ADD_POINT, WORKFLOW_CHANGE_CS,
+		WORKFLOW_CHECKLIST, WORKFLOW_FILE_SELECT, WORKFLOW_TOPOGRAPHY_DAMPING, WORKFLOW_TOPOGRAPHY_TS_AVERAGING,
+		WORKFLOW_TOPOGRAPHY_TS_MEASURE, WORKFLOW_TYPE_SELECT_OPEN_OR_SAVE_FILE, WTYPE_CHECKBOUNDARY,
+		WTYPE_SELECTCHOICE, WT_VERITY, Workflow_BoundaryChoices, eJobSetTargetPage, eLAutoMeasureScannerLDRRound,
+		eLDRMeasurement, eLSearchPrism, eTaskMeasurePoint
+	}
+
+	public enum WORKFLOW_EXTERNAL_TASK_TYPE
+	{
+		PCCMap, VALIDATE_MAIN_TASK, WF_EXTERNAL_TASK_COLOR_BOUNDARY
+	}
+
+	public delegate bool ConditionChecker();
+
+	public interface IWorkflowArgs
+	{
+		object GetData(string key);
+		void SetData(string key, object value);
+		Func<object, bool> GetExternalTask(WORKFLOW_EXTERNAL_TASK_TYPE type);
+	}
+
+	/// <summary>Workflow data kept by key.</summary>
+	public class BaseWorkflowArgs : IWorkflowArgs
+	{
+		private readonly Dictionary<string, object> m_Data = new Dictionary<string, object>();
+		private readonly Dictionary<string, Type> m_DataTypes = new Dictionary<string, Type>();
+		private readonly Dictionary<WORKFLOW_EXTERNAL_TASK_TYPE, Func<object, bool>> m_ExternalTasks = new Dictionary<WORKFLOW_EXTERNAL_TASK_TYPE, Func<object, bool>>();
+
+		public void AddDataType(string key, Type type)
+		{
+			m_DataTypes[key] = type;
+		}
+
+		public object GetData(string key)
+		{
+			object value;
+			return m_Data.TryGetValue(key, out value) ? value : null;
+		}
+
+		public void SetData(string key, object value)
+		{
+			Type type;
+			if (value != null && m_DataTypes.TryGetValue(key, out type) && !type.IsInstanceOfType(value))
+				throw new ArgumentException(key);
+			m_Data[key] = value;
+		}
+
+		public void SetExternalTask(WORKFLOW_EXTERNAL_TASK_TYPE type, Func<object, bool> task)
+		{
+			m_ExternalTasks[type] = task;
+		}
+
+		public Func<object, bool> GetExternalTask(WORKFLOW_EXTERNAL_TASK_TYPE type)
+		{
+			Func<object, bool> task;
+			return m_ExternalTasks.TryGetValue(type, out task) ? task : null;
+		}
+	}
+
+	public interface IWorkflow
+	{
+		IWorkflowArgs Args { get; }
+		NLSmartString WorkflowName { get; }
+		bool Execute();
+	}
+
+	/// <summary>
+	/// The registry of workflow classes: created by WORKFLOW_TYPE or by class name.
+	/// </summary>
+	public class WorkflowManager
+	{
+		private class Entry
+		{
+			public Type WorkflowClass;
+			public Func<IWorkflowArgs> CreateArgs;
+		}
+
+		private readonly Dictionary<string, Entry> m_ByName = new Dictionary<string, Entry>(StringComparer.OrdinalIgnoreCase);
+
+		public static readonly WorkflowManager Instance = new WorkflowManager();
+
+		/// <summary>The console UI that the workflows are shown through.</summary>
+		public ConsoleUIFactory UIFactory { get; set; }
+
+		public IEnumerable<string> Names
+		{
+			get { return m_ByName.Keys.OrderBy(name => name); }
+		}
+
+		public void Register(Type workflowClass, Func<IWorkflowArgs> createArgs, params WORKFLOW_TYPE[] types)
+		{
+			Entry entry = new Entry { WorkflowClass = workflowClass, CreateArgs = createArgs };
+			m_ByName[workflowClass.Name] = entry;
+			foreach (WORKFLOW_TYPE type in types)
+				m_ByName[type.ToString()] = entry;
+		}
+
+		/// <summary>The workflow registered under the name, or null.</summary>
+		public IWorkflow CreateWorkflow(string name)
+		{
+			Entry entry;
+			if (!m_ByName.TryGetValue(name, out entry))
+				return null;
+			return (IWorkflow)Activator.CreateInstance(entry.WorkflowClass, entry.CreateArgs());
+		}
+
+		public IWorkflow CreateWorkflow(WORKFLOW_TYPE type)
+		{
+			return CreateWorkflow(type.ToString());
+		}
+	}
+
+	public abstract class WorkflowPanelTask
+	{
+		private ConsolePanel m_Panel;
+		private bool m_OkButtonShown = true;
+		private NLSmartString m_CancelButtonText;
+
+		protected WorkflowPanelTask(IWorkflowArgs args)
+		{
+			Args = args;
+		}
+
+		public IWorkflowArgs Args { get; private set; }
+
+		public virtual NLSmartString TaskName
+		{
+			get { return NLSmartString.FromFixedText(GetType().Name); }
+		}
+
+		protected virtual bool OnCreatePanel(IGCExpandablePanel panel, IGCUIFactory UIFactory)
+		{
+			return true;
+		}
+
+		protected virtual bool OnValidateData(out NLSmartString errorMsg)
+		{
+			errorMsg = null;
+			return true;
+		}
+
+		protected virtual bool OnAction()
+		{
+			return true;
+		}
+
+		protected void SetCancelButtonText(NLSmartString text)
+		{
+			m_CancelButtonText = text;
+		}
+
+		protected void ShowOkButton(bool show)
+		{
+			m_OkButtonShown = show;
+		}
+
+		protected bool ExecuteWorkflow(IWorkflow workflow)
+		{
+			return workflow != null && workflow.Execute();
+		}
+
+		protected MessageBoxResultType ShowMessageBox(NLSmartString text, MessageBoxType type)
+		{
+			return WorkflowManager.Instance.UIFactory.ShowMessageBox(text, type);
+		}
+
+		/// <summary>Shows the task's panel (made on its first showing) and returns what the user did.</summary>
+		internal PanelAnswer Show(NLSmartString workflowName, ConsoleUIFactory ui)
+		{
+			if (m_Panel == null)
+			{
+				m_Panel = new ConsolePanel();
+				OnCreatePanel(m_Panel, ui);
+			}
+			string buttons = m_CancelButtonText == null ? null : (m_OkButtonShown ? "next, " : string.Empty) + "cancel (" + m_CancelButtonText + ")";
+			return ui.ShowPanel(Convert.ToString(workflowName), Convert.ToString(TaskName), m_Panel, m_OkButtonShown, buttons);
+		}
+
+		internal bool Accept(ConsoleUIFactory ui)
+		{
+			NLSmartString errorMsg;
+			if (!OnValidateData(out errorMsg))
+			{
+				ui.WriteLine("Error: " + errorMsg);
+				return false;
+			}
+			return OnAction();
+		}
+	}
+
+	public abstract class PanelBasedWorkflow : IWorkflow
+	{
+		private class TaskLink
+		{
+			public WorkflowPanelTask From;
+			public ConditionChecker Condition;
+			public WorkflowPanelTask To;
+		}
+
+		private readonly List<TaskLink> m_Links = new List<TaskLink>();
+		private WorkflowPanelTask m_InitialTask;
+		private WorkflowPanelTask m_FinalTask;
+
+		protected PanelBasedWorkflow(IWorkflowArgs args)
+		{
+			Args = args;
+		}
+
+		public IWorkflowArgs Args { get; private set; }
+
+		public virtual NLSmartString WorkflowName
+		{
+			get { return NLSmartString.FromFixedText(GetType().Name); }
+		}
+
+		protected void AddInitialTask(WorkflowPanelTask task)
+		{
+			m_InitialTask = task;
+		}
+
+		protected void SetFinalTask(WorkflowPanelTask task)
+		{
+			m_FinalTask = task;
+		}
+
+		protected void AddTaskLink(WorkflowPanelTask from, WorkflowPanelTask to)
+		{
+			AddTaskLink(from, null, to);
+		}
+
+		protected void AddTaskLink(WorkflowPanelTask from, ConditionChecker condition, WorkflowPanelTask to)
+		{
+			m_Links.Add(new TaskLink { From = from, Condition = condition, To = to });
+		}
+
+		protected bool ExecuteWorkflow(IWorkflow workflow)
+		{
+			return workflow != null && workflow.Execute();
+		}
+
+		protected virtual void OnRightfunctionKey(object sender, EventArgs args)
+		{
+		}
+
+		protected virtual WorkflowCommand OnCreateInitialCommand(WorkflowPanelTask task)
+		{
+			return null;
+		}
+
+		protected virtual bool OnWorkflowAccept()
+		{
+			return true;
+		}
+
+		protected virtual bool OnWorkflowCancel()
+		{
+			return true;
+		}
+
+		/// <summary>The first linked task whose condition holds, or null.</summary>
+		private WorkflowPanelTask NextTask(WorkflowPanelTask task)
+		{
+			TaskLink link = m_Links.FirstOrDefault(l => l.From == task && (l.Condition == null || l.Condition()));
+			return link == null ? null : link.To;
+		}
+
+		/// <summary>Runs the tasks in their link order; true when the workflow is accepted.</summary>
+		public bool Execute()
+		{
+			ConsoleUIFactory ui = WorkflowManager.Instance.UIFactory;
+			WorkflowCommand initialCommand = OnCreateInitialCommand(m_InitialTask);
+			if (initialCommand != null && !initialCommand.Run())
+			{
+				OnWorkflowCancel();
+				return false;
+			}
+
+			Stack<WorkflowPanelTask> shown = new Stack<WorkflowPanelTask>();
+			WorkflowPanelTask task = m_InitialTask;
+			while (true)
+			{
+				PanelAnswer answer = task.Show(WorkflowName, ui);
+				if (answer == PanelAnswer.Cancel)
+				{
+					OnWorkflowCancel();
+					return false;
+				}
+				if (answer == PanelAnswer.Back)
+				{
+					if (shown.Count > 0)
+						task = shown.Pop();
+					continue;
+				}
+				if (!task.Accept(ui))
+					continue;
+				WorkflowPanelTask next = task == m_FinalTask ? null : NextTask(task);
+				if (next == null)
+				{
+					if (OnWorkflowAccept())
+						return true;
+					continue;
+				}
+				shown.Push(task);
+				task = next;
+			}
+		}
+	}
+
+	public abstract class SingleTaskWorkflow : PanelBasedWorkflow
+	{
+		protected SingleTaskWorkflow(IWorkflowArgs args, WorkflowPanelTask task) : base(args)
+		{
+			AddInitialTask(task);
+			SetFinalTask(task);
+		}
+	}
+
+	public abstract class WorkflowCommand
+	{
+		protected WorkflowCommand(WorkflowPanelTask task)
+		{
+			Task = task;
+		}
+
+		public WorkflowPanelTask Task { get; private set; }
+
+		public virtual bool IsCancelEnabled
+		{
+			get { return false; }
+		}
+
+		protected virtual bool OnStart()
+		{
+			return true;
+		}
+
+		protected abstract bool OnExecute();
+
+		protected virtual bool OnFinish()
+		{
+			return true;
+		}
+
+		protected virtual bool OnCancel()
+		{
+			return true;
+		}
+
+		protected void UpdateWaitMessageBox(NLSmartString message)
+		{
+			WorkflowManager.Instance.UIFactory.WriteLine("wait: " + message);
+		}
+
+		/// <summary>Runs the work of OnExecute; the asynchronous command runs it on a worker thread.</summary>
+		protected virtual bool Execute()
+		{
+			return OnExecute();
+		}
+
+		/// <summary>Starts, executes and finishes the command; true when it succeeded.</summary>
+		public bool Run()
+		{
+			if (!OnStart())
+				return false;
+			bool executed = Execute();
+			return OnFinish() && executed;
+		}
+	}
+
+	public abstract class SynchronousCommand : WorkflowCommand
+	{
+		protected SynchronousCommand(WorkflowPanelTask task) : base(task)
+		{
+		}
+	}
+
+	/// <summary>A command whose work runs on a worker thread while a wait message is shown.</summary>
+	public abstract class AsynchronousCommand : WorkflowCommand
+	{
+		protected AsynchronousCommand(WorkflowPanelTask task) : base(task)
+		{
+		}
+
+		protected override bool Execute()
+		{
+			bool executed = false;
+			Thread worker = new Thread(() => executed = OnExecute());
+			worker.Start();
+			worker.Join();
+			return executed;
+		}
+	}
+}
