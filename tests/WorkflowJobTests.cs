@@ -17,8 +17,9 @@ public class WorkflowJobTests
 
 		Assert.True(Directory.Exists(folder));
 		Assert.Contains("accepted", session.Output);
-		session.Start(new string[0]);
-		Assert.Equal(folder, AllSiteSettings.ProjectPath);
+		int firstStart = session.Output.Length;
+		session.Run("EnterRootDataFolderWorkflow", "cancel", "quit");
+		Assert.Contains("edit Lbl_DirectoryName: " + folder, session.Output.Substring(firstStart));
 	}
 
 	[Fact]

@@ -10,6 +10,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using Brimeto.Notelib;
+using Brimeto.SCS900.Framework.Settings;
 
 namespace Brimeto.SCS900.UI
 {
@@ -296,15 +297,18 @@ namespace Brimeto.SCS900.UI
 		private readonly TextWriter m_Out;
 		private readonly string m_RemovableFolder;
 
-		public ConsoleUIFactory(TextReader input, TextWriter output, string dataFolder, string removableFolder)
+		public ConsoleUIFactory(TextReader input, TextWriter output, string removableFolder)
 		{
 			m_In = input;
 			m_Out = output;
-			DefaultDataDirectory = dataFolder;
 			m_RemovableFolder = removableFolder;
 		}
 
-		public string DefaultDataDirectory { get; private set; }
+		/// <summary>The project path that the host keeps.</summary>
+		public string DefaultDataDirectory
+		{
+			get { return AllSiteSettings.ProjectPath; }
+		}
 
 		public List<string> GetRemovablePaths()
 		{

@@ -43,7 +43,7 @@ namespace Brimeto.SCS900.Data.DataManagement
 		{
 			Directory.CreateDirectory(dataFolder);
 			HostSettings.Open(dataFolder);
-			WorkflowManager.Instance.UIFactory = new ConsoleUIFactory(input, output, dataFolder, removableFolder);
+			WorkflowManager.Instance.UIFactory = new ConsoleUIFactory(input, output, removableFolder);
 
 			WorkflowManager manager = WorkflowManager.Instance;
 			manager.Register(typeof(EnterRootDataFolderWorkflow), () => new BaseWorkflowArgs());
