@@ -76,19 +76,17 @@ namespace Brimeto.SCS900.Data.DataManagement
 					continue;
 				}
 
-				IWorkflow workflow = WorkflowManager.Instance.CreateWorkflow(line);
-				if (workflow == null)
-				{
-					output.WriteLine("unknown workflow: " + line);
-					continue;
-				}
 				try
 				{
-					output.WriteLine(workflow.Execute() ? "accepted" : "cancelled");
+					IWorkflow workflow = WorkflowManager.Instance.CreateWorkflow(line);
+					if (workflow == null)
+						output.WriteLine("unknown workflow: " + line);
+					else
+						output.WriteLine(workflow.Execute() ? "accepted" : "cancelled");
 				}
 				catch (Exception e)
 				{
-					output.WriteLine("Error: " + e.Message);
+					output.WriteLine("Error: " + (e.InnerException ?? e).Message);
 				}
 			}
 		}
