@@ -86,7 +86,6 @@ namespace Brimeto.SCS900.Framework.Workflow
 	public interface IWorkflow
 	{
 		IWorkflowArgs Args { get; }
-		NLSmartString WorkflowName { get; }
 		bool Execute();
 	}
 
