@@ -1,5 +1,6 @@
 using Brimeto.SCS900.UI;
 using Brimeto.SCS900.Data.DataManagement;
+using Brimeto.SCS900.Resources;
 
 internal class TaskLogWriter : System.IDisposable {
     private string filePath;
@@ -111,7 +112,7 @@ internal class TaskLogWriter : System.IDisposable {
             }
             foreach (TaskSectionRecord item in aSection.Entries)
             {
-                Writer.WriteLine(Brimeto.SCS900.Resources.Strings.mRTKInContinScanSt, aSection.SectionName, item.Time, item.Key, item.Value);
+                Writer.WriteLine(Strings.mRTKInContinScanSt, aSection.SectionName, item.Name, item.ObsGId, item.Comments);
             }
 
             if (du != null)
@@ -119,7 +120,7 @@ internal class TaskLogWriter : System.IDisposable {
                 GCDocumentManager.Instance.Application.LanguageController.SwitchLanguage(du, false);
 
             }
-            Writer.WriteLine(Brimeto.SCS900.Resources.Strings.mLoadPointMg);
+            Writer.WriteLine(Strings.mLoadPointMg);
             Writer.Flush();
         }
         return true;

@@ -15,6 +15,12 @@ namespace Brimeto.SCS900.Driver.Instrument
 			get { return false; }
 		}
 
+		/// <summary>The target height of the instrument; none is connected.</summary>
+		public double HR
+		{
+			get { return -9.99e27; }
+		}
+
 		public bool IsBrimetoSSeriesInstrument()
 		{
 			return false;
@@ -61,6 +67,28 @@ namespace Brimeto.SCS900.Framework.Settings
 		}
 	}
 
+	/// <summary>The open site, as the host keeps it.</summary>
+	public class SiteSettings
+	{
+		public static readonly SiteSettings Instance = new SiteSettings();
+
+		public string SiteName
+		{
+			get { return HostSettings.Get("SiteName", string.Empty); }
+		}
+
+		public void SetSiteName(string name)
+		{
+			HostSettings.Set("SiteName", name);
+		}
+	}
+
+	/// <summary>File extensions of the host's settings files.</summary>
+	public static class SCS900Settings
+	{
+		public const string sCLExt2 = ".cl2";
+	}
+
 	public static class AllSiteSettings
 	{
 		/// <summary>The root data (project) folder; the data folder until one is set.</summary>
@@ -68,6 +96,56 @@ namespace Brimeto.SCS900.Framework.Settings
 		{
 			get { return HostSettings.Get("ProjectPath", HostSettings.DataFolder); }
 			set { HostSettings.Set("ProjectPath", value); }
+		}
+	}
+}
+
+namespace Brimeto.SCS900.Driver.GPS
+{
+	/// <summary>The GNSS receiver driver: no receiver is connected.</summary>
+	public class GPSInterface
+	{
+		public static readonly GPSInterface TheReceivers = new GPSInterface();
+
+		public bool IsReceiverConnected()
+		{
+			return false;
+		}
+	}
+}
+
+namespace Brimeto.SCS900.Framework.Position
+{
+	public enum MEASUREMODE
+	{
+		Static_GPS, Walking_GPS, Driving_GPS, DrivingManual_GPS, Occupation
+	}
+}
+
+namespace Brimeto.SCS900.Resources.PreserviceContract
+{
+	public static class VCLocateEngineOption
+	{
+		public const string STR_DC_OPTION_NAME = "DC";
+	}
+}
+
+namespace Brimeto.SCS900.BlueBerryTask
+{
+	/// <summary>Gives out the ids that resources are locked by.</summary>
+	public class BlueBerryReourceManager
+	{
+		private static readonly BlueBerryReourceManager s_Instance = new BlueBerryReourceManager();
+		private int m_LastId;
+
+		public static BlueBerryReourceManager GetInstance()
+		{
+			return s_Instance;
+		}
+
+		public uint GetNewResourceID()
+		{
+			return (uint)System.Threading.Interlocked.Increment(ref m_LastId);
 		}
 	}
 }

@@ -1,4 +1,5 @@
 // Stand-in for the host's Brimeto.Notelib smart strings: a smart string here is plain text.
+using System;
 
 namespace Brimeto.Notelib
 {
@@ -26,6 +27,11 @@ namespace Brimeto.Notelib
 			return new NLFixedTextSmartString(text);
 		}
 
+		public static NLFixedTextSmartString From(object value)
+		{
+			return new NLFixedTextSmartString(Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture));
+		}
+
 		public static bool IsNullOrEmpty(NLSmartString value)
 		{
 			return value == null || value.IsEmpty();
@@ -41,6 +47,12 @@ namespace Brimeto.Notelib
 			return this;
 		}
 
+		/// <summary>The text in the program's first language (the stand-in has one).</summary>
+		public string ToUSEnglish()
+		{
+			return m_Text;
+		}
+
 		public override string ToString()
 		{
 			return m_Text;
@@ -49,6 +61,21 @@ namespace Brimeto.Notelib
 		public static implicit operator NLSmartString(string text)
 		{
 			return FromFixedText(text);
+		}
+	}
+
+	/// <summary>Texts of the string resources by key, in one culture.</summary>
+	public static class NLResourceSmartString
+	{
+		public static string ResourceCulture
+		{
+			get { return "en-US"; }
+		}
+
+		/// <summary>A resource's text is its key.</summary>
+		public static string GetString(string key, string culture)
+		{
+			return key;
 		}
 	}
 

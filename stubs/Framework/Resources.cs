@@ -855,4 +855,12 @@ namespace Brimeto.SCS900.Resources
 		public static Bitmap VAboomThirdCAL { get { return Blank(); } }
 		public static Bitmap stakemarking_parameters { get { return Blank(); } }
 	}
+
+	/// <summary>The host's plain resource strings: each is its name; a format takes its arguments in brackets.</summary>
+	public static class Strings
+	{
+		public const string Log_VCLServer = "Log_VCLServer";
+		public const string mRTKInContinScanSt = "mRTKInContinScanSt({0}, {1}, {2}, {3})";
+		public const string mLoadPointMg = "mLoadPointMg";
+	}
 }

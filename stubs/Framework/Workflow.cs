@@ -1,11 +1,15 @@
 // Stand-in for the host's workflow engine (Brimeto.SCS900.Framework.Workflow): workflows of panel
 // tasks joined by links, shown through the console UI. A task is validated, then its action runs; the
 // final task's command and the workflow's accept end the workflow; a cancelled workflow does nothing.
+// A Param is a setting the host keeps (in host.settings): set by the tasks, read by name.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Threading;
 using Brimeto.Notelib;
+using Brimeto.SCS900.Framework.Converter;
+using Brimeto.SCS900.Framework.Settings;
 using Brimeto.SCS900.UI;
 
 namespace Brimeto.SCS900.Framework.Workflow
@@ -43,6 +47,81 @@ namespace Brimeto.SCS900.Framework.Workflow
 		object GetData(string key);
 		void SetData(string key, object value);
 		Func<object, bool> GetExternalTask(WORKFLOW_EXTERNAL_TASK_TYPE type);
+	}
+
+	/// <summary>
+	/// A setting kept by the host under its name, as text: read as a number, a flag, or (with a
+	/// formatter) a distance with its unit.
+	/// </summary>
+	public class Param
+	{
+		private readonly string m_Name;
+		private readonly string m_Default;
+
+		public Param(string name, object defaultValue, IDoubleFormatter formatter = null)
+		{
+			m_Name = name;
+			m_Default = Convert.ToString(defaultValue, CultureInfo.InvariantCulture);
+			Formatter = formatter;
+		}
+
+		public IDoubleFormatter Formatter { get; private set; }
+
+		public NLSmartString Value
+		{
+			get { return NLSmartString.FromFixedText(StringValue); }
+		}
+
+		public string StringValue
+		{
+			get { return HostSettings.Get(m_Name, m_Default); }
+		}
+
+		/// <summary>True when the setting holds a value.</summary>
+		public bool IsValid
+		{
+			get { return !string.IsNullOrEmpty(StringValue); }
+		}
+
+		public double DoubleValue
+		{
+			get { return double.Parse(StringValue, CultureInfo.InvariantCulture); }
+		}
+
+		public int IntValue
+		{
+			get
+			{
+				int value;
+				return int.TryParse(StringValue, out value) ? value : (int)DoubleValue;
+			}
+		}
+
+		public bool BoolValue
+		{
+			get { return StringValue == "1" || string.Equals(StringValue, bool.TrueString, StringComparison.OrdinalIgnoreCase); }
+		}
+
+		public void SetBoolValue(bool value)
+		{
+			HostSettings.Set(m_Name, value ? "1" : "0");
+		}
+	}
+
+	/// <summary>Sets the params of an args class from outside its workflow.</summary>
+	public class WorkflowArgsQuickModifier
+	{
+		public WorkflowArgsQuickModifier(Type argsType)
+		{
+			ArgsType = argsType;
+		}
+
+		public Type ArgsType { get; private set; }
+
+		public void SetBoolValue(Param param, bool value)
+		{
+			param.SetBoolValue(value);
+		}
 	}
 
 	/// <summary>Workflow data kept by key.</summary>
@@ -127,6 +206,11 @@ namespace Brimeto.SCS900.Framework.Workflow
 			if (!m_ByName.TryGetValue(name, out entry))
 				return null;
 			return (IWorkflow)Activator.CreateInstance(entry.WorkflowClass, entry.CreateArgs());
+		}
+
+		public WorkflowArgsQuickModifier CreateWorkflowArgsQuickModifier(Type argsType)
+		{
+			return new WorkflowArgsQuickModifier(argsType);
 		}
 
 		public IWorkflow CreateWorkflow(WORKFLOW_TYPE type)

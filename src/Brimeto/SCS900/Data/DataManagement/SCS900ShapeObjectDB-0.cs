@@ -531,14 +531,14 @@ namespace Brimeto.SCS900.Data.DataManagement
         /// <returns>An enumerator that can be used to iterate through the specified point objects inside the specified extent.</returns>
         public IEnumerable<IGCPoint> GetPoints(NLExtents extent, uint dwFilter)
         {
-            foreach (IGCPoint point in this.store.Points)
+            foreach (IGCPoint point in this.store.AllPoints)
             {
                 if (((point.CheckPointType(dwFilter)) == false))
                 {
                     continue;
                 }
 
-                if (extent.PointInExtents(point.Position))
+                if (extent.PointInExtents(point.Location))
                 {
                     yield return point;
                 }

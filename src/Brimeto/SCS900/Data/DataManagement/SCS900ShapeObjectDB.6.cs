@@ -16,16 +16,16 @@ namespace Brimeto.SCS900.Data.DataManagement
     public partial class SCS900ShapeObjectDB : IShapeObjectDB
     {
         #region protected class
-        private partial class BidirectionalMultiMap<T0, T1>
+        private partial class BidirectionalMultiMap<TKey, TValue>
         {
-            private Dictionary<T0, List<T1>> forwardMap;
-            private Dictionary<T1, T0> keyByValue;
+            private Dictionary<TKey, List<TValue>> forwardMap;
+            private Dictionary<TValue, TKey> keyByValue;
             public BidirectionalMultiMap()
             {
-                forwardMap = new Dictionary<T0, List<T1>>();
-                keyByValue = new Dictionary<T1, T0>();
+                forwardMap = new Dictionary<TKey, List<TValue>>();
+                keyByValue = new Dictionary<TValue, TKey>();
             }
-            public Boolean Add(T0 left, T1 right)
+            public Boolean Add(TKey left, TValue right)
             {
                 if (keyByValue.ContainsKey(right) == true)
                 {
@@ -33,14 +33,14 @@ namespace Brimeto.SCS900.Data.DataManagement
                 }
                 if (forwardMap.ContainsKey(left) == true)
                 {
-                    List<T1> existingValues;
+                    List<TValue> existingValues;
                     existingValues = forwardMap[left];
                     existingValues.Add(right);
                 }
                 else
                 {
-                    List<T1> newValues;
-                    newValues = new List<T1>();
+                    List<TValue> newValues;
+                    newValues = new List<TValue>();
                     newValues.Add(right);
                     forwardMap[left] = newValues;
                 }
@@ -48,15 +48,15 @@ namespace Brimeto.SCS900.Data.DataManagement
                 return true;
             }
 
-            public Boolean RemoveByKey(T0 left)
+            public Boolean RemoveByKey(TKey left)
             {
                 if (forwardMap.ContainsKey(left) == false)
                 {
                     return false;
                 }
-                List<T1> values;
+                List<TValue> values;
                 values = forwardMap[left];
-                foreach (T1 value in values)
+                foreach (TValue value in values)
                 {
                     keyByValue.Remove(value);
                 }

@@ -1,0 +1,19 @@
+using Brimeto.SCS900.Framework.Workflow;
+
+namespace Brimeto.SCS900.Framework.WorkflowArgs
+{
+    /// <summary>
+    /// Arguments of the open-work-order workflow: the site, work order and design chosen, and the
+    /// site's units and settings. The host keeps them between starts.
+    /// </summary>
+    public class OpenWOWorkflowArgs : BaseWorkflowArgs
+    {
+        private const string Name = nameof(OpenWOWorkflowArgs) + ".";
+
+        public static readonly Param SurveyUnit = new Param(Name + nameof(SurveyUnit), 0);
+        public static readonly Param CoordinateOrder = new Param(Name + nameof(CoordinateOrder), 0);
+        public static readonly Param AzimuthFormat = new Param(Name + nameof(AzimuthFormat), 0);
+        public static readonly Param GridCoord = new Param(Name + nameof(GridCoord), 0);
+        public static readonly Param IgnoreInvalidPtNameOnLoad = new Param(Name + nameof(IgnoreInvalidPtNameOnLoad), false);
+    }
+}

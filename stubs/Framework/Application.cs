@@ -1,0 +1,128 @@
+// Stand-in for the host application (Brimeto.SCS900.Framework.Application): one display language,
+// no optional modules installed, and no licence: VerifyLicensedForModule always answers unlicensed.
+using System;
+using System.Collections.Generic;
+using System.Text;
+using Brimeto.SCS900.Testing.API;
+using Brimeto.SCS900.UI;
+
+namespace Brimeto.SCS900.Framework.Application
+{
+	/// <summary>Names of the licensed modules of the program.</summary>
+	public static class GenericAppModules
+	{
+		public const string Developer = "Developer";
+		public const string QA = "QA";
+		public const string Beta = "Beta";
+	}
+
+	/// <summary>Names of the optional installs of the program.</summary>
+	public static class OptionalInstallItems
+	{
+		public const string BNA = "BNA";
+		public const string VCL = "VCL";
+	}
+
+	public interface IApplicationLogger
+	{
+	}
+
+	public interface IApplication
+	{
+		Version ProgramVersion { get; }
+		ILanguageController LanguageController { get; }
+		bool VerifyLicensedForModule(string module);
+		bool IsOptionInstalled(string option);
+		bool GetOptionFlag(string name, bool defaultValue);
+		IApplicationLogger GetApplicationLogger(string name);
+	}
+
+	/// <summary>The console program as the host application.</summary>
+	public class ConsoleApplication : IApplication
+	{
+		private class Language : IApplicationLanguage, ITestLanguage
+		{
+			public string CultureName { get { return "en-US"; } }
+			public Encoding TextEncoding { get { return Encoding.UTF8; } }
+		}
+
+		private class Languages : ILanguageController
+		{
+			private readonly IApplicationLanguage m_Language = new Language();
+
+			public IApplicationLanguage ActiveDisplayLanguage { get { return m_Language; } }
+			public IEnumerable<IApplicationLanguage> DisplayLanguages { get { return new[] { m_Language }; } }
+
+			public void SwitchLanguage(IApplicationLanguage language, bool redraw)
+			{
+			}
+		}
+
+		private readonly ILanguageController m_Languages = new Languages();
+
+		public Version ProgramVersion
+		{
+			get { return typeof(ConsoleApplication).Assembly.GetName().Version; }
+		}
+
+		public ILanguageController LanguageController
+		{
+			get { return m_Languages; }
+		}
+
+		/// <summary>No licence is held: every licensed module is refused.</summary>
+		public bool VerifyLicensedForModule(string module)
+		{
+			return false;
+		}
+
+		public bool IsOptionInstalled(string option)
+		{
+			return false;
+		}
+
+		public bool GetOptionFlag(string name, bool defaultValue)
+		{
+			return defaultValue;
+		}
+
+		public IApplicationLogger GetApplicationLogger(string name)
+		{
+			return null;
+		}
+	}
+}
+
+namespace Brimeto.SCS900.Framework.Logger
+{
+	using Brimeto.SCS900.Framework.Application;
+
+	/// <summary>A logger that keeps nothing.</summary>
+	public class FakeLogger : IApplicationLogger
+	{
+	}
+}
+
+namespace Brimeto.SCS900.Testing.API
+{
+	public interface ITestLanguage
+	{
+		string CultureName { get; }
+	}
+}
+
+namespace Brimeto.SCS900.UI
+{
+	public interface IApplicationLanguage
+	{
+		string CultureName { get; }
+		Encoding TextEncoding { get; }
+	}
+
+	public interface ILanguageController
+	{
+		IApplicationLanguage ActiveDisplayLanguage { get; }
+		IEnumerable<IApplicationLanguage> DisplayLanguages { get; }
+		void SwitchLanguage(IApplicationLanguage language, bool redraw);
+	}
+}

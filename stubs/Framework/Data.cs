@@ -1,0 +1,472 @@
+// Stand-in for the host's Brimeto.SCS900.Framework.Data: the shape-object model (points, polylines,
+// their attributes and owner documents) and the database interfaces that the module implements.
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using Brimeto.Notelib;
+using Brimeto.SCS900.Data.JobData;
+using Brimeto.SCS900.UI;
+
+namespace Brimeto.SCS900.Framework.Data
+{
+	/// <summary>An attribute of a shape object; its value is of ClassType.</summary>
+	public class ShapeAttribute
+	{
+		public ShapeAttribute(string name, Type classType)
+		{
+			Name = name;
+			ClassType = classType;
+		}
+
+		public string Name { get; private set; }
+		public Type ClassType { get; private set; }
+
+		public override string ToString()
+		{
+			return Name;
+		}
+	}
+
+	public static class PointAttributes
+	{
+		public static readonly ShapeAttribute Name = new ShapeAttribute("Name", typeof(string));
+		public static readonly ShapeAttribute Description = new ShapeAttribute("Description", typeof(string));
+		public static readonly ShapeAttribute DataGroup = new ShapeAttribute("DataGroup", typeof(jobDataGroup));
+		public static readonly ShapeAttribute OperatorInfo = new ShapeAttribute("OperatorInfo", typeof(JOB_OPERATOR_INFO));
+		public static readonly ShapeAttribute DesignPoint = new ShapeAttribute("DesignPoint", typeof(JOB_DESIGN_POINT));
+	}
+
+	public static class PolylineAttributes
+	{
+		public static readonly ShapeAttribute Description = new ShapeAttribute("Description", typeof(string));
+		public static readonly ShapeAttribute DataGroup = new ShapeAttribute("DataGroup", typeof(jobDataGroup));
+		public static readonly ShapeAttribute FirstPointName = new ShapeAttribute("FirstPointName", typeof(string));
+	}
+
+	/// <summary>Attribute values by attribute.</summary>
+	public interface IShapeAttributeMap
+	{
+		object this[ShapeAttribute attribute] { get; set; }
+	}
+
+	public enum jobDataGroup
+	{
+		Unset = 0, GPS = 1, Inspection = 2, Control = 3, Design = 4, AsBuilt = 5, Stakeout = 6, Map = 7,
+		Background = 8, Boundary = 9, Temporary = 10, Polyline = 11, StakedLines = 12, AIHorn = 13, TreeLine = 14,
+		Trail = 15, GRP_STAKEABLE_POINT = 16, GRP_STAKEPOINT_TARGET = 17, GRP_TSS3_STAKEOUT = 18,
+		GRP_LOCALGRID_PICKUP = 19, GRP_GENERAL_SURVEY_POINT = 20, GRP_TSS2_STAKEOUT_POINT = 21, GRP_FENCEMARKER_POINT = 22
+	}
+
+	/// <summary>Kinds of drawing (DXF) points, as filter flags.</summary>
+	[Flags]
+	public enum DxfShapeObjectTypes : uint
+	{
+		DxfType_Null = 1,
+		DxfType_GridStakeout = 2,
+		DxfType_TargetStakeout = 4,
+		DxfType_TSS3Stakeout = 8,
+		DxfType_LOCALGRIDStakeout = 16,
+		DxfType_ArbitraryPoint = 32,
+		DxfType_TSS2Stakeout = 64,
+		DxfType_FenceMarker = 128,
+		DxfType_GridStakeoutMarkers = 256,
+		DxfPointObjTypes = DxfType_GridStakeout | DxfType_TargetStakeout | DxfType_TSS3Stakeout | DxfType_LOCALGRIDStakeout
+			| DxfType_ArbitraryPoint | DxfType_TSS2Stakeout | DxfType_FenceMarker
+	}
+
+	/// <summary>Kinds of job points, as filter flags: each flag names a data group of the job.</summary>
+	[Flags]
+	public enum PointType : uint
+	{
+		GpsPoints = 8,
+		InspectionPoints = 16,
+		StakeoutPoints = 32,
+		MapPoints = 64,
+		AllPoints = uint.MaxValue
+	}
+
+	public static class PointTypeExtensions
+	{
+		/// <summary>True when the point's data group is one that the flags name; all flags take every point.</summary>
+		public static bool CheckPointType(this IGCPoint point, uint flags)
+		{
+			if (flags == (uint)PointType.AllPoints)
+				return true;
+			object group = point[PointAttributes.DataGroup];
+			switch (group == null ? jobDataGroup.Unset : (jobDataGroup)group)
+			{
+				case jobDataGroup.GPS:
+					return (flags & (uint)PointType.GpsPoints) != 0;
+				case jobDataGroup.Inspection:
+					return (flags & (uint)PointType.InspectionPoints) != 0;
+				case jobDataGroup.Stakeout:
+					return (flags & (uint)PointType.StakeoutPoints) != 0;
+				case jobDataGroup.Map:
+					return (flags & (uint)PointType.MapPoints) != 0;
+				default:
+					return false;
+			}
+		}
+	}
+
+	public enum GCDocumentType
+	{
+		Unknown, RW5, VCL, PRO, DXF, CSV, HiddenPointsDocument, ReferenceDocument,
+		GCDocumentType_CSV = CSV, GCDocumentType_VCL = VCL, GCDocumentType_DXF = DXF, GCDocumentType_ProPoint = PRO
+	}
+
+	public enum PolylineType
+	{
+		LinearPolyline, Road, VerticalRoadPolyline
+	}
+
+	public enum SourceFileType
+	{
+		Unknown, Xml, Geopak
+	}
+
+	public enum CoordinateOrders
+	{
+		NorthingEasting, EastingNorthing, NEZ = NorthingEasting
+	}
+
+	public interface IGCShapeObject
+	{
+		object this[ShapeAttribute attribute] { get; }
+		IGCShapeObjectDocument OwnerDocument { get; }
+		int LoadTimePoint { get; set; }
+		bool IsVisible();
+	}
+
+	public interface IGCPoint : IGCShapeObject
+	{
+		string Name { get; set; }
+		NLLocation Location { get; set; }
+	}
+
+	public interface IGCSegment
+	{
+		IGCPoint Point1 { get; }
+		IGCPoint Point2 { get; }
+	}
+
+	public interface IGCLineSegment : IGCSegment
+	{
+	}
+
+	public interface IGCPolyline : IGCShapeObject
+	{
+		PolylineType Type { get; }
+		SourceFileType FileType { get; }
+		NLBoundary Boundary { get; }
+		int PointCount { get; }
+		int SegmentCount { get; }
+		IGCPoint GetPoint(int index);
+		IGCSegment GetSegment(int index);
+		void AddSegment(IGCSegment segment);
+		void RemoveAllSegments();
+		SCS900Polyline ConvertToPolySeg();
+	}
+
+	public interface IGCDocument
+	{
+		GCDocumentType DocumentType { get; }
+		bool OpenDocument(string fileName, bool readOnly);
+		bool CloseDocument();
+		object GetInternalObject();
+	}
+
+	public interface IGCShapeObjectDocument : IGCDocument
+	{
+		bool IsReadOnly();
+		bool LoadShapeObjects(IShapeObjectStore store, IGCUIFactory uiFactory);
+		IGCPoint CreatePoint(NLLocation location);
+		bool DeletePoint(IGCPoint point);
+		bool SavePoint(IGCPoint point);
+		bool AddPolyline(IGCPolyline polyline);
+		bool SavePolyline(IGCPolyline polyline, bool bSaveHeaderOnly);
+		IGCPolyline CreatePolyline();
+		IGCLineSegment CreateLineSegment(IGCPolyline polyline, IGCPoint pt1, IGCPoint pt2, bool bSaveToFile);
+		bool DeletePolyline(IGCPolyline polyline);
+		bool SetAttributeValue(IGCShapeObject shapeObj, ShapeAttribute attribute, object attrObj);
+		IShapeAttributeMap CreateAttributeMap(IGCShapeObject shapeObj);
+		bool SetAttributeValues(IGCShapeObject shapeObj, IShapeAttributeMap attrMap);
+		bool RemoveAttribute(IGCShapeObject shapeObj, ShapeAttribute attribute);
+	}
+
+	public interface IGCShapeCsvDocument
+	{
+		bool IsControlDocument();
+		IGCPoint AppendPoint(NLLocation loc, string name, string desc, IShapeObjectStore store);
+		void StartWritingPoints();
+		void WritePoint(IGCPoint point);
+		void EndWritingPoints(bool bWriteToFile);
+	}
+
+	/// <summary>Where a document puts the shape objects it loads.</summary>
+	public interface IShapeObjectStore
+	{
+		void AddPoint(IGCPoint point);
+		void AddControlPoint(IGCPoint point);
+		void AddStakeoutPoint(IGCPoint point);
+		void AddPolyline(IGCPolyline polyline);
+	}
+
+	public interface IShapeObjectDB
+	{
+		IEnumerable<IGCPolyline> Polylines { get; }
+		IEnumerable<IGCPolyline> PolylinesInExtents(NLExtents extents);
+		IEnumerable<IGCPolyline> PolylinesInFilter(NLExtents extents, uint dataGroupMask);
+	}
+
+	/// <summary>A polyline of plan segments between locations, for extents and picking.</summary>
+	public class SCS900Polyline : IGCPolyline
+	{
+		private class Segment : IGCSegment
+		{
+			public IGCPoint Point1 { get; set; }
+			public IGCPoint Point2 { get; set; }
+		}
+
+		private readonly List<NLLineSegment> m_Segments = new List<NLLineSegment>();
+
+		public PolylineType Type { get { return PolylineType.LinearPolyline; } }
+		public SourceFileType FileType { get { return SourceFileType.Unknown; } }
+		public IGCShapeObjectDocument OwnerDocument { get { return null; } }
+		public int LoadTimePoint { get; set; }
+		public int SegmentCount { get { return m_Segments.Count; } }
+		public int PointCount { get { return m_Segments.Count == 0 ? 0 : m_Segments.Count + 1; } }
+
+		/// <summary>A plan polyline carries no attributes.</summary>
+		public object this[ShapeAttribute attribute]
+		{
+			get { return null; }
+		}
+
+		public NLBoundary Boundary
+		{
+			get
+			{
+				NLExtents extents = GetExtents();
+				return extents.IsEmpty() ? null : new NLBoundary(new NLLocation(extents.Left, extents.Bottom), new NLLocation(extents.Right, extents.Top));
+			}
+		}
+
+		public bool IsVisible()
+		{
+			return true;
+		}
+
+		public void AddSegment(NLLineSegment segment)
+		{
+			m_Segments.Add(segment);
+		}
+
+		public void AddSegment(IGCSegment segment)
+		{
+			m_Segments.Add(new NLLineSegment(segment.Point1.Location, segment.Point2.Location, false, 0, 0));
+		}
+
+		public void RemoveAllSegments()
+		{
+			m_Segments.Clear();
+		}
+
+		public IGCPoint GetPoint(int index)
+		{
+			return new LocationPoint(index == 0 ? m_Segments[0].Start : m_Segments[index - 1].End, null);
+		}
+
+		public IGCSegment GetSegment(int index)
+		{
+			return new Segment { Point1 = GetPoint(index), Point2 = GetPoint(index + 1) };
+		}
+
+		public SCS900Polyline ConvertToPolySeg()
+		{
+			return this;
+		}
+
+		public NLExtents GetExtents()
+		{
+			NLExtents extents = new NLExtents();
+			foreach (NLLineSegment segment in m_Segments)
+			{
+				extents.AddPoint(segment.Start);
+				extents.AddPoint(segment.End);
+			}
+			return extents;
+		}
+
+		public bool IsSelected(double x, double y, double radius)
+		{
+			SCS900PLineSegment segment;
+			return IsSelected(x, y, radius, out segment);
+		}
+
+		/// <summary>True when a segment passes within the radius of (x, y); that segment is returned.</summary>
+		public bool IsSelected(double x, double y, double radius, out SCS900PLineSegment selected)
+		{
+			selected = null;
+			foreach (NLLineSegment segment in m_Segments)
+			{
+				double dx = segment.End.x - segment.Start.x, dy = segment.End.y - segment.Start.y;
+				double length2 = dx * dx + dy * dy;
+				double t = length2 == 0 ? 0 : Math.Max(0, Math.Min(1, ((x - segment.Start.x) * dx + (y - segment.Start.y) * dy) / length2));
+				double px = segment.Start.x + t * dx - x, py = segment.Start.y + t * dy - y;
+				if (Math.Sqrt(px * px + py * py) <= radius)
+				{
+					selected = new SCS900PLineSegment { V1 = segment.Start, V2 = segment.End };
+					return true;
+				}
+			}
+			return false;
+		}
+	}
+
+	public class SCS900PLineSegment
+	{
+		public NLLocation V1 { get; set; }
+		public NLLocation V2 { get; set; }
+	}
+
+	public interface IGCJobDocument : IGCShapeObjectDocument
+	{
+		int StationSetupTotalCount { get; }
+		int NumberOfTsTraverseSetupGroups { get; }
+		IInspectionDataManager InspectionDataManager { get; }
+		bool SaveRecordsToFile(string fileName);
+		ITsSetupRecord CreateTsStationSetupRecord();
+		ITsSetupRecord LoadTsStationSetupRecord(int index);
+		int AddTraverseSetupGroup();
+		ITsSetupRecord CreateTsTraverseSetupRecord(int iSetupGroup);
+		IEnumerable<ITsSetupRecord> LoadActiveTraverseSetupRecords(int iSetupGroup);
+		int AddInspectionCriteriaCollection(JOB_VCL_OBJ_REF vclRef, string objType, string objSubType);
+		int AddInspectionCriterion(int collectionID, Guid refCriteriaGuid, string criteria);
+		void GenerateTAMIssueItems();
+	}
+
+	/// <summary>A total-station setup kept in the job.</summary>
+	public interface ITsSetupRecord
+	{
+	}
+
+	public struct JOB_VCL_OBJ_REF
+	{
+	}
+
+	public interface IGCEntityPoint
+	{
+	}
+
+	public interface IGCInspectionPoint : IGCPoint
+	{
+		bool IsInspectionPoint { get; }
+		bool IsReinspection { get; }
+		Guid InspectionGuid { get; }
+		Guid OverriddenInspectionGuid { get; }
+		Guid DesignGuid { get; }
+		double GpsTime { get; }
+	}
+
+	public interface IGCUtilityNodePoint : IGCPoint
+	{
+	}
+
+	public interface IGCUtilityLinePolyline : IGCPolyline
+	{
+		Guid ObjectGuid { get; }
+	}
+
+	public interface IGCUtilityRunPolyline : IGCPolyline
+	{
+		IGCPolyline GetLineObjectByObjectId(Guid objectId);
+	}
+
+	public interface IGCInspectionDesignCriterion
+	{
+		int Order { get; }
+	}
+
+	public enum SupportedUtilityNodeType
+	{
+	}
+
+	/// <summary>The job's checkable utility objects.</summary>
+	public interface IInspectionDataManager
+	{
+		IEnumerable<IGCUtilityRunPolyline> RunPolylines { get; }
+		IEnumerable<IGCUtilityLinePolyline> UtilityPolylines { get; }
+		IEnumerable<IGCUtilityNodePoint> UtilityNodes { get; }
+		void AddRunPolyline(IGCUtilityRunPolyline polyline);
+		void AddUtilityPolyline(IGCUtilityLinePolyline polyline);
+		void AddUtilityNode(IGCUtilityNodePoint point);
+		void InitRunObjects(IEnumerable<IGCPoint> points);
+		bool IsDesignGuidInCurrentDesign(Guid designGuid);
+	}
+
+	public interface IGCDxfDocument
+	{
+	}
+
+	public interface IGCShapeRoadDocument
+	{
+	}
+
+	public interface IGCShapeLayer
+	{
+	}
+
+	public interface IGCAlignment
+	{
+	}
+
+	public interface IDesignSurface
+	{
+		string GetDesignName();
+		bool IsRoad();
+		void Close();
+	}
+
+	/// <summary>A named location, as a point.</summary>
+	public class LocationPoint : IGCPoint, INLPointLocation
+	{
+		public LocationPoint(NLLocation location, string name)
+		{
+			Location = location;
+			Name = name;
+		}
+
+		public string Name { get; set; }
+		public NLLocation Location { get; set; }
+		public int LoadTimePoint { get; set; }
+
+		public object this[ShapeAttribute attribute]
+		{
+			get { return attribute == PointAttributes.Name ? Name : null; }
+		}
+
+		public IGCShapeObjectDocument OwnerDocument
+		{
+			get { return null; }
+		}
+
+		public bool IsVisible()
+		{
+			return true;
+		}
+
+		public override string ToString()
+		{
+			return Name;
+		}
+	}
+}
+
+namespace Brimeto.SCS900.Framework
+{
+	/// <summary>The coordinate-system engine that the module implements.</summary>
+	public interface IProjectionEngine
+	{
+	}
+}

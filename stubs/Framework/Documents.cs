@@ -1,0 +1,238 @@
+// Stand-ins for the host's design documents and servers: the VCL design server and its documents
+// (Brimeto.SCS900.Data.VclData), the road (PRO) documents (Brimeto.SCS900.Data.ProData) and the VCL
+// traverse project. These engines are not rebuilt: a document holds no road alignment or utility
+// design, the server starts and closes, and a traverse import reports no adjustment.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Brimeto.Notelib;
+using Brimeto.Notelib.Units;
+using Brimeto.SCS900.Framework.Application;
+using Brimeto.SCS900.Framework.Data;
+using Brimeto.SCS900.UI;
+
+namespace Brimeto.SCS900.Framework.Data
+{
+	public enum TraverseAdjustType
+	{
+		None, Compass, Transit
+	}
+
+	public enum TraverseErrorDistributionMethod
+	{
+		None, EqualProportins, ProportionalToDistance
+	}
+
+	public class TraverseAdjustmentSettings
+	{
+	}
+
+	public class TraverseSiteSettings
+	{
+		public AzimuthFormats AzimuthFormats { get; set; }
+		public double ScaleFactor { get; set; }
+		public GridCoordinate GridCoordinate { get; set; }
+	}
+
+	public static class VclTraverseSettings
+	{
+		public static AzimuthFormats AzimuthFormats { get; set; }
+		public static double ScaleFactor { get; set; }
+		public static GridCoordinate GridCoordinate { get; set; }
+	}
+
+	/// <summary>The adjustment of a traverse, as the VCL traverse project reports it.</summary>
+	public class TraverseReport
+	{
+	}
+
+	public class TraverseReport_Formatted
+	{
+		public class HeaderSection
+		{
+			public DateTime AdjustmentDate;
+			public TraverseAdjustType AdjustmentType;
+			public TraverseErrorDistributionMethod AngularDistribution;
+			public TraverseErrorDistributionMethod VerticalDistribution;
+			public string[] Stations = new string[0];
+		}
+
+		public class BeforeAdjustmentSection
+		{
+			public NLSmartString AngularMisclosureBefore, EastingMisclosureBefore, NorthingMisclosureBefore, VerticalMisclosureBefore, HorizontalMisclosureBefore, TraverseLength, HorizontalPrecisionBefore;
+		}
+
+		public class AfterAngularAdjustmentSection
+		{
+			public NLSmartString AngularMisclosureMid, EastingMisclosureMid, NorthingMisclosureMid, VerticalMisclosureMid, HorizontalMisclosureMid, HorizontalPrecisionMid, VerticalPrecisionMid;
+		}
+
+		public class AfterDistanceAdjustmentSection
+		{
+			public NLSmartString EastingMisclosureFinal, NorthingMisclosureFinal, VerticalMisclosureFinal;
+		}
+
+		public HeaderSection Header = new HeaderSection();
+		public BeforeAdjustmentSection BeforeAdjustment = new BeforeAdjustmentSection();
+		public AfterAngularAdjustmentSection AfterAngularAdjustment = new AfterAngularAdjustmentSection();
+		public AfterDistanceAdjustmentSection AfterDistanceAdjustment = new AfterDistanceAdjustmentSection();
+		public List<StationReport_Formatted> StationReports = new List<StationReport_Formatted>();
+	}
+
+	public class StationReport_Formatted
+	{
+		public object m_ReducedHDReport, m_HAdjustment, m_ReducedVDReport, m_VAdjustment;
+	}
+}
+
+namespace Brimeto.SCS900.Data.VclData
+{
+	public interface IVCLTraverseProject
+	{
+		void ImportDCForTraverse(string dcFileName, TraverseAdjustmentSettings settings, out TraverseReport report);
+	}
+
+	/// <summary>The VCL design server: started, asked for a traverse project, closed.</summary>
+	public class VCLServer
+	{
+		private class TraverseProject : IVCLTraverseProject
+		{
+			public void ImportDCForTraverse(string dcFileName, TraverseAdjustmentSettings settings, out TraverseReport report)
+			{
+				if (!File.Exists(dcFileName))
+					throw new FileNotFoundException(dcFileName);
+				report = new TraverseReport();
+			}
+		}
+
+		public bool NotInitialized { get; private set; } = true;
+
+		public bool Initialize(IApplicationLogger logger)
+		{
+			NotInitialized = false;
+			return true;
+		}
+
+		public IVCLTraverseProject AddTraverseProject()
+		{
+			return new TraverseProject();
+		}
+
+		public void Close(IVCLTraverseProject project)
+		{
+		}
+
+		public void CloseAll()
+		{
+		}
+	}
+
+	/// <summary>A VCL design (road or utility) on the VCL server.</summary>
+	public class VclDocument : IGCDocument
+	{
+		public const string VclFileExtension = ".vcl";
+
+		public VclDocument(VCLServer server)
+		{
+		}
+
+		public GCDocumentType DocumentType { get { return GCDocumentType.VCL; } }
+
+		public bool OpenDocument(string fileName, bool readOnly)
+		{
+			return File.Exists(fileName);
+		}
+
+		public bool CloseDocument()
+		{
+			return true;
+		}
+
+		public object GetInternalObject()
+		{
+			return this;
+		}
+
+		public IGCAlignment GetRoadAlignmentFromLine(IGCPolyline polyline)
+		{
+			return null;
+		}
+
+		public IGCAlignment SetActiveRoadAlignment(IGCPolyline polyline, bool showCrossSections)
+		{
+			return null;
+		}
+
+		public IGCAlignment GetActiveRoadAlignment()
+		{
+			return null;
+		}
+
+		public IEnumerable<IGCInspectionDesignCriterion> GetInpsectionCollection(string collectionName, IGCUtilityLinePolyline line)
+		{
+			return new IGCInspectionDesignCriterion[0];
+		}
+
+		public IEnumerable<SupportedUtilityNodeType> GetNodeTypes()
+		{
+			return new SupportedUtilityNodeType[0];
+		}
+	}
+}
+
+namespace Brimeto.SCS900.Data.ProData
+{
+	/// <summary>The road engine's start and end.</summary>
+	public static class P3EngVcAPI
+	{
+		public static void Init()
+		{
+		}
+
+		public static void Destroy()
+		{
+		}
+	}
+
+	/// <summary>A road (PRO) design.</summary>
+	public class ProDocument : IGCDocument, IGCShapeRoadDocument
+	{
+		public const string ProFileExtension = ".prx";
+
+		public ProDocument(IApplication application)
+		{
+		}
+
+		public GCDocumentType DocumentType { get { return GCDocumentType.PRO; } }
+
+		public bool OpenDocument(string fileName, bool readOnly)
+		{
+			return File.Exists(fileName);
+		}
+
+		public bool CloseDocument()
+		{
+			return true;
+		}
+
+		public object GetInternalObject()
+		{
+			return this;
+		}
+
+		public IGCAlignment GetRoadAlignmentFromLine(IGCPolyline polyline)
+		{
+			return null;
+		}
+
+		public IGCAlignment SetActiveRoadAlignment(IGCPolyline polyline, bool showCrossSections, Action eventProcessor = null)
+		{
+			return null;
+		}
+
+		public IGCAlignment GetActiveRoadAlignment()
+		{
+			return null;
+		}
+	}
+}

@@ -1,0 +1,220 @@
+// Stand-in for the host's Brimeto.Notelib geometry: locations (x east, y north, z elevation, in site
+// units, -9.99e27 where missing), extents, boundaries, line segments, the math helpers and the sorted
+// dictionary that the module's files call.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace Brimeto.Notelib
+{
+	public static class NLConstants
+	{
+		public const double MissingDoubleValue = -9.99e27;
+
+		/// <summary>Shown where a value is missing.</summary>
+		public static readonly NLSmartString NL_MISSING_SMARTSTRING = NLSmartString.FromFixedText("NL_MISSING_SMARTSTRING");
+
+		public static bool IsMissingValue(double value)
+		{
+			return Math.Abs(value - MissingDoubleValue) < 1e20;
+		}
+	}
+
+	public interface INLPointLocation
+	{
+		NLLocation Location { get; }
+	}
+
+	public class NLLocation
+	{
+		public double x;
+		public double y;
+		public double z;
+
+		public NLLocation() : this(NLConstants.MissingDoubleValue, NLConstants.MissingDoubleValue, NLConstants.MissingDoubleValue)
+		{
+		}
+
+		public NLLocation(double x, double y) : this(x, y, NLConstants.MissingDoubleValue)
+		{
+		}
+
+		public NLLocation(double x, double y, double z)
+		{
+			this.x = x;
+			this.y = y;
+			this.z = z;
+		}
+
+		/// <summary>True when the horizontal position is known.</summary>
+		public bool IsValid()
+		{
+			return !NLConstants.IsMissingValue(x) && !NLConstants.IsMissingValue(y);
+		}
+
+		/// <summary>True when only the elevation is known.</summary>
+		public bool Is1d()
+		{
+			return !IsValid() && !NLConstants.IsMissingValue(z);
+		}
+
+		public bool Is3d()
+		{
+			return IsValid() && !NLConstants.IsMissingValue(z);
+		}
+
+		/// <summary>The horizontal distance to the other location.</summary>
+		public double Inverse(NLLocation other)
+		{
+			return Math.Sqrt((x - other.x) * (x - other.x) + (y - other.y) * (y - other.y));
+		}
+
+		public bool IsEqual(NLLocation other)
+		{
+			return Equals(other);
+		}
+
+		public override bool Equals(object obj)
+		{
+			NLLocation other = obj as NLLocation;
+			return other != null && x == other.x && y == other.y && z == other.z;
+		}
+
+		public override int GetHashCode()
+		{
+			return x.GetHashCode() ^ y.GetHashCode() ^ z.GetHashCode();
+		}
+
+		public static bool operator ==(NLLocation a, NLLocation b)
+		{
+			return ReferenceEquals(a, null) ? ReferenceEquals(b, null) : a.Equals(b);
+		}
+
+		public static bool operator !=(NLLocation a, NLLocation b)
+		{
+			return !(a == b);
+		}
+
+		public override string ToString()
+		{
+			return string.Format("{0} {1} {2}", x, y, z);
+		}
+	}
+
+	/// <summary>A position in latitude and longitude (degrees) and ellipsoid height.</summary>
+	public class NLGeodeticLocation
+	{
+		public double m_dLatitude;
+		public double m_dLongitude;
+		public double m_dHeight;
+	}
+
+	/// <summary>A horizontal box; empty until a location is added.</summary>
+	public class NLExtents
+	{
+		public double Left = double.MaxValue;
+		public double Right = double.MinValue;
+		public double Bottom = double.MaxValue;
+		public double Top = double.MinValue;
+
+		public bool IsEmpty()
+		{
+			return Left > Right || Bottom > Top;
+		}
+
+		public void AddPoint(NLLocation location)
+		{
+			if (location == null || !location.IsValid())
+				return;
+			Left = Math.Min(Left, location.x);
+			Right = Math.Max(Right, location.x);
+			Bottom = Math.Min(Bottom, location.y);
+			Top = Math.Max(Top, location.y);
+		}
+
+		/// <summary>True when the location is inside; empty extents set no limit.</summary>
+		public bool PointInExtents(NLLocation location)
+		{
+			return IsEmpty() || IsPointWithinExtents(location, 0);
+		}
+
+		public bool IsPointWithinExtents(NLLocation location, double tolerance)
+		{
+			return location.x >= Left - tolerance && location.x <= Right + tolerance
+				&& location.y >= Bottom - tolerance && location.y <= Top + tolerance;
+		}
+
+		/// <summary>True when the two boxes overlap.</summary>
+		public bool IsBoxInView(NLExtents box)
+		{
+			return !box.IsEmpty() && box.Left <= Right && box.Right >= Left && box.Bottom <= Top && box.Top >= Bottom;
+		}
+	}
+
+	public class NLBoundary
+	{
+		public NLBoundary(NLLocation minLoc, NLLocation maxLoc)
+		{
+			MinLoc = minLoc;
+			MaxLoc = maxLoc;
+		}
+
+		public NLLocation MinLoc { get; private set; }
+		public NLLocation MaxLoc { get; private set; }
+	}
+
+	public class NLLineSegment
+	{
+		public NLLineSegment(NLLocation start, NLLocation end, bool isArc, double radius, double deflection)
+		{
+			Start = start;
+			End = end;
+		}
+
+		public NLLocation Start { get; private set; }
+		public NLLocation End { get; private set; }
+	}
+
+	public static class NLMath
+	{
+		private static double Cross(NLLocation o, NLLocation a, NLLocation b)
+		{
+			return (a.x - o.x) * (b.y - o.y) - (a.y - o.y) * (b.x - o.x);
+		}
+
+		/// <summary>True when the two segments cross in plan (touching at an end does not count).</summary>
+		public static bool SegmentsCrossH(NLLocation a1, NLLocation a2, NLLocation b1, NLLocation b2)
+		{
+			double d1 = Cross(b1, b2, a1), d2 = Cross(b1, b2, a2);
+			double d3 = Cross(a1, a2, b1), d4 = Cross(a1, a2, b2);
+			return ((d1 > 0 && d2 < 0) || (d1 < 0 && d2 > 0)) && ((d3 > 0 && d4 < 0) || (d3 < 0 && d4 > 0));
+		}
+	}
+
+	/// <summary>Values kept sorted by their comparable keys.</summary>
+	public class NLSortedDictionary
+	{
+		private readonly SortedList<IComparable, object> m_Items = new SortedList<IComparable, object>(Comparer<IComparable>.Create((a, b) => a.CompareTo(b)));
+
+		public void Add(IComparable key, object value)
+		{
+			m_Items[key] = value;
+		}
+
+		public object GetData(IComparable key)
+		{
+			object value;
+			return m_Items.TryGetValue(key, out value) ? value : null;
+		}
+
+		public void Remove(IComparable key)
+		{
+			m_Items.Remove(key);
+		}
+
+		public void Clear()
+		{
+			m_Items.Clear();
+		}
+	}
+}

@@ -1,0 +1,448 @@
+// Stand-in for the host's job database (Brimeto.SCS900.Data.JobData): the job's point and polyline
+// records with their attributes, kept in memory while the job is open, and the feature library that
+// the job uses.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using Brimeto.Notelib;
+using Brimeto.SCS900.Framework.Data;
+using Brimeto.SCS900.UI;
+
+namespace Brimeto.SCS900.Data.JobData
+{
+	public enum jobOperatorLevels
+	{
+		viewLevel, editLevel, adminLevel
+	}
+
+	public struct JOB_OPERATOR_INFO
+	{
+		public string wzName;
+		public jobOperatorLevels eLevel;
+	}
+
+	public struct JOB_DESIGN_POINT
+	{
+		public string wzDesignPointName;
+	}
+
+	/// <summary>The job's feature library (FXL): codes and their attributes.</summary>
+	public class FxlFile
+	{
+		public void Empty()
+		{
+		}
+	}
+
+	/// <summary>The feature definitions the job's records use.</summary>
+	public class FxlJobFileHandler
+	{
+		public void ClearList()
+		{
+		}
+	}
+
+	/// <summary>Attribute values of one shape object.</summary>
+	public class ShapeAttributeMap : IShapeAttributeMap
+	{
+		internal readonly Dictionary<ShapeAttribute, object> Values = new Dictionary<ShapeAttribute, object>();
+
+		public object this[ShapeAttribute attribute]
+		{
+			get
+			{
+				object value;
+				return Values.TryGetValue(attribute, out value) ? value : null;
+			}
+			set { Values[attribute] = value; }
+		}
+	}
+
+	/// <summary>A shape object of the job: its attributes and its document.</summary>
+	public abstract class GCJobShape : IGCShapeObject
+	{
+		internal readonly ShapeAttributeMap Attributes = new ShapeAttributeMap();
+
+		protected GCJobShape(GCJobDocument owner)
+		{
+			Owner = owner;
+		}
+
+		internal GCJobDocument Owner { get; private set; }
+
+		public object this[ShapeAttribute attribute]
+		{
+			get { return Attributes[attribute]; }
+		}
+
+		public IGCShapeObjectDocument OwnerDocument
+		{
+			get { return Owner; }
+		}
+
+		public int LoadTimePoint { get; set; }
+
+		public bool IsVisible()
+		{
+			return true;
+		}
+	}
+
+	public class GCJobPoint : GCJobShape, IGCPoint, INLPointLocation
+	{
+		public GCJobPoint(GCJobDocument owner, NLLocation location) : base(owner)
+		{
+			Location = location;
+		}
+
+		public string Name
+		{
+			get { return this[PointAttributes.Name] as string; }
+			set { Attributes[PointAttributes.Name] = value; }
+		}
+
+		public NLLocation Location { get; set; }
+
+		public override string ToString()
+		{
+			return Name;
+		}
+	}
+
+	public class GCJobLineSegment : IGCLineSegment
+	{
+		public GCJobLineSegment(IGCPoint point1, IGCPoint point2)
+		{
+			Point1 = point1;
+			Point2 = point2;
+		}
+
+		public IGCPoint Point1 { get; private set; }
+		public IGCPoint Point2 { get; private set; }
+	}
+
+	/// <summary>A job line: connected segments between job points.</summary>
+	public class GCJobPolyline : GCJobShape, IGCPolyline
+	{
+		private readonly List<IGCSegment> m_Segments = new List<IGCSegment>();
+
+		public GCJobPolyline(GCJobDocument owner) : base(owner)
+		{
+		}
+
+		public PolylineType Type
+		{
+			get { return PolylineType.LinearPolyline; }
+		}
+
+		public SourceFileType FileType
+		{
+			get { return SourceFileType.Unknown; }
+		}
+
+		public NLBoundary Boundary
+		{
+			get
+			{
+				NLExtents extents = ConvertToPolySeg().GetExtents();
+				return extents.IsEmpty() ? null : new NLBoundary(new NLLocation(extents.Left, extents.Bottom), new NLLocation(extents.Right, extents.Top));
+			}
+		}
+
+		/// <summary>The points in line order: the first segment's start, then each segment's end.</summary>
+		public int PointCount
+		{
+			get { return m_Segments.Count == 0 ? 0 : m_Segments.Count + 1; }
+		}
+
+		public int SegmentCount
+		{
+			get { return m_Segments.Count; }
+		}
+
+		public IGCPoint GetPoint(int index)
+		{
+			return index == 0 ? m_Segments[0].Point1 : m_Segments[index - 1].Point2;
+		}
+
+		public IGCSegment GetSegment(int index)
+		{
+			return m_Segments[index];
+		}
+
+		public void AddSegment(IGCSegment segment)
+		{
+			m_Segments.Add(segment);
+		}
+
+		public void RemoveAllSegments()
+		{
+			m_Segments.Clear();
+		}
+
+		public SCS900Polyline ConvertToPolySeg()
+		{
+			SCS900Polyline polyline = new SCS900Polyline();
+			foreach (IGCSegment segment in m_Segments)
+				polyline.AddSegment(new NLLineSegment(segment.Point1.Location, segment.Point2.Location, false, 0, 0));
+			return polyline;
+		}
+
+		public override string ToString()
+		{
+			return this[PolylineAttributes.Description] as string;
+		}
+	}
+
+	public class TsSetupRecord : ITsSetupRecord
+	{
+	}
+
+	/// <summary>The job's utility objects, as a utility design hands them in.</summary>
+	public class InspectionData : IInspectionDataManager
+	{
+		private readonly List<IGCUtilityRunPolyline> m_Runs = new List<IGCUtilityRunPolyline>();
+		private readonly List<IGCUtilityLinePolyline> m_Lines = new List<IGCUtilityLinePolyline>();
+		private readonly List<IGCUtilityNodePoint> m_Nodes = new List<IGCUtilityNodePoint>();
+
+		public IEnumerable<IGCUtilityRunPolyline> RunPolylines { get { return m_Runs; } }
+		public IEnumerable<IGCUtilityLinePolyline> UtilityPolylines { get { return m_Lines; } }
+		public IEnumerable<IGCUtilityNodePoint> UtilityNodes { get { return m_Nodes; } }
+
+		public void AddRunPolyline(IGCUtilityRunPolyline polyline) { m_Runs.Add(polyline); }
+		public void AddUtilityPolyline(IGCUtilityLinePolyline polyline) { m_Lines.Add(polyline); }
+		public void AddUtilityNode(IGCUtilityNodePoint point) { m_Nodes.Add(point); }
+
+		public void InitRunObjects(IEnumerable<IGCPoint> points)
+		{
+		}
+
+		public bool IsDesignGuidInCurrentDesign(Guid designGuid)
+		{
+			return false;
+		}
+	}
+
+	/// <summary>The job database: points and lines with their attributes, in memory.</summary>
+	public class GCJobDocument : IGCJobDocument
+	{
+		private readonly List<GCJobPoint> m_Points = new List<GCJobPoint>();
+		private readonly List<GCJobPolyline> m_Polylines = new List<GCJobPolyline>();
+		private readonly List<ITsSetupRecord> m_StationSetups = new List<ITsSetupRecord>();
+		private readonly List<List<ITsSetupRecord>> m_TraverseSetupGroups = new List<List<ITsSetupRecord>>();
+		private readonly InspectionData m_Inspection = new InspectionData();
+
+		public static bool IntializeLibrary()
+		{
+			return true;
+		}
+
+		public static void DestroyLibrary()
+		{
+		}
+
+		public static bool UpdateLanguageStrings(string cultureName, Func<string, string> getString)
+		{
+			return true;
+		}
+
+		public GCDocumentType DocumentType
+		{
+			get { return GCDocumentType.RW5; }
+		}
+
+		public string FileName { get; private set; }
+
+		public bool OpenDocument(string fileName, bool readOnly)
+		{
+			FileName = fileName;
+			return true;
+		}
+
+		public bool CloseDocument()
+		{
+			return true;
+		}
+
+		public object GetInternalObject()
+		{
+			return this;
+		}
+
+		public bool IsReadOnly()
+		{
+			return false;
+		}
+
+		/// <summary>Hands the job's points and lines to the store.</summary>
+		public bool LoadShapeObjects(IShapeObjectStore store, IGCUIFactory uiFactory)
+		{
+			foreach (GCJobPoint point in m_Points)
+				store.AddPoint(point);
+			foreach (GCJobPolyline polyline in m_Polylines)
+				store.AddPolyline(polyline);
+			return true;
+		}
+
+		public IGCPoint CreatePoint(NLLocation location)
+		{
+			GCJobPoint point = new GCJobPoint(this, location);
+			m_Points.Add(point);
+			return point;
+		}
+
+		public bool DeletePoint(IGCPoint point)
+		{
+			return m_Points.Remove(point as GCJobPoint);
+		}
+
+		public bool SavePoint(IGCPoint point)
+		{
+			return m_Points.Contains(point as GCJobPoint);
+		}
+
+		public IGCPolyline CreatePolyline()
+		{
+			return new GCJobPolyline(this);
+		}
+
+		public bool AddPolyline(IGCPolyline polyline)
+		{
+			GCJobPolyline line = polyline as GCJobPolyline;
+			if (line == null || m_Polylines.Contains(line))
+				return false;
+			m_Polylines.Add(line);
+			return true;
+		}
+
+		public bool SavePolyline(IGCPolyline polyline, bool bSaveHeaderOnly)
+		{
+			return m_Polylines.Contains(polyline as GCJobPolyline);
+		}
+
+		public IGCLineSegment CreateLineSegment(IGCPolyline polyline, IGCPoint pt1, IGCPoint pt2, bool bSaveToFile)
+		{
+			return new GCJobLineSegment(pt1, pt2);
+		}
+
+		public bool DeletePolyline(IGCPolyline polyline)
+		{
+			return m_Polylines.Remove(polyline as GCJobPolyline);
+		}
+
+		public bool SetAttributeValue(IGCShapeObject shapeObj, ShapeAttribute attribute, object attrObj)
+		{
+			GCJobShape shape = shapeObj as GCJobShape;
+			if (shape == null || shape.Owner != this)
+				return false;
+			shape.Attributes[attribute] = attrObj;
+			return true;
+		}
+
+		public IShapeAttributeMap CreateAttributeMap(IGCShapeObject shapeObj)
+		{
+			GCJobShape shape = shapeObj as GCJobShape;
+			if (shape == null)
+				return null;
+			ShapeAttributeMap map = new ShapeAttributeMap();
+			foreach (KeyValuePair<ShapeAttribute, object> value in shape.Attributes.Values)
+				map[value.Key] = value.Value;
+			return map;
+		}
+
+		public bool SetAttributeValues(IGCShapeObject shapeObj, IShapeAttributeMap attrMap)
+		{
+			GCJobShape shape = shapeObj as GCJobShape;
+			ShapeAttributeMap map = attrMap as ShapeAttributeMap;
+			if (shape == null || map == null)
+				return false;
+			foreach (KeyValuePair<ShapeAttribute, object> value in map.Values)
+				shape.Attributes[value.Key] = value.Value;
+			return true;
+		}
+
+		public int StationSetupTotalCount
+		{
+			get { return m_StationSetups.Count; }
+		}
+
+		public ITsSetupRecord CreateTsStationSetupRecord()
+		{
+			TsSetupRecord record = new TsSetupRecord();
+			m_StationSetups.Add(record);
+			return record;
+		}
+
+		public ITsSetupRecord LoadTsStationSetupRecord(int index)
+		{
+			return index >= 0 && index < m_StationSetups.Count ? m_StationSetups[index] : null;
+		}
+
+		public int NumberOfTsTraverseSetupGroups
+		{
+			get { return m_TraverseSetupGroups.Count; }
+		}
+
+		public int AddTraverseSetupGroup()
+		{
+			m_TraverseSetupGroups.Add(new List<ITsSetupRecord>());
+			return m_TraverseSetupGroups.Count - 1;
+		}
+
+		public ITsSetupRecord CreateTsTraverseSetupRecord(int iSetupGroup)
+		{
+			TsSetupRecord record = new TsSetupRecord();
+			m_TraverseSetupGroups[iSetupGroup].Add(record);
+			return record;
+		}
+
+		public IEnumerable<ITsSetupRecord> LoadActiveTraverseSetupRecords(int iSetupGroup)
+		{
+			return m_TraverseSetupGroups[iSetupGroup];
+		}
+
+		public IInspectionDataManager InspectionDataManager
+		{
+			get { return m_Inspection; }
+		}
+
+		/// <summary>Inspection criteria come from a utility (VCL) design, which the stand-in has none of.</summary>
+		public int AddInspectionCriteriaCollection(JOB_VCL_OBJ_REF vclRef, string objType, string objSubType)
+		{
+			return -1;
+		}
+
+		public int AddInspectionCriterion(int collectionID, Guid refCriteriaGuid, string criteria)
+		{
+			return -1;
+		}
+
+		/// <summary>Check-report issues are made from inspection points, which only a utility design gives.</summary>
+		public void GenerateTAMIssueItems()
+		{
+		}
+
+		/// <summary>Writes the job's points, one a line: name, x, y, z and the other attributes.</summary>
+		public bool SaveRecordsToFile(string fileName)
+		{
+			List<string> lines = new List<string>();
+			foreach (GCJobPoint point in m_Points)
+			{
+				List<string> fields = new List<string> { point.Name, point.Location.x.ToString(CultureInfo.InvariantCulture), point.Location.y.ToString(CultureInfo.InvariantCulture), point.Location.z.ToString(CultureInfo.InvariantCulture) };
+				foreach (KeyValuePair<ShapeAttribute, object> value in point.Attributes.Values)
+					if (value.Key != PointAttributes.Name)
+						fields.Add(value.Key + "=" + value.Value);
+				lines.Add(string.Join(",", fields));
+			}
+			File.WriteAllLines(fileName, lines);
+			return true;
+		}
+
+		public bool RemoveAttribute(IGCShapeObject shapeObj, ShapeAttribute attribute)
+		{
+			GCJobShape shape = shapeObj as GCJobShape;
+			return shape != null && shape.Attributes.Values.Remove(attribute);
+		}
+	}
+}

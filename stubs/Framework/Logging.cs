@@ -1,0 +1,72 @@
+// Stand-in for the host's task-log and report types (Brimeto.SCS900.Framework.Data): the interfaces
+// that the module's task logger implements, the section flags, and report items.
+using System;
+using System.Collections.Generic;
+using Brimeto.Notelib;
+
+namespace Brimeto.SCS900.Framework.Data
+{
+	/// <summary>Where a section is written: Site and WO are the two task logs.</summary>
+	[Flags]
+	public enum LoggerFlags
+	{
+		None = 0,
+		Site = 1,
+		WO = 2,
+		noTimings = Site | WO | 4
+	}
+
+	public interface IGCTaskSection
+	{
+		void AddText(NLSmartString caption, NLSmartString value);
+		void AddReportGroupItem(ReportGroupItem reportGroupItem);
+		bool Save();
+	}
+
+	public interface IGCTaskLogger
+	{
+		string SiteName { get; }
+		string WOName { get; }
+		IGCTaskSection StartSection(NLSmartString name, LoggerFlags flags);
+	}
+
+	/// <summary>A named value in a report.</summary>
+	public class ReportItem
+	{
+		public ReportItem(NLSmartString name, NLSmartString value)
+		{
+			Name = name;
+			Value = value;
+		}
+
+		public NLSmartString Name { get; private set; }
+		public NLSmartString Value { get; private set; }
+	}
+
+	/// <summary>A report heading with its items (which may be groups themselves).</summary>
+	public class ReportGroupItem : ReportItem
+	{
+		private readonly List<ReportItem> m_Items = new List<ReportItem>();
+
+		public ReportGroupItem(uint level, NLSmartString name, NLSmartString value = null) : base(name, value)
+		{
+			Level = level;
+		}
+
+		public uint Level { get; private set; }
+
+		public void AddItem(NLSmartString name, NLSmartString value)
+		{
+			m_Items.Add(new ReportItem(name, value));
+		}
+
+		public IEnumerable<ReportItem> GetReportItems()
+		{
+			return m_Items;
+		}
+	}
+
+	public interface IGCDocumentManager
+	{
+	}
+}
