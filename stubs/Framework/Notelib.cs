@@ -1,4 +1,6 @@
-// Stand-in for the host's Brimeto.Notelib smart strings: a smart string here is plain text.
+// Stand-in for the host's Brimeto.Notelib smart strings: a smart string here is plain text; and its
+// number constants and distance tests.
+using System;
 
 namespace Brimeto.Notelib
 {
@@ -24,6 +26,11 @@ namespace Brimeto.Notelib
 		public static NLFixedTextSmartString FromFixedText(string text)
 		{
 			return new NLFixedTextSmartString(text);
+		}
+
+		public static NLFixedTextSmartString From(int value)
+		{
+			return FromFixedText(value.ToString(System.Globalization.CultureInfo.InvariantCulture));
 		}
 
 		public static bool IsNullOrEmpty(NLSmartString value)
@@ -76,6 +83,11 @@ namespace Brimeto.Notelib
 
 		public T Value { get; private set; }
 
+		public NLSmartString Name
+		{
+			get { return GetName(Value); }
+		}
+
 		protected abstract NLSmartString GetName(T value);
 
 		public NLSmartString ToSmartString()
@@ -86,6 +98,29 @@ namespace Brimeto.Notelib
 		public override string ToString()
 		{
 			return ToSmartString().ToString();
+		}
+	}
+}
+
+namespace Brimeto.Notelib
+{
+	public static class NLConstants
+	{
+		/// <summary>The value of a number that is not set.</summary>
+		public const double MissingDoubleValue = -9.99e+27;
+
+		public static bool IsMissingValue(double value)
+		{
+			return value == MissingDoubleValue;
+		}
+	}
+
+	public static class NLMath
+	{
+		/// <summary>True for a distance that shows as zero (under half a millimetre).</summary>
+		public static bool IsZeroDistance(double distance)
+		{
+			return Math.Abs(distance) < 0.0005;
 		}
 	}
 }

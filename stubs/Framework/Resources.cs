@@ -1,5 +1,6 @@
 // Stand-in for the host's string and bitmap resources. A string is the name of its member; a format
 // method gives the name with its arguments, e.g. "ValueLabelFormat(x)". Bitmaps are blank.
+using System.Collections.Generic;
 using System.Drawing;
 using System.Runtime.CompilerServices;
 using Brimeto.Notelib;
@@ -8,9 +9,20 @@ namespace Brimeto.SCS900.Resources
 {
 	public static class SCS900Strings
 	{
+		private static readonly Dictionary<string, NLSmartString> s_Texts = new Dictionary<string, NLSmartString>();
+
+		/// <summary>The text of a member; the same instance each time, as callers compare them.</summary>
 		private static NLSmartString Text(object[] args = null, [CallerMemberName] string name = null)
 		{
-			return NLSmartString.FromFixedText(args == null ? name : name + "(" + string.Join(", ", args) + ")");
+			if (args != null)
+				return NLSmartString.FromFixedText(name + "(" + string.Join(", ", args) + ")");
+			lock (s_Texts)
+			{
+				NLSmartString text;
+				if (!s_Texts.TryGetValue(name, out text))
+					s_Texts[name] = text = NLSmartString.FromFixedText(name);
+				return text;
+			}
 		}
 
 		public static NLSmartString ApplySurfaceOffset { get { return Text(); } }

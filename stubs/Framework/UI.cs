@@ -33,13 +33,27 @@ namespace Brimeto.SCS900.UI
 		OK, Ok = OK, Cancel, Yes, YES = Yes, yes = Yes, No, NO = No, no = No
 	}
 
+	public enum UIBitmapButton
+	{
+		IconHelp, MeasureHeight, PreviewPicture, Settings
+	}
+
 	public interface IGCUIControl
+	{
+		Size Size { get; set; }
+
+		/// <summary>Runs the method once the panel is shown.</summary>
+		void BeginInvoke(Delegate method);
+	}
+
+	public interface IGCForm : IGCUIControl
 	{
 	}
 
 	public interface IGCExpandablePanel
 	{
 		void AddControl(IGCUIControl control);
+		event System.Windows.Forms.KeyEventHandler KeyUp;
 	}
 
 	public interface IGCLabeledControl : IGCUIControl
@@ -51,6 +65,7 @@ namespace Brimeto.SCS900.UI
 	public interface IGCStaticTextControl : IGCUIControl
 	{
 		NLSmartString StaticText { get; set; }
+		NLSmartString StaticTextLabel { get; set; }
 		bool IsMultiLine { get; set; }
 		bool HasBorder { get; set; }
 		Color TextColor { get; set; }
@@ -60,6 +75,51 @@ namespace Brimeto.SCS900.UI
 	public interface IGCEditableTextControl : IGCLabeledControl
 	{
 		NLSmartString ValueText { get; set; }
+		void RefreshDisplay();
+		void AddBitmapButton(IGCBitmapButtonControl button);
+	}
+
+	public interface IGCClickableTextControl : IGCLabeledControl
+	{
+		NLSmartString ValueText { get; set; }
+		event EventHandler ButtonClicked;
+	}
+
+	public interface IGCBitmapButtonControl : IGCUIControl
+	{
+		event EventHandler Click;
+	}
+
+	public interface IGCComboBoxControl : IGCLabeledControl
+	{
+		UIControlWidthType WidthType { get; set; }
+		bool AutoPopupInTask { get; set; }
+		int AddItem(INLFormattableSmartString item);
+		INLFormattableSmartString SelectedItem { get; set; }
+		int SelectedIndex { get; set; }
+
+		/// <summary>The controls shown below the combo while the item at the index is selected.</summary>
+		void AttachControls(int index, params IGCUIControl[] controls);
+		void AddBitmapButton(IGCBitmapButtonControl button);
+	}
+
+	public interface IGCCheckBoxGroupControl : IGCUIControl
+	{
+		int AddCheckBox(NLSmartString text);
+		void SetChecked(int index, bool isChecked);
+		bool IsChecked(int index);
+	}
+
+	public interface IGCCompoundControl : IGCUIControl
+	{
+		void AddLeftControl(IGCUIControl control);
+		void AddRightControl(IGCUIControl control);
+	}
+
+	public interface IGCBitmapControl : IGCUIControl
+	{
+		void SetBitmap(Image bitmap, bool stretch, string text);
+		Image SmartBitmap { get; }
 	}
 
 	public interface IGCListViewControl : IGCUIControl
@@ -88,6 +148,15 @@ namespace Brimeto.SCS900.UI
 		List<string> GetRemovablePaths();
 		IGCStaticTextControl CreateStaticTextControl();
 		IGCEditableTextControl CreateEditableTextControl();
+		IGCEditableTextControl CreateEditableTextControl(bool numeric);
+		IGCClickableTextControl CreateClickableTextControl();
+		IGCBitmapButtonControl CreateBitmapButtonControl(UIBitmapButton bitmap, bool toggle);
+		IGCComboBoxControl CreateComboBoxControl();
+		IGCCheckBoxGroupControl CreateCheckBoxGroupControl();
+		IGCCompoundControl CreateCompoundControl();
+		IGCBitmapControl CreateBitmapControl();
+		Bitmap GetWorkflowDividerImage();
+		IGCForm GetActiveForm();
 		IGCListViewControl CreateSelectChoicesListControl();
 		IGCRadioButtonGroupControl CreateRadioButtonGroupControl();
 		IGCDataGrid CreateDataGrid();
@@ -107,11 +176,33 @@ namespace Brimeto.SCS900.UI
 	/// </summary>
 	public abstract class ConsoleControl : IGCUIControl
 	{
+		/// <summary>What BeginInvoke posted, run once the panel is shown.</summary>
+		internal static readonly Queue<Action> Posted = new Queue<Action>();
+
+		private readonly List<ConsoleControl> m_Buttons = new List<ConsoleControl>();
+
 		public abstract string Kind { get; }
 		public NLSmartString LabelText { get; set; }
 		public UIControlWidthType ValueWidthType { get; set; }
+		public Size Size { get; set; }
 		public virtual string Value { get { return string.Empty; } }
 		public virtual IEnumerable<string> Lines { get { return Enumerable.Empty<string>(); } }
+
+		/// <summary>This control and the ones shown with it (its buttons), in the panel's order.</summary>
+		public virtual IEnumerable<ConsoleControl> Shown
+		{
+			get { return new[] { this }.Concat(m_Buttons); }
+		}
+
+		public void AddBitmapButton(IGCBitmapButtonControl button)
+		{
+			m_Buttons.Add((ConsoleControl)button);
+		}
+
+		public void BeginInvoke(Delegate method)
+		{
+			Posted.Enqueue(() => method.DynamicInvoke(this, EventArgs.Empty));
+		}
 
 		/// <summary>Takes a typed value; false when this control takes none.</summary>
 		public virtual bool Set(string text)
@@ -152,11 +243,12 @@ namespace Brimeto.SCS900.UI
 	{
 		public override string Kind { get { return "text"; } }
 		public NLSmartString StaticText { get; set; }
+		public NLSmartString StaticTextLabel { get; set; }
 		public bool IsMultiLine { get; set; }
 		public bool HasBorder { get; set; }
 		public Color TextColor { get; set; }
 		public Color BackColor { get; set; }
-		public override string Value { get { return Convert.ToString(StaticText); } }
+		public override string Value { get { return Convert.ToString(StaticText ?? StaticTextLabel); } }
 	}
 
 	public class ConsoleEditableText : ConsoleControl, IGCEditableTextControl
@@ -175,6 +267,189 @@ namespace Brimeto.SCS900.UI
 		{
 			return Set(string.Empty);
 		}
+
+		/// <summary>The console shows the value when the panel is shown.</summary>
+		public void RefreshDisplay()
+		{
+		}
+	}
+
+	public class ConsoleClickableText : ConsoleControl, IGCClickableTextControl
+	{
+		public override string Kind { get { return "link"; } }
+		public NLSmartString ValueText { get; set; }
+		public override string Value { get { return Convert.ToString(ValueText); } }
+		public event EventHandler ButtonClicked;
+
+		public override bool Click()
+		{
+			if (ButtonClicked != null)
+				ButtonClicked(this, EventArgs.Empty);
+			return true;
+		}
+	}
+
+	public class ConsoleBitmapButton : ConsoleControl, IGCBitmapButtonControl
+	{
+		private readonly UIBitmapButton m_Bitmap;
+
+		public ConsoleBitmapButton(UIBitmapButton bitmap)
+		{
+			m_Bitmap = bitmap;
+		}
+
+		public override string Kind { get { return "button"; } }
+		public override string Value { get { return m_Bitmap.ToString(); } }
+		private EventHandler m_Click;
+
+		event EventHandler IGCBitmapButtonControl.Click
+		{
+			add { m_Click += value; }
+			remove { m_Click -= value; }
+		}
+
+		public override bool Click()
+		{
+			if (m_Click != null)
+				m_Click(this, EventArgs.Empty);
+			return true;
+		}
+	}
+
+	public class ConsoleComboBox : ConsoleControl, IGCComboBoxControl
+	{
+		private readonly List<object> m_Items = new List<object>();
+		private readonly Dictionary<int, IGCUIControl[]> m_Attached = new Dictionary<int, IGCUIControl[]>();
+
+		public override string Kind { get { return "combo"; } }
+		public UIControlWidthType WidthType { get; set; }
+		public bool AutoPopupInTask { get; set; }
+		public int SelectedIndex { get; set; } = -1;
+		public override string Value { get { return SelectedItem == null ? string.Empty : Show(SelectedItem); } }
+		public override IEnumerable<string> Lines { get { return Choices(m_Items); } }
+
+		public INLFormattableSmartString SelectedItem
+		{
+			get { return SelectedIndex >= 0 && SelectedIndex < m_Items.Count ? (INLFormattableSmartString)m_Items[SelectedIndex] : null; }
+			set { SelectedIndex = m_Items.IndexOf(value); }
+		}
+
+		public override IEnumerable<ConsoleControl> Shown
+		{
+			get
+			{
+				IGCUIControl[] attached;
+				IEnumerable<ConsoleControl> shown = base.Shown;
+				if (m_Attached.TryGetValue(SelectedIndex, out attached))
+					shown = shown.Concat(attached.SelectMany(c => ((ConsoleControl)c).Shown));
+				return shown;
+			}
+		}
+
+		public int AddItem(INLFormattableSmartString item)
+		{
+			m_Items.Add(item);
+			return m_Items.Count - 1;
+		}
+
+		public void AttachControls(int index, params IGCUIControl[] controls)
+		{
+			m_Attached[index] = controls;
+		}
+
+		public override bool Set(string text)
+		{
+			int index = Pick(m_Items, text);
+			if (index < 0)
+				return false;
+			SelectedIndex = index;
+			return true;
+		}
+	}
+
+	/// <summary>Check boxes: "n" toggles the first, "n k" toggles box k.</summary>
+	public class ConsoleCheckBoxGroup : ConsoleControl, IGCCheckBoxGroupControl
+	{
+		private readonly List<object> m_Boxes = new List<object>();
+		private readonly List<bool> m_Checked = new List<bool>();
+
+		public override string Kind { get { return "check"; } }
+
+		public override IEnumerable<string> Lines
+		{
+			get { return m_Boxes.Select((box, i) => string.Format("      {0}. [{1}] {2}", i + 1, m_Checked[i] ? "x" : " ", Show(box))); }
+		}
+
+		public int AddCheckBox(NLSmartString text)
+		{
+			m_Boxes.Add(text);
+			m_Checked.Add(false);
+			return m_Boxes.Count - 1;
+		}
+
+		public void SetChecked(int index, bool isChecked)
+		{
+			m_Checked[index] = isChecked;
+		}
+
+		public bool IsChecked(int index)
+		{
+			return m_Checked[index];
+		}
+
+		public override bool Click()
+		{
+			return Set("1");
+		}
+
+		public override bool Set(string text)
+		{
+			int index = Pick(m_Boxes, text);
+			if (index < 0)
+				return false;
+			m_Checked[index] = !m_Checked[index];
+			return true;
+		}
+	}
+
+	/// <summary>Controls shown side by side; the console shows them one under the other.</summary>
+	public class ConsoleCompound : ConsoleControl, IGCCompoundControl
+	{
+		private readonly List<ConsoleControl> m_Controls = new List<ConsoleControl>();
+
+		public override string Kind { get { return "compound"; } }
+
+		public override IEnumerable<ConsoleControl> Shown
+		{
+			get { return m_Controls.SelectMany(c => c.Shown); }
+		}
+
+		public void AddLeftControl(IGCUIControl control)
+		{
+			m_Controls.Insert(0, (ConsoleControl)control);
+		}
+
+		public void AddRightControl(IGCUIControl control)
+		{
+			m_Controls.Add((ConsoleControl)control);
+		}
+	}
+
+	public class ConsoleBitmap : ConsoleControl, IGCBitmapControl
+	{
+		public override string Kind { get { return "bitmap"; } }
+		public Image SmartBitmap { get; private set; }
+
+		public void SetBitmap(Image bitmap, bool stretch, string text)
+		{
+			SmartBitmap = bitmap;
+		}
+	}
+
+	/// <summary>The form the panels are shown in.</summary>
+	public class ConsoleForm : ConsoleControl, IGCForm
+	{
+		public override string Kind { get { return "form"; } }
 	}
 
 	public class ConsoleList : ConsoleControl, IGCListViewControl
@@ -282,6 +557,15 @@ namespace Brimeto.SCS900.UI
 	{
 		public readonly List<ConsoleControl> Controls = new List<ConsoleControl>();
 
+		/// <summary>The console has no keys to raise it.</summary>
+		public event System.Windows.Forms.KeyEventHandler KeyUp;
+
+		/// <summary>The controls as shown now, with the buttons and the attached controls of the selected choices.</summary>
+		public List<ConsoleControl> Shown
+		{
+			get { return Controls.SelectMany(c => c.Shown).ToList(); }
+		}
+
 		public void AddControl(IGCUIControl control)
 		{
 			Controls.Add((ConsoleControl)control);
@@ -296,6 +580,7 @@ namespace Brimeto.SCS900.UI
 		private readonly TextReader m_In;
 		private readonly TextWriter m_Out;
 		private readonly string m_RemovableFolder;
+		private readonly ConsoleForm m_Form = new ConsoleForm();
 
 		public ConsoleUIFactory(TextReader input, TextWriter output, string removableFolder)
 		{
@@ -320,6 +605,15 @@ namespace Brimeto.SCS900.UI
 
 		public IGCStaticTextControl CreateStaticTextControl() { return new ConsoleStaticText(); }
 		public IGCEditableTextControl CreateEditableTextControl() { return new ConsoleEditableText(); }
+		public IGCEditableTextControl CreateEditableTextControl(bool numeric) { return new ConsoleEditableText(); }
+		public IGCClickableTextControl CreateClickableTextControl() { return new ConsoleClickableText(); }
+		public IGCBitmapButtonControl CreateBitmapButtonControl(UIBitmapButton bitmap, bool toggle) { return new ConsoleBitmapButton(bitmap); }
+		public IGCComboBoxControl CreateComboBoxControl() { return new ConsoleComboBox(); }
+		public IGCCheckBoxGroupControl CreateCheckBoxGroupControl() { return new ConsoleCheckBoxGroup(); }
+		public IGCCompoundControl CreateCompoundControl() { return new ConsoleCompound(); }
+		public IGCBitmapControl CreateBitmapControl() { return new ConsoleBitmap(); }
+		public Bitmap GetWorkflowDividerImage() { return new Bitmap(1, 1); }
+		public IGCForm GetActiveForm() { return m_Form; }
 		public IGCListViewControl CreateSelectChoicesListControl() { return new ConsoleList(); }
 		public IGCRadioButtonGroupControl CreateRadioButtonGroupControl() { return new ConsoleRadioGroup(); }
 		public IGCDataGrid CreateDataGrid() { return new ConsoleDataGrid(); }
@@ -368,14 +662,23 @@ namespace Brimeto.SCS900.UI
 				WriteLine(line);
 		}
 
+		/// <summary>Prints the panel's controls as shown now.</summary>
+		public void ShowControls(ConsolePanel panel)
+		{
+			List<ConsoleControl> shown = panel.Shown;
+			for (int i = 0; i < shown.Count; i++)
+				ShowControl(i + 1, shown[i]);
+		}
+
 		/// <summary>Shows a panel and reads typed lines until it is accepted, backed out of or cancelled.</summary>
 		public PanelAnswer ShowPanel(string workflowName, string panelTitle, ConsolePanel panel, bool okShown, string buttons)
 		{
 			WriteLine(string.Format("== {0} / {1}", workflowName, panelTitle));
-			for (int i = 0; i < panel.Controls.Count; i++)
-				ShowControl(i + 1, panel.Controls[i]);
+			ShowControls(panel);
 			if (buttons != null)
 				WriteLine("buttons: " + buttons);
+			while (ConsoleControl.Posted.Count > 0)
+				ConsoleControl.Posted.Dequeue()();
 			while (true)
 			{
 				string line = ReadLine();
@@ -389,19 +692,22 @@ namespace Brimeto.SCS900.UI
 				if (line == "cancel")
 					return PanelAnswer.Cancel;
 
+				List<ConsoleControl> shown = panel.Shown;
 				int space = line.IndexOf(' ');
 				int number;
-				if (!int.TryParse(space < 0 ? line : line.Substring(0, space), out number) || number < 1 || number > panel.Controls.Count)
+				if (!int.TryParse(space < 0 ? line : line.Substring(0, space), out number) || number < 1 || number > shown.Count)
 				{
 					WriteLine("?");
 					continue;
 				}
-				ConsoleControl control = panel.Controls[number - 1];
+				ConsoleControl control = shown[number - 1];
 				bool taken = space < 0 ? control.Click() : control.Set(line.Substring(space + 1).Trim());
-				if (taken)
+				if (!taken)
+					WriteLine("?");
+				else if (panel.Shown.SequenceEqual(shown))
 					ShowControl(number, control);
 				else
-					WriteLine("?");
+					ShowControls(panel);
 			}
 		}
 	}

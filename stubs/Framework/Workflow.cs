@@ -1,11 +1,17 @@
 // Stand-in for the host's workflow engine (Brimeto.SCS900.Framework.Workflow): workflows of panel
 // tasks joined by links, shown through the console UI. A task is validated, then its action runs; the
 // final task's command and the workflow's accept end the workflow; a cancelled workflow does nothing.
+// A Param is a setting the host keeps (in host.settings): set by the tasks, read by name.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Threading;
 using Brimeto.Notelib;
+using Brimeto.SCS900.FeatureSet;
+using Brimeto.SCS900.Framework.Converter;
+using Brimeto.SCS900.Framework.Settings;
+using Brimeto.SCS900.Resources;
 using Brimeto.SCS900.UI;
 
 namespace Brimeto.SCS900.Framework.Workflow
@@ -45,9 +51,113 @@ namespace Brimeto.SCS900.Framework.Workflow
 		Func<object, bool> GetExternalTask(WORKFLOW_EXTERNAL_TASK_TYPE type);
 	}
 
+	/// <summary>
+	/// A setting kept by the host under its name, as text: read as a number, a flag, or (with a
+	/// formatter) a distance with its unit.
+	/// </summary>
+	public class Param
+	{
+		private readonly string m_Name;
+		private readonly string m_Default;
+
+		public Param(string name, object defaultValue, IDoubleFormatter formatter = null)
+		{
+			m_Name = name;
+			m_Default = Convert.ToString(defaultValue, CultureInfo.InvariantCulture);
+			Formatter = formatter;
+		}
+
+		public IDoubleFormatter Formatter { get; private set; }
+
+		public NLSmartString Value
+		{
+			get { return NLSmartString.FromFixedText(HostSettings.Get(m_Name, m_Default)); }
+		}
+
+		public double DoubleValue
+		{
+			get { return double.Parse(Value.ToString(), CultureInfo.InvariantCulture); }
+		}
+
+		public int IntValue
+		{
+			get
+			{
+				int value;
+				return int.TryParse(Value.ToString(), out value) ? value : (int)DoubleValue;
+			}
+		}
+
+		public bool BoolValue
+		{
+			get { return Value.ToString() == "1" || string.Equals(Value.ToString(), bool.TrueString, StringComparison.OrdinalIgnoreCase); }
+		}
+
+		public NLSmartString ValueWithUnit
+		{
+			get { return Formatter == null ? Value : Formatter.ToString(DoubleValue, true, true); }
+		}
+
+		public NLSmartString AbsoluteValueWithUnit
+		{
+			get { return Formatter.ToString(Math.Abs(DoubleValue), true, true); }
+		}
+
+		public NLSmartString AbsValue
+		{
+			get { return Formatter.ToString(Math.Abs(DoubleValue), false, true); }
+		}
+
+		/// <summary>Keeps the text; a distance is read through the formatter first (FormatException when it is no number).</summary>
+		public void SetValue(NLSmartString text)
+		{
+			if (Formatter != null)
+				SetDoubleValue(Formatter.FromString(text.ToString()));
+			else
+				HostSettings.Set(m_Name, text.ToString().Trim());
+		}
+
+		public void SetDoubleValue(double value)
+		{
+			HostSettings.Set(m_Name, value.ToString("R", CultureInfo.InvariantCulture));
+		}
+
+		public void SetIntValue(int value)
+		{
+			HostSettings.Set(m_Name, value.ToString(CultureInfo.InvariantCulture));
+		}
+
+		public void SetBoolValue(bool value)
+		{
+			SetIntValue(value ? 1 : 0);
+		}
+	}
+
+	/// <summary>Sets the params of an args class from outside its workflow.</summary>
+	public class WorkflowArgsQuickModifier
+	{
+		public WorkflowArgsQuickModifier(Type argsType)
+		{
+			ArgsType = argsType;
+		}
+
+		public Type ArgsType { get; private set; }
+
+		public void SetBoolValue(Param param, bool value)
+		{
+			param.SetBoolValue(value);
+		}
+	}
+
 	/// <summary>Workflow data kept by key.</summary>
 	public class BaseWorkflowArgs : IWorkflowArgs
 	{
+		/// <summary>The feature (IFeature) that started the workflow.</summary>
+		public const string Feature_Data = "FEATURE";
+
+		/// <summary>The measure mode (MEASUREMODE) the workflow is for.</summary>
+		public const string MeasureMode_Data = "MEASUREMODE";
+
 		private readonly Dictionary<string, object> m_Data = new Dictionary<string, object>();
 		private readonly Dictionary<string, Type> m_DataTypes = new Dictionary<string, Type>();
 		private readonly Dictionary<WORKFLOW_EXTERNAL_TASK_TYPE, Func<object, bool>> m_ExternalTasks = new Dictionary<WORKFLOW_EXTERNAL_TASK_TYPE, Func<object, bool>>();
@@ -107,6 +217,9 @@ namespace Brimeto.SCS900.Framework.Workflow
 		/// <summary>The console UI that the workflows are shown through.</summary>
 		public ConsoleUIFactory UIFactory { get; set; }
 
+		/// <summary>The feature that starts the workflows; handed to each in its args.</summary>
+		public IFeature Feature { get; set; }
+
 		public IEnumerable<string> Names
 		{
 			get { return m_ByName.Keys.OrderBy(name => name); }
@@ -126,7 +239,15 @@ namespace Brimeto.SCS900.Framework.Workflow
 			Entry entry;
 			if (!m_ByName.TryGetValue(name, out entry))
 				return null;
-			return (IWorkflow)Activator.CreateInstance(entry.WorkflowClass, entry.CreateArgs());
+			IWorkflowArgs args = entry.CreateArgs();
+			if (Feature != null)
+				args.SetData(BaseWorkflowArgs.Feature_Data, Feature);
+			return (IWorkflow)Activator.CreateInstance(entry.WorkflowClass, args);
+		}
+
+		public WorkflowArgsQuickModifier CreateWorkflowArgsQuickModifier(Type argsType)
+		{
+			return new WorkflowArgsQuickModifier(argsType);
 		}
 
 		public IWorkflow CreateWorkflow(WORKFLOW_TYPE type)
@@ -189,6 +310,53 @@ namespace Brimeto.SCS900.Framework.Workflow
 			return WorkflowManager.Instance.UIFactory.ShowMessageBox(text, type);
 		}
 
+		protected void ShowErrorMessage(NLSmartString text)
+		{
+			ShowMessageBox(text, MessageBoxType.Error);
+		}
+
+		protected object GetData(string key)
+		{
+			return Args.GetData(key);
+		}
+
+		/// <summary>The task's title for a setting: its label with the param's value.</summary>
+		protected NLSmartString GetDefaultSettingTaskName(NLSmartString label, Param param)
+		{
+			return SCS900Strings.ValueLabelWithValueFormat(label, param.ValueWithUnit);
+		}
+
+		protected void SetParamValue(Param param, NLSmartString text)
+		{
+			param.SetValue(text);
+		}
+
+		protected void SetDoubleParamValue(Param param, double value)
+		{
+			param.SetDoubleValue(value);
+		}
+
+		protected void SetIntParamValue(Param param, int value)
+		{
+			param.SetIntValue(value);
+		}
+
+		protected void SetBoolParamValue(Param param, bool value)
+		{
+			param.SetBoolValue(value);
+		}
+
+		protected void SetParamBoolValue(Param param, bool value)
+		{
+			param.SetBoolValue(value);
+		}
+
+		/// <summary>Shows the panel's controls again, with the values they hold now.</summary>
+		protected void RefreshPanelDisplay()
+		{
+			WorkflowManager.Instance.UIFactory.ShowControls(m_Panel);
+		}
+
 		/// <summary>Shows the task's panel (made on its first showing) and returns what the user did.</summary>
 		internal PanelAnswer Show(NLSmartString workflowName, ConsoleUIFactory ui)
 		{
@@ -201,10 +369,21 @@ namespace Brimeto.SCS900.Framework.Workflow
 			return ui.ShowPanel(Convert.ToString(workflowName), Convert.ToString(TaskName), m_Panel, m_OkButtonShown, buttons);
 		}
 
+		/// <summary>Validates the panel, then runs its action; a value that is no valid number is refused with the formatter's message.</summary>
 		internal bool Accept(ConsoleUIFactory ui)
 		{
 			NLSmartString errorMsg;
-			if (!OnValidateData(out errorMsg))
+			bool valid;
+			try
+			{
+				valid = OnValidateData(out errorMsg);
+			}
+			catch (FormatException e)
+			{
+				valid = false;
+				errorMsg = e.Message;
+			}
+			if (!valid)
 			{
 				ui.WriteLine("Error: " + errorMsg);
 				return false;
@@ -263,6 +442,16 @@ namespace Brimeto.SCS900.Framework.Workflow
 			return workflow != null && workflow.Execute();
 		}
 
+		protected void SetData(string key, object value)
+		{
+			Args.SetData(key, value);
+		}
+
+		/// <summary>Runs when the workflow ends, accepted or cancelled.</summary>
+		protected virtual void OnCleanUp()
+		{
+		}
+
 		protected virtual void OnRightfunctionKey(object sender, EventArgs args)
 		{
 		}
@@ -291,6 +480,18 @@ namespace Brimeto.SCS900.Framework.Workflow
 
 		/// <summary>Runs the tasks in their link order; true when the workflow is accepted.</summary>
 		public bool Execute()
+		{
+			try
+			{
+				return Run();
+			}
+			finally
+			{
+				OnCleanUp();
+			}
+		}
+
+		private bool Run()
 		{
 			ConsoleUIFactory ui = WorkflowManager.Instance.UIFactory;
 			WorkflowCommand initialCommand = OnCreateInitialCommand(m_InitialTask);
