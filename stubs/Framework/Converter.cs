@@ -1,14 +1,18 @@
-// Stand-in for the host's value formatters (Brimeto.SCS900.Framework.Converter): numbers shown and
-// read back in the invariant culture, three decimals, with the site's length unit where asked.
+// Stand-in for the host's number formatters (Brimeto.SCS900.Framework.Converter): distances and
+// heights in metres, shown with three decimals and the unit "m"; a missing value (-9.99e+27) is
+// shown empty, and an empty text reads as missing. A text that is no number, or a value that the
+// formatter's validator refuses, raises FormatInvalidValueException.
 using System;
 using System.Globalization;
 using Brimeto.Notelib;
+using Brimeto.SCS900.Resources;
 
 namespace Brimeto.SCS900.Framework.Converter
 {
 	public enum DoubleFormatTypes
 	{
-		NEZ, EST, ELEV,
+		Distance, Elevation, FMT_DOUBLE_HEIGHT_ALL, FMT_DOUBLE_HEIGHT_POLE_MOUNT, HorizontalDistance, UnitConvertible,
+		VerticalDistance, NEZ, EST, ELEV,
 		CommaPointDecimalSeperator, CommaPointDecimalSeperatorCoord, CommaPointDecimalSeperatorCoord3,
 		CommaPointDecimalSeperatorDistance, CommaPointDecimalSeperatorGroupedBy3,
 		CommaPointDecimalSeperatorGroupedBy3LatLon, CommaPointDecimalSeperatorGroupedBy3SplitCoord,
@@ -30,18 +34,93 @@ namespace Brimeto.SCS900.Framework.Converter
 		Normal
 	}
 
-	/// <summary>Thrown when a typed value is not a number.</summary>
+	/// <summary>A text that a formatter cannot read.</summary>
 	public class FormatParseException : FormatException
 	{
-		public FormatParseException(string text) : base(text)
+		public FormatParseException(string message) : base(message)
 		{
+		}
+	}
+
+	/// <summary>A value that a formatter cannot take.</summary>
+	public class FormatInvalidValueException : FormatParseException
+	{
+		public FormatInvalidValueException() : this(SCS900Strings.Err_NotAValidValue)
+		{
+		}
+
+		public FormatInvalidValueException(NLSmartString message) : base(message.ToString())
+		{
+		}
+	}
+
+	public interface IValidator<T>
+	{
+		bool IsValid(T value);
+	}
+
+	/// <summary>Takes values from the minimum up.</summary>
+	public class MinValidator<T> : IValidator<T> where T : IComparable<T>
+	{
+		private readonly T m_Min;
+
+		public MinValidator(T min)
+		{
+			m_Min = min;
+		}
+
+		public bool IsValid(T value)
+		{
+			return value.CompareTo(m_Min) >= 0;
+		}
+	}
+
+	/// <summary>Takes distances above zero.</summary>
+	public class PositiveNonZeroDistanceValidator : IValidator<double>
+	{
+		public bool IsValid(double value)
+		{
+			return value > 0.0 && !NLMath.IsZeroDistance(value);
 		}
 	}
 
 	public interface IDoubleFormatter
 	{
-		NLSmartString ToString(double value, bool editing, bool withUnits);
 		double FromString(string text);
+		NLSmartString ToString(double value, bool showUnit, bool rounded);
+	}
+
+	public class DoubleFormatter : IDoubleFormatter
+	{
+		private readonly IValidator<double> m_Validator;
+
+		public DoubleFormatter(IValidator<double> validator)
+		{
+			m_Validator = validator;
+		}
+
+		public double FromString(string text)
+		{
+			string number = (text ?? string.Empty).Trim();
+			if (number.EndsWith("m"))
+				number = number.Substring(0, number.Length - 1).Trim();
+			double value;
+			if (number.Length == 0)
+				value = NLConstants.MissingDoubleValue;
+			else if (!double.TryParse(number, NumberStyles.Float, CultureInfo.InvariantCulture, out value))
+				throw new FormatInvalidValueException(SCS900Strings.Err_InvalidNumber);
+			if (m_Validator != null && !m_Validator.IsValid(value))
+				throw new FormatInvalidValueException();
+			return value;
+		}
+
+		public NLSmartString ToString(double value, bool showUnit, bool rounded)
+		{
+			if (NLConstants.IsMissingValue(value))
+				return NLSmartString.Empty;
+			string text = value.ToString(rounded ? "F3" : "R", CultureInfo.InvariantCulture);
+			return NLSmartString.FromFixedText(showUnit ? text + " m" : text);
+		}
 	}
 
 	public interface IIntFormatter
@@ -56,26 +135,6 @@ namespace Brimeto.SCS900.Framework.Converter
 
 	public class Formatters
 	{
-		private class DoubleFormatter : IDoubleFormatter
-		{
-			public NLSmartString ToString(double value, bool editing, bool withUnits)
-			{
-				string text = value.ToString("F3", CultureInfo.InvariantCulture);
-				return NLSmartString.FromFixedText(withUnits && !editing ? text + " " + Instance.UnitSuffix : text);
-			}
-
-			public double FromString(string text)
-			{
-				double value;
-				string number = text.Trim();
-				if (number.EndsWith(Instance.UnitSuffix))
-					number = number.Substring(0, number.Length - Instance.UnitSuffix.Length).Trim();
-				if (!double.TryParse(number, NumberStyles.Float, CultureInfo.InvariantCulture, out value))
-					throw new FormatParseException(text);
-				return value;
-			}
-		}
-
 		private class IntFormatter : IIntFormatter
 		{
 			public NLSmartString ToString(int value)
@@ -101,19 +160,16 @@ namespace Brimeto.SCS900.Framework.Converter
 
 		public static readonly Formatters Instance = new Formatters();
 
-		private Formatters()
-		{
-			UnitSuffix = "m";
-		}
-
-		/// <summary>The site's length unit as shown after a value.</summary>
-		public string UnitSuffix { get; set; }
-
 		public IDoubleFormatter GetDoubleFormatter(DoubleFormatTypes type)
 		{
-			return new DoubleFormatter();
+			return GetDoubleFormatter(type, null);
 		}
 
+		public IDoubleFormatter GetDoubleFormatter(DoubleFormatTypes type, IValidator<double> validator)
+		{
+			return new DoubleFormatter(validator);
+		}
+	
 		public IIntFormatter GetIntFormatter(IntFormatTypes type)
 		{
 			return new IntFormatter();

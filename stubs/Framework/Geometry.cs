@@ -16,7 +16,7 @@ namespace Brimeto.Notelib
 
 		public static bool IsMissingValue(double value)
 		{
-			return Math.Abs(value - MissingDoubleValue) < 1e20;
+			return value == MissingDoubleValue;
 		}
 	}
 
@@ -177,6 +177,12 @@ namespace Brimeto.Notelib
 
 	public static class NLMath
 	{
+		/// <summary>True for a distance that shows as zero (under half a millimetre).</summary>
+		public static bool IsZeroDistance(double distance)
+		{
+			return Math.Abs(distance) < 0.0005;
+		}
+
 		private static double Cross(NLLocation o, NLLocation a, NLLocation b)
 		{
 			return (a.x - o.x) * (b.y - o.y) - (a.y - o.y) * (b.x - o.x);

@@ -103,6 +103,11 @@ namespace Brimeto.Notelib
 
 		public T Value { get; private set; }
 
+		public NLSmartString Name
+		{
+			get { return GetName(Value); }
+		}
+
 		protected abstract NLSmartString GetName(T value);
 
 		public NLSmartString ToSmartString()
