@@ -33,3 +33,5 @@ namespace Brimeto.TSV900.Library { }
 namespace CsvCommon { }
 namespace TSVxLib { }
 namespace Brimeto.SCS900.Base { }
+namespace Brimeto.SCS900.Common { }
+namespace Brimeto.SCS900.Framework.GIS { }

@@ -16,6 +16,12 @@ namespace Brimeto.SCS900.Framework.Application
 		public const string Beta = "Beta";
 	}
 
+	/// <summary>Names of the module's licensed parts.</summary>
+	public static class SCS900AppModules
+	{
+		public const string Roading = "Roading";
+	}
+
 	/// <summary>Names of the optional installs of the program.</summary>
 	public static class OptionalInstallItems
 	{

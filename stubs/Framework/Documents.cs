@@ -177,6 +177,38 @@ namespace Brimeto.SCS900.Data.VclData
 		{
 			return new SupportedUtilityNodeType[0];
 		}
+
+		public bool IsRoad()
+		{
+			return false;
+		}
+
+		/// <summary>The design's surface triangles: the stand-in's documents hold none.</summary>
+		public int GetTriangleCount()
+		{
+			return 0;
+		}
+
+		public void GetTriangleVertexes(int index, out NLLocation vertex1, out NLLocation vertex2, out NLLocation vertex3, out int edge1, out int edge2, out int edge3)
+		{
+			throw new ArgumentOutOfRangeException("index");
+		}
+
+		public void GetTriangleAdjacent(int index, out int adjacent1, out int adjacent2, out int adjacent3)
+		{
+			throw new ArgumentOutOfRangeException("index");
+		}
+
+		public bool GetMinMaxElev(ref double dMinElev, ref double dMaxElev)
+		{
+			return false;
+		}
+
+		public bool GetGradeFromSurface(NLLocation location, out double grade)
+		{
+			grade = NLConstants.MissingDoubleValue;
+			return false;
+		}
 	}
 }
 
@@ -233,6 +265,13 @@ namespace Brimeto.SCS900.Data.ProData
 		public IGCAlignment GetActiveRoadAlignment()
 		{
 			return null;
+		}
+
+		/// <summary>The road engine is not rebuilt: no grade is found.</summary>
+		public bool GetGradeFromSurface(NLLocation location, double dOffset, SurfaceOffsetType offsetType, out double grade)
+		{
+			grade = NLConstants.MissingDoubleValue;
+			return false;
 		}
 	}
 }

@@ -74,6 +74,38 @@ namespace Brimeto.Notelib
 			return Equals(other);
 		}
 
+		public bool IsEqual2d(NLLocation other)
+		{
+			return x == other.x && y == other.y;
+		}
+
+		/// <summary>The length of the location as a vector.</summary>
+		public double Length
+		{
+			get { return Math.Sqrt(x * x + y * y + z * z); }
+		}
+
+		/// <summary>The vector of unit length in this direction.</summary>
+		public NLLocation GetNormal()
+		{
+			return this * (1.0 / Length);
+		}
+
+		public static NLLocation operator +(NLLocation a, NLLocation b)
+		{
+			return new NLLocation(a.x + b.x, a.y + b.y, a.z + b.z);
+		}
+
+		public static NLLocation operator -(NLLocation a, NLLocation b)
+		{
+			return new NLLocation(a.x - b.x, a.y - b.y, a.z - b.z);
+		}
+
+		public static NLLocation operator *(NLLocation a, double factor)
+		{
+			return new NLLocation(a.x * factor, a.y * factor, a.z * factor);
+		}
+
 		public override bool Equals(object obj)
 		{
 			NLLocation other = obj as NLLocation;
@@ -122,6 +154,11 @@ namespace Brimeto.Notelib
 			return Left > Right || Bottom > Top;
 		}
 
+		public void AddPoint(double x, double y)
+		{
+			AddPoint(new NLLocation(x, y));
+		}
+
 		public void AddPoint(NLLocation location)
 		{
 			if (location == null || !location.IsValid())
@@ -142,6 +179,15 @@ namespace Brimeto.Notelib
 		{
 			return location.x >= Left - tolerance && location.x <= Right + tolerance
 				&& location.y >= Bottom - tolerance && location.y <= Top + tolerance;
+		}
+
+		/// <summary>True when the box of the two corners lies wholly outside.</summary>
+		public bool IsBoxOutOfExtents(NLLocation corner1, NLLocation corner2)
+		{
+			NLExtents box = new NLExtents();
+			box.AddPoint(corner1);
+			box.AddPoint(corner2);
+			return !IsBoxInView(box);
 		}
 
 		/// <summary>True when the two boxes overlap.</summary>
@@ -177,6 +223,32 @@ namespace Brimeto.Notelib
 
 	public static class NLMath
 	{
+		public enum ISCIRCLEONLINE
+		{
+			ISCIRCLEONLINE_OUTSIDE, ISCIRCLEONLINE_INSIDE, ISCIRCLEONLINE_TOUCHING, ISCIRCLEONLINE_OVERLAPED, ISCIRCLEONLINE_INSIDE_BUT_FAR
+		}
+
+		/// <summary>
+		/// Where a circle lies against a segment: touching it, overlapping one of its ends, holding
+		/// the whole segment (inside), crossing it (inside but far: the ends lie outside), or outside.
+		/// </summary>
+		public static ISCIRCLEONLINE IsCircleOnLine(NLLocation start, NLLocation end, double x, double y, double radius)
+		{
+			NLLocation center = new NLLocation(x, y);
+			double dx = end.x - start.x, dy = end.y - start.y;
+			double length2 = dx * dx + dy * dy;
+			double t = length2 == 0 ? 0 : Math.Max(0, Math.Min(1, ((x - start.x) * dx + (y - start.y) * dy) / length2));
+			double distance = new NLLocation(start.x + t * dx, start.y + t * dy).Inverse(center);
+			if (distance > radius)
+				return ISCIRCLEONLINE.ISCIRCLEONLINE_OUTSIDE;
+			if (distance == radius)
+				return ISCIRCLEONLINE.ISCIRCLEONLINE_TOUCHING;
+			bool startInside = start.Inverse(center) < radius, endInside = end.Inverse(center) < radius;
+			if (startInside && endInside)
+				return ISCIRCLEONLINE.ISCIRCLEONLINE_INSIDE;
+			return startInside || endInside ? ISCIRCLEONLINE.ISCIRCLEONLINE_OVERLAPED : ISCIRCLEONLINE.ISCIRCLEONLINE_INSIDE_BUT_FAR;
+		}
+
 		/// <summary>True for a distance that shows as zero (under half a millimetre).</summary>
 		public static bool IsZeroDistance(double distance)
 		{
@@ -186,6 +258,11 @@ namespace Brimeto.Notelib
 		private static double Cross(NLLocation o, NLLocation a, NLLocation b)
 		{
 			return (a.x - o.x) * (b.y - o.y) - (a.y - o.y) * (b.x - o.x);
+		}
+
+		public static NLLocation CrossProduct3D(NLLocation a, NLLocation b)
+		{
+			return new NLLocation(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
 		}
 
 		/// <summary>True when the two segments cross in plan (touching at an end does not count).</summary>

@@ -92,3 +92,82 @@ namespace Brimeto.SCS900.FeatureSet
 		public const string StakeoutMode = "StakeoutMode";
 	}
 }
+
+namespace Brimeto.SCS900.Framework.Map
+{
+	using System.Collections.Generic;
+	using System.Drawing;
+
+	public enum MapObjectType
+	{
+		ContourLine, Polyline
+	}
+
+	/// <summary>Something the map draws.</summary>
+	public interface IMapObject
+	{
+		bool IsInView(NLExtents extents);
+		bool IsSelected(double x, double y, double srchRadius);
+		bool UpdateExtents(NLExtents extents);
+		MapObjectType GetMapObjectType();
+	}
+
+	public interface IMapLine : IMapObject
+	{
+	}
+
+	public interface IMapPolyLine : IMapObject
+	{
+		List<NLLocation> Locations { get; }
+	}
+
+	/// <summary>A surface that the map can draw contours of.</summary>
+	public interface IContourGenerator
+	{
+	}
+
+	/// <summary>A line of points that the map draws in its colour.</summary>
+	public class MapPolyline : IMapPolyLine
+	{
+		private readonly List<NLLocation> m_Locations = new List<NLLocation>();
+
+		public Color Color { get; set; }
+
+		public List<NLLocation> Locations
+		{
+			get { return m_Locations; }
+		}
+
+		public void AddPoint(NLLocation location)
+		{
+			m_Locations.Add(location);
+		}
+
+		public bool IsInView(NLExtents extents)
+		{
+			NLExtents own = new NLExtents();
+			UpdateExtents(own);
+			return extents.IsBoxInView(own);
+		}
+
+		public bool IsSelected(double x, double y, double srchRadius)
+		{
+			for (int i = 1; i < m_Locations.Count; i++)
+				if (NLMath.IsCircleOnLine(m_Locations[i - 1], m_Locations[i], x, y, srchRadius) != NLMath.ISCIRCLEONLINE.ISCIRCLEONLINE_OUTSIDE)
+					return true;
+			return false;
+		}
+
+		public bool UpdateExtents(NLExtents extents)
+		{
+			foreach (NLLocation location in m_Locations)
+				extents.AddPoint(location);
+			return m_Locations.Count > 0;
+		}
+
+		public MapObjectType GetMapObjectType()
+		{
+			return MapObjectType.Polyline;
+		}
+	}
+}

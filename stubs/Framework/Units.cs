@@ -37,6 +37,11 @@ namespace Brimeto.Notelib
 			}
 		}
 
+		public static double UserUnitsToMeters(double value, SurveyUnits units)
+		{
+			return value * MetersPerUnit(units);
+		}
+
 		public static double MetersToUserUnits(double meters, SurveyUnits units)
 		{
 			return meters / MetersPerUnit(units);
