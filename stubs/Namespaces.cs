@@ -35,3 +35,5 @@ namespace TSVxLib { }
 namespace Brimeto.SCS900.Base { }
 namespace Brimeto.SCS900.Common { }
 namespace Brimeto.SCS900.Framework.GIS { }
+namespace Brimeto.SCS900.Data.SURVDatabase { }
+namespace Brimeto.SCS900.Framework.WorkflowArgs.DataSaving { }

@@ -128,6 +128,21 @@ namespace Brimeto.SCS900.UI
 		IList<int> SelectedIndices { get; }
 	}
 
+	/// <summary>Rows of items with columns; a click on a column header raises ColumnClick.</summary>
+	public interface IGCListBoxControl : IGCUIControl
+	{
+		List<INLFormattableSmartString> ColumnHeaders { get; set; }
+		int ViewableRowCount { get; set; }
+		int RowCount { get; }
+		int SelectedIndex { get; set; }
+		INLFormattableSmartString SelectedItem { get; }
+		event System.Windows.Forms.ColumnClickEventHandler ColumnClick;
+		void AddRow(INLFormattableSmartString item, params INLFormattableSmartString[] columns);
+		void RemoveAll();
+		void BeginUpdate();
+		void EndUpdate();
+	}
+
 	public interface IGCRadioButtonGroupControl : IGCUIControl
 	{
 		int AddRadioButton(object item);
@@ -158,6 +173,7 @@ namespace Brimeto.SCS900.UI
 		Bitmap GetWorkflowDividerImage();
 		IGCForm GetActiveForm();
 		IGCListViewControl CreateSelectChoicesListControl();
+		IGCListBoxControl CreateListBoxControl();
 		IGCRadioButtonGroupControl CreateRadioButtonGroupControl();
 		IGCDataGrid CreateDataGrid();
 		MessageBoxResultType ShowMessageBox(NLSmartString text, MessageBoxType type);
@@ -168,7 +184,8 @@ namespace Brimeto.SCS900.UI
 	{
 		Next,
 		Back,
-		Cancel
+		Cancel,
+		Tab
 	}
 
 	/// <summary>
@@ -478,6 +495,79 @@ namespace Brimeto.SCS900.UI
 		}
 	}
 
+	/// <summary>
+	/// A list box: "n k" or "n text" selects row k (or the row whose first column is the text),
+	/// "n column c" clicks the header of column c.
+	/// </summary>
+	public class ConsoleListBox : ConsoleControl, IGCListBoxControl
+	{
+		private readonly List<object> m_Items = new List<object>();
+		private readonly List<INLFormattableSmartString[]> m_Columns = new List<INLFormattableSmartString[]>();
+
+		public override string Kind { get { return "listbox"; } }
+		public List<INLFormattableSmartString> ColumnHeaders { get; set; }
+		public int ViewableRowCount { get; set; }
+		public int RowCount { get { return m_Items.Count; } }
+		public int SelectedIndex { get; set; } = -1;
+		public event System.Windows.Forms.ColumnClickEventHandler ColumnClick;
+
+		public INLFormattableSmartString SelectedItem
+		{
+			get { return SelectedIndex >= 0 && SelectedIndex < m_Items.Count ? (INLFormattableSmartString)m_Items[SelectedIndex] : null; }
+		}
+
+		public override string Value { get { return SelectedItem == null ? string.Empty : Show(SelectedItem); } }
+
+		public override IEnumerable<string> Lines
+		{
+			get
+			{
+				if (ColumnHeaders != null)
+					yield return "      " + string.Join(" | ", ColumnHeaders.Select(Show));
+				for (int i = 0; i < m_Items.Count; i++)
+					yield return string.Format("      {0}. {1}", i + 1, string.Join(" | ", new[] { Show(m_Items[i]) }.Concat(m_Columns[i].Select(Show))));
+			}
+		}
+
+		public void AddRow(INLFormattableSmartString item, params INLFormattableSmartString[] columns)
+		{
+			m_Items.Add(item);
+			m_Columns.Add(columns);
+		}
+
+		public void RemoveAll()
+		{
+			m_Items.Clear();
+			m_Columns.Clear();
+			SelectedIndex = -1;
+		}
+
+		public void BeginUpdate()
+		{
+		}
+
+		public void EndUpdate()
+		{
+		}
+
+		public override bool Set(string text)
+		{
+			int column;
+			if (text.StartsWith("column ") && int.TryParse(text.Substring(7), out column))
+			{
+				if (ColumnClick == null || ColumnHeaders == null || column < 1 || column > ColumnHeaders.Count)
+					return false;
+				ColumnClick(this, new System.Windows.Forms.ColumnClickEventArgs(column - 1));
+				return true;
+			}
+			int index = Pick(m_Items, text);
+			if (index < 0)
+				return false;
+			SelectedIndex = index;
+			return true;
+		}
+	}
+
 	public class ConsoleRadioGroup : ConsoleControl, IGCRadioButtonGroupControl
 	{
 		private readonly List<object> m_Items = new List<object>();
@@ -615,6 +705,7 @@ namespace Brimeto.SCS900.UI
 		public Bitmap GetWorkflowDividerImage() { return new Bitmap(1, 1); }
 		public IGCForm GetActiveForm() { return m_Form; }
 		public IGCListViewControl CreateSelectChoicesListControl() { return new ConsoleList(); }
+		public IGCListBoxControl CreateListBoxControl() { return new ConsoleListBox(); }
 		public IGCRadioButtonGroupControl CreateRadioButtonGroupControl() { return new ConsoleRadioGroup(); }
 		public IGCDataGrid CreateDataGrid() { return new ConsoleDataGrid(); }
 
@@ -663,6 +754,14 @@ namespace Brimeto.SCS900.UI
 		}
 
 		/// <summary>Prints the panel's controls as shown now.</summary>
+		private int m_LastTab;
+
+		/// <summary>The tab typed last ("tab k").</summary>
+		public int LastTab
+		{
+			get { return m_LastTab; }
+		}
+
 		public void ShowControls(ConsolePanel panel)
 		{
 			List<ConsoleControl> shown = panel.Shown;
@@ -691,6 +790,8 @@ namespace Brimeto.SCS900.UI
 					return PanelAnswer.Back;
 				if (line == "cancel")
 					return PanelAnswer.Cancel;
+				if (line.StartsWith("tab ") && int.TryParse(line.Substring(4), out m_LastTab))
+					return PanelAnswer.Tab;
 
 				List<ConsoleControl> shown = panel.Shown;
 				int space = line.IndexOf(' ');

@@ -44,6 +44,25 @@ namespace Brimeto.SCS900.Framework.Workflow
 
 	public delegate bool ConditionChecker();
 
+	/// <summary>Work that a task runs under a command while a wait message is shown.</summary>
+	public delegate void CommandActionHandler(WorkflowCommand command);
+
+	/// <summary>What the object-selection tasks are asked to list.</summary>
+	[Flags]
+	public enum ObjectTypes
+	{
+		LINES = 1,
+		UTILITIES = 2
+	}
+
+	/// <summary>Keys of the workflow data that the selection tasks read.</summary>
+	public static class WorkflowArgsParamId
+	{
+		public const string LineType = "LineType";
+		public const string Object = "Object";
+		public const string Set = "Set";
+	}
+
 	public interface IWorkflowArgs
 	{
 		object GetData(string key);
@@ -126,6 +145,12 @@ namespace Brimeto.SCS900.Framework.Workflow
 				SetDoubleValue(Formatter.FromString(text.ToString()));
 			else
 				HostSettings.Set(m_Name, text.ToString().Trim());
+		}
+
+		/// <summary>Back to the value the setting starts with.</summary>
+		public void ResetValue()
+		{
+			HostSettings.Set(m_Name, m_Default);
 		}
 
 		public void SetDoubleValue(double value)
@@ -272,6 +297,23 @@ namespace Brimeto.SCS900.Framework.Workflow
 		private ConsolePanel m_Panel;
 		private bool m_OkButtonShown = true;
 		private NLSmartString m_CancelButtonText;
+		private NLSmartString m_ActionButtonText;
+
+		private class ActionCommand : SynchronousCommand
+		{
+			private readonly CommandActionHandler m_Action;
+
+			public ActionCommand(WorkflowPanelTask task, CommandActionHandler action) : base(task)
+			{
+				m_Action = action;
+			}
+
+			protected override bool OnExecute()
+			{
+				m_Action(this);
+				return true;
+			}
+		}
 
 		protected WorkflowPanelTask(IWorkflowArgs args)
 		{
@@ -304,6 +346,36 @@ namespace Brimeto.SCS900.Framework.Workflow
 		protected void SetCancelButtonText(NLSmartString text)
 		{
 			m_CancelButtonText = text;
+		}
+
+		/// <summary>The caption of the button that accepts the panel.</summary>
+		protected void SetActionButtonText(NLSmartString text)
+		{
+			m_ActionButtonText = text;
+		}
+
+		/// <summary>Runs the work under a command, showing the wait message.</summary>
+		protected void PerformCommandAction(CommandActionHandler action, NLSmartString waitMessage, bool showWait)
+		{
+			if (showWait)
+				WorkflowManager.Instance.UIFactory.WriteLine("wait: " + waitMessage);
+			new ActionCommand(this, action).Run();
+		}
+
+		/// <summary>Runs when the workflow that showed the panel ends.</summary>
+		protected virtual void OnDestroyPanel()
+		{
+		}
+
+		internal void DestroyPanel()
+		{
+			if (m_Panel != null)
+				OnDestroyPanel();
+		}
+
+		protected void ResetParamValue(Param param)
+		{
+			param.ResetValue();
 		}
 
 		protected void ShowOkButton(bool show)
@@ -376,7 +448,8 @@ namespace Brimeto.SCS900.Framework.Workflow
 				m_Panel = new ConsolePanel();
 				OnCreatePanel(m_Panel, ui);
 			}
-			string buttons = m_CancelButtonText == null ? null : (m_OkButtonShown ? "next, " : string.Empty) + "cancel (" + m_CancelButtonText + ")";
+			string next = m_ActionButtonText == null ? "next" : "next (" + m_ActionButtonText + ")";
+			string buttons = m_CancelButtonText == null ? (m_ActionButtonText == null ? null : next) : (m_OkButtonShown ? next + ", " : string.Empty) + "cancel (" + m_CancelButtonText + ")";
 			return ui.ShowPanel(Convert.ToString(workflowName), Convert.ToString(TaskName), m_Panel, m_OkButtonShown, buttons);
 		}
 
@@ -413,8 +486,10 @@ namespace Brimeto.SCS900.Framework.Workflow
 		}
 
 		private readonly List<TaskLink> m_Links = new List<TaskLink>();
+		private readonly List<WorkflowPanelTask> m_Shown = new List<WorkflowPanelTask>();
 		private WorkflowPanelTask m_InitialTask;
 		private WorkflowPanelTask m_FinalTask;
+		private WorkflowPanelTask[] m_Tabs;
 
 		protected PanelBasedWorkflow(IWorkflowArgs args)
 		{
@@ -436,6 +511,16 @@ namespace Brimeto.SCS900.Framework.Workflow
 		protected void SetFinalTask(WorkflowPanelTask task)
 		{
 			m_FinalTask = task;
+		}
+
+		/// <summary>
+		/// Shows the tasks as tabs, any of which accepts the workflow: the first tab is the one the
+		/// delegate gives; "tab k" switches to tab k.
+		/// </summary>
+		protected void EnableTabView(WorkflowPanelTask[] tasks, Func<WorkflowPanelTask> firstTask, bool showTabsAlways)
+		{
+			m_Tabs = tasks;
+			m_InitialTask = firstTask();
 		}
 
 		protected void AddTaskLink(WorkflowPanelTask from, WorkflowPanelTask to)
@@ -498,6 +583,8 @@ namespace Brimeto.SCS900.Framework.Workflow
 			}
 			finally
 			{
+				foreach (WorkflowPanelTask task in m_Shown)
+					task.DestroyPanel();
 				OnCleanUp();
 			}
 		}
@@ -516,7 +603,17 @@ namespace Brimeto.SCS900.Framework.Workflow
 			WorkflowPanelTask task = m_InitialTask;
 			while (true)
 			{
+				if (!m_Shown.Contains(task))
+					m_Shown.Add(task);
+				if (m_Tabs != null)
+					ui.WriteLine("tabs: " + string.Join(", ", m_Tabs.Select((t, i) => (i + 1) + ". " + t.TaskName)));
 				PanelAnswer answer = task.Show(WorkflowName, ui);
+				if (answer == PanelAnswer.Tab)
+				{
+					if (m_Tabs != null && ui.LastTab >= 1 && ui.LastTab <= m_Tabs.Length)
+						task = m_Tabs[ui.LastTab - 1];
+					continue;
+				}
 				if (answer == PanelAnswer.Cancel)
 				{
 					OnWorkflowCancel();
@@ -530,7 +627,7 @@ namespace Brimeto.SCS900.Framework.Workflow
 				}
 				if (!task.Accept(ui))
 					continue;
-				WorkflowPanelTask next = task == m_FinalTask ? null : NextTask(task);
+				WorkflowPanelTask next = task == m_FinalTask || m_Tabs != null ? null : NextTask(task);
 				if (next == null)
 				{
 					if (OnWorkflowAccept())

@@ -20,7 +20,7 @@ namespace Brimeto.SCS900.Data.DataManagement
 		/// Constructor. 
 		/// </summary>
 		/// <param name="args">Workflow args</param>
-		public SelectLineFromDBWorkflow(IWorkflowArgs args) : base(args, new LineSelectionTask(args)) { }
+		public SelectLineFromDBWorkflow(IWorkflowArgs args) : base(args, new LineSelectTask(args)) { }
 	}
 
 	/// <summary>
@@ -32,7 +32,7 @@ namespace Brimeto.SCS900.Data.DataManagement
 		/// Constructor. 
 		/// </summary>
 		/// <param name="args">Workflow args</param>
-		public SelectRoadFromDBWorkflow(IWorkflowArgs args) : base(args, new RoadSelectionTask(args)) { }
+		public SelectRoadFromDBWorkflow(IWorkflowArgs args) : base(args, new RoadSelectTask(args)) { }
 	}
 
 	/// <summary>

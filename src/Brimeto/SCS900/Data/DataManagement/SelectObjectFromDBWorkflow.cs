@@ -57,19 +57,19 @@ namespace Brimeto.SCS900.Data.DataManagement
             ((SelectObjectsWorkflowArgs)this.Args).SelectionFilter = filter;
             // Tab order follows the order of the AddTask calls: points, lines, roads, then
             // calibration points.
-            var tasks = new List<ObjectSelectionTask>();
+            var tasks = new List<ListSelectionTask>();
             PointSelectionTask pointMgr = new PointSelectionTask(this.Args);
             AddTask(tasks, pointMgr, SelectObjectsWorkflowArgs.ObjectTypes.Point, SelectObjectsWorkflowArgs.SelectionFilters.PointsFromDB);
 
-            AddTask(tasks, new LineSelectionTask(args), SelectObjectsWorkflowArgs.ObjectTypes.Line, SelectObjectsWorkflowArgs.SelectionFilters.LinesFromDB);
+            AddTask(tasks, new LineSelectTask(args), SelectObjectsWorkflowArgs.ObjectTypes.Line, SelectObjectsWorkflowArgs.SelectionFilters.LinesFromDB);
 
-            AddTask(tasks, new RoadSelectionTask(args), SelectObjectsWorkflowArgs.ObjectTypes.Road, SelectObjectsWorkflowArgs.SelectionFilters.RoadsFromDB);
+            AddTask(tasks, new RoadSelectTask(args), SelectObjectsWorkflowArgs.ObjectTypes.Road, SelectObjectsWorkflowArgs.SelectionFilters.RoadsFromDB);
 
             // The calibration point tab is offered only when the stakeout module is licensed.
             bool isGnssLicensed = GCDocumentManager.Instance.Application.VerifyLicensedForModule(SCS900AppModules.Stakeout);
             if (isGnssLicensed)
             {
-                AddTask(tasks, new AreaSelectionTask(args), SelectObjectsWorkflowArgs.ObjectTypes.GpsCalibrationPoint, SelectObjectsWorkflowArgs.SelectionFilters.GpsCalibrationPointsFromDB);
+                AddTask(tasks, new SurfaceSelectTask(args), SelectObjectsWorkflowArgs.ObjectTypes.GpsCalibrationPoint, SelectObjectsWorkflowArgs.SelectionFilters.GpsCalibrationPointsFromDB);
             }
 
             // A filter that matches no task leaves no tab to show, which is treated as invalid
@@ -95,7 +95,7 @@ namespace Brimeto.SCS900.Data.DataManagement
         /// Adds the task only when every bit of flag is set in the current filter, and makes it the
         /// first tab when its type matches the last object type used.
         /// </summary>
-        private void AddTask(List<ObjectSelectionTask> tasks, ObjectSelectionTask taskToAdd, SelectObjectsWorkflowArgs.ObjectTypes objectType, SelectObjectsWorkflowArgs.SelectionFilters flag)
+        private void AddTask(List<ListSelectionTask> tasks, ListSelectionTask taskToAdd, SelectObjectsWorkflowArgs.ObjectTypes objectType, SelectObjectsWorkflowArgs.SelectionFilters flag)
         {
             // Masking with flag and comparing to flag needs all of its bits; with the all-bits
             // filter of -1 every task passes.
