@@ -3,6 +3,8 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Brimeto.Notelib;
+using Brimeto.SCS900.Framework.Position;
 
 namespace Brimeto.SCS900.Driver.Instrument
 {
@@ -23,6 +25,14 @@ namespace Brimeto.SCS900.Driver.Instrument
 		public bool IsConnectionLost()
 		{
 			return false;
+		}
+
+		/// <summary>The height of the target above the measured point.</summary>
+		public double HR { get; set; }
+
+		public NLSmartString GetPrismName(PrismTypes prismType)
+		{
+			return NLSmartString.FromFixedText(prismType.ToString());
 		}
 	}
 }

@@ -125,6 +125,31 @@ namespace Brimeto.Notelib
 	}
 }
 
+namespace Brimeto.Notelib
+{
+	/// <summary>
+	/// Heights of the slope-measured target: the stand-in has no such target to measure with (its
+	/// target types hold none), so these are not supported.
+	/// </summary>
+	public static class NLHelper
+	{
+		public static double GetMinSlopeHeight()
+		{
+			throw new NotSupportedException();
+		}
+
+		public static double ConvertVerticalToSlopeHeight(double height)
+		{
+			throw new NotSupportedException();
+		}
+
+		public static double ConvertSlopeToVerticalHeight(double height)
+		{
+			throw new NotSupportedException();
+		}
+	}
+}
+
 namespace Brimeto.Notelib.Graphics
 {
 	public enum CheckBoxState

@@ -1,7 +1,8 @@
 // Stand-in for the host's workflow engine (Brimeto.SCS900.Framework.Workflow): workflows of panel
 // tasks joined by links, shown through the console UI. A task is validated, then its action runs; the
 // final task's command and the workflow's accept end the workflow; a cancelled workflow does nothing.
-// A Param is a setting the host keeps (in host.settings): set by the tasks, read by name.
+// A Param is a setting the host keeps (in host.settings): set by the tasks, read by name; what a
+// cancelled workflow changed is set back.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -57,6 +58,9 @@ namespace Brimeto.SCS900.Framework.Workflow
 	/// </summary>
 	public class Param
 	{
+		/// <summary>What the params held before the running workflows changed them, a record a workflow.</summary>
+		private static readonly Stack<Dictionary<Param, string>> s_Changes = new Stack<Dictionary<Param, string>>();
+
 		private readonly string m_Name;
 		private readonly string m_Default;
 
@@ -114,17 +118,39 @@ namespace Brimeto.SCS900.Framework.Workflow
 			if (Formatter != null)
 				SetDoubleValue(Formatter.FromString(text.ToString()));
 			else
-				HostSettings.Set(m_Name, text.ToString().Trim());
+				Keep(text.ToString().Trim());
 		}
 
 		public void SetDoubleValue(double value)
 		{
-			HostSettings.Set(m_Name, value.ToString("R", CultureInfo.InvariantCulture));
+			Keep(value.ToString("R", CultureInfo.InvariantCulture));
 		}
 
 		public void SetIntValue(int value)
 		{
-			HostSettings.Set(m_Name, value.ToString(CultureInfo.InvariantCulture));
+			Keep(value.ToString(CultureInfo.InvariantCulture));
+		}
+
+		private void Keep(string text)
+		{
+			if (s_Changes.Count > 0 && !s_Changes.Peek().ContainsKey(this))
+				s_Changes.Peek()[this] = Value.ToString();
+			HostSettings.Set(m_Name, text);
+		}
+
+		/// <summary>A workflow starts: what it changes is recorded.</summary>
+		internal static void BeginChanges()
+		{
+			s_Changes.Push(new Dictionary<Param, string>());
+		}
+
+		/// <summary>A workflow ends: its changes are kept when it was accepted, else undone.</summary>
+		internal static void EndChanges(bool keep)
+		{
+			Dictionary<Param, string> changes = s_Changes.Pop();
+			if (!keep)
+				foreach (KeyValuePair<Param, string> change in changes)
+					HostSettings.Set(change.Key.m_Name, change.Value);
 		}
 
 		public void SetBoolValue(bool value)
@@ -481,12 +507,16 @@ namespace Brimeto.SCS900.Framework.Workflow
 		/// <summary>Runs the tasks in their link order; true when the workflow is accepted.</summary>
 		public bool Execute()
 		{
+			bool accepted = false;
+			Param.BeginChanges();
 			try
 			{
-				return Run();
+				accepted = Run();
+				return accepted;
 			}
 			finally
 			{
+				Param.EndChanges(accepted);
 				OnCleanUp();
 			}
 		}

@@ -11,6 +11,7 @@ using Brimeto.SCS900.Resources;
 using Brimeto.SCS900.UI;
 using Brimeto.SCS900.Driver.GPS;
 using Brimeto.SCS900.Driver.Instrument;
+using WorkflowArgs = Brimeto.SCS900.Framework.WorkflowArgs;
 
 #nullable disable
 namespace Brimeto.SCS900.Data.DataManagement;

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using Brimeto.SCS900.FeatureSet;
 using Brimeto.SCS900.Framework.Settings;
 using Brimeto.SCS900.Framework.Workflow;
 using Brimeto.SCS900.Framework.WorkflowArgs;
@@ -44,6 +45,7 @@ namespace Brimeto.SCS900.Data.DataManagement
 			Directory.CreateDirectory(dataFolder);
 			HostSettings.Open(dataFolder);
 			WorkflowManager.Instance.UIFactory = new ConsoleUIFactory(input, output, removableFolder);
+			WorkflowManager.Instance.Feature = new MapFeature();
 
 			WorkflowManager manager = WorkflowManager.Instance;
 			manager.Register(typeof(EnterRootDataFolderWorkflow), () => new BaseWorkflowArgs());
@@ -52,6 +54,7 @@ namespace Brimeto.SCS900.Data.DataManagement
 				WORKFLOW_TYPE.WF_SELECT_ONE_FROM_CHOICES_WORKFLOW, WORKFLOW_TYPE.Workflow_BoundaryChoices);
 			manager.Register(typeof(TestDataGridWorkflow), () => new BaseWorkflowArgs());
 			manager.Register(typeof(MeasureupDescriptionHelpWorkflow), () => new DescHelpArgs());
+			manager.Register(typeof(AvoidanceZoneSettingsWorkflow), () => new AvoidanceZoneSettingsArgs());
 		}
 
 		/// <summary>
