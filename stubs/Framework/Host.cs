@@ -3,6 +3,8 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Brimeto.Notelib;
+using Brimeto.SCS900.Framework.Position;
 
 namespace Brimeto.SCS900.Driver.Instrument
 {
@@ -15,12 +17,6 @@ namespace Brimeto.SCS900.Driver.Instrument
 			get { return false; }
 		}
 
-		/// <summary>The target height of the instrument; none is connected.</summary>
-		public double HR
-		{
-			get { return -9.99e27; }
-		}
-
 		public bool IsBrimetoSSeriesInstrument()
 		{
 			return false;
@@ -29,6 +25,14 @@ namespace Brimeto.SCS900.Driver.Instrument
 		public bool IsConnectionLost()
 		{
 			return false;
+		}
+
+		/// <summary>The height of the target above the measured point.</summary>
+		public double HR { get; set; }
+
+		public NLSmartString GetPrismName(PrismTypes prismType)
+		{
+			return NLSmartString.FromFixedText(prismType.ToString());
 		}
 	}
 }
@@ -97,28 +101,6 @@ namespace Brimeto.SCS900.Framework.Settings
 			get { return HostSettings.Get("ProjectPath", HostSettings.DataFolder); }
 			set { HostSettings.Set("ProjectPath", value); }
 		}
-	}
-}
-
-namespace Brimeto.SCS900.Driver.GPS
-{
-	/// <summary>The GNSS receiver driver: no receiver is connected.</summary>
-	public class GPSInterface
-	{
-		public static readonly GPSInterface TheReceivers = new GPSInterface();
-
-		public bool IsReceiverConnected()
-		{
-			return false;
-		}
-	}
-}
-
-namespace Brimeto.SCS900.Framework.Position
-{
-	public enum MEASUREMODE
-	{
-		Static_GPS, Walking_GPS, Driving_GPS, DrivingManual_GPS, Occupation
 	}
 }
 
