@@ -13,7 +13,6 @@ namespace Brimeto.Notelib.Units.Measure { }
 namespace Brimeto.Notelib.Units.PointPositioning { }
 namespace Brimeto.Notelib.Units.Scale { }
 namespace Brimeto.Notelib.Units.Temperature { }
-namespace Brimeto.SCS900.Base { }
 namespace Brimeto.SCS900.Data.JobData { }
 namespace Brimeto.SCS900.Data.ProData { }
 namespace Brimeto.SCS900.Data.VclData { }

@@ -11,6 +11,3 @@ namespace Brimeto.SCS900.Base
 	}
 }
 
-// src/ConstProjectionNS/tDC_E0STNRecord.cs imports the module's SCS900SurfaceUnmanaged namespace
-// and takes no type from it; this declares it while src/SCS900SurfaceUnmanaged is out of the build.
-namespace SCS900SurfaceUnmanaged { }

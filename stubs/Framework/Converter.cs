@@ -11,12 +11,19 @@ namespace Brimeto.SCS900.Framework.Converter
 {
 	public enum DoubleFormatTypes
 	{
-		Distance, Elevation, FMT_DOUBLE_HEIGHT_ALL, FMT_DOUBLE_HEIGHT_POLE_MOUNT, HorizontalDistance, UnitConvertible,
-		VerticalDistance, NEZ, EST, ELEV,
-		CommaPointDecimalSeperator, CommaPointDecimalSeperatorCoord, CommaPointDecimalSeperatorCoord3,
+		ANGLE, AbsoluteHorizontalDistance, AngleAdvanced, COORDINATE, CommaPointDecimalSeperator,
+		CommaPointDecimalSeperatorCoord, CommaPointDecimalSeperatorCoord3,
 		CommaPointDecimalSeperatorDistance, CommaPointDecimalSeperatorGroupedBy3,
 		CommaPointDecimalSeperatorGroupedBy3LatLon, CommaPointDecimalSeperatorGroupedBy3SplitCoord,
-		CommaPointDecimalSeperatorResCoord, CommaPointDecimalSeperatorSplitCoord, CommaPointDecimalSeperatorUSACoord
+		CommaPointDecimalSeperatorResCoord, CommaPointDecimalSeperatorSplitCoord,
+		CommaPointDecimalSeperatorUSACoord, DATUM_TRANSLATION, Default, Default3NoUnitNumber, DefaultInch,
+		Distance, DistanceHorizontal, DistanceVertical, ELEV, ELEVATION, EST, East, Easting,
+		EastingCoordinate, Elevation, ElevationCoordinate, EnglishElevationFormat, EnglishLocationFormat,
+		FMT_DOUBLE_HEIGHT_ALL, FMT_DOUBLE_HEIGHT_POLE_MOUNT, FixedPointAbsoluteUnits, FormattedNumberOnly,
+		GENERAL, Generic, HorizontalDistance, HourlyAngleTS, LATITUDE, LONGITUDE, LatLonAngleFormat,
+		Latitude, Longitude, NEZ, Normal, North, Northing, NorthingCoordinate, Position, SixDecimal, Station,
+		StationWithPlus, TS_HA, TS_VA, UnitConvertible, VerticalAngleTS, VerticalDistance, XMLFormat,
+		eRoundFormat
 	}
 
 	public enum IntFormatTypes
@@ -87,7 +94,9 @@ namespace Brimeto.SCS900.Framework.Converter
 	public interface IDoubleFormatter
 	{
 		double FromString(string text);
+		NLSmartString ToString(double value);
 		NLSmartString ToString(double value, bool showUnit, bool rounded);
+		NLSmartString ToString(double value, bool showUnit, bool rounded, int precision);
 	}
 
 	public class DoubleFormatter : IDoubleFormatter
@@ -114,11 +123,21 @@ namespace Brimeto.SCS900.Framework.Converter
 			return value;
 		}
 
+		public NLSmartString ToString(double value)
+		{
+			return ToString(value, false, true);
+		}
+
 		public NLSmartString ToString(double value, bool showUnit, bool rounded)
+		{
+			return ToString(value, showUnit, rounded, 3);
+		}
+
+		public NLSmartString ToString(double value, bool showUnit, bool rounded, int precision)
 		{
 			if (NLConstants.IsMissingValue(value))
 				return NLSmartString.Empty;
-			string text = value.ToString(rounded ? "F3" : "R", CultureInfo.InvariantCulture);
+			string text = value.ToString(rounded ? "F" + precision : "R", CultureInfo.InvariantCulture);
 			return NLSmartString.FromFixedText(showUnit ? text + " m" : text);
 		}
 	}

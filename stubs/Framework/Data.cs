@@ -346,6 +346,13 @@ namespace Brimeto.SCS900.Framework.Data
 		void GenerateTAMIssueItems();
 	}
 
+	/// <summary>Why the projection engine failed: the codes of the projection library.</summary>
+	public enum NorlavexProjectionError
+	{
+		tpdError_NoError = 0,
+		tpdError_Unspecified = 1
+	}
+
 	/// <summary>A total-station setup kept in the job.</summary>
 	public interface ITsSetupRecord
 	{
@@ -468,5 +475,14 @@ namespace Brimeto.SCS900.Framework
 	/// <summary>The coordinate-system engine that the module implements.</summary>
 	public interface IProjectionEngine
 	{
+	}
+
+	/// <summary>What a localisation (site calibration) point fixes.</summary>
+	public enum ProjectionLocalizationDimension
+	{
+		Control = 0,
+		Vertical,
+		Horizontal,
+		HorizontalAndVertical
 	}
 }
