@@ -21,13 +21,30 @@ internal sealed class Session
 		return Start(lines, prompt: true);
 	}
 
+	/// <summary>Starts the program, runs the set-up (as the program's own code would), then types the lines at its prompt.</summary>
+	public Session Run(Action setUp, params string[] lines)
+	{
+		return Start(lines, prompt: true, setUp: setUp);
+	}
+
 	/// <summary>Starts the program with the lines as the answers to what it then shows.</summary>
-	public Session Start(string[] lines, bool prompt = false)
+	public Session Start(string[] lines, bool prompt = false, Action setUp = null)
 	{
 		StringReader input = new StringReader(string.Join("\n", lines) + "\n");
+		SCS900ShapeObjectDB.Instance.RemoveAllDocuments();
 		ModuleStart.Start(DataFolder, null, input, m_Output);
+		if (setUp != null)
+			setUp();
 		if (prompt)
 			ModuleStart.Prompt(input, m_Output);
 		return this;
+	}
+
+	/// <summary>A file in the data folder with the lines as its text.</summary>
+	public string WriteFile(string name, params string[] lines)
+	{
+		string path = Path.Combine(DataFolder, name);
+		File.WriteAllLines(path, lines);
+		return path;
 	}
 }

@@ -20,6 +20,7 @@ namespace Brimeto.SCS900.Framework.Application
 	public static class SCS900AppModules
 	{
 		public const string Roading = "Roading";
+		public const string Stakeout = "Stakeout";
 	}
 
 	/// <summary>Names of the optional installs of the program.</summary>

@@ -54,7 +54,14 @@ namespace Brimeto.SCS900.Framework.Data
 		Unset = 0, GPS = 1, Inspection = 2, Control = 3, Design = 4, AsBuilt = 5, Stakeout = 6, Map = 7,
 		Background = 8, Boundary = 9, Temporary = 10, Polyline = 11, StakedLines = 12, AIHorn = 13, TreeLine = 14,
 		Trail = 15, GRP_STAKEABLE_POINT = 16, GRP_STAKEPOINT_TARGET = 17, GRP_TSS3_STAKEOUT = 18,
-		GRP_LOCALGRID_PICKUP = 19, GRP_GENERAL_SURVEY_POINT = 20, GRP_TSS2_STAKEOUT_POINT = 21, GRP_FENCEMARKER_POINT = 22
+		GRP_LOCALGRID_PICKUP = 19, GRP_GENERAL_SURVEY_POINT = 20, GRP_TSS2_STAKEOUT_POINT = 21, GRP_FENCEMARKER_POINT = 22,
+		NonSurface = 23, SurfaceBreakline = 24, VolumeBoundary = 25, SurfaceBoundary = 26
+	}
+
+	/// <summary>What the points of a job line make of it.</summary>
+	public enum jobPointSubType
+	{
+		Curve, Area, Break, Inner, Outer
 	}
 
 	/// <summary>Kinds of drawing (DXF) points, as filter flags.</summary>
@@ -117,7 +124,7 @@ namespace Brimeto.SCS900.Framework.Data
 
 	public enum PolylineType
 	{
-		LinearPolyline, Road, VerticalRoadPolyline
+		LinearPolyline, Road, VerticalRoadPolyline, Line = LinearPolyline
 	}
 
 	public enum SourceFileType
@@ -220,7 +227,7 @@ namespace Brimeto.SCS900.Framework.Data
 	}
 
 	/// <summary>A polyline of plan segments between locations, for extents and picking.</summary>
-	public class SCS900Polyline : IGCPolyline
+	public class SCS900Polyline : IGCPolyline, INLFormattableSmartString
 	{
 		private class Segment : IGCSegment
 		{
@@ -285,6 +292,11 @@ namespace Brimeto.SCS900.Framework.Data
 		public SCS900Polyline ConvertToPolySeg()
 		{
 			return this;
+		}
+
+		public NLSmartString ToSmartString()
+		{
+			return NLSmartString.FromFixedText(ToString());
 		}
 
 		public NLExtents GetExtents()
@@ -431,12 +443,27 @@ namespace Brimeto.SCS900.Framework.Data
 	public interface IDesignSurface
 	{
 		string GetDesignName();
+		bool HasDesignSurface();
 		bool IsRoad();
 		void Close();
 	}
 
+	/// <summary>
+	/// A control point of the office's temporary list, as the point lists show it: the stand-in keeps
+	/// no such list, so a point is shown as it is.
+	/// </summary>
+	public class OfficeTempControlPoint
+	{
+		public IGCPoint Point { get; private set; }
+
+		public static IGCPoint ConverterPointToOfficeTempPointIfNeeded(IGCPoint point)
+		{
+			return point;
+		}
+	}
+
 	/// <summary>A named location, as a point.</summary>
-	public class LocationPoint : IGCPoint, INLPointLocation
+	public class LocationPoint : IGCPoint, INLPointLocation, INLFormattableSmartString
 	{
 		public LocationPoint(NLLocation location, string name)
 		{
@@ -466,6 +493,11 @@ namespace Brimeto.SCS900.Framework.Data
 		public override string ToString()
 		{
 			return Name;
+		}
+
+		public NLSmartString ToSmartString()
+		{
+			return NLSmartString.FromFixedText(Name);
 		}
 	}
 }

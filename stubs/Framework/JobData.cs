@@ -60,7 +60,7 @@ namespace Brimeto.SCS900.Data.JobData
 	}
 
 	/// <summary>A shape object of the job: its attributes and its document.</summary>
-	public abstract class GCJobShape : IGCShapeObject
+	public abstract class GCJobShape : IGCShapeObject, INLFormattableSmartString
 	{
 		internal readonly ShapeAttributeMap Attributes = new ShapeAttributeMap();
 
@@ -86,6 +86,11 @@ namespace Brimeto.SCS900.Data.JobData
 		public bool IsVisible()
 		{
 			return true;
+		}
+
+		public NLSmartString ToSmartString()
+		{
+			return NLSmartString.FromFixedText(ToString());
 		}
 	}
 

@@ -2,6 +2,7 @@
 // module's workflows (Brimeto.SCS900.FeatureSet). Nothing is drawn: the map keeps what it is handed
 // (coverage size, avoidance-zone tolerance).
 using Brimeto.Notelib;
+using Brimeto.SCS900.Framework.Data;
 using Brimeto.SCS900.Framework.Map;
 
 namespace Brimeto.SCS900.Framework.Map
@@ -13,6 +14,9 @@ namespace Brimeto.SCS900.Framework.Map
 		/// <summary>Makes the warning zones around the avoidance lines; false for a tolerance that makes none.</summary>
 		bool CreateWarningZones(double tolerance);
 		void UpdateAvoidanceZoneTolerance(double tolerance);
+
+		/// <summary>The drawing lines shown in front of the design.</summary>
+		System.Collections.Generic.IEnumerable<SCS900Polyline> GetForegroundDxfLines(bool selectedOnly, bool includeCurves);
 	}
 
 	public interface IGCMapManager
@@ -36,6 +40,14 @@ namespace Brimeto.SCS900.Framework.Map
 		public void UpdateAvoidanceZoneTolerance(double tolerance)
 		{
 			AvoidanceZoneTolerance = tolerance;
+		}
+
+		/// <summary>The drawing lines the map was handed.</summary>
+		public System.Collections.Generic.List<SCS900Polyline> DxfLines { get; } = new System.Collections.Generic.List<SCS900Polyline>();
+
+		public System.Collections.Generic.IEnumerable<SCS900Polyline> GetForegroundDxfLines(bool selectedOnly, bool includeCurves)
+		{
+			return DxfLines;
 		}
 	}
 

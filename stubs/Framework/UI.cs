@@ -108,6 +108,7 @@ namespace Brimeto.SCS900.UI
 		int AddCheckBox(NLSmartString text);
 		void SetChecked(int index, bool isChecked);
 		bool IsChecked(int index);
+		void AttachControls(int index, IGCUIControl[] controls);
 	}
 
 	public interface IGCCompoundControl : IGCUIControl
@@ -137,7 +138,7 @@ namespace Brimeto.SCS900.UI
 		int SelectedIndex { get; set; }
 		INLFormattableSmartString SelectedItem { get; }
 		event System.Windows.Forms.ColumnClickEventHandler ColumnClick;
-		void AddRow(INLFormattableSmartString item, params INLFormattableSmartString[] columns);
+		void AddRow(object item, params INLFormattableSmartString[] columns);
 		void RemoveAll();
 		void BeginUpdate();
 		void EndUpdate();
@@ -164,6 +165,7 @@ namespace Brimeto.SCS900.UI
 		IGCStaticTextControl CreateStaticTextControl();
 		IGCEditableTextControl CreateEditableTextControl();
 		IGCEditableTextControl CreateEditableTextControl(bool numeric);
+		IGCEditableTextControl CreatePointNameEditControl();
 		IGCClickableTextControl CreateClickableTextControl();
 		IGCBitmapButtonControl CreateBitmapButtonControl(UIBitmapButton bitmap, bool toggle);
 		IGCComboBoxControl CreateComboBoxControl();
@@ -389,8 +391,20 @@ namespace Brimeto.SCS900.UI
 	{
 		private readonly List<object> m_Boxes = new List<object>();
 		private readonly List<bool> m_Checked = new List<bool>();
+		private readonly List<IGCUIControl> m_Attached = new List<IGCUIControl>();
 
 		public override string Kind { get { return "check"; } }
+
+		/// <summary>The group, then the controls that belong with its boxes.</summary>
+		public override IEnumerable<ConsoleControl> Shown
+		{
+			get { return base.Shown.Concat(m_Attached.SelectMany(c => ((ConsoleControl)c).Shown)); }
+		}
+
+		public void AttachControls(int index, IGCUIControl[] controls)
+		{
+			m_Attached.AddRange(controls);
+		}
 
 		public override IEnumerable<string> Lines
 		{
@@ -513,7 +527,7 @@ namespace Brimeto.SCS900.UI
 
 		public INLFormattableSmartString SelectedItem
 		{
-			get { return SelectedIndex >= 0 && SelectedIndex < m_Items.Count ? (INLFormattableSmartString)m_Items[SelectedIndex] : null; }
+			get { return SelectedIndex >= 0 && SelectedIndex < m_Items.Count ? m_Items[SelectedIndex] as INLFormattableSmartString : null; }
 		}
 
 		public override string Value { get { return SelectedItem == null ? string.Empty : Show(SelectedItem); } }
@@ -529,7 +543,7 @@ namespace Brimeto.SCS900.UI
 			}
 		}
 
-		public void AddRow(INLFormattableSmartString item, params INLFormattableSmartString[] columns)
+		public void AddRow(object item, params INLFormattableSmartString[] columns)
 		{
 			m_Items.Add(item);
 			m_Columns.Add(columns);
@@ -696,6 +710,7 @@ namespace Brimeto.SCS900.UI
 		public IGCStaticTextControl CreateStaticTextControl() { return new ConsoleStaticText(); }
 		public IGCEditableTextControl CreateEditableTextControl() { return new ConsoleEditableText(); }
 		public IGCEditableTextControl CreateEditableTextControl(bool numeric) { return new ConsoleEditableText(); }
+		public IGCEditableTextControl CreatePointNameEditControl() { return new ConsoleEditableText(); }
 		public IGCClickableTextControl CreateClickableTextControl() { return new ConsoleClickableText(); }
 		public IGCBitmapButtonControl CreateBitmapButtonControl(UIBitmapButton bitmap, bool toggle) { return new ConsoleBitmapButton(bitmap); }
 		public IGCComboBoxControl CreateComboBoxControl() { return new ConsoleComboBox(); }

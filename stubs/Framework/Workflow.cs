@@ -429,6 +429,11 @@ namespace Brimeto.SCS900.Framework.Workflow
 			return Args.GetData(key);
 		}
 
+		protected void SetData(string key, object value)
+		{
+			Args.SetData(key, value);
+		}
+
 		/// <summary>The task's title for a setting: its label with the param's value.</summary>
 		protected NLSmartString GetDefaultSettingTaskName(NLSmartString label, Param param)
 		{

@@ -103,11 +103,11 @@ namespace Brimeto.SCS900.Data.DataManagement
 				double n, e, z;
 				if (coorOrder == CoordinateOrders.NorthingEasting)
 				{
-					n = loc.x; e = loc.y;
+					n = loc.y; e = loc.x;
 				}
 				else
 				{
-					e = loc.x; n = loc.y;
+					e = loc.y; n = loc.x;
 				}
 				z = loc.z;
 
@@ -179,11 +179,11 @@ namespace Brimeto.SCS900.Data.DataManagement
 						string sDesc = (string)point[PointAttributes.Description];
 						if (coorOrder == CoordinateOrders.NorthingEasting)
 						{
-							n = loc.x; e = loc.y;
+							n = loc.y; e = loc.x;
 						}
 						else
 						{
-							e = loc.x; n = loc.y;
+							e = loc.y; n = loc.x;
 						}
 						z = loc.z;
 						StringBuilder sb = new StringBuilder(200);
@@ -328,7 +328,7 @@ namespace Brimeto.SCS900.Data.DataManagement
 			if (x >= MaxValidCoord || y >= MaxValidCoord || z >= MaxValidCoord)
 				return true;	// skip invalid points, do not stop loading
 
-			NLLocation loc = new NLLocation(y, x, z);
+			NLLocation loc = new NLLocation(x, y, z);
 			if(!ControlShapePoint.IsValidPoint(pointName, loc, sDesc) )
 				return true;
 

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using Brimeto.SCS900.FeatureSet;
+using Brimeto.SCS900.Framework.Application;
 using Brimeto.SCS900.Framework.Settings;
 using Brimeto.SCS900.Framework.Workflow;
 using Brimeto.SCS900.Framework.WorkflowArgs;
@@ -46,6 +47,8 @@ namespace Brimeto.SCS900.Data.DataManagement
 			HostSettings.Open(dataFolder);
 			WorkflowManager.Instance.UIFactory = new ConsoleUIFactory(input, output, removableFolder);
 			WorkflowManager.Instance.Feature = new MapFeature();
+			GCDocumentManager.Instance.Initialize(new ConsoleApplication());
+			SCS900ShapeObjectDB.InitDataEngine();
 
 			WorkflowManager manager = WorkflowManager.Instance;
 			manager.Register(typeof(EnterRootDataFolderWorkflow), () => new BaseWorkflowArgs());
@@ -55,6 +58,11 @@ namespace Brimeto.SCS900.Data.DataManagement
 			manager.Register(typeof(TestDataGridWorkflow), () => new BaseWorkflowArgs());
 			manager.Register(typeof(MeasureupDescriptionHelpWorkflow), () => new DescHelpArgs());
 			manager.Register(typeof(AvoidanceZoneSettingsWorkflow), () => new AvoidanceZoneSettingsArgs());
+			manager.Register(typeof(AddLineToDBWorkflow), () => new SaveObjectWorkflowArgs());
+			manager.Register(typeof(GetLineFromDBWorkflow), () => new SaveObjectWorkflowArgs());
+			foreach (Type select in new[] { typeof(SelectObjectFromDBWorkflow), typeof(SelectPointFromDBWorkflow), typeof(SelectLineFromDBWorkflow),
+				typeof(SelectRoadFromDBWorkflow), typeof(SelectPointLineFromDBWorkflow), typeof(SelectLineRoadFromDBWorkflow) })
+				manager.Register(select, () => new SelectObjectsWorkflowArgs());
 		}
 
 		/// <summary>

@@ -111,7 +111,7 @@ namespace Brimeto.SCS900.Data.DataManagement
                 }
 				else if (point.OwnerDocument == this.controlCsvDocument)
 				{
-					store.CachedPoints.Add(point);
+					store.CachedPoints.Remove(point);
 
 					object pointName = point[PointAttributes.Name];
 					if (pointName != null)
