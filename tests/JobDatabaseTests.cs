@@ -38,7 +38,7 @@ public class JobDatabaseTests
 
 	private static string ControlFile(Session session)
 	{
-		return session.WriteFile("Control.cl2", "P1,1000.5,2000.25,10,CP", "A2,1010,2010,11,BM", "Z3,990,1990,9,CP");
+		return session.WriteFile("Control.cl2", "P1,1000.5,2000.25,CP,,10", "A2,1010,2010,BM,,11", "Z3,990,1990,CP,,9");
 	}
 
 	[Fact]
@@ -119,6 +119,8 @@ public class JobDatabaseTests
 		LoadControlPoints(path);
 		Assert.Equal(new[] { "P1", "Z3" }, Db.GetControlPoints(new NLExtents()).Select(p => p.Name).ToArray());
 		Assert.Equal(2000.25, Db.GetPointByName("P1").Location.x);
+		Assert.Equal(10, Db.GetPointByName("P1").Location.z);
+		Assert.Equal("CP", Db.GetPointByName("P1")[PointAttributes.Description]);
 	}
 
 	[Fact]
@@ -138,7 +140,7 @@ public class JobDatabaseTests
 	{
 		Session session = new Session().Run("quit");
 		LoadControlPoints(ControlFile(session));
-		string second = session.WriteFile("More.cl2", "p1,5,6,7,CP", "B7,1,2,3,BM");
+		string second = session.WriteFile("More.cl2", "p1,5,6,CP,,7", "B7,1,2,BM,,3");
 		LoadControlPoints(second);
 
 		Assert.Equal(1, Db.GetDuplicatePointCount());

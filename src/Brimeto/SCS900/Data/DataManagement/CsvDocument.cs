@@ -309,10 +309,10 @@ namespace Brimeto.SCS900.Data.DataManagement
 
 				y = GetCoord(row[1], coorOrder == CoordinateOrders.NorthingEasting ? _mNEZdoubleFormatter : _mEstdoubleFormatter);
 				x = GetCoord(row[2], coorOrder == CoordinateOrders.NorthingEasting ? _mEstdoubleFormatter : _mNEZdoubleFormatter);
+				if (row.Count > 5)
+					z = GetCoord(row[5], _mElevdoubleFormatter);
 				if (row.Count > 3)
-					z = GetCoord(row[3], _mElevdoubleFormatter);
-				if (row.Count > 4)
-					sDesc = GetDescription(row[4]);
+					sDesc = GetDescription(row[3]);
 				if (coorOrder == CoordinateOrders.NorthingEasting)
 				{	// NE
 				}
