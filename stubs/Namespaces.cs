@@ -70,3 +70,11 @@ namespace Brimeto.SCS900.Framework.GIS { }
 namespace Brimeto.SCS900.Data.SURVDatabase { }
 namespace Brimeto.SCS900.Framework.WorkflowArgs.DataSaving { }
 namespace Brimeto.TMF.Coord { }
+namespace Brimeto.SCS900.Infrastructure { }
+namespace Brimeto.Common.Position { }
+namespace Brimeto.SCS900.Data.TDAJobData { }
+namespace Brimeto.SCS900.TDATypes { }
+namespace Brimeto.SCS900.Framework.Model { }
+namespace Brimeto.SCS900.Framework.Helper { }
+namespace Brimeto.SCS900.Data.JobData.Schemas { }
+namespace Brimeto.PrimitiveLib { }

@@ -13,7 +13,7 @@ public class JobDatabaseTests
 	private static SCS900ShapeObjectDB Db { get { return SCS900ShapeObjectDB.Instance; } }
 
 	/// <summary>Loads a control point file into the job database, as opening a work order does.</summary>
-	private static CsvDocument LoadControlPoints(string path)
+	internal static CsvDocument LoadControlPoints(string path)
 	{
 		CsvDocument document = (CsvDocument)GCDocumentManager.Instance.CreateDocument(GCDocumentType.CSV);
 		document.m_IsControlFile = true;
@@ -23,7 +23,7 @@ public class JobDatabaseTests
 	}
 
 	/// <summary>Opens a job and saves a line in it, as the line-saving code does.</summary>
-	private static IGCPolyline SaveJobLine(string folder, string description)
+	internal static IGCPolyline SaveJobLine(string folder, string description)
 	{
 		IGCJobDocument job = GCDocumentManager.Instance.CreateJobDocument();
 		Assert.True(job.OpenDocument(Path.Combine(folder, "job.rw5"), false));

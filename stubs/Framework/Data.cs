@@ -34,6 +34,9 @@ namespace Brimeto.SCS900.Framework.Data
 		public static readonly ShapeAttribute DataGroup = new ShapeAttribute("DataGroup", typeof(jobDataGroup));
 		public static readonly ShapeAttribute OperatorInfo = new ShapeAttribute("OperatorInfo", typeof(JOB_OPERATOR_INFO));
 		public static readonly ShapeAttribute DesignPoint = new ShapeAttribute("DesignPoint", typeof(JOB_DESIGN_POINT));
+		public static readonly ShapeAttribute TsRawData = new ShapeAttribute("TsRawData", typeof(JOB_TS_RAW_DATA));
+		public static readonly ShapeAttribute GpsRawData = new ShapeAttribute("GpsRawData", typeof(JOB_GPS_RAW_DATA));
+		public static readonly ShapeAttribute CutFill = new ShapeAttribute("CutFill", typeof(JOB_CUTFILL));
 	}
 
 	public static class PolylineAttributes
@@ -55,7 +58,8 @@ namespace Brimeto.SCS900.Framework.Data
 		Background = 8, Boundary = 9, Temporary = 10, Polyline = 11, StakedLines = 12, AIHorn = 13, TreeLine = 14,
 		Trail = 15, GRP_STAKEABLE_POINT = 16, GRP_STAKEPOINT_TARGET = 17, GRP_TSS3_STAKEOUT = 18,
 		GRP_LOCALGRID_PICKUP = 19, GRP_GENERAL_SURVEY_POINT = 20, GRP_TSS2_STAKEOUT_POINT = 21, GRP_FENCEMARKER_POINT = 22,
-		NonSurface = 23, SurfaceBreakline = 24, VolumeBoundary = 25, SurfaceBoundary = 26
+		NonSurface = 23, SurfaceBreakline = 24, VolumeBoundary = 25, SurfaceBoundary = 26,
+		eDataGroupBase = 27, eDataGroupFieldbook = 28, eDataGroupGridCoordinates = 29, eDataGroupCogo = 30
 	}
 
 	/// <summary>What the points of a job line make of it.</summary>
@@ -119,7 +123,7 @@ namespace Brimeto.SCS900.Framework.Data
 	public enum GCDocumentType
 	{
 		Unknown, RW5, VCL, PRO, DXF, CSV, HiddenPointsDocument, ReferenceDocument,
-		GCDocumentType_CSV = CSV, GCDocumentType_VCL = VCL, GCDocumentType_DXF = DXF, GCDocumentType_ProPoint = PRO
+		AttributeCsv = CSV, GCDocumentType_CSV = CSV, GCDocumentType_VCL = VCL, GCDocumentType_DXF = DXF, GCDocumentType_ProPoint = PRO
 	}
 
 	public enum PolylineType
@@ -149,6 +153,8 @@ namespace Brimeto.SCS900.Framework.Data
 	{
 		string Name { get; set; }
 		NLLocation Location { get; set; }
+		bool IsControlPoint();
+		bool IsStakeoutPoint();
 	}
 
 	public interface IGCSegment
@@ -374,6 +380,24 @@ namespace Brimeto.SCS900.Framework.Data
 	{
 	}
 
+	/// <summary>What a total station measured to a point.</summary>
+	public struct JOB_TS_RAW_DATA
+	{
+		public double dTargetHeight;
+	}
+
+	/// <summary>What a GNSS receiver measured at a point.</summary>
+	public struct JOB_GPS_RAW_DATA
+	{
+		public double dAntennaHeight;
+	}
+
+	/// <summary>A point's cut (negative) or fill against the design.</summary>
+	public struct JOB_CUTFILL
+	{
+		public double dCutFill;
+	}
+
 	public interface IGCEntityPoint
 	{
 	}
@@ -488,6 +512,16 @@ namespace Brimeto.SCS900.Framework.Data
 		public bool IsVisible()
 		{
 			return true;
+		}
+
+		public bool IsControlPoint()
+		{
+			return false;
+		}
+
+		public bool IsStakeoutPoint()
+		{
+			return false;
 		}
 
 		public override string ToString()

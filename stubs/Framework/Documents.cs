@@ -87,6 +87,15 @@ namespace Brimeto.SCS900.Framework.Data
 
 namespace Brimeto.SCS900.Data.VclData
 {
+	/// <summary>Names of the folders of a site and of the VCL design files in a design folder.</summary>
+	public static class DmStringUtils
+	{
+		public const string WorkorderFolderName = "WorkOrders";
+		public const string DesignFolderName = "Designs";
+		public const string VclDcExtension = ".dc";
+		public const string VclDcExtensionAlign = ".align.dc";
+	}
+
 	public interface IVCLTraverseProject
 	{
 		void ImportDCForTraverse(string dcFileName, TraverseAdjustmentSettings settings, out TraverseReport report);

@@ -22,7 +22,7 @@ namespace Brimeto.Notelib
 
 	public interface INLPointLocation
 	{
-		NLLocation Location { get; }
+		NLLocation Location { get; set; }
 	}
 
 	public class NLLocation

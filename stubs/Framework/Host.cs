@@ -93,6 +93,17 @@ namespace Brimeto.SCS900.Framework.Settings
 		public const string sCLExt2 = ".cl2";
 	}
 
+	/// <summary>Extensions of the control point files in a site folder: a text file, and its kept form.</summary>
+	public static class InternalFilenames
+	{
+		public const string ControlFileXTS = ".txt";
+	}
+
+	public static class PathNames
+	{
+		public const string ControlContentExtension = ".control.txt";
+	}
+
 	public static class AllSiteSettings
 	{
 		/// <summary>The root data (project) folder; the data folder until one is set.</summary>

@@ -35,11 +35,51 @@ namespace Brimeto.SCS900.Data.JobData
 		}
 	}
 
+	/// <summary>A feature code with its attribute values.</summary>
+	public class FxlCodeAttribute
+	{
+		private readonly string m_Code;
+
+		public FxlCodeAttribute(string code)
+		{
+			m_Code = code;
+		}
+
+		public string GetCodeName()
+		{
+			return m_Code;
+		}
+
+		/// <summary>True when the code names a feature.</summary>
+		public bool IsDataValid()
+		{
+			return !string.IsNullOrEmpty(m_Code);
+		}
+	}
+
 	/// <summary>The feature definitions the job's records use.</summary>
 	public class FxlJobFileHandler
 	{
+		private readonly Dictionary<GCJobPoint, FxlCodeAttribute> m_PointCodes = new Dictionary<GCJobPoint, FxlCodeAttribute>();
+
 		public void ClearList()
 		{
+		}
+
+		/// <summary>True when the point record carries a feature code's attribute data.</summary>
+		public bool HasJobFileAttributeDataSet(GCJobPoint point)
+		{
+			return m_PointCodes.ContainsKey(point);
+		}
+
+		public void RemoveFxlAttributeDataFromPointRecord(GCJobPoint point)
+		{
+			m_PointCodes.Remove(point);
+		}
+
+		public void EditFxlCodeToPointRecord(GCJobPoint point, FxlCodeAttribute code)
+		{
+			m_PointCodes[point] = code;
 		}
 	}
 
@@ -108,6 +148,22 @@ namespace Brimeto.SCS900.Data.JobData
 		}
 
 		public NLLocation Location { get; set; }
+
+		/// <summary>A job point is measured or computed: neither a control nor a stakeout point.</summary>
+		public bool IsControlPoint()
+		{
+			return false;
+		}
+
+		public bool IsStakeoutPoint()
+		{
+			return false;
+		}
+
+		/// <summary>The record's type is read again when next asked for; the stand-in keeps no copy of it.</summary>
+		public void ResetPointRecTypeLoadFlag()
+		{
+		}
 
 		public override string ToString()
 		{

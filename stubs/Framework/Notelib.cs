@@ -145,6 +145,15 @@ namespace Brimeto.Notelib
 			throw new NotSupportedException();
 		}
 	}
+
+	public static class NLHelpers
+	{
+		/// <summary>The folders in a folder; none when it does not exist.</summary>
+		public static string[] GetDirectories(string path)
+		{
+			return System.IO.Directory.Exists(path) ? System.IO.Directory.GetDirectories(path) : new string[0];
+		}
+	}
 }
 
 namespace Brimeto.Notelib.Graphics

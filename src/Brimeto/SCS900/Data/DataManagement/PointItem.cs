@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using Brimeto.Notelib;
 using Brimeto.SCS900.Framework.Data;
 using System.ComponentModel;
 using System.Windows.Forms;

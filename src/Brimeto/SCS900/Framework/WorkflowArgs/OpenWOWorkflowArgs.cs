@@ -15,5 +15,7 @@ namespace Brimeto.SCS900.Framework.WorkflowArgs
         public static readonly Param AzimuthFormat = new Param(Name + nameof(AzimuthFormat), 0);
         public static readonly Param GridCoord = new Param(Name + nameof(GridCoord), 0);
         public static readonly Param IgnoreInvalidPtNameOnLoad = new Param(Name + nameof(IgnoreInvalidPtNameOnLoad), false);
+        public static readonly Param SelectedSite = new Param(Name + nameof(SelectedSite), string.Empty);
+        public static readonly Param SelectedDesign = new Param(Name + nameof(SelectedDesign), string.Empty);
     }
 }
