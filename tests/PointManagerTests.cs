@@ -22,7 +22,7 @@ public class PointManagerTests
 		Session session = new Session().Run("quit");
 		SiteSettings.Instance.SetSiteName("Site");
 		Directory.CreateDirectory(Path.Combine(session.DataFolder, "Site"));
-		m_ControlFile = session.WriteFile(Path.Combine("Site", "Control.cl2"), "P1,1000.5,2000.25,10,CP", "A2,1010,2010,11,BM", "Z3,990,1990,9,CP");
+		m_ControlFile = session.WriteFile(Path.Combine("Site", "Control.cl2"), "P1,1000.5,2000.25,CP,,10", "A2,1010,2010,BM,,11", "Z3,990,1990,CP,,9");
 		JobDatabaseTests.LoadControlPoints(m_ControlFile);
 		JobDatabaseTests.SaveJobLine(session.DataFolder, "Fence");
 		IGCPoint measured = Db.CreateJobPoint(new NLLocation(1995, 1005, 12), "M1");
@@ -93,7 +93,7 @@ public class PointManagerTests
 	{
 		SCS900PointManager manager = OpenSite();
 		string stakeout = Path.Combine(Path.GetDirectoryName(m_ControlFile), "Stakeout.csv");
-		File.WriteAllLines(stakeout, new[] { "S1,1001,2001,10,CP" });
+		File.WriteAllLines(stakeout, new[] { "S1,1001,2001,CP,,10" });
 		CsvDocument document = (CsvDocument)GCDocumentManager.Instance.CreateDocument(GCDocumentType.CSV);
 		Assert.True(document.OpenDocument(stakeout, true));
 		Assert.True(Db.AddDocument(document, null));
