@@ -75,6 +75,18 @@ namespace ConstProjectionNS
         /// Deleted BackSight
         /// </summary>
         pcDeletedBackSight = ((int)':'),
+        /// <summary>
+        /// Global (control list) point, grid position, epoch known
+        /// </summary>
+        Global_point_grid_epoch_known = ((int)';'),
+        /// <summary>
+        /// Local point, grid position, epoch known
+        /// </summary>
+        Local_point_grid_epoch_known = ((int)'<'),
+        /// <summary>
+        /// Control point, grid position, epoch missing
+        /// </summary>
+        Control_point_grid_epoch_missing = ((int)'='),
     }
 
     /// <summary>

@@ -13,6 +13,8 @@
 //   (24-39), then the units as digits from column 48 (angle, distance, pressure, temperature,
 //   coordinate order, angle direction).
 // - A CFG file has one "name=value" line for each field of the coordinate-system struct.
+// - The DC constants (header version, empty-field text, derivation codes, backup extension) are
+//   values of our own.
 // - Projection maths hands on to ProjNET (WGS 1984 latitude, longitude and height to and from grid
 //   north, east and height); geoid models and horizontal/vertical adjustments are not applied, and
 //   localisation keeps its control points but solves nothing.
@@ -247,6 +249,19 @@ namespace ConstProjectionNS
 			=> Keep(new Str { Text = Find<List<string>>(p)[nIndex] });
 
 		public static bool CStringArrayWrapper_IsEmpty(IntPtr p) => Find<List<string>>(p).Count == 0;
+
+		#endregion
+
+		#region ConstDataManagementLib and ConstSCS900DataManagementLib
+
+		public static string DC_HEADER_VERSION_get() => "10.00";
+		public static string INV_FIELD_VALUE_STRING_get() => "?";
+		public static string CONTROL_POINT_DERIVATION_CODE_get() => "CP";
+		public static string TERMINAL_POINT_DERIVATION_CODE_get() => "TP";
+		public static string BACKSIGHT_MEASUREMENT_DERIVATION_CODE_get() => "BS";
+		public static string MEAN_FACE_2_DERIVATION_CODE_get() => "F2";
+		public static string DC_FILE_EXTENTION_get() => ".bak";
+		public static string STATION_POINT_NAME_INVISIBLE_get() => new string(' ', 16);
 
 		#endregion
 

@@ -1,10 +1,13 @@
 // Stand-in for the host's number formatters (Brimeto.SCS900.Framework.Converter): distances and
 // heights in metres, shown with three decimals and the unit "m"; a missing value (-9.99e+27) is
 // shown empty, and an empty text reads as missing. A text that is no number, or a value that the
-// formatter's validator refuses, raises FormatInvalidValueException.
+// formatter's validator refuses, raises FormatInvalidValueException. The converters turn metres and
+// radians into the site's units.
 using System;
 using System.Globalization;
 using Brimeto.Notelib;
+using Brimeto.Notelib.Units;
+using Brimeto.SCS900.Framework.Settings;
 using Brimeto.SCS900.Resources;
 
 namespace Brimeto.SCS900.Framework.Converter
@@ -202,6 +205,85 @@ namespace Brimeto.SCS900.Framework.Converter
 		public IDateTimeFormatter GetTimeFormatter(TimeFormatTypes type)
 		{
 			return new DateTimeFormatter("HH:mm:ss");
+		}
+
+		/// <summary>
+		/// A grid azimuth (radians, clockwise from the grid's first axis to its second, as computed
+		/// from the site's coordinates) as an azimuth clockwise from north, by the site's grid orientation.
+		/// </summary>
+		public double AdjustForGridDirection(double azimuth)
+		{
+			switch ((GridCoordinate)Converters.SiteSetting("GridCoord"))
+			{
+				case GridCoordinate.SOUTH_AT_0_WEST_AT_90_CLOCKWISE:
+					return NLMath.Mod2PI(azimuth + Math.PI);
+				case GridCoordinate.NORTH_AT_0_WEST_AT_90_COUNTER:
+					return NLMath.Mod2PI(-azimuth);
+				case GridCoordinate.SOUTH_AT_0_EAST_AT_90_COUNTER:
+					return NLMath.Mod2PI(Math.PI - azimuth);
+				default:
+					return azimuth;
+			}
+		}
+	}
+
+	public enum ConverterTypes
+	{
+		DOUBLE_CONVERTER, ANGLE_CONVERTER, AZIMUTH_CONVERTER
+	}
+
+	/// <summary>Converts an internal value (metres, radians) into the site's units; a missing value stays missing.</summary>
+	public interface IConverter
+	{
+		object Convert(double value);
+	}
+
+	/// <summary>
+	/// The converters into the site's units: distances into its length unit, angles into degrees or
+	/// gons, azimuths from north or from south as the site measures them. The site's settings are
+	/// the ones its open-work-order workflow keeps in host.settings.
+	/// </summary>
+	public class Converters
+	{
+		private class Converter : IConverter
+		{
+			private readonly Func<double, double> m_Convert;
+
+			public Converter(Func<double, double> convert)
+			{
+				m_Convert = convert;
+			}
+
+			public object Convert(double value)
+			{
+				return NLConstants.IsMissingValue(value) ? value : m_Convert(value);
+			}
+		}
+
+		public static readonly Converters Instance = new Converters();
+
+		internal static int SiteSetting(string name)
+		{
+			int value;
+			return int.TryParse(HostSettings.Get("OpenWOWorkflowArgs." + name, "0"), out value) ? value : 0;
+		}
+
+		private static double ToSiteAngle(double radians)
+		{
+			return radians * ((AngleUnits)SiteSetting("AngleUnit") == AngleUnits.GON ? 200.0 : 180.0) / Math.PI;
+		}
+
+		public IConverter GetConverter(ConverterTypes type)
+		{
+			switch (type)
+			{
+				case ConverterTypes.ANGLE_CONVERTER:
+					return new Converter(ToSiteAngle);
+				case ConverterTypes.AZIMUTH_CONVERTER:
+					return new Converter(azimuth => ToSiteAngle((AzimuthFormats)SiteSetting("AzimuthFormat") == AzimuthFormats.SOUTH_AT_0_CLOCKWISE ? NLMath.Mod2PI(azimuth + Math.PI) : azimuth));
+				default:
+					return new Converter(meters => NLConvert.MetersToUserUnits(meters, (SurveyUnits)SiteSetting("SurveyUnit")));
+			}
 		}
 	}
 }

@@ -346,16 +346,111 @@ namespace Brimeto.SCS900.Framework.Data
 		void GenerateTAMIssueItems();
 	}
 
-	/// <summary>Why the projection engine failed: the codes of the projection library.</summary>
+	/// <summary>Why the projection engine failed: the codes of the projection library, by the same names and values.</summary>
 	public enum NorlavexProjectionError
 	{
 		tpdError_NoError = 0,
-		tpdError_Unspecified = 1
+		tpdError_Unspecified = 1,
+		tpdError_InvalidEngineHandle = 2,
+		tpdError_BrimetoComponentsDoNotExist = 3,
+		tpdError_GeodataDirectoryNotRegistered = 4,
+		tpdError_Convert32Index = 5,
+		tpdError_LoadProjectionStruct = 6,
+		tpdError_LoadProjectionRestricted = 7,
+		tpdError_IncompatibleGridSystem = 8,
+		tpdError_GeoidSet = 9,
+		tpdError_UnableToInitZone = 10,
+		tpdError_UnableToInitSite = 11,
+		tpdError_CsdDatabaseFileDoesNotExist = 12,
+		tpdError_CsdDatabaseRead = 13,
+		tpdError_CsdDatabaseWrite = 14,
+		tpdError_CsdDatabaseSelect = 15,
+		tpdError_CsdNoDatum = 16,
+		tpdError_CsdSelectDatum = 17,
+		tpdError_CsdSelectEllipsoid = 18,
+		tpdError_CsdGeoidSelect = 19,
+		tpdError_TformInit = 20,
+		tpdError_TformNoRecordSet = 21,
+		tpdError_TformProjectionFilesNotExist = 22,
+		tpdError_TformDatumFilesNotExist = 23,
+		tpdError_TformGeoidFilesNotExist = 24,
+		tpdError_TformInitFile = 25,
+		tpdError_Tform = 26,
+		tpdError_TformGridFileOutOfRange = 27,
+		tpdError_CoordinateTypeNotSupported = 28,
+		tpdError_LocTooFewPoints = 29,
+		tpdError_LocTransform = 30,
+		tpdError_LocInsufficentHControl = 31,
+		tpdError_InsufficentVControl = 32,
+		tpdError_LocHorizDivideByZero = 33,
+		tpdError_LocVertControlCoLinear = 34,
+		tpdError_LocControlPointNotExist = 35,
+		tpdError_LocHorizontalNotSolved = 36,
+		tpdError_VerticalNotSolved = 37,
+		tpdError_RptFailedToInitialize = 38,
+		tpdError_RptNotInitialized = 39,
+		tpdError_RptWrongOrNotInitReadjustPoint = 40,
+		tpdError_RptFailedToTransformPoint = 41,
+		tpdError_RptInitializedInWrongMode = 42,
+		tpdError_TformShiftGridFileNotExist = 43
+	}
+
+	public enum jobPointSubType
+	{
+		jobTSP_TS_STA_STATION, jobTSP_TS_STA_BACKSIGHT, jobTSP_TS_TRAVERSE, jobTSP_TS_STA_NOT_EXPORTED
+	}
+
+	public enum jobTSFaceType
+	{
+		jobTS_FACE1, jobTS_FACE2
+	}
+
+	public enum jobPrecisionType
+	{
+		jobTSP_OBSERV_PREC_THREE_FORE_THREE_BACK
+	}
+
+	/// <summary>A point of a total-station setup: its design and measured position, and the mean of its shots (radians, metres).</summary>
+	public struct JOB_TS_SETUP_POINT
+	{
+		public string wzPointName;
+		public string wzPointDescription;
+		public jobPointSubType ePointRecSubType;
+		public jobPrecisionType ePointPrecisionType;
+		public double dDesignN, dDesignE, dDesignElv;
+		public double dMeasuredN, dMeasuredE, dMeasuredElv;
+		public double dInstrumentHeight, dTargetHeight;
+		public double dHA, dVA, dSD;
+	}
+
+	/// <summary>One of the repeated shots to a setup point.</summary>
+	public struct JOB_REPETITION_SHOT
+	{
+		public jobTSFaceType eFaceType;
+		public double dHA, dVA, dSD;
+	}
+
+	public struct JOB_TS_SETUP_POINT_TARGET_INFO
+	{
+		public double dPrismConstant, dPrismOffset;
+	}
+
+	/// <summary>The instrument's accuracy: angles in radians, distances in millimetres.</summary>
+	public struct JOB_TOTAL_STATION_ACCURACY
+	{
+		public double dHorzAngleAccuracy, dVertAngleAccuracy, dDRSingleEDMAccuracyMM, dPrismSingleEDMAccuracyMM;
 	}
 
 	/// <summary>A total-station setup kept in the job.</summary>
 	public interface ITsSetupRecord
 	{
+		int SetupPointCount { get; }
+		/// <summary>The setup's point at the index; shotCount takes the number of its repeated shots.</summary>
+		JOB_TS_SETUP_POINT TempTsStationSetupPoint(int index, ref int shotCount);
+		JOB_REPETITION_SHOT TempTsStationGetRepetitionShot(int pointIndex, int shotIndex);
+		JOB_TS_SETUP_POINT_TARGET_INFO TempTsStationSetupPointTargetInfo(int index);
+		JOB_TOTAL_STATION_ACCURACY TempTSAccuracy();
+		void UnloadTsSetup();
 	}
 
 	public struct JOB_VCL_OBJ_REF
@@ -477,12 +572,12 @@ namespace Brimeto.SCS900.Framework
 	{
 	}
 
-	/// <summary>What a localisation (site calibration) point fixes.</summary>
+	/// <summary>What a localisation (site calibration) point fixes: the projection library's dimensions, by the same names and values.</summary>
 	public enum ProjectionLocalizationDimension
 	{
-		Control = 0,
-		Vertical,
-		Horizontal,
-		HorizontalAndVertical
+		tpdLocControl = 0,
+		tpdLocControl_V,
+		tpdLocControl_H,
+		tpdLocControl_HV
 	}
 }

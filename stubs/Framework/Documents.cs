@@ -29,6 +29,8 @@ namespace Brimeto.SCS900.Framework.Data
 
 	public class TraverseSiteSettings
 	{
+		public SurveyUnits SurveyUnits { get; set; }
+		public AngleUnits AngleUnits { get; set; }
 		public AzimuthFormats AzimuthFormats { get; set; }
 		public double ScaleFactor { get; set; }
 		public GridCoordinate GridCoordinate { get; set; }

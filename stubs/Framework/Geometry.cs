@@ -14,9 +14,17 @@ namespace Brimeto.Notelib
 		/// <summary>Shown where a value is missing.</summary>
 		public static readonly NLSmartString NL_MISSING_SMARTSTRING = NLSmartString.FromFixedText("NL_MISSING_SMARTSTRING");
 
+		/// <summary>The name of the NAD 1983 grid-shift files, as it shows in the coordinate systems that use them.</summary>
+		public const string DATUM_NAD83_GRID_SHIFT_FILE_NAME = "NADCON";
+
 		public static bool IsMissingValue(double value)
 		{
 			return value == MissingDoubleValue;
+		}
+
+		public static bool AreAnyMissingValue(double[] values)
+		{
+			return Array.Exists(values, IsMissingValue);
 		}
 	}
 
@@ -67,6 +75,13 @@ namespace Brimeto.Notelib
 		public double Inverse(NLLocation other)
 		{
 			return Math.Sqrt((x - other.x) * (x - other.x) + (y - other.y) * (y - other.y));
+		}
+
+		/// <summary>The horizontal distance to the other location, and its azimuth (radians, clockwise from the y axis).</summary>
+		public double Inverse(NLLocation other, out double azimuth)
+		{
+			azimuth = NLMath.Mod2PI(Math.Atan2(other.x - x, other.y - y));
+			return Inverse(other);
 		}
 
 		public bool IsEqual(NLLocation other)
@@ -247,6 +262,22 @@ namespace Brimeto.Notelib
 			if (startInside && endInside)
 				return ISCIRCLEONLINE.ISCIRCLEONLINE_INSIDE;
 			return startInside || endInside ? ISCIRCLEONLINE.ISCIRCLEONLINE_OVERLAPED : ISCIRCLEONLINE.ISCIRCLEONLINE_INSIDE_BUT_FAR;
+		}
+
+		/// <summary>The angle in [0, 2π).</summary>
+		public static double Mod2PI(double angle)
+		{
+			angle %= 2 * Math.PI;
+			return angle < 0 ? angle + 2 * Math.PI : angle;
+		}
+
+		/// <summary>Brings two angles within π of each other (the smaller one turns once more), so that they can be averaged.</summary>
+		public static void NormalizeAngles(ref double angle1, ref double angle2)
+		{
+			if (angle1 - angle2 > Math.PI)
+				angle2 += 2 * Math.PI;
+			else if (angle2 - angle1 > Math.PI)
+				angle1 += 2 * Math.PI;
 		}
 
 		/// <summary>True for a distance that shows as zero (under half a millimetre).</summary>

@@ -30,6 +30,12 @@ namespace Brimeto.SCS900.Driver.Instrument
 		/// <summary>The height of the target above the measured point.</summary>
 		public double HR { get; set; }
 
+		/// <summary>The scale factor the instrument applies to its distances: none, with no instrument.</summary>
+		public double GetScaleFactor()
+		{
+			return 1.0;
+		}
+
 		public NLSmartString GetPrismName(PrismTypes prismType)
 		{
 			return NLSmartString.FromFixedText(prismType.ToString());
@@ -71,14 +77,32 @@ namespace Brimeto.SCS900.Framework.Settings
 		}
 	}
 
+	/// <summary>Names of the sections and keys of kept settings.</summary>
+	public static class SettingKeys
+	{
+		public const string CURRENT_PROJECT_GUID = "CurrentProject";
+		public const string GEOID_FILE_PATH = "GeoidFilePath";
+	}
+
 	/// <summary>The open site, as the host keeps it.</summary>
-	public class SiteSettings
+	public class SiteSettings : NLSettings
 	{
 		public static readonly SiteSettings Instance = new SiteSettings();
 
 		public string SiteName
 		{
 			get { return HostSettings.Get("SiteName", string.Empty); }
+		}
+
+		/// <summary>The site's folder in the project folder.</summary>
+		public string FilePath
+		{
+			get { return Path.Combine(AllSiteSettings.ProjectPath, SiteName); }
+		}
+
+		protected override string Scope
+		{
+			get { return "Site." + SiteName; }
 		}
 
 		public void SetSiteName(string name)
@@ -95,11 +119,40 @@ namespace Brimeto.SCS900.Framework.Settings
 
 	public static class AllSiteSettings
 	{
+		/// <summary>The key of the site's localisation (snake) grid file in the data of the workflow that selects it.</summary>
+		public const string LocalizationFilePath = "LocalizationFilePath";
+
 		/// <summary>The root data (project) folder; the data folder until one is set.</summary>
 		public static string ProjectPath
 		{
 			get { return HostSettings.Get("ProjectPath", HostSettings.DataFolder); }
 			set { HostSettings.Set("ProjectPath", value); }
+		}
+	}
+}
+
+namespace Brimeto.Notelib
+{
+	using Brimeto.SCS900.Framework.Settings;
+
+	/// <summary>Settings by section and key, kept in host.settings under the settings' scope.</summary>
+	public abstract class NLSettings
+	{
+		protected abstract string Scope { get; }
+
+		/// <summary>False (and the value left) when nothing is kept under the key.</summary>
+		public bool ReadSetting(string section, string key, ref string value)
+		{
+			string kept = HostSettings.Get(Scope + "." + section + "." + key, null);
+			if (kept == null)
+				return false;
+			value = kept;
+			return true;
+		}
+
+		public void WriteSetting(string section, string key, string value)
+		{
+			HostSettings.Set(Scope + "." + section + "." + key, value);
 		}
 	}
 }

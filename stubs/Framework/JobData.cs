@@ -195,8 +195,44 @@ namespace Brimeto.SCS900.Data.JobData
 		}
 	}
 
+	/// <summary>A total-station setup: its points, each with its target and repeated shots, and the instrument's accuracy.</summary>
 	public class TsSetupRecord : ITsSetupRecord
 	{
+		public readonly List<JOB_TS_SETUP_POINT> Points = new List<JOB_TS_SETUP_POINT>();
+		public readonly List<JOB_TS_SETUP_POINT_TARGET_INFO> Targets = new List<JOB_TS_SETUP_POINT_TARGET_INFO>();
+		public readonly List<List<JOB_REPETITION_SHOT>> Shots = new List<List<JOB_REPETITION_SHOT>>();
+		public JOB_TOTAL_STATION_ACCURACY Accuracy;
+
+		public int SetupPointCount
+		{
+			get { return Points.Count; }
+		}
+
+		public JOB_TS_SETUP_POINT TempTsStationSetupPoint(int index, ref int shotCount)
+		{
+			shotCount = index < Shots.Count ? Shots[index].Count : 0;
+			return Points[index];
+		}
+
+		public JOB_REPETITION_SHOT TempTsStationGetRepetitionShot(int pointIndex, int shotIndex)
+		{
+			return Shots[pointIndex][shotIndex];
+		}
+
+		public JOB_TS_SETUP_POINT_TARGET_INFO TempTsStationSetupPointTargetInfo(int index)
+		{
+			return Targets[index];
+		}
+
+		public JOB_TOTAL_STATION_ACCURACY TempTSAccuracy()
+		{
+			return Accuracy;
+		}
+
+		/// <summary>The setup is kept in memory whole: nothing is loaded for a while, so nothing is let go.</summary>
+		public void UnloadTsSetup()
+		{
+		}
 	}
 
 	/// <summary>The job's utility objects, as a utility design hands them in.</summary>

@@ -6,14 +6,16 @@ using Brimeto.Notelib;
 
 namespace Brimeto.SCS900.Framework.Data
 {
-	/// <summary>Where a section is written: Site and WO are the two task logs.</summary>
+	/// <summary>Where a section is written: Site and WO are the two task logs (LOG_FILE both); REPORT marks a report section.</summary>
 	[Flags]
 	public enum LoggerFlags
 	{
 		None = 0,
 		Site = 1,
 		WO = 2,
-		noTimings = Site | WO | 4
+		noTimings = Site | WO | 4,
+		LOG_FILE = Site | WO,
+		REPORT = 8
 	}
 
 	public interface IGCTaskSection

@@ -27,6 +27,12 @@ namespace Brimeto.Notelib
 			return new NLFixedTextSmartString(text);
 		}
 
+		/// <summary>The format's text with the arguments put in.</summary>
+		public static NLFixedTextSmartString FromFixedText(string format, params object[] args)
+		{
+			return new NLFixedTextSmartString(string.Format(format, args));
+		}
+
 		public static NLFixedTextSmartString From(object value)
 		{
 			return new NLFixedTextSmartString(Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture));

@@ -571,7 +571,8 @@ namespace Brimeto.SCS900.Resources
 		public static NLSmartString Msg_SuccessToExportToGCS900 { get { return Text(); } }
 		public static NLSmartString Msg_SuccessToSaveCFGFile { get { return Text(); } }
 		public static NLSmartString Msg_UnableToOffsetSegments { get { return Text(); } }
-		public static NLSmartString NoteRecordInfo { get { return Text(); } }
+		/// <summary>A format for string.Format, so a plain string.</summary>
+		public static string NoteRecordInfo { get { return Text().ToString(); } }
 		public static NLSmartString PlainText_FileExtensionWithDot { get { return Text(); } }
 		public static NLSmartString PlainText_FileNameForWOTaskLog { get { return Text(); } }
 		public static NLSmartString PlainText_PathSeparator { get { return Text(); } }

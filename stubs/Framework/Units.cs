@@ -1,20 +1,40 @@
-// Stand-in for the host's Brimeto.Notelib.Units: the site's length units and direction settings,
-// and the conversion between metres and the user's units.
+// Stand-in for the host's Brimeto.Notelib.Units: the site's length, angle, temperature and pressure units and
+// direction settings, and the conversion between metres and the user's units.
 namespace Brimeto.Notelib.Units
 {
 	public enum SurveyUnits
 	{
-		Meters, InternationalFeet, USSurveyFeet
+		Meters, InternationalFeet, USSurveyFeet,
+		USUAL_METER = Meters, US_FEET = InternationalFeet, US_SURVEY_FEET = USSurveyFeet
 	}
 
+	public enum AngleUnits
+	{
+		DEGREE = 0, GON = 1
+	}
+
+	public enum TemperatureUnits
+	{
+		FAHRENHEIT = 0
+	}
+
+	public enum PressureUnits
+	{
+		MBAR = 2, INCH_HG = 3
+	}
+
+	/// <summary>Where azimuths are measured from.</summary>
 	public enum AzimuthFormats
 	{
-		NORTH_AT_, SOUTH_AT_
+		NORTH_AT_0_CLOCKWISE, SOUTH_AT_0_CLOCKWISE
 	}
 
+	/// <summary>The grid's orientation: where its first axis points and which way its second turns.</summary>
 	public enum GridCoordinate
 	{
-		GRID, GROUND, CALIBRATED, LOCALGRID
+		GRID, GROUND, CALIBRATED, LOCALGRID,
+		NORTH_AT_0_EAST_AT_90_CLOCKWISE = 1, SOUTH_AT_0_WEST_AT_90_CLOCKWISE = 2,
+		NORTH_AT_0_WEST_AT_90_COUNTER = 3, SOUTH_AT_0_EAST_AT_90_COUNTER = 4
 	}
 }
 

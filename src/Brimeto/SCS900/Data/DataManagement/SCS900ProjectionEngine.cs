@@ -276,9 +276,9 @@ namespace Brimeto.SCS900.Data.DataManagement
                 }
 
                 string p = path.Substring(0, path.Length - 1);
-                index = p.LastIndexOf('\\');
+                index = p.LastIndexOf(Path.DirectorySeparatorChar);
 
-                return p.Substring(0, index) + "\\geodata\\";
+                return p.Substring(0, index) + Path.DirectorySeparatorChar + "geodata" + Path.DirectorySeparatorChar;
             }
         }
 
@@ -373,7 +373,7 @@ namespace Brimeto.SCS900.Data.DataManagement
             if (m_ProjectionEngine != null)
             {
                 m_ProjectionEngine.LocalizationAddPointToControlPointList(pointName, dNorth, dEast, dElev,
-                                                                        dLat, dLng, dHt, eDim);
+                                                                        dLat, dLng, dHt, (NorlavexLocalizationDimension)eDim);
             }
         }
 
@@ -391,7 +391,7 @@ namespace Brimeto.SCS900.Data.DataManagement
                 return false;
             }
 
-            return m_ProjectionEngine.LocalizationSetControlPointDimension(dwIndex, eDim);
+            return m_ProjectionEngine.LocalizationSetControlPointDimension(dwIndex, (NorlavexLocalizationDimension)eDim);
         }
 
         /// <summary>
@@ -415,7 +415,7 @@ namespace Brimeto.SCS900.Data.DataManagement
             }
 
             int hResult = 0;
-            errorCode = m_ProjectionEngine.GetLastProjectionError(out hResult);
+            errorCode = (Brimeto.SCS900.Framework.Data.NorlavexProjectionError)m_ProjectionEngine.GetLastProjectionError(out hResult);
             return false;
         }
 
@@ -446,7 +446,7 @@ namespace Brimeto.SCS900.Data.DataManagement
             }
 
             int hResult = 0;
-            errorCode = m_ProjectionEngine.GetLastProjectionError(out hResult);
+            errorCode = (Brimeto.SCS900.Framework.Data.NorlavexProjectionError)m_ProjectionEngine.GetLastProjectionError(out hResult);
             return false;
         }
 
@@ -480,7 +480,7 @@ namespace Brimeto.SCS900.Data.DataManagement
             }
 
             int hResult = 0;
-            errorCode = m_ProjectionEngine.GetLastProjectionError(out hResult);
+            errorCode = (Brimeto.SCS900.Framework.Data.NorlavexProjectionError)m_ProjectionEngine.GetLastProjectionError(out hResult);
             return false;
         }
 

@@ -11,9 +11,11 @@ namespace Brimeto.SCS900.Framework.WorkflowArgs
         private const string Name = nameof(OpenWOWorkflowArgs) + ".";
 
         public static readonly Param SurveyUnit = new Param(Name + nameof(SurveyUnit), 0);
+        public static readonly Param AngleUnit = new Param(Name + nameof(AngleUnit), 0);
         public static readonly Param CoordinateOrder = new Param(Name + nameof(CoordinateOrder), 0);
         public static readonly Param AzimuthFormat = new Param(Name + nameof(AzimuthFormat), 0);
         public static readonly Param GridCoord = new Param(Name + nameof(GridCoord), 0);
+        public static readonly Param SelectedWorkOrder = new Param(Name + nameof(SelectedWorkOrder), "");
         public static readonly Param IgnoreInvalidPtNameOnLoad = new Param(Name + nameof(IgnoreInvalidPtNameOnLoad), false);
     }
 }
