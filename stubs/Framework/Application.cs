@@ -21,6 +21,8 @@ namespace Brimeto.SCS900.Framework.Application
 	{
 		public const string Roading = "Roading";
 		public const string Stakeout = "Stakeout";
+		public const string AdvancedMeasurement = "AdvancedMeasurement";
+		public const string Measure = "Measure";
 	}
 
 	/// <summary>Names of the optional installs of the program.</summary>
@@ -42,6 +44,8 @@ namespace Brimeto.SCS900.Framework.Application
 		bool IsOptionInstalled(string option);
 		bool GetOptionFlag(string name, bool defaultValue);
 		IApplicationLogger GetApplicationLogger(string name);
+		ServiceContainer ServiceContainer { get; }
+		string PlatformInternalName { get; }
 	}
 
 	/// <summary>The console program as the host application.</summary>
@@ -97,6 +101,13 @@ namespace Brimeto.SCS900.Framework.Application
 		{
 			return null;
 		}
+		public ServiceContainer ServiceContainer { get; } = new ServiceContainer();
+
+		/// <summary>The platform the program runs on: the console.</summary>
+		public string PlatformInternalName
+		{
+			get { return "Console"; }
+		}
 	}
 }
 
@@ -131,5 +142,42 @@ namespace Brimeto.SCS900.UI
 		IApplicationLanguage ActiveDisplayLanguage { get; }
 		IEnumerable<IApplicationLanguage> DisplayLanguages { get; }
 		void SwitchLanguage(IApplicationLanguage language, bool redraw);
+	}
+}
+
+namespace Brimeto.SCS900.Framework.Application
+{
+	using Brimeto.SCS900.Framework.Events.EventArgs;
+
+	/// <summary>The services that optional modules offer, by type: no optional module is installed, so none.</summary>
+	public class ServiceContainer
+	{
+		public T Resolve<T>() where T : class
+		{
+			return null;
+		}
+	}
+
+	/// <summary>The optional modules that extend the program, told of the measured positions.</summary>
+	public interface IExtensionManager
+	{
+		bool HasExtensionModules { get; }
+		bool SendOnMeasuredPositionPreEvent(OnMeasuredPositionPreEventInfo args);
+	}
+}
+
+namespace Brimeto.SCS900.Framework.Events.EventArgs
+{
+	using Brimeto.Notelib;
+	using Brimeto.SCS900.Framework.Data;
+
+	/// <summary>A measured position before it is saved, which an extension module may change.</summary>
+	public class OnMeasuredPositionPreEventInfo
+	{
+		public NLLocation Location { get; set; }
+		public string PointName { get; set; }
+		public NLGeodeticLocation GeoLocation { get; set; }
+		public CustomFields CustomFields { get; set; }
+		public uint TickCount { get; set; }
 	}
 }

@@ -98,6 +98,7 @@ namespace Brimeto.SCS900.Framework.Converter
 	{
 		double FromString(string text);
 		NLSmartString ToString(double value);
+		NLSmartString ToString(double value, bool showUnit);
 		NLSmartString ToString(double value, bool showUnit, bool rounded);
 		NLSmartString ToString(double value, bool showUnit, bool rounded, int precision);
 	}
@@ -131,9 +132,14 @@ namespace Brimeto.SCS900.Framework.Converter
 			return ToString(value, false, true);
 		}
 
+		public NLSmartString ToString(double value, bool showUnit)
+		{
+			return ToString(value, showUnit, true);
+		}
+
 		public NLSmartString ToString(double value, bool showUnit, bool rounded)
 		{
-			return ToString(value, showUnit, rounded, 3);
+			return ToString(value, showUnit, rounded, Formatters.Instance.DistancePrecision);
 		}
 
 		public NLSmartString ToString(double value, bool showUnit, bool rounded, int precision)
@@ -181,6 +187,12 @@ namespace Brimeto.SCS900.Framework.Converter
 		}
 
 		public static readonly Formatters Instance = new Formatters();
+
+		/// <summary>The decimals that distances are shown with.</summary>
+		public int DistancePrecision
+		{
+			get { return 3; }
+		}
 
 		public IDoubleFormatter GetDoubleFormatter(DoubleFormatTypes type)
 		{

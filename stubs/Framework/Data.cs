@@ -27,7 +27,7 @@ namespace Brimeto.SCS900.Framework.Data
 		}
 	}
 
-	public static class PointAttributes
+	public static partial class PointAttributes
 	{
 		public static readonly ShapeAttribute Name = new ShapeAttribute("Name", typeof(string));
 		public static readonly ShapeAttribute Description = new ShapeAttribute("Description", typeof(string));
@@ -59,7 +59,8 @@ namespace Brimeto.SCS900.Framework.Data
 		Trail = 15, GRP_STAKEABLE_POINT = 16, GRP_STAKEPOINT_TARGET = 17, GRP_TSS3_STAKEOUT = 18,
 		GRP_LOCALGRID_PICKUP = 19, GRP_GENERAL_SURVEY_POINT = 20, GRP_TSS2_STAKEOUT_POINT = 21, GRP_FENCEMARKER_POINT = 22,
 		NonSurface = 23, SurfaceBreakline = 24, VolumeBoundary = 25, SurfaceBoundary = 26,
-		eDataGroupBase = 27, eDataGroupFieldbook = 28, eDataGroupGridCoordinates = 29, eDataGroupCogo = 30
+		eDataGroupBase = 27, eDataGroupFieldbook = 28, eDataGroupGridCoordinates = 29, eDataGroupCogo = 30,
+		kGradeCheck = 31, kMarkUpIssue = 32, Component = 33, Feature = 34
 	}
 
 	/// <summary>What the points of a job line make of it.</summary>
@@ -123,7 +124,8 @@ namespace Brimeto.SCS900.Framework.Data
 
 	public enum PolylineType
 	{
-		LinearPolyline, Road, VerticalRoadPolyline, Line = LinearPolyline
+		LinearPolyline, Road, VerticalRoadPolyline, Line = LinearPolyline,
+		Standard, AlignmentLine, RoadwayPolyline, e_Linear = LinearPolyline, e_Road = Road, SURFACE_LINE = LinearPolyline
 	}
 
 	public enum SourceFileType
@@ -142,6 +144,7 @@ namespace Brimeto.SCS900.Framework.Data
 		IGCShapeObjectDocument OwnerDocument { get; }
 		int LoadTimePoint { get; set; }
 		bool IsVisible();
+		double DistanceFrom(NLLocation loc);
 	}
 
 	public interface IGCPoint : IGCShapeObject
@@ -174,6 +177,8 @@ namespace Brimeto.SCS900.Framework.Data
 		void AddSegment(IGCSegment segment);
 		void RemoveAllSegments();
 		SCS900Polyline ConvertToPolySeg();
+		double StationOrigin { get; }
+		bool IsSameObjectForSelection(IGCPolyline other);
 	}
 
 	public interface IGCDocument
@@ -228,7 +233,7 @@ namespace Brimeto.SCS900.Framework.Data
 	}
 
 	/// <summary>A polyline of plan segments between locations, for extents and picking.</summary>
-	public class SCS900Polyline : IGCPolyline, INLFormattableSmartString
+	public partial class SCS900Polyline : IGCPolyline, INLFormattableSmartString
 	{
 		private class Segment : IGCSegment
 		{
@@ -337,7 +342,7 @@ namespace Brimeto.SCS900.Framework.Data
 		}
 	}
 
-	public class SCS900PLineSegment
+	public partial class SCS900PLineSegment
 	{
 		public NLLocation V1 { get; set; }
 		public NLLocation V2 { get; set; }
@@ -411,17 +416,21 @@ namespace Brimeto.SCS900.Framework.Data
 	public enum jobPointSubType
 	{
 		jobTSP_TS_STA_STATION, jobTSP_TS_STA_BACKSIGHT, jobTSP_TS_TRAVERSE, jobTSP_TS_STA_NOT_EXPORTED,
-		Curve, Area, Break, Inner, Outer
+		Curve, Area, Break, Inner, Outer,
+		PlainPoint, InspectionPoint, StakedPoint, StakedAlignmentPoint, StakedLinePoint, MeasuredAlignmentPoint, MeasuredLinePoint,
+		PointSubTypeCheck, PointSubTypeCheckMarking, PointSubTypeLineMarking, PointSubTypeLineOffsetMarking, PointSubTypeMarking,
+		PointSubTypeNonRoadSurface, PointSubTypeOffsetMarking, PointSubTypeRoadSurface, PointSubTypeStake, PointSubTypeStationMarking
 	}
 
 	public enum jobTSFaceType
 	{
-		jobTS_FACE1, jobTS_FACE2
+		jobTS_FACE1, jobTS_FACE2, TS_FACE_TYPE_1 = jobTS_FACE1, TS_FACE_TYPE_2 = jobTS_FACE2
 	}
 
 	public enum jobPrecisionType
 	{
-		jobTSP_OBSERV_PREC_THREE_FORE_THREE_BACK
+		jobTSP_OBSERV_PREC_THREE_FORE_THREE_BACK,
+		SURVEY, SENSORLESS, DR, REPETITION, REPETITION_DR
 	}
 
 	/// <summary>A point of a total-station setup: its design and measured position, and the mean of its shots (radians, metres).</summary>
@@ -442,6 +451,8 @@ namespace Brimeto.SCS900.Framework.Data
 	{
 		public jobTSFaceType eFaceType;
 		public double dHA, dVA, dSD;
+		public double dHAError, dVAError, dSDError;
+		public SYSTEMTIME gpsTime;
 	}
 
 	public struct JOB_TS_SETUP_POINT_TARGET_INFO
@@ -475,18 +486,21 @@ namespace Brimeto.SCS900.Framework.Data
 	public struct JOB_TS_RAW_DATA
 	{
 		public double dTargetHeight;
+		public double dHA, dVA, dSD;
 	}
 
 	/// <summary>What a GNSS receiver measured at a point.</summary>
 	public struct JOB_GPS_RAW_DATA
 	{
 		public double dAntennaHeight;
+		public double dLatitude, dLongitude, dHeight, dGpsHorzPrec, dGpsVertPrec;
 	}
 
 	/// <summary>A point's cut (negative) or fill against the design.</summary>
 	public struct JOB_CUTFILL
 	{
 		public double dCutFill;
+		public double dHorzDeviation;
 	}
 
 	public interface IGCEntityPoint
@@ -501,6 +515,8 @@ namespace Brimeto.SCS900.Framework.Data
 		Guid OverriddenInspectionGuid { get; }
 		Guid DesignGuid { get; }
 		double GpsTime { get; }
+		bool IsInspectionDesign { get; }
+		bool IsInspectionAutoSaved { get; }
 	}
 
 	public interface IGCUtilityNodePoint : IGCPoint
@@ -515,6 +531,17 @@ namespace Brimeto.SCS900.Framework.Data
 	public interface IGCUtilityRunPolyline : IGCPolyline
 	{
 		IGCPolyline GetLineObjectByObjectId(Guid objectId);
+		bool ContainsObject(IGCShapeObject shapeObject);
+	}
+
+	/// <summary>An object of a utility design.</summary>
+	public interface IGCUtilityObject
+	{
+	}
+
+	public enum SCS900ApplyForAllPointsEnums
+	{
+		Normal, ForAll
 	}
 
 	public interface IGCInspectionDesignCriterion
@@ -537,6 +564,7 @@ namespace Brimeto.SCS900.Framework.Data
 		void AddUtilityNode(IGCUtilityNodePoint point);
 		void InitRunObjects(IEnumerable<IGCPoint> points);
 		bool IsDesignGuidInCurrentDesign(Guid designGuid);
+		IGCPoint GetLastCheckedPointForDesign(IGCPoint designPoint);
 	}
 
 	public interface IGCDxfDocument
@@ -551,8 +579,20 @@ namespace Brimeto.SCS900.Framework.Data
 	{
 	}
 
+	/// <summary>A line to station along: stations and offsets of positions from it.</summary>
 	public interface IGCAlignment
 	{
+		IGCPolyline PolyLine { get; }
+		string Name { get; }
+		string FullName { get; }
+
+		/// <summary>The alignment that follows the offset polyline, or null when the alignment is not offset.</summary>
+		IGCAlignment OffsetPolyline { get; }
+
+		/// <summary>The station of the location's foot on the alignment and its offset (negative to the left).</summary>
+		bool GetStationOffsetOfPoint(NLLocation loc, out StationPoint stationPt, out double dOffset, bool bAllowPastLineEnds);
+		List<SCS900Polyline> GetXSectionLines();
+		Dictionary<StationPoint, AlignmentPointType> GetTangentStations();
 	}
 
 	public interface IDesignSurface
@@ -561,6 +601,10 @@ namespace Brimeto.SCS900.Framework.Data
 		bool HasDesignSurface();
 		bool IsRoad();
 		void Close();
+		bool IsLoaded();
+		bool GetGradeFromSurface(NLLocation location, ref double grade);
+		bool GetGradeFromSurface(NLLocation location, SurfaceOffsetType offsetType, double dOffset, ref double grade);
+		bool GetThicknessToSurface(NLLocation location, SurfaceOffsetType offsetType, ref double grade);
 	}
 
 	/// <summary>
@@ -623,6 +667,11 @@ namespace Brimeto.SCS900.Framework.Data
 		public NLSmartString ToSmartString()
 		{
 			return NLSmartString.FromFixedText(Name);
+		}
+
+		public double DistanceFrom(NLLocation loc)
+		{
+			return Location.Inverse(loc);
 		}
 	}
 }

@@ -33,7 +33,7 @@ namespace Brimeto.Notelib
 		NLLocation Location { get; set; }
 	}
 
-	public class NLLocation
+	public partial class NLLocation
 	{
 		public double x;
 		public double y;
@@ -154,6 +154,17 @@ namespace Brimeto.Notelib
 		public double m_dLatitude;
 		public double m_dLongitude;
 		public double m_dHeight;
+
+		public NLGeodeticLocation()
+		{
+		}
+
+		public NLGeodeticLocation(double latitude, double longitude, double height)
+		{
+			m_dLatitude = latitude;
+			m_dLongitude = longitude;
+			m_dHeight = height;
+		}
 	}
 
 	/// <summary>A horizontal box; empty until a location is added.</summary>
@@ -236,7 +247,7 @@ namespace Brimeto.Notelib
 		public NLLocation End { get; private set; }
 	}
 
-	public static class NLMath
+	public static partial class NLMath
 	{
 		public enum ISCIRCLEONLINE
 		{

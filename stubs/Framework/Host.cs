@@ -1,10 +1,15 @@
-// Stand-ins for the host's instrument driver and its kept settings. No instrument is connected;
-// the settings the host kept are plain "key=value" lines in a file in the data folder.
+// Stand-ins for the host's instrument driver and its kept settings. No instrument is connected: a
+// shot is typed at the console; the settings the host kept are plain "key=value" lines in a file in
+// the data folder.
+using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Brimeto.Notelib;
 using Brimeto.SCS900.Framework.Position;
+using Brimeto.SCS900.Framework.Workflow;
+using Brimeto.SCS900.UI;
 
 namespace Brimeto.SCS900.Driver.Instrument
 {
@@ -39,6 +44,87 @@ namespace Brimeto.SCS900.Driver.Instrument
 		public NLSmartString GetPrismName(PrismTypes prismType)
 		{
 			return NLSmartString.FromFixedText(prismType.ToString());
+		}
+
+		/// <summary>No instrument is connected to tell about.</summary>
+		public string GetSerialNumber()
+		{
+			return string.Empty;
+		}
+
+		public string GetInstrumentName()
+		{
+			return string.Empty;
+		}
+
+		public string GetFirmwareVersion()
+		{
+			return string.Empty;
+		}
+
+		/// <summary>No instrument: its accuracy is left unknown (not valid).</summary>
+		public void GetAngleAccuracy(ref InstrumentAPIWrapper.ANGLEACCURACY accuracy)
+		{
+		}
+
+		/// <summary>The offset of the direct-reflex target: missing, as no instrument measures direct reflex.</summary>
+		public double TSDROFFSET
+		{
+			get { return NLConstants.MissingDoubleValue; }
+		}
+
+		public bool IsInDRMode
+		{
+			get { return false; }
+		}
+
+		/// <summary>The prism constant of a target type: the stand-in's target types carry none.</summary>
+		public double GetPrismConstant(PrismTypes prismType)
+		{
+			return 0.0;
+		}
+
+		/// <summary>
+		/// Takes a shot: the console asks for the measured point ("north east elevation") and the shot
+		/// from the instrument (at the origin, as no station is set up) to the target, HR above the
+		/// point, is worked out. Null when the input ends.
+		/// </summary>
+		public NLLocation MeasurePoint(out TSShotData shotData)
+		{
+			shotData = new TSShotData();
+			ConsoleUIFactory ui = WorkflowManager.Instance.UIFactory;
+			while (true)
+			{
+				ui.WriteLine("shot (north east elevation):");
+				string line = ui.ReadLine();
+				if (line == null)
+					return null;
+				string[] parts = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+				double north, east, elevation;
+				if (parts.Length == 3 && double.TryParse(parts[0], NumberStyles.Float, CultureInfo.InvariantCulture, out north)
+					&& double.TryParse(parts[1], NumberStyles.Float, CultureInfo.InvariantCulture, out east)
+					&& double.TryParse(parts[2], NumberStyles.Float, CultureInfo.InvariantCulture, out elevation))
+				{
+					double horizontal = Math.Sqrt(north * north + east * east), rise = elevation + HR;
+					shotData.m_dRawAngleRight = NLMath.Mod2PI(Math.Atan2(east, north));
+					shotData.m_dRawZenithAngle = Math.Atan2(horizontal, rise);
+					shotData.m_dRawSlopeDistance = Math.Sqrt(horizontal * horizontal + rise * rise);
+					shotData.m_shotTimeInUTC = DateTime.UtcNow;
+					return new NLLocation(east, north, elevation);
+				}
+				ui.WriteLine("?");
+			}
+		}
+	}
+
+	public class InstrumentAPIWrapper
+	{
+		/// <summary>The instrument's angle accuracy (radians), when known.</summary>
+		public struct ANGLEACCURACY
+		{
+			public bool bIsValid;
+			public double dAngleAccuracyHA;
+			public double dAngleAccuracyVA;
 		}
 	}
 }

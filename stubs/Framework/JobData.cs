@@ -13,7 +13,7 @@ namespace Brimeto.SCS900.Data.JobData
 {
 	public enum jobOperatorLevels
 	{
-		viewLevel, editLevel, adminLevel
+		viewLevel, editLevel, adminLevel, SCS900
 	}
 
 	public struct JOB_OPERATOR_INFO
@@ -25,13 +25,60 @@ namespace Brimeto.SCS900.Data.JobData
 	public struct JOB_DESIGN_POINT
 	{
 		public string wzDesignPointName;
+		public double dDesignN, dDesignE, dDesignElv;
 	}
 
 	/// <summary>The job's feature library (FXL): codes and their attributes.</summary>
 	public class FxlFile
 	{
+		private readonly Dictionary<string, FxlCode> m_Codes = new Dictionary<string, FxlCode>();
+
 		public void Empty()
 		{
+			m_Codes.Clear();
+		}
+
+		/// <summary>The code that measured points take; none until one is chosen.</summary>
+		public FxlCodeAttribute CurrentCodeAttribute { get; set; }
+
+		public int NumberOfCodes()
+		{
+			return m_Codes.Count;
+		}
+
+		public bool FindCode(string name, out FxlCode code)
+		{
+			return m_Codes.TryGetValue(name, out code);
+		}
+	}
+
+	/// <summary>A feature code of the library: its name, whether its lines go into the surface, and its attributes.</summary>
+	public class FxlCode
+	{
+		private readonly string m_Name;
+		private readonly bool m_InSurface;
+		private readonly int m_AttributeCount;
+
+		public FxlCode(string name, bool inSurface, int attributeCount)
+		{
+			m_Name = name;
+			m_InSurface = inSurface;
+			m_AttributeCount = attributeCount;
+		}
+
+		public string GetCodeName()
+		{
+			return m_Name;
+		}
+
+		public bool IsCodeInSurface()
+		{
+			return m_InSurface;
+		}
+
+		public int AttributeCount
+		{
+			get { return m_AttributeCount; }
 		}
 	}
 
@@ -39,10 +86,27 @@ namespace Brimeto.SCS900.Data.JobData
 	public class FxlCodeAttribute
 	{
 		private readonly string m_Code;
+		private readonly FxlCode m_FxlCode;
 
 		public FxlCodeAttribute(string code)
 		{
 			m_Code = code;
+		}
+
+		public FxlCodeAttribute(FxlCode code) : this(code.GetCodeName())
+		{
+			m_FxlCode = code;
+		}
+
+		public FxlCode GetFxlCode()
+		{
+			return m_FxlCode;
+		}
+
+		/// <summary>The attributes of the code that can be edited.</summary>
+		public int GetSupportedAttributeCount()
+		{
+			return m_FxlCode == null ? 0 : m_FxlCode.AttributeCount;
 		}
 
 		public string GetCodeName()
@@ -80,6 +144,32 @@ namespace Brimeto.SCS900.Data.JobData
 		public void EditFxlCodeToPointRecord(GCJobPoint point, FxlCodeAttribute code)
 		{
 			m_PointCodes[point] = code;
+		}
+
+		public void AddFxlCodeToPointRecord(GCJobPoint point, FxlCodeAttribute code)
+		{
+			m_PointCodes[point] = code;
+		}
+
+		/// <summary>The code the point record carries, or null.</summary>
+		public FxlCodeAttribute ReadAttributeFromPointRecord(GCJobPoint point, ref bool completeCode, FxlFile library)
+		{
+			FxlCodeAttribute code;
+			return m_PointCodes.TryGetValue(point, out code) ? code : null;
+		}
+
+		private readonly Dictionary<GCJobPolyline, string> m_LineCodes = new Dictionary<GCJobPolyline, string>();
+
+		public void AddFxlCodeToPolyHeaderRecord(GCJobPolyline polyline, string codeName)
+		{
+			m_LineCodes[polyline] = codeName;
+		}
+
+		/// <summary>The name of the code the line's header record carries, or null.</summary>
+		public string ReadCodeNameFromPolyHeaderRecord(GCJobPolyline polyline)
+		{
+			string codeName;
+			return m_LineCodes.TryGetValue(polyline, out codeName) ? codeName : null;
 		}
 	}
 
@@ -132,6 +222,9 @@ namespace Brimeto.SCS900.Data.JobData
 		{
 			return NLSmartString.FromFixedText(ToString());
 		}
+
+		/// <summary>The plan distance from the location.</summary>
+		public abstract double DistanceFrom(NLLocation loc);
 	}
 
 	public class GCJobPoint : GCJobShape, IGCPoint, INLPointLocation
@@ -168,6 +261,11 @@ namespace Brimeto.SCS900.Data.JobData
 		public override string ToString()
 		{
 			return Name;
+		}
+
+		public override double DistanceFrom(NLLocation loc)
+		{
+			return Location.Inverse(loc);
 		}
 	}
 
@@ -244,7 +342,7 @@ namespace Brimeto.SCS900.Data.JobData
 
 		public SCS900Polyline ConvertToPolySeg()
 		{
-			SCS900Polyline polyline = new SCS900Polyline();
+			SCS900Polyline polyline = new SCS900Polyline { OriginalPolyline = this };
 			foreach (IGCSegment segment in m_Segments)
 				polyline.AddSegment(new NLLineSegment(segment.Point1.Location, segment.Point2.Location, false, 0, 0));
 			return polyline;
@@ -253,6 +351,34 @@ namespace Brimeto.SCS900.Data.JobData
 		public override string ToString()
 		{
 			return this[PolylineAttributes.Description] as string;
+		}
+
+		public override double DistanceFrom(NLLocation loc)
+		{
+			return ConvertToPolySeg().DistanceFrom(loc);
+		}
+
+		/// <summary>A job line is stationed from 0.</summary>
+		public double StationOrigin
+		{
+			get { return 0.0; }
+		}
+
+		public bool IsSameObjectForSelection(IGCPolyline other)
+		{
+			return ReferenceEquals(this, other);
+		}
+
+		/// <summary>A closed line ends where it starts.</summary>
+		public bool Closed
+		{
+			get { return PointCount > 2 && GetPoint(0) == GetPoint(PointCount - 1); }
+		}
+
+		/// <summary>A job line holds what was measured.</summary>
+		public bool IsJobSurveyData()
+		{
+			return true;
 		}
 	}
 
@@ -318,6 +444,12 @@ namespace Brimeto.SCS900.Data.JobData
 		public bool IsDesignGuidInCurrentDesign(Guid designGuid)
 		{
 			return false;
+		}
+
+		/// <summary>Design points are checked only in a utility design, which the stand-in has none of.</summary>
+		public IGCPoint GetLastCheckedPointForDesign(IGCPoint designPoint)
+		{
+			return null;
 		}
 	}
 

@@ -1,6 +1,7 @@
 // Stand-in for the host's map (Brimeto.SCS900.Framework.Map) and for the feature that starts the
 // module's workflows (Brimeto.SCS900.FeatureSet). Nothing is drawn: the map keeps what it is handed
-// (coverage size, avoidance-zone tolerance).
+// (coverage size, avoidance-zone tolerance, the reference alignment). A map panel takes the typed
+// "tap e n" and "hold e n" (tap-and-hold) in site units.
 using Brimeto.Notelib;
 using Brimeto.SCS900.Framework.Data;
 using Brimeto.SCS900.Framework.Map;
@@ -17,6 +18,22 @@ namespace Brimeto.SCS900.Framework.Map
 
 		/// <summary>The drawing lines shown in front of the design.</summary>
 		System.Collections.Generic.IEnumerable<SCS900Polyline> GetForegroundDxfLines(bool selectedOnly, bool includeCurves);
+
+		/// <summary>The lines shown within the radius of (x, y).</summary>
+		System.Collections.Generic.IEnumerable<IGCPolyline> SelectLinesOnMap(double x, double y, double radius);
+		void SetAlignmentShape(string factoryId, SCS900Polyline shape);
+		void SetAlignmentTangentPoints(string factoryId, System.Collections.Generic.Dictionary<StationPoint, AlignmentPointType> tangentPoints);
+		void SetAlignmentCrossSectionLines(string factoryId, System.Collections.Generic.List<SCS900Polyline> crossSectionLines);
+		IGCMapBatchedUpdateDrawing CreateJobUpdator();
+		void UpdateScreen(System.Drawing.Rectangle area, bool now);
+		void RedrawWithUpdatedCoverageMap();
+	}
+
+	/// <summary>Changes to the job drawn in one go.</summary>
+	public interface IGCMapBatchedUpdateDrawing : System.IDisposable
+	{
+		void StartUpdateDrawing(object area);
+		void FinishUpdateDrawing();
 	}
 
 	public interface IGCMapManager
@@ -48,6 +65,62 @@ namespace Brimeto.SCS900.Framework.Map
 		public System.Collections.Generic.IEnumerable<SCS900Polyline> GetForegroundDxfLines(bool selectedOnly, bool includeCurves)
 		{
 			return DxfLines;
+		}
+
+		public System.Collections.Generic.IEnumerable<IGCPolyline> SelectLinesOnMap(double x, double y, double radius)
+		{
+			return DxfLines.FindAll(line => line.IsSelected(x, y, radius));
+		}
+
+		/// <summary>The alignment shown (its shape, tangent points and cross-section lines), by the factory that shows it.</summary>
+		public System.Collections.Generic.Dictionary<string, SCS900Polyline> AlignmentShapes { get; } = new System.Collections.Generic.Dictionary<string, SCS900Polyline>();
+		public System.Collections.Generic.Dictionary<string, System.Collections.Generic.Dictionary<StationPoint, AlignmentPointType>> AlignmentTangentPoints { get; } = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.Dictionary<StationPoint, AlignmentPointType>>();
+		public System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<SCS900Polyline>> AlignmentCrossSectionLines { get; } = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<SCS900Polyline>>();
+
+		public void SetAlignmentShape(string factoryId, SCS900Polyline shape)
+		{
+			AlignmentShapes[factoryId] = shape;
+		}
+
+		public void SetAlignmentTangentPoints(string factoryId, System.Collections.Generic.Dictionary<StationPoint, AlignmentPointType> tangentPoints)
+		{
+			AlignmentTangentPoints[factoryId] = tangentPoints;
+		}
+
+		public void SetAlignmentCrossSectionLines(string factoryId, System.Collections.Generic.List<SCS900Polyline> crossSectionLines)
+		{
+			AlignmentCrossSectionLines[factoryId] = crossSectionLines;
+		}
+
+		public IGCMapBatchedUpdateDrawing CreateJobUpdator()
+		{
+			return new JobUpdator();
+		}
+
+		/// <summary>No map is drawn.</summary>
+		public void UpdateScreen(System.Drawing.Rectangle area, bool now)
+		{
+		}
+
+		/// <summary>No map is drawn.</summary>
+		public void RedrawWithUpdatedCoverageMap()
+		{
+		}
+
+		/// <summary>No map is drawn: there is nothing to hold back and redraw.</summary>
+		private class JobUpdator : IGCMapBatchedUpdateDrawing
+		{
+			public void StartUpdateDrawing(object area)
+			{
+			}
+
+			public void FinishUpdateDrawing()
+			{
+			}
+
+			public void Dispose()
+			{
+			}
 		}
 	}
 
@@ -84,16 +157,40 @@ namespace Brimeto.SCS900.FeatureSet
 	public interface IFeature
 	{
 		IGCMapManager MapManager { get; }
+		FEATURE_TYPE FeatureID { get; }
 	}
 
-	/// <summary>The feature that the console starts the workflows from, with its map.</summary>
-	public class MapFeature : IFeature
+	/// <summary>A feature that measures points.</summary>
+	public interface IMeasureFeature : IFeature
+	{
+		/// <summary>The height of the target (or antenna) above the measured point.</summary>
+		double GetCurrentPoleHeight();
+	}
+
+	public enum FEATURE_TYPE
+	{
+		POINT_ON_MAP, POINT_ON_GRID, RESURVEY, PITFILLING, CMZ
+	}
+
+	/// <summary>The feature that the console starts the workflows from, with its map: measuring points on the map.</summary>
+	public class MapFeature : IMeasureFeature
 	{
 		private readonly MapManager m_MapManager = new MapManager();
 
 		public IGCMapManager MapManager
 		{
 			get { return m_MapManager; }
+		}
+
+		public FEATURE_TYPE FeatureID
+		{
+			get { return FEATURE_TYPE.POINT_ON_MAP; }
+		}
+
+		/// <summary>The instrument's target height.</summary>
+		public double GetCurrentPoleHeight()
+		{
+			return Brimeto.SCS900.Driver.Instrument.InstrumentsInterface.TheInstruments.HR;
 		}
 	}
 
@@ -180,6 +277,134 @@ namespace Brimeto.SCS900.Framework.Map
 		public MapObjectType GetMapObjectType()
 		{
 			return MapObjectType.Polyline;
+		}
+	}
+}
+
+namespace Brimeto.SCS900.UI
+{
+	using Brimeto.Notelib;
+
+	/// <summary>A map's frame on the screen.</summary>
+	public interface IGCMapFrame
+	{
+		/// <summary>The view along an alignment (profile, cross section) that the frame shows, if any.</summary>
+		object Map { get; }
+
+		/// <summary>The distance on the map that the pixels on the screen stand for.</summary>
+		double DeviceDistanceToView(int pixels);
+	}
+
+	/// <summary>The console's map control, and its frame: it shows the job in plan, a pixel standing for 0.05 site units.</summary>
+	public class MapControl : IGCMapFrame
+	{
+		public const double UnitsPerPixel = 0.05;
+
+		public IGCMapFrame MapFrame
+		{
+			get { return this; }
+		}
+
+		/// <summary>The plan is no view along an alignment.</summary>
+		public object Map
+		{
+			get { return null; }
+		}
+
+		public double DeviceDistanceToView(int pixels)
+		{
+			return pixels * UnitsPerPixel;
+		}
+	}
+}
+
+namespace Brimeto.SCS900.Framework.Map
+{
+	using System;
+	using Brimeto.Notelib;
+	using Brimeto.SCS900.FeatureSet;
+	using Brimeto.SCS900.Framework.Workflow;
+	using Brimeto.SCS900.UI;
+
+	/// <summary>
+	/// A panel over the map: a typed "tap e n" reaches OnNewMapPosition, "hold e n" OnTapAndHold (in
+	/// site units). The map is the one of the feature that started the workflow.
+	/// </summary>
+	public abstract class MapBasedWorkflowTask : WorkflowPanelTask
+	{
+		protected IGCMapManager m_mapManager;
+		private bool m_CancelSent;
+
+		protected MapBasedWorkflowTask(IWorkflowArgs args) : base(args)
+		{
+			IFeature feature = args.GetData(BaseWorkflowArgs.Feature_Data) as IFeature;
+			m_mapManager = feature == null ? null : feature.MapManager;
+			CurrentMapControl = new MapControl();
+		}
+
+		public MapControl CurrentMapControl { get; private set; }
+
+		protected virtual void OnTapAndHold(NLLocation tapLoc)
+		{
+		}
+
+		protected virtual void OnNewMapPosition(NLLocation loc, ref bool handled)
+		{
+		}
+
+		/// <summary>Ends the panel's workflow, as cancelled (a tapped object is handed on to another feature).</summary>
+		protected void SendCancelEvent()
+		{
+			m_CancelSent = true;
+		}
+
+		internal override Func<bool, NLLocation, bool> MapInput
+		{
+			get
+			{
+				return (hold, location) =>
+				{
+					bool handled = false;
+					if (hold)
+						OnTapAndHold(location);
+					else
+						OnNewMapPosition(location, ref handled);
+					return !m_CancelSent;
+				};
+			}
+		}
+	}
+}
+
+namespace Brimeto.SCS900.Framework.Data
+{
+	using Brimeto.Notelib;
+
+	/// <summary>The user's current position as a point of the map.</summary>
+	public class CurrentPositionTempPoint : LocationPoint
+	{
+		public CurrentPositionTempPoint(NLLocation location) : base(location, null)
+		{
+		}
+	}
+}
+
+namespace Brimeto.SCS900.Data.ProData
+{
+	/// <summary>A road's line from a road (PRO) document: the stand-in's road documents hold none.</summary>
+	public class ProRoadwayPolyline
+	{
+	}
+}
+
+namespace Brimeto.SCS900.Framework
+{
+	/// <summary>The host's coded errors, as texts: the name of the error with its argument in brackets.</summary>
+	public static class ExceptionWithCode
+	{
+		public static string Error_CannotStakeoutFromControl(string pointName)
+		{
+			return "Error_CannotStakeoutFromControl(" + pointName + ")";
 		}
 	}
 }

@@ -170,3 +170,32 @@ namespace Brimeto.Notelib.Graphics
 		CheckBoxChecked
 	}
 }
+
+namespace Brimeto.Notelib
+{
+	/// <summary>A bitmap resource, as the host's dialogs show it.</summary>
+	public class NLSmartBitmap : IDisposable
+	{
+		private readonly System.Drawing.Bitmap m_Bitmap;
+
+		public NLSmartBitmap(System.Drawing.Bitmap bitmap)
+		{
+			m_Bitmap = bitmap;
+		}
+
+		public static implicit operator NLSmartBitmap(System.Drawing.Bitmap bitmap)
+		{
+			return new NLSmartBitmap(bitmap);
+		}
+
+		public void AddToImageList(System.Windows.Forms.ImageList imageList)
+		{
+			imageList.Images.Add(m_Bitmap);
+		}
+
+		public void Dispose()
+		{
+			m_Bitmap.Dispose();
+		}
+	}
+}

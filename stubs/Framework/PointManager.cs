@@ -60,5 +60,6 @@ namespace Brimeto.SCS900.Framework.Data
 		bool SetFilter(PointTypeFilter filter);
 		void UpdateSortedPointList();
 		void Init();
+		IPointItem GetCurrentPoint();
 	}
 }

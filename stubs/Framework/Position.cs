@@ -23,3 +23,75 @@ namespace Brimeto.SCS900.Framework.Position
 		CUSTOMPRISM
 	}
 }
+
+namespace Brimeto.SCS900.Framework.Position
+{
+	using System;
+	using System.Collections.Generic;
+
+	public enum DeviceDataType
+	{
+		DEVICE_DATA_TS, DEVICE_DATA_GPS
+	}
+
+	/// <summary>What a device measured for a point.</summary>
+	public interface IDeviceData
+	{
+		DeviceDataType GetDataType();
+	}
+
+	/// <summary>A total-station shot: horizontal angle, zenith angle (radians) and slope distance.</summary>
+	public struct TSShotData
+	{
+		public double m_dRawAngleRight;
+		public double m_dRawZenithAngle;
+		public double m_dRawSlopeDistance;
+		public bool m_bIsInDRMode;
+		public DateTime m_shotTimeInUTC;
+	}
+
+	/// <summary>One of the shots of a repeated measurement, with its deviations from their mean.</summary>
+	public class TsRepetitionShot
+	{
+		public TSShotData m_shotData;
+		public double m_dErrorHA, m_dErrorVA, m_dErrorSD;
+	}
+
+	/// <summary>What a total station measured: its shot, and the repeated shots when it took several.</summary>
+	public class TsDeviceData : IDeviceData
+	{
+		public TsDeviceData(TSShotData shotData)
+		{
+			ShotData = shotData;
+		}
+
+		public TSShotData ShotData { get; private set; }
+		public List<TsRepetitionShot> RepShotList { get; set; }
+
+		public DeviceDataType GetDataType()
+		{
+			return DeviceDataType.DEVICE_DATA_TS;
+		}
+	}
+
+	/// <summary>A GNSS position: latitude, longitude (degrees), height, their precisions, DOPs and GPS time.</summary>
+	public struct GpsPositionData
+	{
+		public double m_dLat, m_dLng, m_dHt, m_dHRms, m_dVRms, m_dHdop, m_dVdop, m_dPdop;
+		public int m_iGpsWeek;
+		public long m_lGpsTime;
+		public uint m_uTickCount;
+		public int SolutionType;
+	}
+
+	/// <summary>What a GNSS receiver measured.</summary>
+	public class GpsDeviceData : IDeviceData
+	{
+		public GpsPositionData GPSData;
+
+		public DeviceDataType GetDataType()
+		{
+			return DeviceDataType.DEVICE_DATA_GPS;
+		}
+	}
+}

@@ -6,6 +6,7 @@ namespace Brimeto.SCS900.Framework.Data
 	{
 		Vertical,
 		Perpendicular,
+		Unknown,
 		Distance = Vertical,
 		Slope = Perpendicular
 	}

@@ -48,6 +48,8 @@ namespace Brimeto.SCS900.UI
 
 	public interface IGCForm : IGCUIControl
 	{
+		/// <summary>The window that dialogs are shown over.</summary>
+		System.Windows.Forms.IWin32Window WinForm { get; }
 	}
 
 	public interface IGCExpandablePanel
@@ -75,6 +77,8 @@ namespace Brimeto.SCS900.UI
 	public interface IGCEditableTextControl : IGCLabeledControl
 	{
 		NLSmartString ValueText { get; set; }
+		int MaxLength { get; set; }
+		bool Enabled { get; set; }
 		void RefreshDisplay();
 		void AddBitmapButton(IGCBitmapButtonControl button);
 	}
@@ -149,6 +153,10 @@ namespace Brimeto.SCS900.UI
 		int AddRadioButton(object item);
 		object SelectedItem { get; }
 		int SelectedIndex { get; set; }
+
+		/// <summary>The controls shown with the button at the index while it is selected.</summary>
+		void AttachControls(int index, params IGCUIControl[] controls);
+		void EnableRadioButton(int index, bool enable);
 	}
 
 	public interface IGCDataGrid : IGCUIControl
@@ -166,6 +174,7 @@ namespace Brimeto.SCS900.UI
 		IGCEditableTextControl CreateEditableTextControl();
 		IGCEditableTextControl CreateEditableTextControl(bool numeric);
 		IGCEditableTextControl CreatePointNameEditControl();
+		IGCEditableTextControl CreatePointCodeEditControl();
 		IGCClickableTextControl CreateClickableTextControl();
 		IGCBitmapButtonControl CreateBitmapButtonControl(UIBitmapButton bitmap, bool toggle);
 		IGCComboBoxControl CreateComboBoxControl();
@@ -179,6 +188,11 @@ namespace Brimeto.SCS900.UI
 		IGCRadioButtonGroupControl CreateRadioButtonGroupControl();
 		IGCDataGrid CreateDataGrid();
 		MessageBoxResultType ShowMessageBox(NLSmartString text, MessageBoxType type);
+		Brimeto.SCS900.Framework.Application.IApplication Application { get; }
+		IGCSimpleChoiceDialog CreateSimpleChoiceDialog();
+		IGCSimpleChoiceDialog CreateSimpleChoiceDialog(bool showCloseButton);
+		void ShowErrorMessage(NLSmartString text);
+		void ShowInfoMessage(NLSmartString text);
 	}
 
 	/// <summary>What the user did with a shown panel.</summary>
@@ -220,7 +234,7 @@ namespace Brimeto.SCS900.UI
 
 		public void BeginInvoke(Delegate method)
 		{
-			Posted.Enqueue(() => method.DynamicInvoke(this, EventArgs.Empty));
+			Posted.Enqueue(() => method.DynamicInvoke(method.Method.GetParameters().Length == 0 ? null : new object[] { this, EventArgs.Empty }));
 		}
 
 		/// <summary>Takes a typed value; false when this control takes none.</summary>
@@ -276,9 +290,17 @@ namespace Brimeto.SCS900.UI
 		public NLSmartString ValueText { get; set; }
 		public override string Value { get { return Convert.ToString(ValueText); } }
 
+		/// <summary>The most characters the field takes (0: no limit); a longer text is cut.</summary>
+		public int MaxLength { get; set; }
+
+		/// <summary>A disabled field takes no text.</summary>
+		public bool Enabled { get; set; } = true;
+
 		public override bool Set(string text)
 		{
-			ValueText = NLSmartString.FromFixedText(text);
+			if (!Enabled)
+				return false;
+			ValueText = NLSmartString.FromFixedText(MaxLength > 0 && text.Length > MaxLength ? text.Substring(0, MaxLength) : text);
 			return true;
 		}
 
@@ -481,6 +503,9 @@ namespace Brimeto.SCS900.UI
 	public class ConsoleForm : ConsoleControl, IGCForm
 	{
 		public override string Kind { get { return "form"; } }
+
+		/// <summary>The console has no window.</summary>
+		public System.Windows.Forms.IWin32Window WinForm { get { return null; } }
 	}
 
 	public class ConsoleList : ConsoleControl, IGCListViewControl
@@ -582,15 +607,34 @@ namespace Brimeto.SCS900.UI
 		}
 	}
 
+	/// <summary>Radio buttons: the controls attached to the selected one show under it; a disabled one cannot be picked.</summary>
 	public class ConsoleRadioGroup : ConsoleControl, IGCRadioButtonGroupControl
 	{
 		private readonly List<object> m_Items = new List<object>();
+		private readonly Dictionary<int, IGCUIControl[]> m_Attached = new Dictionary<int, IGCUIControl[]>();
+		private readonly HashSet<int> m_Disabled = new HashSet<int>();
 
 		public override string Kind { get { return "radio"; } }
 		public int SelectedIndex { get; set; } = -1;
 		public object SelectedItem { get { return SelectedIndex >= 0 && SelectedIndex < m_Items.Count ? m_Items[SelectedIndex] : null; } }
 		public override string Value { get { return SelectedItem == null ? string.Empty : Show(SelectedItem); } }
-		public override IEnumerable<string> Lines { get { return Choices(m_Items); } }
+
+		public override IEnumerable<string> Lines
+		{
+			get { return Choices(m_Items).Select((line, i) => m_Disabled.Contains(i) ? line + " (disabled)" : line); }
+		}
+
+		public override IEnumerable<ConsoleControl> Shown
+		{
+			get
+			{
+				IGCUIControl[] attached;
+				IEnumerable<ConsoleControl> shown = base.Shown;
+				if (m_Attached.TryGetValue(SelectedIndex, out attached))
+					shown = shown.Concat(attached.SelectMany(c => ((ConsoleControl)c).Shown));
+				return shown;
+			}
+		}
 
 		public int AddRadioButton(object item)
 		{
@@ -598,10 +642,23 @@ namespace Brimeto.SCS900.UI
 			return m_Items.Count - 1;
 		}
 
+		public void AttachControls(int index, params IGCUIControl[] controls)
+		{
+			m_Attached[index] = controls;
+		}
+
+		public void EnableRadioButton(int index, bool enable)
+		{
+			if (enable)
+				m_Disabled.Remove(index);
+			else
+				m_Disabled.Add(index);
+		}
+
 		public override bool Set(string text)
 		{
 			int index = Pick(m_Items, text);
-			if (index < 0)
+			if (index < 0 || m_Disabled.Contains(index))
 				return false;
 			SelectedIndex = index;
 			return true;
@@ -674,6 +731,9 @@ namespace Brimeto.SCS900.UI
 		{
 			Controls.Add((ConsoleControl)control);
 		}
+
+		/// <summary>A map panel's answer to "tap e n" (false) or "hold e n" (true), in site units: false when the panel is to end; null for other panels.</summary>
+		public Func<bool, NLLocation, bool> MapInput;
 	}
 
 	/// <summary>
@@ -711,6 +771,7 @@ namespace Brimeto.SCS900.UI
 		public IGCEditableTextControl CreateEditableTextControl() { return new ConsoleEditableText(); }
 		public IGCEditableTextControl CreateEditableTextControl(bool numeric) { return new ConsoleEditableText(); }
 		public IGCEditableTextControl CreatePointNameEditControl() { return new ConsoleEditableText(); }
+		public IGCEditableTextControl CreatePointCodeEditControl() { return new ConsoleEditableText(); }
 		public IGCClickableTextControl CreateClickableTextControl() { return new ConsoleClickableText(); }
 		public IGCBitmapButtonControl CreateBitmapButtonControl(UIBitmapButton bitmap, bool toggle) { return new ConsoleBitmapButton(bitmap); }
 		public IGCComboBoxControl CreateComboBoxControl() { return new ConsoleComboBox(); }
@@ -723,6 +784,13 @@ namespace Brimeto.SCS900.UI
 		public IGCListBoxControl CreateListBoxControl() { return new ConsoleListBox(); }
 		public IGCRadioButtonGroupControl CreateRadioButtonGroupControl() { return new ConsoleRadioGroup(); }
 		public IGCDataGrid CreateDataGrid() { return new ConsoleDataGrid(); }
+		public IGCSimpleChoiceDialog CreateSimpleChoiceDialog() { return new ConsoleChoiceDialog(this); }
+		public IGCSimpleChoiceDialog CreateSimpleChoiceDialog(bool showCloseButton) { return new ConsoleChoiceDialog(this); }
+		public void ShowErrorMessage(NLSmartString text) { ShowMessageBox(text, MessageBoxType.Error); }
+		public void ShowInfoMessage(NLSmartString text) { ShowMessageBox(text, MessageBoxType.Information); }
+
+		/// <summary>The host application the workflows run in.</summary>
+		public Brimeto.SCS900.Framework.Application.IApplication Application { get; set; }
 
 		/// <summary>Prints the message and its buttons and reads the answer; the end of input cancels.</summary>
 		public MessageBoxResultType ShowMessageBox(NLSmartString text, MessageBoxType type)
@@ -784,11 +852,26 @@ namespace Brimeto.SCS900.UI
 				ShowControl(i + 1, shown[i]);
 		}
 
+		/// <summary>Reads "east north" in site units.</summary>
+		private static bool TryReadLocation(string text, out NLLocation location)
+		{
+			location = null;
+			string[] parts = text.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+			double east, north;
+			if (parts.Length != 2 || !double.TryParse(parts[0], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out east)
+				|| !double.TryParse(parts[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out north))
+				return false;
+			location = new NLLocation(east, north);
+			return true;
+		}
+
 		/// <summary>Shows a panel and reads typed lines until it is accepted, backed out of or cancelled.</summary>
 		public PanelAnswer ShowPanel(string workflowName, string panelTitle, ConsolePanel panel, bool okShown, string buttons)
 		{
 			WriteLine(string.Format("== {0} / {1}", workflowName, panelTitle));
 			ShowControls(panel);
+			if (panel.MapInput != null)
+				WriteLine("map: tap <east> <north>, hold <east> <north>");
 			if (buttons != null)
 				WriteLine("buttons: " + buttons);
 			while (ConsoleControl.Posted.Count > 0)
@@ -807,6 +890,16 @@ namespace Brimeto.SCS900.UI
 					return PanelAnswer.Cancel;
 				if (line.StartsWith("tab ") && int.TryParse(line.Substring(4), out m_LastTab))
 					return PanelAnswer.Tab;
+				NLLocation mapLocation;
+				if (panel.MapInput != null && (line.StartsWith("tap ") || line.StartsWith("hold ")) && TryReadLocation(line.Substring(line.IndexOf(' ') + 1), out mapLocation))
+				{
+					bool stay = panel.MapInput(line.StartsWith("hold "), mapLocation);
+					while (ConsoleControl.Posted.Count > 0)
+						ConsoleControl.Posted.Dequeue()();
+					if (!stay)
+						return PanelAnswer.Cancel;
+					continue;
+				}
 
 				List<ConsoleControl> shown = panel.Shown;
 				int space = line.IndexOf(' ');
@@ -824,6 +917,103 @@ namespace Brimeto.SCS900.UI
 					ShowControl(number, control);
 				else
 					ShowControls(panel);
+			}
+		}
+	}
+
+	public interface IGCSimpleChoiceDialog
+	{
+		System.Windows.Forms.ImageList ImageList { get; set; }
+		bool ShowCloseButton { get; set; }
+		int ChoiceID { get; }
+		object Choice { get; }
+		void SetTitle(NLSmartString title);
+		void AddChoice(NLSmartString text, int id);
+		void AddChoiceWithImage(object item, int imageIndex);
+		void AddChoiceWithImageAndLabel(object item, int imageIndex, NLSmartString label);
+		void EnableChoice(int id, bool enable);
+		System.Windows.Forms.DialogResult ShowDialog(System.Windows.Forms.IWin32Window owner);
+	}
+
+	/// <summary>
+	/// A choice dialog: prints "choose: <title>" and its numbered choices (a disabled one marked so) and
+	/// reads the number or text of one; "cancel" or the end of input cancels.
+	/// </summary>
+	public class ConsoleChoiceDialog : IGCSimpleChoiceDialog
+	{
+		private class Choosable
+		{
+			public object Item;
+			public int Id;
+			public string Text;
+			public bool Enabled = true;
+		}
+
+		private readonly ConsoleUIFactory m_UI;
+		private readonly List<Choosable> m_Choices = new List<Choosable>();
+		private NLSmartString m_Title = NLSmartString.Empty;
+
+		public ConsoleChoiceDialog(ConsoleUIFactory ui)
+		{
+			m_UI = ui;
+		}
+
+		/// <summary>The console shows no images.</summary>
+		public System.Windows.Forms.ImageList ImageList { get; set; }
+		public bool ShowCloseButton { get; set; }
+		public int ChoiceID { get; private set; }
+		public object Choice { get; private set; }
+
+		public void SetTitle(NLSmartString title)
+		{
+			m_Title = title;
+		}
+
+		public void AddChoice(NLSmartString text, int id)
+		{
+			m_Choices.Add(new Choosable { Item = text, Id = id, Text = Convert.ToString(text) });
+		}
+
+		public void AddChoiceWithImage(object item, int imageIndex)
+		{
+			INLFormattableSmartString smart = item as INLFormattableSmartString;
+			m_Choices.Add(new Choosable { Item = item, Id = -1, Text = smart != null ? Convert.ToString(smart.ToSmartString()) : Convert.ToString(item) });
+		}
+
+		public void AddChoiceWithImageAndLabel(object item, int imageIndex, NLSmartString label)
+		{
+			m_Choices.Add(new Choosable { Item = item, Id = -1, Text = Convert.ToString(label) });
+		}
+
+		/// <summary>Enables or disables the choices of the id (none when it was not added).</summary>
+		public void EnableChoice(int id, bool enable)
+		{
+			foreach (Choosable choice in m_Choices.Where(c => c.Id == id))
+				choice.Enabled = enable;
+		}
+
+		public System.Windows.Forms.DialogResult ShowDialog(System.Windows.Forms.IWin32Window owner)
+		{
+			m_UI.WriteLine("choose: " + m_Title);
+			for (int i = 0; i < m_Choices.Count; i++)
+				m_UI.WriteLine(string.Format("      {0}. {1}{2}", i + 1, m_Choices[i].Text, m_Choices[i].Enabled ? string.Empty : " (disabled)"));
+			while (true)
+			{
+				string line = m_UI.ReadLine();
+				if (line == null || line.Trim() == "cancel")
+					return System.Windows.Forms.DialogResult.Cancel;
+				int number;
+				Choosable chosen = int.TryParse(line.Trim(), out number) && number >= 1 && number <= m_Choices.Count
+					? m_Choices[number - 1]
+					: m_Choices.FirstOrDefault(c => string.Equals(c.Text, line.Trim(), StringComparison.OrdinalIgnoreCase));
+				if (chosen == null || !chosen.Enabled)
+				{
+					m_UI.WriteLine("?");
+					continue;
+				}
+				ChoiceID = chosen.Id;
+				Choice = chosen.Item;
+				return System.Windows.Forms.DialogResult.OK;
 			}
 		}
 	}

@@ -35,7 +35,23 @@ namespace Brimeto.SCS900.Framework.Workflow
 		WORKFLOW_CHECKLIST, WORKFLOW_FILE_SELECT, WORKFLOW_TOPOGRAPHY_DAMPING, WORKFLOW_TOPOGRAPHY_TS_AVERAGING,
 		WORKFLOW_TOPOGRAPHY_TS_MEASURE, WORKFLOW_TYPE_SELECT_OPEN_OR_SAVE_FILE, WTYPE_CHECKBOUNDARY,
 		WTYPE_SELECTCHOICE, WT_VERITY, Workflow_BoundaryChoices, eJobSetTargetPage, eLAutoMeasureScannerLDRRound,
-		eLDRMeasurement, eLSearchPrism, eTaskMeasurePoint
+		eLDRMeasurement, eLSearchPrism, eTaskMeasurePoint, QuickPickFxl, GCmanagePoint, CodeEdit
+	}
+
+	/// <summary>The host's feature-code and point-editing workflows (as WORKFLOW_TYPE values) and the keys of their data.</summary>
+	public static class WorkflowTypeEnums
+	{
+		public const int QuickPickFxl = (int)WORKFLOW_TYPE.QuickPickFxl;
+		public const int GCmanagePoint = (int)WORKFLOW_TYPE.GCmanagePoint;
+		public const int CodeEdit = (int)WORKFLOW_TYPE.CodeEdit;
+
+		public const string EnableRelatedPoints = "EnableRelatedPoints";
+		public const string SelectFeatureCodeValue = "SelectFeatureCodeValue";
+		public const string SelectFeatureCodeForPolyline = "SelectFeatureCodeForPolyline";
+		public const string SelectFeatureCodeFromTapHold = "SelectFeatureCodeFromTapHold";
+		public const string FxlCodeAttribute = "FxlCodeAttribute";
+		/// <summary>The point manager (IPointManager) that the point-editing workflow shows.</summary>
+		public const string PointManagerData = "PointManagerData";
 	}
 
 	public enum WORKFLOW_EXTERNAL_TASK_TYPE
@@ -195,6 +211,14 @@ namespace Brimeto.SCS900.Framework.Workflow
 		}
 	}
 
+	/// <summary>A setting kept as text.</summary>
+	public class StringParam : Param
+	{
+		public StringParam(string name, string defaultValue) : base(name, defaultValue)
+		{
+		}
+	}
+
 	/// <summary>Sets the params of an args class from outside its workflow.</summary>
 	public class WorkflowArgsQuickModifier
 	{
@@ -208,6 +232,21 @@ namespace Brimeto.SCS900.Framework.Workflow
 		public void SetBoolValue(Param param, bool value)
 		{
 			param.SetBoolValue(value);
+		}
+
+		public void SetDoubleValue(Param param, double value)
+		{
+			param.SetDoubleValue(value);
+		}
+
+		public void SetValue(Param param, NLSmartString text)
+		{
+			param.SetValue(text);
+		}
+
+		public void ResetParamValue(Param param)
+		{
+			param.ResetValue();
 		}
 	}
 
@@ -324,6 +363,7 @@ namespace Brimeto.SCS900.Framework.Workflow
 		private bool m_OkButtonShown = true;
 		private NLSmartString m_CancelButtonText;
 		private NLSmartString m_ActionButtonText;
+		private WorkflowCommand m_PostCommand;
 
 		private class ActionCommand : SynchronousCommand
 		{
@@ -351,6 +391,15 @@ namespace Brimeto.SCS900.Framework.Workflow
 		public virtual NLSmartString TaskName
 		{
 			get { return NLSmartString.FromFixedText(GetType().Name); }
+		}
+
+		/// <summary>True for a task that shows no panel: accepting it only runs its post command.</summary>
+		protected internal bool PostCommandOnly { get; set; }
+
+		/// <summary>The command that runs once the task's action has.</summary>
+		protected void SetPostCommand(WorkflowCommand command)
+		{
+			m_PostCommand = command;
 		}
 
 		protected virtual bool OnCreatePanel(IGCExpandablePanel panel, IGCUIFactory UIFactory)
@@ -388,6 +437,12 @@ namespace Brimeto.SCS900.Framework.Workflow
 			new ActionCommand(this, action).Run();
 		}
 
+		/// <summary>A map panel's answer to a typed tap (false) or tap-and-hold (true); null for other panels.</summary>
+		internal virtual Func<bool, NLLocation, bool> MapInput
+		{
+			get { return null; }
+		}
+
 		/// <summary>Runs when the workflow that showed the panel ends.</summary>
 		protected virtual void OnDestroyPanel()
 		{
@@ -422,6 +477,17 @@ namespace Brimeto.SCS900.Framework.Workflow
 		protected void ShowErrorMessage(NLSmartString text)
 		{
 			ShowMessageBox(text, MessageBoxType.Error);
+		}
+
+		protected MessageBoxResultType ShowYesNoMessage(NLSmartString text)
+		{
+			return ShowMessageBox(text, MessageBoxType.YesNo);
+		}
+
+		/// <summary>Runs the command to its end.</summary>
+		protected void RunCommandUntilFinish(WorkflowCommand command)
+		{
+			command.Run();
 		}
 
 		protected object GetData(string key)
@@ -478,6 +544,7 @@ namespace Brimeto.SCS900.Framework.Workflow
 			{
 				m_Panel = new ConsolePanel();
 				OnCreatePanel(m_Panel, ui);
+				m_Panel.MapInput = MapInput;
 			}
 			string next = m_ActionButtonText == null ? "next" : "next (" + m_ActionButtonText + ")";
 			string buttons = m_CancelButtonText == null ? (m_ActionButtonText == null ? null : next) : (m_OkButtonShown ? next + ", " : string.Empty) + "cancel (" + m_CancelButtonText + ")";
@@ -503,7 +570,7 @@ namespace Brimeto.SCS900.Framework.Workflow
 				ui.WriteLine("Error: " + errorMsg);
 				return false;
 			}
-			return OnAction();
+			return OnAction() && (m_PostCommand == null || m_PostCommand.Run());
 		}
 	}
 
@@ -532,6 +599,12 @@ namespace Brimeto.SCS900.Framework.Workflow
 		public virtual NLSmartString WorkflowName
 		{
 			get { return NLSmartString.FromFixedText(GetType().Name); }
+		}
+
+		/// <summary>True for a workflow shown over the map, which stays in sight.</summary>
+		public virtual bool IsTransparentWindow
+		{
+			get { return false; }
 		}
 
 		protected void AddInitialTask(WorkflowPanelTask task)
@@ -642,7 +715,7 @@ namespace Brimeto.SCS900.Framework.Workflow
 					m_Shown.Add(task);
 				if (m_Tabs != null)
 					ui.WriteLine("tabs: " + string.Join(", ", m_Tabs.Select((t, i) => (i + 1) + ". " + t.TaskName)));
-				PanelAnswer answer = task.Show(WorkflowName, ui);
+				PanelAnswer answer = task.PostCommandOnly ? PanelAnswer.Next : task.Show(WorkflowName, ui);
 				if (answer == PanelAnswer.Tab)
 				{
 					if (m_Tabs != null && ui.LastTab >= 1 && ui.LastTab <= m_Tabs.Length)
@@ -661,7 +734,14 @@ namespace Brimeto.SCS900.Framework.Workflow
 					continue;
 				}
 				if (!task.Accept(ui))
+				{
+					if (task.PostCommandOnly)
+					{
+						OnWorkflowCancel();
+						return false;
+					}
 					continue;
+				}
 				WorkflowPanelTask next = task == m_FinalTask || m_Tabs != null ? null : NextTask(task);
 				if (next == null)
 				{
@@ -693,7 +773,19 @@ namespace Brimeto.SCS900.Framework.Workflow
 
 		public WorkflowPanelTask Task { get; private set; }
 
+		/// <summary>The data of the task's workflow.</summary>
+		protected IWorkflowArgs Args
+		{
+			get { return Task.Args; }
+		}
+
 		public virtual bool IsCancelEnabled
+		{
+			get { return false; }
+		}
+
+		/// <summary>True when the wait message offers no cancel button.</summary>
+		public virtual bool HideCancelButton
 		{
 			get { return false; }
 		}
@@ -730,9 +822,18 @@ namespace Brimeto.SCS900.Framework.Workflow
 		public bool Run()
 		{
 			if (!OnStart())
-				return false;
+				return IsSuccess = false;
 			bool executed = Execute();
-			return OnFinish() && executed;
+			return IsSuccess = OnFinish() && executed;
+		}
+
+		/// <summary>True when the command's last run succeeded.</summary>
+		public bool IsSuccess { get; private set; }
+
+		/// <summary>True when the user cancelled the command's last run: the console's wait message offers no cancel.</summary>
+		public bool IsCancelled
+		{
+			get { return false; }
 		}
 	}
 

@@ -31,13 +31,21 @@ namespace Brimeto.SCS900.Data.DataManagement
     {
         private const double MISSING_VALUE = -9.99e+27;
 
-        private double m_zValue;
-        private double m_dDesignZ;
+        private double m_zValue = MISSING_VALUE;
+        private double m_dDesignZ = MISSING_VALUE;
         private NLLocation pointLocation;
 
         public override NLSmartString WorkflowName
         {
             get { return SCS900Strings.Workflow_SavePoint; }
+        }
+
+        public AddPointToDBWorkflow(IWorkflowArgs args)
+            : base(args)
+        {
+            SavePointTaskTask savePointTask = new SavePointTaskTask(args, this);
+            AddInitialTask(savePointTask);
+            SetFinalTask(savePointTask);
         }
 
         /// <summary>

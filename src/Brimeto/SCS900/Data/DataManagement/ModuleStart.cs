@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using Brimeto.SCS900.FeatureSet;
+using Brimeto.SCS900.Data.DataManagement.Workflows;
 using Brimeto.SCS900.Framework.Application;
 using Brimeto.SCS900.Framework.Settings;
 using Brimeto.SCS900.Framework.Workflow;
@@ -48,6 +49,7 @@ namespace Brimeto.SCS900.Data.DataManagement
 			WorkflowManager.Instance.UIFactory = new ConsoleUIFactory(input, output, removableFolder);
 			WorkflowManager.Instance.Feature = new MapFeature();
 			GCDocumentManager.Instance.Initialize(new ConsoleApplication());
+			WorkflowManager.Instance.UIFactory.Application = GCDocumentManager.Instance.Application;
 			SCS900ShapeObjectDB.InitDataEngine();
 
 			WorkflowManager manager = WorkflowManager.Instance;
@@ -63,6 +65,15 @@ namespace Brimeto.SCS900.Data.DataManagement
 			foreach (Type select in new[] { typeof(SelectObjectFromDBWorkflow), typeof(SelectPointFromDBWorkflow), typeof(SelectLineFromDBWorkflow),
 				typeof(SelectRoadFromDBWorkflow), typeof(SelectPointLineFromDBWorkflow), typeof(SelectLineRoadFromDBWorkflow) })
 				manager.Register(select, () => new SelectObjectsWorkflowArgs());
+			manager.Register(typeof(AddPointToDBWorkflow), () => new SaveObjectWorkflowArgs(), WORKFLOW_TYPE.WORKFLOW_ADD_POINT);
+			manager.Register(typeof(MapSelectActiveLineWorkflow), () => new MapSelectActiveLineArgs(), WORKFLOW_TYPE.MAP_SELECT_ACTIVE_ALIGNMENT);
+
+			// The host's workflows that start the module's, or that the module starts (stand-ins).
+			manager.Register(typeof(MeasurePointWorkflow), () => new BaseWorkflowArgs());
+			manager.Register(typeof(MapScreenWorkflow), () => new BaseWorkflowArgs());
+			manager.Register(typeof(ManagePointWorkflow), () => new BaseWorkflowArgs(), WORKFLOW_TYPE.GCmanagePoint);
+			manager.Register(typeof(GeneralReportWorkflow), () => new GeneralReportArgs(), WORKFLOW_TYPE.GeneralReport);
+			manager.Register(typeof(PointManagerWorkflow), () => new PointManagerWorkflowArgs(), WORKFLOW_TYPE.PointManager);
 		}
 
 		/// <summary>

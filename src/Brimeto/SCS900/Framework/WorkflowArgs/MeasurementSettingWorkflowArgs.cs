@@ -17,5 +17,7 @@ namespace Brimeto.SCS900.Framework.WorkflowArgs
 		public static readonly Param CutDisplayInterval = new Param(Name + nameof(CutDisplayInterval), 0.1, m_dbleFormatter);
 		public static readonly Param FillDisplayInterval = new Param(Name + nameof(FillDisplayInterval), 0.1, m_dbleFormatter);
 		public static readonly Param EnableMachineMeasureup = new Param(Name + nameof(EnableMachineMeasureup), 0);
+		public static readonly Param SecondSurfaceOffset = new Param(Name + nameof(SecondSurfaceOffset), 0.0, m_dbleFormatter);
+		public static readonly Param SecondSurfaceOffsetType = new Param(Name + nameof(SecondSurfaceOffsetType), 0);
 	}
 }

@@ -19,5 +19,6 @@ namespace Brimeto.SCS900.Framework.WorkflowArgs
         public static readonly Param IgnoreInvalidPtNameOnLoad = new Param(Name + nameof(IgnoreInvalidPtNameOnLoad), false);
         public static readonly Param SelectedSite = new Param(Name + nameof(SelectedSite), string.Empty);
         public static readonly Param SelectedDesign = new Param(Name + nameof(SelectedDesign), string.Empty);
+        public static readonly Param CurrentOperatorName = new Param(Name + nameof(CurrentOperatorName), string.Empty);
     }
 }

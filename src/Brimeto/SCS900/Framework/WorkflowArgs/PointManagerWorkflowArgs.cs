@@ -10,5 +10,7 @@ namespace Brimeto.SCS900.Framework.WorkflowArgs
         private const string Name = nameof(PointManagerWorkflowArgs) + ".";
 
         public static readonly Param ControlPointsOnly = new Param(Name + nameof(ControlPointsOnly), false);
+        public static readonly Param AccessFromTapHold = new Param(Name + nameof(AccessFromTapHold), false);
+        public static readonly Param ShowPointInfoFirst = new Param(Name + nameof(ShowPointInfoFirst), false);
     }
 }

@@ -11,5 +11,6 @@ namespace Brimeto.SCS900.Framework.WorkflowArgs
 
 		public static readonly Param LastWalkingTargetHt = new Param(Name + nameof(LastWalkingTargetHt), 2.0, m_dbleFormatter);
 		public static readonly Param LastVehicleTargetHt = new Param(Name + nameof(LastVehicleTargetHt), 2.0, m_dbleFormatter);
+		public static readonly Param LastHI = new Param(Name + nameof(LastHI), 0.0, m_dbleFormatter);
 	}
 }

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using Brimeto.SCS900.Framework.Data;
-using Brimeto.SCS900.Framework.Converter.Formatters;
+using static Brimeto.SCS900.Framework.Converter.Formatters;
 using Brimeto.Notelib;
 using Brimeto.Notelib.Units;
 using Brimeto.SCS900.Framework.Converter;
@@ -43,6 +43,15 @@ namespace Brimeto.SCS900.Data.DataManagement.Workflows
 		{
 			PolylineType = PolylineType.Standard;
 			ShouldShowRoadXSections = false;
+		}
+
+		/// <summary>
+		/// C'tor makes the alignment of the given polyline
+		/// </summary>
+		public SCS900PolyAlignment(IGCPolyline polyline)
+			: this()
+		{
+			m_PLine = polyline.ConvertToPolySeg();
 		}
 
 		public bool IsHClosed { get { return m_PLine.Closed; } }
