@@ -42,6 +42,7 @@ namespace Brimeto.SCS900.Framework.Application
 		bool IsOptionInstalled(string option);
 		bool GetOptionFlag(string name, bool defaultValue);
 		IApplicationLogger GetApplicationLogger(string name);
+		Brimeto.SCS900.UI.IGCUIFactory UIFactory { get; }
 	}
 
 	/// <summary>The console program as the host application.</summary>
@@ -66,6 +67,12 @@ namespace Brimeto.SCS900.Framework.Application
 		}
 
 		private readonly ILanguageController m_Languages = new Languages();
+
+		/// <summary>The console UI that the workflows are shown through.</summary>
+		public Brimeto.SCS900.UI.IGCUIFactory UIFactory
+		{
+			get { return Brimeto.SCS900.Framework.Workflow.WorkflowManager.Instance.UIFactory; }
+		}
 
 		public Version ProgramVersion
 		{

@@ -2,7 +2,8 @@
 // heights in metres, shown with three decimals and the unit "m"; a missing value (-9.99e+27) is
 // shown empty, and an empty text reads as missing. A text that is no number, or a value that the
 // formatter's validator refuses, raises FormatInvalidValueException. The converters turn metres and
-// radians into the site's units.
+// radians into the site's units. The formatters of lengths (coordinates, elevations, distances) show
+// and read them in the site's length unit.
 using System;
 using System.Globalization;
 using Brimeto.Notelib;
@@ -31,7 +32,7 @@ namespace Brimeto.SCS900.Framework.Converter
 
 	public enum IntFormatTypes
 	{
-		Normal, CommaPointSingle
+		Normal, CommaPointSingle, ColumnIndex
 	}
 
 	public enum DateFormatTypes
@@ -100,27 +101,50 @@ namespace Brimeto.SCS900.Framework.Converter
 		NLSmartString ToString(double value);
 		NLSmartString ToString(double value, bool showUnit, bool rounded);
 		NLSmartString ToString(double value, bool showUnit, bool rounded, int precision);
+		NLSmartString ToString(double value, bool showUnit);
 	}
 
+	/// <summary>
+	/// Shows and reads a value; a length in the site's unit. The unit is shown when both flags are set
+	/// (an edit box's value with its unit); a value without it is written in full.
+	/// </summary>
 	public class DoubleFormatter : IDoubleFormatter
 	{
 		private readonly IValidator<double> m_Validator;
+		private readonly bool m_IsLength;
 
-		public DoubleFormatter(IValidator<double> validator)
+		public DoubleFormatter(IValidator<double> validator) : this(validator, false)
+		{
+		}
+
+		public DoubleFormatter(IValidator<double> validator, bool isLength)
 		{
 			m_Validator = validator;
+			m_IsLength = isLength;
+		}
+
+		private static SurveyUnits SiteUnit
+		{
+			get { return (SurveyUnits)Converters.SiteSetting("SurveyUnit"); }
+		}
+
+		private string UnitText
+		{
+			get { return !m_IsLength || SiteUnit == SurveyUnits.Meters ? "m" : SiteUnit == SurveyUnits.InternationalFeet ? "ft" : "sft"; }
 		}
 
 		public double FromString(string text)
 		{
 			string number = (text ?? string.Empty).Trim();
-			if (number.EndsWith("m"))
-				number = number.Substring(0, number.Length - 1).Trim();
+			if (number.EndsWith(UnitText))
+				number = number.Substring(0, number.Length - UnitText.Length).Trim();
 			double value;
 			if (number.Length == 0)
 				value = NLConstants.MissingDoubleValue;
 			else if (!double.TryParse(number, NumberStyles.Float, CultureInfo.InvariantCulture, out value))
 				throw new FormatInvalidValueException(SCS900Strings.Err_InvalidNumber);
+			if (m_IsLength && !NLConstants.IsMissingValue(value))
+				value = NLConvert.UserUnitsToMeters(value, SiteUnit);
 			if (m_Validator != null && !m_Validator.IsValid(value))
 				throw new FormatInvalidValueException();
 			return value;
@@ -140,14 +164,22 @@ namespace Brimeto.SCS900.Framework.Converter
 		{
 			if (NLConstants.IsMissingValue(value))
 				return NLSmartString.Empty;
+			if (m_IsLength)
+				value = NLConvert.MetersToUserUnits(value, SiteUnit);
 			string text = value.ToString(rounded ? "F" + precision : "R", CultureInfo.InvariantCulture);
-			return NLSmartString.FromFixedText(showUnit ? text + " m" : text);
+			return NLSmartString.FromFixedText(showUnit && rounded ? text + " " + UnitText : text);
+		}
+
+		public NLSmartString ToString(double value, bool showUnit)
+		{
+			return ToString(value, false, true);
 		}
 	}
 
 	public interface IIntFormatter
 	{
 		NLSmartString ToString(int value);
+		int FromString(string text);
 	}
 
 	public interface IDateTimeFormatter
@@ -159,11 +191,55 @@ namespace Brimeto.SCS900.Framework.Converter
 	{
 		private class IntFormatter : IIntFormatter
 		{
+			private readonly int m_Min;
+
+			public IntFormatter(int min)
+			{
+				m_Min = min;
+			}
+
 			public NLSmartString ToString(int value)
 			{
 				return NLSmartString.FromFixedText(value.ToString(CultureInfo.InvariantCulture));
 			}
+
+			/// <summary>A whole number from the minimum up; else NLSmartStringException with the reason.</summary>
+			public int FromString(string text)
+			{
+				int value;
+				if (!int.TryParse((text ?? string.Empty).Trim(), NumberStyles.Integer, CultureInfo.InvariantCulture, out value))
+					throw new NLSmartStringException(SCS900Strings.Err_InvalidNumber);
+				if (value < m_Min)
+					throw new NLSmartStringException(SCS900Strings.Err_NotAValidValue);
+				return value;
+			}
 		}
+
+		/// <summary>The site's length unit and metres.</summary>
+		public static class FormatX
+		{
+			public static double UserUnitsToMeters(double value)
+			{
+				return NLConvert.UserUnitsToMeters(value, (SurveyUnits)Converters.SiteSetting("SurveyUnit"));
+			}
+
+			public static double MetersToUserUnits(double meters)
+			{
+				return NLConvert.MetersToUserUnits(meters, (SurveyUnits)Converters.SiteSetting("SurveyUnit"));
+			}
+		}
+
+		/// <summary>The formats of lengths, shown in the site's unit.</summary>
+		private static readonly DoubleFormatTypes[] s_Lengths =
+		{
+			DoubleFormatTypes.AbsoluteHorizontalDistance, DoubleFormatTypes.COORDINATE, DoubleFormatTypes.Distance,
+			DoubleFormatTypes.DistanceHorizontal, DoubleFormatTypes.DistanceVertical, DoubleFormatTypes.ELEV,
+			DoubleFormatTypes.ELEVATION, DoubleFormatTypes.EST, DoubleFormatTypes.East, DoubleFormatTypes.Easting,
+			DoubleFormatTypes.EastingCoordinate, DoubleFormatTypes.Elevation, DoubleFormatTypes.ElevationCoordinate,
+			DoubleFormatTypes.EnglishElevationFormat, DoubleFormatTypes.EnglishLocationFormat, DoubleFormatTypes.HorizontalDistance,
+			DoubleFormatTypes.NEZ, DoubleFormatTypes.North, DoubleFormatTypes.Northing, DoubleFormatTypes.NorthingCoordinate,
+			DoubleFormatTypes.Station, DoubleFormatTypes.StationWithPlus, DoubleFormatTypes.VerticalDistance
+		};
 
 		private class DateTimeFormatter : IDateTimeFormatter
 		{
@@ -182,19 +258,20 @@ namespace Brimeto.SCS900.Framework.Converter
 
 		public static readonly Formatters Instance = new Formatters();
 
-		public IDoubleFormatter GetDoubleFormatter(DoubleFormatTypes type)
+		public DoubleFormatter GetDoubleFormatter(DoubleFormatTypes type)
 		{
 			return GetDoubleFormatter(type, null);
 		}
 
-		public IDoubleFormatter GetDoubleFormatter(DoubleFormatTypes type, IValidator<double> validator)
+		public DoubleFormatter GetDoubleFormatter(DoubleFormatTypes type, IValidator<double> validator)
 		{
-			return new DoubleFormatter(validator);
+			return new DoubleFormatter(validator, Array.IndexOf(s_Lengths, type) >= 0);
 		}
 	
+		/// <summary>A column index counts from 1.</summary>
 		public IIntFormatter GetIntFormatter(IntFormatTypes type)
 		{
-			return new IntFormatter();
+			return new IntFormatter(type == IntFormatTypes.ColumnIndex ? 1 : int.MinValue);
 		}
 
 		public IDateTimeFormatter GetDateFormatter(DateFormatTypes type)

@@ -37,6 +37,9 @@ namespace Brimeto.SCS900.Framework.Data
 		public static readonly ShapeAttribute TsRawData = new ShapeAttribute("TsRawData", typeof(JOB_TS_RAW_DATA));
 		public static readonly ShapeAttribute GpsRawData = new ShapeAttribute("GpsRawData", typeof(JOB_GPS_RAW_DATA));
 		public static readonly ShapeAttribute CutFill = new ShapeAttribute("CutFill", typeof(JOB_CUTFILL));
+		public static readonly ShapeAttribute RecordType = new ShapeAttribute("RecordType", typeof(JOB_POINT_RECORD_TYPE));
+		public static readonly ShapeAttribute GpsRawDopData = new ShapeAttribute("GpsRawDopData", typeof(JOB_GPS_RAW_DOP_DATA));
+		public static readonly ShapeAttribute CreatedTime = new ShapeAttribute("CreatedTime", typeof(DateTime));
 	}
 
 	public static class PolylineAttributes
@@ -118,7 +121,7 @@ namespace Brimeto.SCS900.Framework.Data
 	public enum GCDocumentType
 	{
 		Unknown, RW5, VCL, PRO, DXF, CSV, HiddenPointsDocument, ReferenceDocument,
-		AttributeCsv = CSV, GCDocumentType_CSV = CSV, GCDocumentType_VCL = VCL, GCDocumentType_DXF = DXF, GCDocumentType_ProPoint = PRO
+		AttributeCsv = CSV, Csv = CSV, GCDocumentType_CSV = CSV, GCDocumentType_VCL = VCL, GCDocumentType_DXF = DXF, GCDocumentType_ProPoint = PRO
 	}
 
 	public enum PolylineType
@@ -129,11 +132,6 @@ namespace Brimeto.SCS900.Framework.Data
 	public enum SourceFileType
 	{
 		Unknown, Xml, Geopak
-	}
-
-	public enum CoordinateOrders
-	{
-		NorthingEasting, EastingNorthing, NEZ = NorthingEasting
 	}
 
 	public interface IGCShapeObject
@@ -208,6 +206,7 @@ namespace Brimeto.SCS900.Framework.Data
 		IGCPoint AppendPoint(NLLocation loc, string name, string desc, IShapeObjectStore store);
 		void StartWritingPoints();
 		void WritePoint(IGCPoint point);
+		IGCPoint WritePoint(NLLocation loc, string name, string desc, IShapeObjectStore store);
 		void EndWritingPoints(bool bWriteToFile);
 	}
 
@@ -475,12 +474,31 @@ namespace Brimeto.SCS900.Framework.Data
 	public struct JOB_TS_RAW_DATA
 	{
 		public double dTargetHeight;
+		public double dHA, dVA, dSD;
 	}
 
 	/// <summary>What a GNSS receiver measured at a point.</summary>
 	public struct JOB_GPS_RAW_DATA
 	{
 		public double dAntennaHeight;
+		public double dLatitude, dLongitude, dHeight;
+	}
+
+	/// <summary>The dilutions of precision of a GNSS position.</summary>
+	public struct JOB_GPS_RAW_DOP_DATA
+	{
+		public double dPdop;
+	}
+
+	/// <summary>What kind of record a job point is.</summary>
+	public enum jobPointRecType
+	{
+		NORMAL, MEAS, TOPO, SSET, ROAD, CTRL_PT, GRDR_CHK, THICK_CK, AUTOMATED, DES_REC, CUSTOM1
+	}
+
+	public class JOB_POINT_RECORD_TYPE
+	{
+		public jobPointRecType ePointRecType;
 	}
 
 	/// <summary>A point's cut (negative) or fill against the design.</summary>

@@ -54,6 +54,28 @@ namespace Brimeto.Notelib
 			this.z = z;
 		}
 
+		/// <summary>A location whose elevation may be unknown.</summary>
+		public NLLocation(double x, double y, double? z) : this(x, y, z ?? NLConstants.MissingDoubleValue)
+		{
+		}
+
+		/// <summary>A location of which only the elevation is known.</summary>
+		public static NLLocation Create1dLocation(double z)
+		{
+			return new NLLocation(NLConstants.MissingDoubleValue, NLConstants.MissingDoubleValue, z);
+		}
+
+		/// <summary>
+		/// True when both horizontal coordinates are given, or (where one-dimensional locations are
+		/// allowed) neither is and the elevation is.
+		/// </summary>
+		public static bool IsValidLocation(bool allow1d, double? x, double? y, double? z)
+		{
+			if (x.HasValue && y.HasValue)
+				return true;
+			return allow1d && !x.HasValue && !y.HasValue && z.HasValue;
+		}
+
 		/// <summary>True when the horizontal position is known.</summary>
 		public bool IsValid()
 		{
@@ -238,6 +260,13 @@ namespace Brimeto.Notelib
 
 	public static class NLMath
 	{
+		public static void Swap<T>(ref T a, ref T b)
+		{
+			T c = a;
+			a = b;
+			b = c;
+		}
+
 		public enum ISCIRCLEONLINE
 		{
 			ISCIRCLEONLINE_OUTSIDE, ISCIRCLEONLINE_INSIDE, ISCIRCLEONLINE_TOUCHING, ISCIRCLEONLINE_OVERLAPED, ISCIRCLEONLINE_INSIDE_BUT_FAR

@@ -17,6 +17,8 @@ namespace Brimeto.SCS900.Framework.Map
 
 		/// <summary>The drawing lines shown in front of the design.</summary>
 		System.Collections.Generic.IEnumerable<SCS900Polyline> GetForegroundDxfLines(bool selectedOnly, bool includeCurves);
+
+		void ZoomFull();
 	}
 
 	public interface IGCMapManager
@@ -48,6 +50,11 @@ namespace Brimeto.SCS900.Framework.Map
 		public System.Collections.Generic.IEnumerable<SCS900Polyline> GetForegroundDxfLines(bool selectedOnly, bool includeCurves)
 		{
 			return DxfLines;
+		}
+
+		/// <summary>No map is drawn.</summary>
+		public void ZoomFull()
+		{
 		}
 	}
 
@@ -84,6 +91,7 @@ namespace Brimeto.SCS900.FeatureSet
 	public interface IFeature
 	{
 		IGCMapManager MapManager { get; }
+		bool ExecuteWorkflow(Brimeto.SCS900.Framework.Workflow.IWorkflow workflow);
 	}
 
 	/// <summary>The feature that the console starts the workflows from, with its map.</summary>
@@ -94,6 +102,11 @@ namespace Brimeto.SCS900.FeatureSet
 		public IGCMapManager MapManager
 		{
 			get { return m_MapManager; }
+		}
+
+		public bool ExecuteWorkflow(Brimeto.SCS900.Framework.Workflow.IWorkflow workflow)
+		{
+			return workflow != null && workflow.Execute();
 		}
 	}
 

@@ -53,6 +53,11 @@ namespace Brimeto.Notelib
 			return this;
 		}
 
+		public NLFixedTextSmartString ConvertFixedText()
+		{
+			return new NLFixedTextSmartString(m_Text);
+		}
+
 		/// <summary>The text in the program's first language (the stand-in has one).</summary>
 		public string ToUSEnglish()
 		{
@@ -68,6 +73,39 @@ namespace Brimeto.Notelib
 		{
 			return FromFixedText(text);
 		}
+
+		/// <summary>Smart strings are equal when their texts are.</summary>
+		public static bool operator ==(NLSmartString a, NLSmartString b)
+		{
+			return ReferenceEquals(a, null) ? ReferenceEquals(b, null) : a.Equals(b);
+		}
+
+		public static bool operator !=(NLSmartString a, NLSmartString b)
+		{
+			return !(a == b);
+		}
+
+		public override bool Equals(object obj)
+		{
+			NLSmartString other = obj as NLSmartString;
+			return !ReferenceEquals(other, null) && other.m_Text == m_Text;
+		}
+
+		public override int GetHashCode()
+		{
+			return m_Text.GetHashCode();
+		}
+	}
+
+	/// <summary>An error whose message is a smart string.</summary>
+	public class NLSmartStringException : Exception
+	{
+		public NLSmartStringException(NLSmartString message) : base(message.ToString())
+		{
+			SmartMessage = message;
+		}
+
+		public NLSmartString SmartMessage { get; private set; }
 	}
 
 	/// <summary>Texts of the string resources by key, in one culture.</summary>
@@ -149,6 +187,17 @@ namespace Brimeto.Notelib
 		public static double ConvertSlopeToVerticalHeight(double height)
 		{
 			throw new NotSupportedException();
+		}
+
+		/// <summary>The characters of the name that a file name may not hold; empty when there are none.</summary>
+		public static string GetInvalidFileNameChars(string name)
+		{
+			char[] invalid = System.IO.Path.GetInvalidFileNameChars();
+			System.Text.StringBuilder found = new System.Text.StringBuilder();
+			foreach (char c in name)
+				if (Array.IndexOf(invalid, c) >= 0 && found.ToString().IndexOf(c) < 0)
+					found.Append(c);
+			return found.ToString();
 		}
 	}
 

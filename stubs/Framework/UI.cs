@@ -35,12 +35,15 @@ namespace Brimeto.SCS900.UI
 
 	public enum UIBitmapButton
 	{
-		IconHelp, MeasureHeight, PreviewPicture, Settings
+		IconHelp, MeasureHeight, PreviewPicture, Settings, GCU_NODE_RENAME, DevelopedItem, PlusSign, MinusSign
 	}
 
 	public interface IGCUIControl
 	{
 		Size Size { get; set; }
+
+		/// <summary>A hidden control is not shown (nor are its buttons).</summary>
+		bool Visible { get; set; }
 
 		/// <summary>Runs the method once the panel is shown.</summary>
 		void BeginInvoke(Delegate method);
@@ -53,6 +56,7 @@ namespace Brimeto.SCS900.UI
 	public interface IGCExpandablePanel
 	{
 		void AddControl(IGCUIControl control);
+		void RemoveControl(IGCUIControl control);
 		event System.Windows.Forms.KeyEventHandler KeyUp;
 	}
 
@@ -77,6 +81,7 @@ namespace Brimeto.SCS900.UI
 		NLSmartString ValueText { get; set; }
 		void RefreshDisplay();
 		void AddBitmapButton(IGCBitmapButtonControl button);
+		void Focus();
 	}
 
 	public interface IGCClickableTextControl : IGCLabeledControl
@@ -88,6 +93,9 @@ namespace Brimeto.SCS900.UI
 	public interface IGCBitmapButtonControl : IGCUIControl
 	{
 		event EventHandler Click;
+
+		/// <summary>What the button's owner keeps with it.</summary>
+		object ApplicationData { get; set; }
 	}
 
 	public interface IGCComboBoxControl : IGCLabeledControl
@@ -95,6 +103,13 @@ namespace Brimeto.SCS900.UI
 		UIControlWidthType WidthType { get; set; }
 		bool AutoPopupInTask { get; set; }
 		int AddItem(INLFormattableSmartString item);
+		int AddItem(INLFormattableSmartString item, bool favorite, bool link);
+		int AddItem(INLFormattableSmartString item, bool favorite, bool link, bool separator);
+		bool FavoriteEnabled { get; set; }
+		bool LinkEnabled { get; set; }
+
+		/// <summary>Raised when the user picks another item.</summary>
+		event EventHandler OnSelectedItemChanged;
 		INLFormattableSmartString SelectedItem { get; set; }
 		int SelectedIndex { get; set; }
 
@@ -109,12 +124,21 @@ namespace Brimeto.SCS900.UI
 		void SetChecked(int index, bool isChecked);
 		bool IsChecked(int index);
 		void AttachControls(int index, IGCUIControl[] controls);
+
+		/// <summary>Raised with the box's index when the user toggles it.</summary>
+		event Action<int> ItemClick;
 	}
 
 	public interface IGCCompoundControl : IGCUIControl
 	{
 		void AddLeftControl(IGCUIControl control);
 		void AddRightControl(IGCUIControl control);
+		void AddBottomControl(IGCUIControl control);
+		void RemoveAllControls();
+		bool ShouldShowDivider { get; set; }
+
+		/// <summary>The console shows the controls again whenever they change.</summary>
+		void ForceRefresh();
 	}
 
 	public interface IGCBitmapControl : IGCUIControl
@@ -165,9 +189,12 @@ namespace Brimeto.SCS900.UI
 		IGCStaticTextControl CreateStaticTextControl();
 		IGCEditableTextControl CreateEditableTextControl();
 		IGCEditableTextControl CreateEditableTextControl(bool numeric);
+		IGCEditableTextControl CreateEditableTextControl(bool numeric, bool keyboard);
 		IGCEditableTextControl CreatePointNameEditControl();
+		void ShowErrorMessage(NLSmartString text);
 		IGCClickableTextControl CreateClickableTextControl();
 		IGCBitmapButtonControl CreateBitmapButtonControl(UIBitmapButton bitmap, bool toggle);
+		IGCBitmapButtonControl CreateBitmapButtonControl(UIBitmapButton bitmap);
 		IGCComboBoxControl CreateComboBoxControl();
 		IGCCheckBoxGroupControl CreateCheckBoxGroupControl();
 		IGCCompoundControl CreateCompoundControl();
@@ -178,6 +205,7 @@ namespace Brimeto.SCS900.UI
 		IGCListBoxControl CreateListBoxControl();
 		IGCRadioButtonGroupControl CreateRadioButtonGroupControl();
 		IGCDataGrid CreateDataGrid();
+		IGCSelectFileControl CreateSelectFileControl();
 		MessageBoxResultType ShowMessageBox(NLSmartString text, MessageBoxType type);
 	}
 
@@ -204,13 +232,20 @@ namespace Brimeto.SCS900.UI
 		public NLSmartString LabelText { get; set; }
 		public UIControlWidthType ValueWidthType { get; set; }
 		public Size Size { get; set; }
+		public bool Visible { get; set; } = true;
+		public object ApplicationData { get; set; }
 		public virtual string Value { get { return string.Empty; } }
 		public virtual IEnumerable<string> Lines { get { return Enumerable.Empty<string>(); } }
 
-		/// <summary>This control and the ones shown with it (its buttons), in the panel's order.</summary>
+		/// <summary>This control and the ones shown with it (its buttons), in the panel's order; none when it is hidden.</summary>
 		public virtual IEnumerable<ConsoleControl> Shown
 		{
-			get { return new[] { this }.Concat(m_Buttons); }
+			get { return Visible ? new[] { this }.Concat(m_Buttons.Where(b => b.Visible)) : Enumerable.Empty<ConsoleControl>(); }
+		}
+
+		/// <summary>The console has no focus to move.</summary>
+		public void Focus()
+		{
 		}
 
 		public void AddBitmapButton(IGCBitmapButtonControl button)
@@ -273,7 +308,7 @@ namespace Brimeto.SCS900.UI
 	public class ConsoleEditableText : ConsoleControl, IGCEditableTextControl
 	{
 		public override string Kind { get { return "edit"; } }
-		public NLSmartString ValueText { get; set; }
+		public NLSmartString ValueText { get; set; } = NLSmartString.Empty;
 		public override string Value { get { return Convert.ToString(ValueText); } }
 
 		public override bool Set(string text)
@@ -365,11 +400,28 @@ namespace Brimeto.SCS900.UI
 			}
 		}
 
+		/// <summary>The first item added is selected.</summary>
 		public int AddItem(INLFormattableSmartString item)
 		{
 			m_Items.Add(item);
+			if (SelectedIndex < 0)
+				SelectedIndex = 0;
 			return m_Items.Count - 1;
 		}
+
+		public int AddItem(INLFormattableSmartString item, bool favorite, bool link)
+		{
+			return AddItem(item);
+		}
+
+		public int AddItem(INLFormattableSmartString item, bool favorite, bool link, bool separator)
+		{
+			return AddItem(item);
+		}
+
+		public bool FavoriteEnabled { get; set; }
+		public bool LinkEnabled { get; set; }
+		public event EventHandler OnSelectedItemChanged;
 
 		public void AttachControls(int index, params IGCUIControl[] controls)
 		{
@@ -381,7 +433,10 @@ namespace Brimeto.SCS900.UI
 			int index = Pick(m_Items, text);
 			if (index < 0)
 				return false;
+			bool changed = index != SelectedIndex;
 			SelectedIndex = index;
+			if (changed && OnSelectedItemChanged != null)
+				OnSelectedItemChanged(this, EventArgs.Empty);
 			return true;
 		}
 	}
@@ -439,20 +494,44 @@ namespace Brimeto.SCS900.UI
 			if (index < 0)
 				return false;
 			m_Checked[index] = !m_Checked[index];
+			if (ItemClick != null)
+				ItemClick(index);
 			return true;
 		}
+
+		public event Action<int> ItemClick;
 	}
 
-	/// <summary>Controls shown side by side; the console shows them one under the other.</summary>
-	public class ConsoleCompound : ConsoleControl, IGCCompoundControl
+	/// <summary>Controls shown side by side (or below); the console shows them one under the other.</summary>
+	public class ConsoleCompound : ConsoleControl, IGCCompoundControl, IDisposable
 	{
 		private readonly List<ConsoleControl> m_Controls = new List<ConsoleControl>();
 
 		public override string Kind { get { return "compound"; } }
+		public bool ShouldShowDivider { get; set; }
 
 		public override IEnumerable<ConsoleControl> Shown
 		{
-			get { return m_Controls.SelectMany(c => c.Shown); }
+			get { return Visible ? m_Controls.SelectMany(c => c.Shown) : Enumerable.Empty<ConsoleControl>(); }
+		}
+
+		public void AddBottomControl(IGCUIControl control)
+		{
+			m_Controls.Add((ConsoleControl)control);
+		}
+
+		public void RemoveAllControls()
+		{
+			m_Controls.Clear();
+		}
+
+		public void ForceRefresh()
+		{
+		}
+
+		public void Dispose()
+		{
+			m_Controls.Clear();
 		}
 
 		public void AddLeftControl(IGCUIControl control)
@@ -674,6 +753,11 @@ namespace Brimeto.SCS900.UI
 		{
 			Controls.Add((ConsoleControl)control);
 		}
+
+		public void RemoveControl(IGCUIControl control)
+		{
+			Controls.Remove((ConsoleControl)control);
+		}
 	}
 
 	/// <summary>
@@ -685,6 +769,7 @@ namespace Brimeto.SCS900.UI
 		private readonly TextWriter m_Out;
 		private readonly string m_RemovableFolder;
 		private readonly ConsoleForm m_Form = new ConsoleForm();
+		private bool m_SendOK;
 
 		public ConsoleUIFactory(TextReader input, TextWriter output, string removableFolder)
 		{
@@ -710,9 +795,16 @@ namespace Brimeto.SCS900.UI
 		public IGCStaticTextControl CreateStaticTextControl() { return new ConsoleStaticText(); }
 		public IGCEditableTextControl CreateEditableTextControl() { return new ConsoleEditableText(); }
 		public IGCEditableTextControl CreateEditableTextControl(bool numeric) { return new ConsoleEditableText(); }
+		public IGCEditableTextControl CreateEditableTextControl(bool numeric, bool keyboard) { return new ConsoleEditableText(); }
+
+		public void ShowErrorMessage(NLSmartString text)
+		{
+			ShowMessageBox(text, MessageBoxType.Error);
+		}
 		public IGCEditableTextControl CreatePointNameEditControl() { return new ConsoleEditableText(); }
 		public IGCClickableTextControl CreateClickableTextControl() { return new ConsoleClickableText(); }
 		public IGCBitmapButtonControl CreateBitmapButtonControl(UIBitmapButton bitmap, bool toggle) { return new ConsoleBitmapButton(bitmap); }
+		public IGCBitmapButtonControl CreateBitmapButtonControl(UIBitmapButton bitmap) { return new ConsoleBitmapButton(bitmap); }
 		public IGCComboBoxControl CreateComboBoxControl() { return new ConsoleComboBox(); }
 		public IGCCheckBoxGroupControl CreateCheckBoxGroupControl() { return new ConsoleCheckBoxGroup(); }
 		public IGCCompoundControl CreateCompoundControl() { return new ConsoleCompound(); }
@@ -723,6 +815,13 @@ namespace Brimeto.SCS900.UI
 		public IGCListBoxControl CreateListBoxControl() { return new ConsoleListBox(); }
 		public IGCRadioButtonGroupControl CreateRadioButtonGroupControl() { return new ConsoleRadioGroup(); }
 		public IGCDataGrid CreateDataGrid() { return new ConsoleDataGrid(); }
+		public IGCSelectFileControl CreateSelectFileControl() { return new ConsoleSelectFile(); }
+
+		/// <summary>The shown panel is accepted once the typed line has been taken.</summary>
+		public void SendOK()
+		{
+			m_SendOK = true;
+		}
 
 		/// <summary>Prints the message and its buttons and reads the answer; the end of input cancels.</summary>
 		public MessageBoxResultType ShowMessageBox(NLSmartString text, MessageBoxType type)
@@ -817,7 +916,13 @@ namespace Brimeto.SCS900.UI
 					continue;
 				}
 				ConsoleControl control = shown[number - 1];
+				m_SendOK = false;
 				bool taken = space < 0 ? control.Click() : control.Set(line.Substring(space + 1).Trim());
+				if (taken && m_SendOK)
+				{
+					m_SendOK = false;
+					return PanelAnswer.Next;
+				}
 				if (!taken)
 					WriteLine("?");
 				else if (panel.Shown.SequenceEqual(shown))
@@ -825,6 +930,61 @@ namespace Brimeto.SCS900.UI
 				else
 					ShowControls(panel);
 			}
+		}
+	}
+
+	public delegate void SelectFileBrowse(IGCSelectFileControl control);
+
+	/// <summary>A file's path, typed or browsed for; the filters are the file kinds offered.</summary>
+	public interface IGCSelectFileControl : IGCLabeledControl
+	{
+		string SelectedFilePath { get; set; }
+		bool VerifyExisting { get; set; }
+		bool PromptOverwriting { get; set; }
+		List<NLSmartString> FilterDescriptions { get; }
+		List<string> FilterExtensions { get; }
+		event SelectFileBrowse BrowseHandler;
+		void AddFilter(NLSmartString description, string extension);
+		void ClearFilters();
+	}
+
+	/// <summary>
+	/// A file's path: "n path" types it, "n" browses (the control's browse handler, which reads a typed path).
+	/// </summary>
+	public class ConsoleSelectFile : ConsoleControl, IGCSelectFileControl
+	{
+		public override string Kind { get { return "file"; } }
+		public string SelectedFilePath { get; set; }
+		public bool VerifyExisting { get; set; }
+		public bool PromptOverwriting { get; set; }
+		public List<NLSmartString> FilterDescriptions { get; } = new List<NLSmartString>();
+		public List<string> FilterExtensions { get; } = new List<string>();
+		public event SelectFileBrowse BrowseHandler;
+		public override string Value { get { return SelectedFilePath ?? string.Empty; } }
+
+		public void AddFilter(NLSmartString description, string extension)
+		{
+			FilterDescriptions.Add(description);
+			FilterExtensions.Add(extension);
+		}
+
+		public void ClearFilters()
+		{
+			FilterDescriptions.Clear();
+			FilterExtensions.Clear();
+		}
+
+		public override bool Set(string text)
+		{
+			SelectedFilePath = text;
+			return true;
+		}
+
+		public override bool Click()
+		{
+			if (BrowseHandler != null)
+				BrowseHandler(this);
+			return true;
 		}
 	}
 }

@@ -68,3 +68,14 @@ namespace Brimeto.Notelib
 		}
 	}
 }
+
+namespace Brimeto.Notelib.Units
+{
+	/// <summary>The order of the two horizontal coordinates in point files and lists (the site's setting).</summary>
+	public enum CoordinateOrders
+	{
+		NorthingEasting, EastingNorthing,
+		NEZ = NorthingEasting, NE = NorthingEasting, NORTH_EAST = NorthingEasting,
+		EN = EastingNorthing, EAST_NORTH = EastingNorthing
+	}
+}

@@ -195,6 +195,14 @@ namespace Brimeto.SCS900.Framework.Workflow
 		}
 	}
 
+	/// <summary>A setting that is a flag.</summary>
+	public class BoolParam : Param
+	{
+		public BoolParam(string name, bool defaultValue) : base(name, defaultValue)
+		{
+		}
+	}
+
 	/// <summary>Sets the params of an args class from outside its workflow.</summary>
 	public class WorkflowArgsQuickModifier
 	{
@@ -388,7 +396,7 @@ namespace Brimeto.SCS900.Framework.Workflow
 			new ActionCommand(this, action).Run();
 		}
 
-		/// <summary>Runs when the workflow that showed the panel ends.</summary>
+		/// <summary>Runs when the panel goes: its workflow ends, or a link leads back to the task (which makes it anew).</summary>
 		protected virtual void OnDestroyPanel()
 		{
 		}
@@ -469,6 +477,48 @@ namespace Brimeto.SCS900.Framework.Workflow
 		protected void RefreshPanelDisplay()
 		{
 			WorkflowManager.Instance.UIFactory.ShowControls(m_Panel);
+		}
+
+		/// <summary>The console shows the controls again whenever they change.</summary>
+		protected void RefreshPanelDisplay(bool layout)
+		{
+		}
+
+		/// <summary>The panel's title is the task's name (as it always is here).</summary>
+		protected void UseTaskNameOnly(bool taskNameOnly)
+		{
+		}
+
+		/// <summary>The console has no on-screen keyboard to show.</summary>
+		protected bool ForceKeyboardDisplay { get; set; }
+
+		/// <summary>Accepts the panel, as its OK button would, once the typed line has been taken.</summary>
+		protected void SendOKEvent()
+		{
+			WorkflowManager.Instance.UIFactory.SendOK();
+		}
+
+		protected void ShowInfoMessage(NLSmartString text)
+		{
+			ShowMessageBox(text, MessageBoxType.Information);
+		}
+
+		protected IGCUIFactory GetUIFactory()
+		{
+			return WorkflowManager.Instance.UIFactory;
+		}
+
+		/// <summary>Runs the command to its end; its IsSuccess tells how it went.</summary>
+		protected void RunCommandUntilFinish(WorkflowCommand command)
+		{
+			command.Run();
+		}
+
+		/// <summary>The panel is made anew the next time the task is shown.</summary>
+		internal void RecreatePanel()
+		{
+			DestroyPanel();
+			m_Panel = null;
 		}
 
 		/// <summary>Shows the task's panel (made on its first showing) and returns what the user did.</summary>
@@ -593,15 +643,24 @@ namespace Brimeto.SCS900.Framework.Workflow
 			return true;
 		}
 
+		/// <summary>Runs before the first panel is shown; false cancels the workflow.</summary>
+		protected virtual bool OnInit()
+		{
+			return true;
+		}
+
+		/// <summary>Any task may be opened from any other (the console moves by links and "back").</summary>
+		protected bool ShouldAllTasksOpenable { get; set; }
+
 		protected virtual bool OnWorkflowCancel()
 		{
 			return true;
 		}
 
-		/// <summary>The first linked task whose condition holds, or null.</summary>
+		/// <summary>The first linked task whose condition holds, or null; from the final task only a link with a condition is followed.</summary>
 		private WorkflowPanelTask NextTask(WorkflowPanelTask task)
 		{
-			TaskLink link = m_Links.FirstOrDefault(l => l.From == task && (l.Condition == null || l.Condition()));
+			TaskLink link = m_Links.FirstOrDefault(l => l.From == task && (l.Condition == null ? task != m_FinalTask : l.Condition()));
 			return link == null ? null : link.To;
 		}
 
@@ -627,6 +686,11 @@ namespace Brimeto.SCS900.Framework.Workflow
 		private bool Run()
 		{
 			ConsoleUIFactory ui = WorkflowManager.Instance.UIFactory;
+			if (!OnInit())
+			{
+				OnWorkflowCancel();
+				return false;
+			}
 			WorkflowCommand initialCommand = OnCreateInitialCommand(m_InitialTask);
 			if (initialCommand != null && !initialCommand.Run())
 			{
@@ -662,13 +726,16 @@ namespace Brimeto.SCS900.Framework.Workflow
 				}
 				if (!task.Accept(ui))
 					continue;
-				WorkflowPanelTask next = task == m_FinalTask || m_Tabs != null ? null : NextTask(task);
+				WorkflowPanelTask next = m_Tabs != null ? null : NextTask(task);
 				if (next == null)
 				{
 					if (OnWorkflowAccept())
 						return true;
 					continue;
 				}
+				// a task reached again by a link is shown on a new panel
+				if (m_Shown.Contains(next))
+					next.RecreatePanel();
 				shown.Push(task);
 				task = next;
 			}
@@ -696,6 +763,35 @@ namespace Brimeto.SCS900.Framework.Workflow
 		public virtual bool IsCancelEnabled
 		{
 			get { return false; }
+		}
+
+		/// <summary>The console shows no cancel button.</summary>
+		public virtual bool HideCancelButton
+		{
+			get { return false; }
+		}
+
+		/// <summary>True when the command ran and succeeded.</summary>
+		public bool IsSuccess { get; private set; }
+
+		protected MessageBoxResultType ShowMessageBox(NLSmartString text, MessageBoxType type)
+		{
+			return WorkflowManager.Instance.UIFactory.ShowMessageBox(text, type);
+		}
+
+		protected void ShowErrorMessage(NLSmartString text)
+		{
+			ShowMessageBox(text, MessageBoxType.Error);
+		}
+
+		protected void ShowInfoMessage(NLSmartString text)
+		{
+			ShowMessageBox(text, MessageBoxType.Information);
+		}
+
+		/// <summary>The console shows no progress bar.</summary>
+		protected void ShowProgressBar(bool show)
+		{
 		}
 
 		protected virtual bool OnStart()
@@ -732,6 +828,7 @@ namespace Brimeto.SCS900.Framework.Workflow
 			if (!OnStart())
 				return false;
 			bool executed = Execute();
+			IsSuccess = executed;
 			return OnFinish() && executed;
 		}
 	}

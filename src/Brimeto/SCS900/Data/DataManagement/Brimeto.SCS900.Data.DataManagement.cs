@@ -33,7 +33,7 @@ using Brimeto.SCS900.Framework.Converter.Coding;
 using Brimeto.SCS900.Framework.Annotations;
 using Brimeto.SCS900.Framework.Collections.Generic;
 using Brimeto.SCS900.Framework.Configurations;
-using Brimeto.SCS900.Framework.Converter.Formatters;
+using static Brimeto.SCS900.Framework.Converter.Formatters;
 using Brimeto.SCS900.Framework.Devices;
 using Brimeto.SCS900.Framework.Preferences;
 using Brimeto.SCS900.Framework.Profiles;

@@ -436,7 +436,7 @@ namespace Brimeto.SCS900.Data.DataManagement
 
             protected override bool OnExecute()
             {
-                PointImporterExporter pointExporterImporter = new PointImporterExporter(GCDocumentManager.Instance.Application.LanguageController.ActiveDisplayLanguage.TextEncoding, Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.EnglishLocationFormat), Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.EnglishElevationFormat), Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.LatLonAngleFormat));
+                PointImporterExporter pointExporterImporter = new PointImporterExporter(GCDocumentManager.Instance.Application.LanguageController.ActiveDisplayLanguage.TextEncoding, Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.EnglishLocationFormat), Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.EnglishLocationFormat), Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.EnglishElevationFormat));
 
                 bool ret = pointExporterImporter.ImportFile(m_filePath, m_styleGuide, m_resetPointName, out m_importedPointInfos, out m_errorInfo);
 

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using Brimeto.SCS900.FeatureSet;
 using Brimeto.SCS900.Framework.Application;
+using Brimeto.SCS900.Framework.Data;
 using Brimeto.SCS900.Framework.Settings;
 using Brimeto.SCS900.Framework.Workflow;
 using Brimeto.SCS900.Framework.WorkflowArgs;
@@ -63,6 +64,9 @@ namespace Brimeto.SCS900.Data.DataManagement
 			foreach (Type select in new[] { typeof(SelectObjectFromDBWorkflow), typeof(SelectPointFromDBWorkflow), typeof(SelectLineFromDBWorkflow),
 				typeof(SelectRoadFromDBWorkflow), typeof(SelectPointLineFromDBWorkflow), typeof(SelectLineRoadFromDBWorkflow) })
 				manager.Register(select, () => new SelectObjectsWorkflowArgs());
+			manager.Register(typeof(ImportPointsWorkflow), () => new ImportPointsWorkflowArgs());
+			manager.Register(typeof(SelectStyleGuideWorkflow), () => new BaseWorkflowArgs(), WORKFLOW_TYPE.STYLEGUIDELIST_CLICK);
+			manager.Register(typeof(SelectFileWorkflow), () => new BaseWorkflowArgs(), WORKFLOW_TYPE.WF_SELECT_FILE);
 		}
 
 		/// <summary>

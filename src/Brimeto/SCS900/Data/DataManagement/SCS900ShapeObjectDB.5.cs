@@ -292,12 +292,14 @@ namespace Brimeto.SCS900.Data.DataManagement
                     {
                         csvDoc.WritePoint(point);
                         pointList.Add(point);
+                        store.IndexPointByName(point);
                     }
 
                     csvDoc.EndWritingPoints(true);
 
                 }
             }
+            store.ExtraPoints.Clear();
         }
 
         public int GetLoadTimePoint()

@@ -1,0 +1,191 @@
+// Stand-in for the host's string constants and workflow data keys of point files, style guides and
+// file selection; Notelib's CSV reader and writer; and the host's file-selection workflow, which
+// reads a typed path at the console.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using Brimeto.Notelib;
+using Brimeto.SCS900.Framework.Workflow;
+
+namespace Brimeto.SCS900.Framework.Data
+{
+	public static class CommonStrings
+	{
+		/// <summary>The name of the program's own style guide (a string shows as its name).</summary>
+		public const string K_GL_SCS900_GENERIC = "K_GL_SCS900_GENERIC";
+	}
+
+	public static class Constants
+	{
+		/// <summary>The style-guide file in the project folder.</summary>
+		public const string STYLEGUIDEFILENAME = "StyleGuides.json";
+		public const string csStylegguideFile = STYLEGUIDEFILENAME;
+
+		/// <summary>The workflow data key of the style-guide manager.</summary>
+		public const string csStyleGuideMangerTag = "StyleGuideManager";
+	}
+
+	/// <summary>Workflow data keys of the style-guide workflows.</summary>
+	public static class WorkflowDataKeyNames
+	{
+		public const string StyleGuideManager = Constants.csStyleGuideMangerTag;
+		public const string StyleGuide = SCS900Data.SelectedStyleGuide;
+		public const string GetDefaultStyleGuide = SCS900Data.CheckForPointFileStyleGuideMatch;
+	}
+
+	public static class SCS900Data
+	{
+		public const string StyleGuideManager = Constants.csStyleGuideMangerTag;
+		public const string SelectedStyleGuide = "SelectedStyleGuide";
+
+		/// <summary>True when choosing a style guide replaces one being edited (and should ask first).</summary>
+		public const string CheckForPointFileStyleGuideMatch = "CheckForPointFileStyleGuideMatch";
+	}
+
+	/// <summary>The host's string constants: file-selection data keys, file names and filters.</summary>
+	public static class StrConst
+	{
+		public const string IGSmartSiteWorkflow_FileExtExtractor = "FileExtExtractor";
+		public const string IGSmartSiteWorkflow_FilterDescriptions = "FilterDescriptions";
+		public const string SmartSiteWorkflow_InitialAbsolutePath = "InitialAbsolutePath";
+		public const string IGSmartSiteWorkflow_PromptOverwriting = "PromptOverwriting";
+		public const string IGSmartSiteWorkflow_VerifyExisting = "VerifyExisting";
+		public const string IGSmartSiteWorkflow_SelectedFilePath = "SelectedFilePath";
+		public const string IGSmartSiteWorkflow_StyleGuideManagerDataKey = Constants.csStyleGuideMangerTag;
+		public const string CreateDesignFileWorkflow_CreateReason = "CreateReason";
+
+		/// <summary>The stakeout points of a design, in its folder.</summary>
+		public const string SCS900Settings_StakeFile = "Stakeout.csv";
+		public const string Symbol_Asterisk = "*";
+		public const string Filter_AllFiles = "*.*";
+	}
+
+	/// <summary>
+	/// The host's file selection: prints the folder it starts in and reads a typed path (relative to
+	/// that folder); a file that must exist is asked for again until it does. The end of input cancels.
+	/// </summary>
+	public class SelectFileWorkflow : IWorkflow
+	{
+		public SelectFileWorkflow(IWorkflowArgs args)
+		{
+			Args = args;
+		}
+
+		public IWorkflowArgs Args { get; private set; }
+
+		public bool Execute()
+		{
+			UI.ConsoleUIFactory ui = WorkflowManager.Instance.UIFactory;
+			string folder = Args.GetData(StrConst.SmartSiteWorkflow_InitialAbsolutePath) as string ?? string.Empty;
+			bool verifyExisting = Args.GetData(StrConst.IGSmartSiteWorkflow_VerifyExisting) as bool? ?? false;
+			ui.WriteLine("select file in " + folder);
+			while (true)
+			{
+				ui.WriteLine("path> ");
+				string line = ui.ReadLine();
+				if (line == null || line.Trim() == "cancel")
+					return false;
+				string path = Path.Combine(folder, line.Trim());
+				if (verifyExisting && !File.Exists(path))
+				{
+					ui.WriteLine("no such file: " + path);
+					continue;
+				}
+				Args.SetData(StrConst.IGSmartSiteWorkflow_SelectedFilePath, path);
+				return true;
+			}
+		}
+	}
+}
+
+namespace Brimeto.Notelib
+{
+	public enum EmptyLineBehavior
+	{
+		Ignore
+	}
+
+	/// <summary>Reads the rows of a delimited file; a value in double quotes may hold the delimiter.</summary>
+	public class NLCsvFileReader : IDisposable
+	{
+		private readonly TextReader m_Reader;
+
+		public NLCsvFileReader(TextReader reader, EmptyLineBehavior emptyLineBehavior)
+		{
+			m_Reader = reader;
+			Delimiter = ',';
+		}
+
+		public char Delimiter { get; set; }
+
+		/// <summary>The next row's values; false at the end of the file. Empty lines are skipped.</summary>
+		public bool ReadRow(List<string> values)
+		{
+			string line;
+			do
+			{
+				line = m_Reader.ReadLine();
+				if (line == null)
+					return false;
+			} while (line.Trim().Length == 0);
+
+			values.Clear();
+			StringBuilder value = new StringBuilder();
+			bool quoted = false;
+			for (int i = 0; i < line.Length; i++)
+			{
+				char c = line[i];
+				if (quoted && c == '"' && i + 1 < line.Length && line[i + 1] == '"')
+					value.Append(line[++i]);
+				else if (c == '"')
+					quoted = !quoted;
+				else if (c == Delimiter && !quoted)
+				{
+					values.Add(value.ToString());
+					value.Clear();
+				}
+				else
+					value.Append(c);
+			}
+			values.Add(value.ToString());
+			return true;
+		}
+
+		public void Dispose()
+		{
+		}
+	}
+
+	/// <summary>Writes rows of values, one line a row; a value holding the delimiter or a quote is quoted.</summary>
+	public class NLCsvFileWriter : IDisposable
+	{
+		private readonly TextWriter m_Writer;
+
+		public NLCsvFileWriter(TextWriter writer)
+		{
+			m_Writer = writer;
+			Delimiter = ',';
+		}
+
+		public char Delimiter { get; set; }
+
+		public void WriteRow(List<string> values)
+		{
+			List<string> fields = new List<string>();
+			foreach (string value in values)
+			{
+				string field = value ?? string.Empty;
+				if (field.IndexOf(Delimiter) >= 0 || field.IndexOf('"') >= 0)
+					field = "\"" + field.Replace("\"", "\"\"") + "\"";
+				fields.Add(field);
+			}
+			m_Writer.WriteLine(string.Join(Delimiter.ToString(), fields));
+		}
+
+		public void Dispose()
+		{
+			m_Writer.Flush();
+		}
+	}
+}
