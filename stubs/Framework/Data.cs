@@ -359,53 +359,10 @@ namespace Brimeto.SCS900.Framework.Data
 		void GenerateTAMIssueItems();
 	}
 
-	/// <summary>Why the projection engine failed: the codes of the projection library, by the same names and values.</summary>
+	/// <summary>Why the projection engine failed: the code of the projection library, as a number.</summary>
 	public enum NorlavexProjectionError
 	{
-		tpdError_NoError = 0,
-		tpdError_Unspecified = 1,
-		tpdError_InvalidEngineHandle = 2,
-		tpdError_BrimetoComponentsDoNotExist = 3,
-		tpdError_GeodataDirectoryNotRegistered = 4,
-		tpdError_Convert32Index = 5,
-		tpdError_LoadProjectionStruct = 6,
-		tpdError_LoadProjectionRestricted = 7,
-		tpdError_IncompatibleGridSystem = 8,
-		tpdError_GeoidSet = 9,
-		tpdError_UnableToInitZone = 10,
-		tpdError_UnableToInitSite = 11,
-		tpdError_CsdDatabaseFileDoesNotExist = 12,
-		tpdError_CsdDatabaseRead = 13,
-		tpdError_CsdDatabaseWrite = 14,
-		tpdError_CsdDatabaseSelect = 15,
-		tpdError_CsdNoDatum = 16,
-		tpdError_CsdSelectDatum = 17,
-		tpdError_CsdSelectEllipsoid = 18,
-		tpdError_CsdGeoidSelect = 19,
-		tpdError_TformInit = 20,
-		tpdError_TformNoRecordSet = 21,
-		tpdError_TformProjectionFilesNotExist = 22,
-		tpdError_TformDatumFilesNotExist = 23,
-		tpdError_TformGeoidFilesNotExist = 24,
-		tpdError_TformInitFile = 25,
-		tpdError_Tform = 26,
-		tpdError_TformGridFileOutOfRange = 27,
-		tpdError_CoordinateTypeNotSupported = 28,
-		tpdError_LocTooFewPoints = 29,
-		tpdError_LocTransform = 30,
-		tpdError_LocInsufficentHControl = 31,
-		tpdError_InsufficentVControl = 32,
-		tpdError_LocHorizDivideByZero = 33,
-		tpdError_LocVertControlCoLinear = 34,
-		tpdError_LocControlPointNotExist = 35,
-		tpdError_LocHorizontalNotSolved = 36,
-		tpdError_VerticalNotSolved = 37,
-		tpdError_RptFailedToInitialize = 38,
-		tpdError_RptNotInitialized = 39,
-		tpdError_RptWrongOrNotInitReadjustPoint = 40,
-		tpdError_RptFailedToTransformPoint = 41,
-		tpdError_RptInitializedInWrongMode = 42,
-		tpdError_TformShiftGridFileNotExist = 43
+		tpdError_NoError = 0
 	}
 
 	public enum jobPointSubType
