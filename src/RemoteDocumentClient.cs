@@ -201,6 +201,7 @@ using Brimeto.SCS900.Data.DataManagement;
 
             using (FileStream fs = new FileStream(downloadedFilePath, FileMode.Create))
                 CopyStream(response.GetResponseStream(), fs);
+            response.Close();
 
             return true;
         }
@@ -222,6 +223,7 @@ using Brimeto.SCS900.Data.DataManagement;
 
             using (FileStream fs = new FileStream(downloadedFilePath, FileMode.Create))
                 CopyStream(response.GetResponseStream(), fs);
+            response.Close();
 
             return true;
         }
@@ -243,6 +245,7 @@ using Brimeto.SCS900.Data.DataManagement;
             
             using (FileStream fs = new FileStream(downloadedPdfFilePath, FileMode.Create))
                 CopyStream(responsePdf.GetResponseStream(), fs);
+            responsePdf.Close();
 
             return true;
         }
@@ -264,6 +267,7 @@ using Brimeto.SCS900.Data.DataManagement;
 
             using (FileStream fs = new FileStream(downloadedFilePath, FileMode.Create))
                 CopyStream(responseIFCFile.GetResponseStream(), fs);
+            responseIFCFile.Close();
 
             return true;
         }
@@ -285,6 +289,7 @@ using Brimeto.SCS900.Data.DataManagement;
 
             using (FileStream fs = new FileStream(downloadedFilePath, FileMode.Create))
                 CopyStream(responseIFCFile.GetResponseStream(), fs);
+            responseIFCFile.Close();
 
             return true;
         }
@@ -337,6 +342,7 @@ using Brimeto.SCS900.Data.DataManagement;
 
                     using (FileStream fs = new FileStream(activeFilePath, FileMode.Create))
                         CopyStream(activeResponse.GetResponseStream(), fs);
+                    activeResponse.Close();
                 }
 
                 if (entry.FirstIndex > 0)
@@ -347,6 +353,7 @@ using Brimeto.SCS900.Data.DataManagement;
 
                     using (FileStream fs = new FileStream(firstFilePath, FileMode.Create))
                         CopyStream(firstResponse.GetResponseStream(), fs);
+                    firstResponse.Close();
                 }
 
                 if (entry.LastIndex > 0)
@@ -357,6 +364,7 @@ using Brimeto.SCS900.Data.DataManagement;
 
                     using (FileStream fs = new FileStream(lastFilePath, FileMode.Create))
                         CopyStream(lastResponse.GetResponseStream(), fs);
+                    lastResponse.Close();
                 }
             }
 

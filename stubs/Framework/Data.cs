@@ -131,11 +131,6 @@ namespace Brimeto.SCS900.Framework.Data
 		Unknown, Xml, Geopak
 	}
 
-	public enum CoordinateOrders
-	{
-		NorthingEasting, EastingNorthing, NEZ = NorthingEasting
-	}
-
 	public interface IGCShapeObject
 	{
 		object this[ShapeAttribute attribute] { get; }

@@ -109,6 +109,13 @@ namespace Brimeto.SCS900.Framework.Settings
 		{
 			HostSettings.Set("SiteName", name);
 		}
+
+		/// <summary>Keeps the values of the params as the settings of the site, under its scope.</summary>
+		public static void SaveSiteSettings(string site, Brimeto.SCS900.Framework.Workflow.Param[] values)
+		{
+			foreach (Brimeto.SCS900.Framework.Workflow.Param value in values)
+				HostSettings.Set("Site." + site + "." + value.Name, value.StringValue);
+		}
 	}
 
 	/// <summary>File extensions of the host's settings files.</summary>

@@ -35,7 +35,12 @@ namespace Brimeto.SCS900.UI
 
 	public enum UIBitmapButton
 	{
-		IconHelp, MeasureHeight, PreviewPicture, Settings
+		IconHelp, MeasureHeight, PreviewPicture, Settings, Disclosure
+	}
+
+	public enum UIFontType
+	{
+		SmallTitle
 	}
 
 	public interface IGCUIControl
@@ -44,6 +49,9 @@ namespace Brimeto.SCS900.UI
 
 		/// <summary>Runs the method once the panel is shown.</summary>
 		void BeginInvoke(Delegate method);
+
+		/// <summary>False: the control is left out of the panel as shown.</summary>
+		bool VisibleInLayout { get; set; }
 	}
 
 	public interface IGCForm : IGCUIControl
@@ -54,6 +62,7 @@ namespace Brimeto.SCS900.UI
 	{
 		void AddControl(IGCUIControl control);
 		event System.Windows.Forms.KeyEventHandler KeyUp;
+		bool ShouldHideTitle { get; set; }
 	}
 
 	public interface IGCLabeledControl : IGCUIControl
@@ -70,6 +79,7 @@ namespace Brimeto.SCS900.UI
 		bool HasBorder { get; set; }
 		Color TextColor { get; set; }
 		Color BackColor { get; set; }
+		UIFontType TextFontType { get; set; }
 	}
 
 	public interface IGCEditableTextControl : IGCLabeledControl
@@ -77,6 +87,9 @@ namespace Brimeto.SCS900.UI
 		NLSmartString ValueText { get; set; }
 		void RefreshDisplay();
 		void AddBitmapButton(IGCBitmapButtonControl button);
+
+		/// <summary>The value shows as stars.</summary>
+		bool UsePasswordMask { get; set; }
 	}
 
 	public interface IGCClickableTextControl : IGCLabeledControl
@@ -88,6 +101,7 @@ namespace Brimeto.SCS900.UI
 	public interface IGCBitmapButtonControl : IGCUIControl
 	{
 		event EventHandler Click;
+		bool HasBorder { get; set; }
 	}
 
 	public interface IGCComboBoxControl : IGCLabeledControl
@@ -101,6 +115,9 @@ namespace Brimeto.SCS900.UI
 		/// <summary>The controls shown below the combo while the item at the index is selected.</summary>
 		void AttachControls(int index, params IGCUIControl[] controls);
 		void AddBitmapButton(IGCBitmapButtonControl button);
+
+		/// <summary>Raised when the user picks an item.</summary>
+		event EventHandler OnSelectedItemChanged;
 	}
 
 	public interface IGCCheckBoxGroupControl : IGCUIControl
@@ -115,6 +132,7 @@ namespace Brimeto.SCS900.UI
 	{
 		void AddLeftControl(IGCUIControl control);
 		void AddRightControl(IGCUIControl control);
+		bool ShouldShowDivider { get; set; }
 	}
 
 	public interface IGCBitmapControl : IGCUIControl
@@ -168,6 +186,7 @@ namespace Brimeto.SCS900.UI
 		IGCEditableTextControl CreatePointNameEditControl();
 		IGCClickableTextControl CreateClickableTextControl();
 		IGCBitmapButtonControl CreateBitmapButtonControl(UIBitmapButton bitmap, bool toggle);
+		IGCBitmapButtonControl CreateBitmapButtonControl(UIBitmapButton bitmap);
 		IGCComboBoxControl CreateComboBoxControl();
 		IGCCheckBoxGroupControl CreateCheckBoxGroupControl();
 		IGCCompoundControl CreateCompoundControl();
@@ -206,6 +225,7 @@ namespace Brimeto.SCS900.UI
 		public Size Size { get; set; }
 		public virtual string Value { get { return string.Empty; } }
 		public virtual IEnumerable<string> Lines { get { return Enumerable.Empty<string>(); } }
+		public bool VisibleInLayout { get; set; } = true;
 
 		/// <summary>This control and the ones shown with it (its buttons), in the panel's order.</summary>
 		public virtual IEnumerable<ConsoleControl> Shown
@@ -267,6 +287,7 @@ namespace Brimeto.SCS900.UI
 		public bool HasBorder { get; set; }
 		public Color TextColor { get; set; }
 		public Color BackColor { get; set; }
+		public UIFontType TextFontType { get; set; }
 		public override string Value { get { return Convert.ToString(StaticText ?? StaticTextLabel); } }
 	}
 
@@ -274,7 +295,8 @@ namespace Brimeto.SCS900.UI
 	{
 		public override string Kind { get { return "edit"; } }
 		public NLSmartString ValueText { get; set; }
-		public override string Value { get { return Convert.ToString(ValueText); } }
+		public bool UsePasswordMask { get; set; }
+		public override string Value { get { return UsePasswordMask ? new string('*', Convert.ToString(ValueText).Length) : Convert.ToString(ValueText); } }
 
 		public override bool Set(string text)
 		{
@@ -319,6 +341,7 @@ namespace Brimeto.SCS900.UI
 
 		public override string Kind { get { return "button"; } }
 		public override string Value { get { return m_Bitmap.ToString(); } }
+		public bool HasBorder { get; set; }
 		private EventHandler m_Click;
 
 		event EventHandler IGCBitmapButtonControl.Click
@@ -346,6 +369,7 @@ namespace Brimeto.SCS900.UI
 		public int SelectedIndex { get; set; } = -1;
 		public override string Value { get { return SelectedItem == null ? string.Empty : Show(SelectedItem); } }
 		public override IEnumerable<string> Lines { get { return Choices(m_Items); } }
+		public event EventHandler OnSelectedItemChanged;
 
 		public INLFormattableSmartString SelectedItem
 		{
@@ -382,6 +406,8 @@ namespace Brimeto.SCS900.UI
 			if (index < 0)
 				return false;
 			SelectedIndex = index;
+			if (OnSelectedItemChanged != null)
+				OnSelectedItemChanged(this, EventArgs.Empty);
 			return true;
 		}
 	}
@@ -449,6 +475,7 @@ namespace Brimeto.SCS900.UI
 		private readonly List<ConsoleControl> m_Controls = new List<ConsoleControl>();
 
 		public override string Kind { get { return "compound"; } }
+		public bool ShouldShowDivider { get; set; }
 
 		public override IEnumerable<ConsoleControl> Shown
 		{
@@ -663,11 +690,12 @@ namespace Brimeto.SCS900.UI
 
 		/// <summary>The console has no keys to raise it.</summary>
 		public event System.Windows.Forms.KeyEventHandler KeyUp;
+		public bool ShouldHideTitle { get; set; }
 
-		/// <summary>The controls as shown now, with the buttons and the attached controls of the selected choices.</summary>
+		/// <summary>The controls as shown now (those visible in the layout), with the buttons and the attached controls of the selected choices.</summary>
 		public List<ConsoleControl> Shown
 		{
-			get { return Controls.SelectMany(c => c.Shown).ToList(); }
+			get { return Controls.Where(c => c.VisibleInLayout).SelectMany(c => c.Shown).ToList(); }
 		}
 
 		public void AddControl(IGCUIControl control)
@@ -713,6 +741,7 @@ namespace Brimeto.SCS900.UI
 		public IGCEditableTextControl CreatePointNameEditControl() { return new ConsoleEditableText(); }
 		public IGCClickableTextControl CreateClickableTextControl() { return new ConsoleClickableText(); }
 		public IGCBitmapButtonControl CreateBitmapButtonControl(UIBitmapButton bitmap, bool toggle) { return new ConsoleBitmapButton(bitmap); }
+		public IGCBitmapButtonControl CreateBitmapButtonControl(UIBitmapButton bitmap) { return new ConsoleBitmapButton(bitmap); }
 		public IGCComboBoxControl CreateComboBoxControl() { return new ConsoleComboBox(); }
 		public IGCCheckBoxGroupControl CreateCheckBoxGroupControl() { return new ConsoleCheckBoxGroup(); }
 		public IGCCompoundControl CreateCompoundControl() { return new ConsoleCompound(); }

@@ -36,6 +36,12 @@ namespace Brimeto.Notelib.Units
 		NORTH_AT_0_EAST_AT_90_CLOCKWISE = 1, SOUTH_AT_0_WEST_AT_90_CLOCKWISE = 2,
 		NORTH_AT_0_WEST_AT_90_COUNTER = 3, SOUTH_AT_0_EAST_AT_90_COUNTER = 4
 	}
+
+	/// <summary>How stations are shown.</summary>
+	public enum StationFormats
+	{
+		Metres, Feet, FeetAndInchesFraction
+	}
 }
 
 namespace Brimeto.Notelib
@@ -66,5 +72,16 @@ namespace Brimeto.Notelib
 		{
 			return meters / MetersPerUnit(units);
 		}
+	}
+}
+
+namespace Brimeto.Notelib.Units
+{
+	/// <summary>The order of the two horizontal coordinates in point files and lists (the site's setting).</summary>
+	public enum CoordinateOrders
+	{
+		NorthingEasting, EastingNorthing,
+		NEZ = NorthingEasting, NE = NorthingEasting, NORTH_EAST = NorthingEasting,
+		EN = EastingNorthing, EAST_NORTH = EastingNorthing
 	}
 }

@@ -83,6 +83,9 @@ namespace Brimeto.SCS900.Framework.Workflow
 		private readonly string m_Name;
 		private readonly string m_Default;
 
+		/// <summary>The value of a param that holds it itself (IntParam); null: the host keeps it.</summary>
+		private string m_Held;
+
 		public Param(string name, object defaultValue, IDoubleFormatter formatter = null)
 		{
 			m_Name = name;
@@ -99,7 +102,7 @@ namespace Brimeto.SCS900.Framework.Workflow
 
 		public string StringValue
 		{
-			get { return HostSettings.Get(m_Name, m_Default); }
+			get { return m_Held ?? HostSettings.Get(m_Name, m_Default); }
 		}
 
 		/// <summary>True when the setting holds a value.</summary>
@@ -169,6 +172,11 @@ namespace Brimeto.SCS900.Framework.Workflow
 
 		private void Keep(string text)
 		{
+			if (m_Held != null)
+			{
+				m_Held = text;
+				return;
+			}
 			if (s_Changes.Count > 0 && !s_Changes.Peek().ContainsKey(this))
 				s_Changes.Peek()[this] = Value.ToString();
 			HostSettings.Set(m_Name, text);
@@ -192,6 +200,39 @@ namespace Brimeto.SCS900.Framework.Workflow
 		public void SetBoolValue(bool value)
 		{
 			SetIntValue(value ? 1 : 0);
+		}
+
+		/// <summary>The name the setting is kept under.</summary>
+		public string Name
+		{
+			get { return m_Name; }
+		}
+
+		/// <summary>The settings the param belongs to; null: the host's.</summary>
+		public ArgSettings Settings { get; protected set; }
+
+		/// <summary>From now on the param holds its value itself (its default until set), not the host.</summary>
+		protected void HoldValue()
+		{
+			m_Held = m_Default;
+		}
+	}
+
+	/// <summary>Settings that params belong to (the host's, kept in host.settings, are null).</summary>
+	public class ArgSettings
+	{
+	}
+
+	/// <summary>
+	/// An integer setting of the settings given, holding its value itself: a copy to be saved
+	/// elsewhere (such as into a site's settings by SiteSettings.SaveSiteSettings).
+	/// </summary>
+	public class IntParam : Param
+	{
+		public IntParam(string name, ArgSettings settings, int value) : base(name, value)
+		{
+			Settings = settings;
+			HoldValue();
 		}
 	}
 
@@ -422,6 +463,11 @@ namespace Brimeto.SCS900.Framework.Workflow
 		protected void ShowErrorMessage(NLSmartString text)
 		{
 			ShowMessageBox(text, MessageBoxType.Error);
+		}
+
+		protected void ShowInfoMessage(NLSmartString text)
+		{
+			ShowMessageBox(text, MessageBoxType.Information);
 		}
 
 		protected object GetData(string key)

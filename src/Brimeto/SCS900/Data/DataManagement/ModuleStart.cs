@@ -63,6 +63,8 @@ namespace Brimeto.SCS900.Data.DataManagement
 			foreach (Type select in new[] { typeof(SelectObjectFromDBWorkflow), typeof(SelectPointFromDBWorkflow), typeof(SelectLineFromDBWorkflow),
 				typeof(SelectRoadFromDBWorkflow), typeof(SelectPointLineFromDBWorkflow), typeof(SelectLineRoadFromDBWorkflow) })
 				manager.Register(select, () => new SelectObjectsWorkflowArgs());
+			manager.Register(typeof(Verity.VerityWorkflow), () => new VerityArgs());
+			manager.Register(typeof(Verity.VeritySettingsWorkflow), () => new VerityArgs(), WORKFLOW_TYPE.WT_VERITY, WORKFLOW_TYPE.Login);
 		}
 
 		/// <summary>

@@ -19,5 +19,8 @@ namespace Brimeto.SCS900.Framework.WorkflowArgs
         public static readonly Param IgnoreInvalidPtNameOnLoad = new Param(Name + nameof(IgnoreInvalidPtNameOnLoad), false);
         public static readonly Param SelectedSite = new Param(Name + nameof(SelectedSite), string.Empty);
         public static readonly Param SelectedDesign = new Param(Name + nameof(SelectedDesign), string.Empty);
+        public static readonly Param StationFormat = new Param(Name + nameof(StationFormat), 0);
+        public static readonly Param IsCreatingNewSite = new Param(Name + nameof(IsCreatingNewSite), false);
+        public static readonly Param IsDownloadingNewSite = new Param(Name + nameof(IsDownloadingNewSite), false);
     }
 }
