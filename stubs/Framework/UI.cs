@@ -35,7 +35,12 @@ namespace Brimeto.SCS900.UI
 
 	public enum UIBitmapButton
 	{
-		IconHelp, MeasureHeight, PreviewPicture, Settings, GCU_NODE_RENAME, DevelopedItem, PlusSign, MinusSign
+		IconHelp, MeasureHeight, PreviewPicture, Settings, Disclosure, GCU_NODE_RENAME, DevelopedItem, PlusSign, MinusSign
+	}
+
+	public enum UIFontType
+	{
+		SmallTitle
 	}
 
 	public interface IGCUIControl
@@ -47,6 +52,9 @@ namespace Brimeto.SCS900.UI
 
 		/// <summary>Runs the method once the panel is shown.</summary>
 		void BeginInvoke(Delegate method);
+
+		/// <summary>False: the control is left out of the panel as shown.</summary>
+		bool VisibleInLayout { get; set; }
 	}
 
 	public interface IGCForm : IGCUIControl
@@ -58,6 +66,7 @@ namespace Brimeto.SCS900.UI
 		void AddControl(IGCUIControl control);
 		void RemoveControl(IGCUIControl control);
 		event System.Windows.Forms.KeyEventHandler KeyUp;
+		bool ShouldHideTitle { get; set; }
 	}
 
 	public interface IGCLabeledControl : IGCUIControl
@@ -74,6 +83,7 @@ namespace Brimeto.SCS900.UI
 		bool HasBorder { get; set; }
 		Color TextColor { get; set; }
 		Color BackColor { get; set; }
+		UIFontType TextFontType { get; set; }
 	}
 
 	public interface IGCEditableTextControl : IGCLabeledControl
@@ -82,6 +92,9 @@ namespace Brimeto.SCS900.UI
 		void RefreshDisplay();
 		void AddBitmapButton(IGCBitmapButtonControl button);
 		void Focus();
+
+		/// <summary>The value shows as stars.</summary>
+		bool UsePasswordMask { get; set; }
 	}
 
 	public interface IGCClickableTextControl : IGCLabeledControl
@@ -96,6 +109,7 @@ namespace Brimeto.SCS900.UI
 
 		/// <summary>What the button's owner keeps with it.</summary>
 		object ApplicationData { get; set; }
+		bool HasBorder { get; set; }
 	}
 
 	public interface IGCComboBoxControl : IGCLabeledControl
@@ -107,15 +121,15 @@ namespace Brimeto.SCS900.UI
 		int AddItem(INLFormattableSmartString item, bool favorite, bool link, bool separator);
 		bool FavoriteEnabled { get; set; }
 		bool LinkEnabled { get; set; }
-
-		/// <summary>Raised when the user picks another item.</summary>
-		event EventHandler OnSelectedItemChanged;
 		INLFormattableSmartString SelectedItem { get; set; }
 		int SelectedIndex { get; set; }
 
 		/// <summary>The controls shown below the combo while the item at the index is selected.</summary>
 		void AttachControls(int index, params IGCUIControl[] controls);
 		void AddBitmapButton(IGCBitmapButtonControl button);
+
+		/// <summary>Raised when the user picks an item.</summary>
+		event EventHandler OnSelectedItemChanged;
 	}
 
 	public interface IGCCheckBoxGroupControl : IGCUIControl
@@ -236,6 +250,7 @@ namespace Brimeto.SCS900.UI
 		public object ApplicationData { get; set; }
 		public virtual string Value { get { return string.Empty; } }
 		public virtual IEnumerable<string> Lines { get { return Enumerable.Empty<string>(); } }
+		public bool VisibleInLayout { get; set; } = true;
 
 		/// <summary>This control and the ones shown with it (its buttons), in the panel's order; none when it is hidden.</summary>
 		public virtual IEnumerable<ConsoleControl> Shown
@@ -302,6 +317,7 @@ namespace Brimeto.SCS900.UI
 		public bool HasBorder { get; set; }
 		public Color TextColor { get; set; }
 		public Color BackColor { get; set; }
+		public UIFontType TextFontType { get; set; }
 		public override string Value { get { return Convert.ToString(StaticText ?? StaticTextLabel); } }
 	}
 
@@ -309,7 +325,8 @@ namespace Brimeto.SCS900.UI
 	{
 		public override string Kind { get { return "edit"; } }
 		public NLSmartString ValueText { get; set; } = NLSmartString.Empty;
-		public override string Value { get { return Convert.ToString(ValueText); } }
+		public bool UsePasswordMask { get; set; }
+		public override string Value { get { return UsePasswordMask ? new string('*', Convert.ToString(ValueText).Length) : Convert.ToString(ValueText); } }
 
 		public override bool Set(string text)
 		{
@@ -354,6 +371,7 @@ namespace Brimeto.SCS900.UI
 
 		public override string Kind { get { return "button"; } }
 		public override string Value { get { return m_Bitmap.ToString(); } }
+		public bool HasBorder { get; set; }
 		private EventHandler m_Click;
 
 		event EventHandler IGCBitmapButtonControl.Click
@@ -381,6 +399,7 @@ namespace Brimeto.SCS900.UI
 		public int SelectedIndex { get; set; } = -1;
 		public override string Value { get { return SelectedItem == null ? string.Empty : Show(SelectedItem); } }
 		public override IEnumerable<string> Lines { get { return Choices(m_Items); } }
+		public event EventHandler OnSelectedItemChanged;
 
 		public INLFormattableSmartString SelectedItem
 		{
@@ -421,7 +440,6 @@ namespace Brimeto.SCS900.UI
 
 		public bool FavoriteEnabled { get; set; }
 		public bool LinkEnabled { get; set; }
-		public event EventHandler OnSelectedItemChanged;
 
 		public void AttachControls(int index, params IGCUIControl[] controls)
 		{
@@ -433,9 +451,8 @@ namespace Brimeto.SCS900.UI
 			int index = Pick(m_Items, text);
 			if (index < 0)
 				return false;
-			bool changed = index != SelectedIndex;
 			SelectedIndex = index;
-			if (changed && OnSelectedItemChanged != null)
+			if (OnSelectedItemChanged != null)
 				OnSelectedItemChanged(this, EventArgs.Empty);
 			return true;
 		}
@@ -742,11 +759,12 @@ namespace Brimeto.SCS900.UI
 
 		/// <summary>The console has no keys to raise it.</summary>
 		public event System.Windows.Forms.KeyEventHandler KeyUp;
+		public bool ShouldHideTitle { get; set; }
 
-		/// <summary>The controls as shown now, with the buttons and the attached controls of the selected choices.</summary>
+		/// <summary>The controls as shown now (those visible in the layout), with the buttons and the attached controls of the selected choices.</summary>
 		public List<ConsoleControl> Shown
 		{
-			get { return Controls.SelectMany(c => c.Shown).ToList(); }
+			get { return Controls.Where(c => c.VisibleInLayout).SelectMany(c => c.Shown).ToList(); }
 		}
 
 		public void AddControl(IGCUIControl control)

@@ -67,6 +67,8 @@ namespace Brimeto.SCS900.Data.DataManagement
 			manager.Register(typeof(ImportPointsWorkflow), () => new ImportPointsWorkflowArgs());
 			manager.Register(typeof(SelectStyleGuideWorkflow), () => new BaseWorkflowArgs(), WORKFLOW_TYPE.STYLEGUIDELIST_CLICK);
 			manager.Register(typeof(SelectFileWorkflow), () => new BaseWorkflowArgs(), WORKFLOW_TYPE.WF_SELECT_FILE);
+			manager.Register(typeof(Verity.VerityWorkflow), () => new VerityArgs());
+			manager.Register(typeof(Verity.VeritySettingsWorkflow), () => new VerityArgs(), WORKFLOW_TYPE.WT_VERITY, WORKFLOW_TYPE.Login);
 		}
 
 		/// <summary>
