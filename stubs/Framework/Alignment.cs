@@ -4,7 +4,6 @@
 // station format that the module's alignments use. Arcs are not supported: the job's lines are straight.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using Brimeto.Notelib;
 using Brimeto.SCS900.Data.JobData;
 
@@ -520,24 +519,6 @@ namespace Brimeto.SCS900.Framework.Data
 				return StationLocationQuery.OnPolyline;
 			}
 			return default(StationLocationQuery);
-		}
-	}
-}
-
-namespace Brimeto.SCS900.Framework.Converter
-{
-	public enum StationFormats
-	{
-		Plain
-	}
-
-	/// <summary>Station texts.</summary>
-	public static class FormatX
-	{
-		/// <summary>A station as a plain number of metres, to the millimetre.</summary>
-		public static NLSmartString FormatPlainStation(double station, bool forEdit, StationFormats format)
-		{
-			return NLSmartString.FromFixedText(station.ToString("0.000", CultureInfo.InvariantCulture));
 		}
 	}
 }

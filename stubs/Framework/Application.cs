@@ -46,6 +46,7 @@ namespace Brimeto.SCS900.Framework.Application
 		IApplicationLogger GetApplicationLogger(string name);
 		ServiceContainer ServiceContainer { get; }
 		string PlatformInternalName { get; }
+		Brimeto.SCS900.UI.IGCUIFactory UIFactory { get; }
 	}
 
 	/// <summary>The console program as the host application.</summary>
@@ -70,6 +71,12 @@ namespace Brimeto.SCS900.Framework.Application
 		}
 
 		private readonly ILanguageController m_Languages = new Languages();
+
+		/// <summary>The console UI that the workflows are shown through.</summary>
+		public Brimeto.SCS900.UI.IGCUIFactory UIFactory
+		{
+			get { return Brimeto.SCS900.Framework.Workflow.WorkflowManager.Instance.UIFactory; }
+		}
 
 		public Version ProgramVersion
 		{

@@ -37,6 +37,9 @@ namespace Brimeto.SCS900.Framework.Data
 		public static readonly ShapeAttribute TsRawData = new ShapeAttribute("TsRawData", typeof(JOB_TS_RAW_DATA));
 		public static readonly ShapeAttribute GpsRawData = new ShapeAttribute("GpsRawData", typeof(JOB_GPS_RAW_DATA));
 		public static readonly ShapeAttribute CutFill = new ShapeAttribute("CutFill", typeof(JOB_CUTFILL));
+		public static readonly ShapeAttribute RecordType = new ShapeAttribute("RecordType", typeof(JOB_POINT_RECORD_TYPE));
+		public static readonly ShapeAttribute GpsRawDopData = new ShapeAttribute("GpsRawDopData", typeof(JOB_GPS_RAW_DOP_DATA));
+		public static readonly ShapeAttribute CreatedTime = new ShapeAttribute("CreatedTime", typeof(DateTime));
 	}
 
 	public static class PolylineAttributes
@@ -119,7 +122,7 @@ namespace Brimeto.SCS900.Framework.Data
 	public enum GCDocumentType
 	{
 		Unknown, RW5, VCL, PRO, DXF, CSV, HiddenPointsDocument, ReferenceDocument,
-		AttributeCsv = CSV, GCDocumentType_CSV = CSV, GCDocumentType_VCL = VCL, GCDocumentType_DXF = DXF, GCDocumentType_ProPoint = PRO
+		AttributeCsv = CSV, Csv = CSV, GCDocumentType_CSV = CSV, GCDocumentType_VCL = VCL, GCDocumentType_DXF = DXF, GCDocumentType_ProPoint = PRO
 	}
 
 	public enum PolylineType
@@ -131,11 +134,6 @@ namespace Brimeto.SCS900.Framework.Data
 	public enum SourceFileType
 	{
 		Unknown, Xml, Geopak
-	}
-
-	public enum CoordinateOrders
-	{
-		NorthingEasting, EastingNorthing, NEZ = NorthingEasting
 	}
 
 	public interface IGCShapeObject
@@ -213,6 +211,7 @@ namespace Brimeto.SCS900.Framework.Data
 		IGCPoint AppendPoint(NLLocation loc, string name, string desc, IShapeObjectStore store);
 		void StartWritingPoints();
 		void WritePoint(IGCPoint point);
+		IGCPoint WritePoint(NLLocation loc, string name, string desc, IShapeObjectStore store);
 		void EndWritingPoints(bool bWriteToFile);
 	}
 
@@ -364,53 +363,10 @@ namespace Brimeto.SCS900.Framework.Data
 		void GenerateTAMIssueItems();
 	}
 
-	/// <summary>Why the projection engine failed: the codes of the projection library, by the same names and values.</summary>
+	/// <summary>Why the projection engine failed: the code of the projection library, as a number.</summary>
 	public enum NorlavexProjectionError
 	{
-		tpdError_NoError = 0,
-		tpdError_Unspecified = 1,
-		tpdError_InvalidEngineHandle = 2,
-		tpdError_BrimetoComponentsDoNotExist = 3,
-		tpdError_GeodataDirectoryNotRegistered = 4,
-		tpdError_Convert32Index = 5,
-		tpdError_LoadProjectionStruct = 6,
-		tpdError_LoadProjectionRestricted = 7,
-		tpdError_IncompatibleGridSystem = 8,
-		tpdError_GeoidSet = 9,
-		tpdError_UnableToInitZone = 10,
-		tpdError_UnableToInitSite = 11,
-		tpdError_CsdDatabaseFileDoesNotExist = 12,
-		tpdError_CsdDatabaseRead = 13,
-		tpdError_CsdDatabaseWrite = 14,
-		tpdError_CsdDatabaseSelect = 15,
-		tpdError_CsdNoDatum = 16,
-		tpdError_CsdSelectDatum = 17,
-		tpdError_CsdSelectEllipsoid = 18,
-		tpdError_CsdGeoidSelect = 19,
-		tpdError_TformInit = 20,
-		tpdError_TformNoRecordSet = 21,
-		tpdError_TformProjectionFilesNotExist = 22,
-		tpdError_TformDatumFilesNotExist = 23,
-		tpdError_TformGeoidFilesNotExist = 24,
-		tpdError_TformInitFile = 25,
-		tpdError_Tform = 26,
-		tpdError_TformGridFileOutOfRange = 27,
-		tpdError_CoordinateTypeNotSupported = 28,
-		tpdError_LocTooFewPoints = 29,
-		tpdError_LocTransform = 30,
-		tpdError_LocInsufficentHControl = 31,
-		tpdError_InsufficentVControl = 32,
-		tpdError_LocHorizDivideByZero = 33,
-		tpdError_LocVertControlCoLinear = 34,
-		tpdError_LocControlPointNotExist = 35,
-		tpdError_LocHorizontalNotSolved = 36,
-		tpdError_VerticalNotSolved = 37,
-		tpdError_RptFailedToInitialize = 38,
-		tpdError_RptNotInitialized = 39,
-		tpdError_RptWrongOrNotInitReadjustPoint = 40,
-		tpdError_RptFailedToTransformPoint = 41,
-		tpdError_RptInitializedInWrongMode = 42,
-		tpdError_TformShiftGridFileNotExist = 43
+		tpdError_NoError = 0
 	}
 
 	public enum jobPointSubType
@@ -494,6 +450,51 @@ namespace Brimeto.SCS900.Framework.Data
 	{
 		public double dAntennaHeight;
 		public double dLatitude, dLongitude, dHeight, dGpsHorzPrec, dGpsVertPrec;
+	}
+
+	/// <summary>The dilutions of precision of a GNSS position.</summary>
+	public struct JOB_GPS_RAW_DOP_DATA
+	{
+		public double dPdop;
+		public double dHdop, dVdop;
+		public bool bUsedDOPs;
+	}
+
+	/// <summary>
+	/// What kind of record a job point is. The k-names are the kinds of record of the job file; a
+	/// measured point is saved as one of the point types (NORMAL, MAP, GRID_ON, GRID_OFF, INSPECTION),
+	/// a normal one being the job file's plain point record.
+	/// </summary>
+	public enum jobPointRecType
+	{
+		NORMAL, MEAS, TOPO, SSET, ROAD, CTRL_PT, GRDR_CHK, THICK_CK, AUTOMATED, DES_REC, CUSTOM1,
+		MAP, GRID_ON, GRID_OFF, kStakePointRecordType, kCheckPointRecordType, kBackSightPointRecordType, kForeSightPointRecordType,
+		kCogoReportPointRecordType, kNoteRecord, kInspectionPointRecordType, kStripPointRecordType, jrtPointDesign,
+		kPointRecordType = NORMAL, INSPECTION = kInspectionPointRecordType, PointRecordCheck = kCheckPointRecordType
+	}
+
+	/// <summary>A point record's type, subtype and the precision it was measured with.</summary>
+	public class JOB_POINT_RECORD_TYPE
+	{
+		public jobPointRecType ePointRecType;
+		public jobPointSubType ePointRecSubType;
+		public jobPrecisionType ePrecisionType;
+
+		public JOB_POINT_RECORD_TYPE()
+		{
+		}
+
+		public JOB_POINT_RECORD_TYPE(jobPointRecType type, jobPointSubType subType, jobPrecisionType precision)
+		{
+			ePointRecType = type;
+			ePointRecSubType = subType;
+			ePrecisionType = precision;
+		}
+
+		public override string ToString()
+		{
+			return ePointRecType + " " + ePointRecSubType + " " + ePrecisionType;
+		}
 	}
 
 	/// <summary>A point's cut (negative) or fill against the design.</summary>

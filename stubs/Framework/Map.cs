@@ -19,6 +19,8 @@ namespace Brimeto.SCS900.Framework.Map
 		/// <summary>The drawing lines shown in front of the design.</summary>
 		System.Collections.Generic.IEnumerable<SCS900Polyline> GetForegroundDxfLines(bool selectedOnly, bool includeCurves);
 
+		void ZoomFull();
+
 		/// <summary>The lines shown within the radius of (x, y).</summary>
 		System.Collections.Generic.IEnumerable<IGCPolyline> SelectLinesOnMap(double x, double y, double radius);
 		void SetAlignmentShape(string factoryId, SCS900Polyline shape);
@@ -65,6 +67,11 @@ namespace Brimeto.SCS900.Framework.Map
 		public System.Collections.Generic.IEnumerable<SCS900Polyline> GetForegroundDxfLines(bool selectedOnly, bool includeCurves)
 		{
 			return DxfLines;
+		}
+
+		/// <summary>No map is drawn.</summary>
+		public void ZoomFull()
+		{
 		}
 
 		public System.Collections.Generic.IEnumerable<IGCPolyline> SelectLinesOnMap(double x, double y, double radius)
@@ -158,6 +165,7 @@ namespace Brimeto.SCS900.FeatureSet
 	{
 		IGCMapManager MapManager { get; }
 		FEATURE_TYPE FeatureID { get; }
+		bool ExecuteWorkflow(Brimeto.SCS900.Framework.Workflow.IWorkflow workflow);
 	}
 
 	/// <summary>A feature that measures points.</summary>
@@ -191,6 +199,11 @@ namespace Brimeto.SCS900.FeatureSet
 		public double GetCurrentPoleHeight()
 		{
 			return Brimeto.SCS900.Driver.Instrument.InstrumentsInterface.TheInstruments.HR;
+		}
+
+		public bool ExecuteWorkflow(Brimeto.SCS900.Framework.Workflow.IWorkflow workflow)
+		{
+			return workflow != null && workflow.Execute();
 		}
 	}
 

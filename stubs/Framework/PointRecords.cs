@@ -8,14 +8,12 @@ namespace Brimeto.SCS900.Framework.Data
 {
 	public static partial class PointAttributes
 	{
-		public static readonly ShapeAttribute RecordType = new ShapeAttribute("RecordType", typeof(JOB_POINT_RECORD_TYPE));
 		public static readonly ShapeAttribute TsReptitionShotList = new ShapeAttribute("TsReptitionShotList", typeof(System.Collections.Generic.List<JOB_REPETITION_SHOT>));
 		public static readonly ShapeAttribute TsDRTargetOffset = new ShapeAttribute("TsDRTargetOffset", typeof(JOB_DRTARGET_OFFSET));
 		public static readonly ShapeAttribute TSTargetInfo = new ShapeAttribute("TSTargetInfo", typeof(JOB_POINT_TARGET_INFO));
 		public static readonly ShapeAttribute TSInfo = new ShapeAttribute("TSInfo", typeof(JOB_TOTAL_STATION_INFO));
 		public static readonly ShapeAttribute TiltData = new ShapeAttribute("TiltData", typeof(JOB_TILT_DATA));
 		public static readonly ShapeAttribute InsData = new ShapeAttribute("InsData", typeof(JOB_INS_DATA));
-		public static readonly ShapeAttribute GpsRawDopData = new ShapeAttribute("GpsRawDopData", typeof(JOB_GPS_RAW_DOP_DATA));
 		public static readonly ShapeAttribute GPSTime = new ShapeAttribute("GPSTime", typeof(JOB_GPS_TIME_DATA));
 		public static readonly ShapeAttribute ReceiverInfo = new ShapeAttribute("ReceiverInfo", typeof(JOB_RECEIVER_INFO));
 		public static readonly ShapeAttribute BenchMyRoverOffset = new ShapeAttribute("BenchMyRoverOffset", typeof(JOB_BENCHMYROVER_OFFSET));
@@ -30,43 +28,6 @@ namespace Brimeto.SCS900.Framework.Data
 		public static readonly ShapeAttribute InspectionResultGroup = new ShapeAttribute("InspectionResultGroup", typeof(JOB_INSPECTION_RESULT_GROUP));
 		public static readonly ShapeAttribute CustomFields = new ShapeAttribute("CustomFields", typeof(string[]));
 		public static readonly ShapeAttribute Curve = new ShapeAttribute("Curve", typeof(bool));
-	}
-
-	/// <summary>
-	/// What a point record is. The k-names are the kinds of record of the job file; a measured point
-	/// is saved as one of the point types (NORMAL, MAP, GRID_ON, GRID_OFF, INSPECTION), a normal one
-	/// being the job file's plain point record.
-	/// </summary>
-	public enum jobPointRecType
-	{
-		kPointRecordType, kStakePointRecordType, kCheckPointRecordType, kBackSightPointRecordType, kForeSightPointRecordType,
-		kCogoReportPointRecordType, kNoteRecord, kInspectionPointRecordType, kStripPointRecordType, jrtPointDesign,
-		MAP, GRID_ON, GRID_OFF,
-		NORMAL = kPointRecordType, INSPECTION = kInspectionPointRecordType, PointRecordCheck = kCheckPointRecordType
-	}
-
-	/// <summary>A point record's type, subtype and the precision it was measured with.</summary>
-	public class JOB_POINT_RECORD_TYPE
-	{
-		public jobPointRecType ePointRecType;
-		public jobPointSubType ePointRecSubType;
-		public jobPrecisionType ePrecisionType;
-
-		public JOB_POINT_RECORD_TYPE()
-		{
-		}
-
-		public JOB_POINT_RECORD_TYPE(jobPointRecType type, jobPointSubType subType, jobPrecisionType precision)
-		{
-			ePointRecType = type;
-			ePointRecSubType = subType;
-			ePrecisionType = precision;
-		}
-
-		public override string ToString()
-		{
-			return ePointRecType + " " + ePointRecSubType + " " + ePrecisionType;
-		}
 	}
 
 	/// <summary>A time as its parts, in local time.</summary>
@@ -135,12 +96,6 @@ namespace Brimeto.SCS900.Framework.Data
 	{
 		public int ImuStatus, GpsSignalQualityIndicator;
 		public bool IsDynamicMode;
-	}
-
-	public struct JOB_GPS_RAW_DOP_DATA
-	{
-		public double dHdop, dVdop, dPdop;
-		public bool bUsedDOPs;
 	}
 
 	public struct JOB_GPS_TIME_DATA

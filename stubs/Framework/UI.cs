@@ -35,15 +35,26 @@ namespace Brimeto.SCS900.UI
 
 	public enum UIBitmapButton
 	{
-		IconHelp, MeasureHeight, PreviewPicture, Settings
+		IconHelp, MeasureHeight, PreviewPicture, Settings, Disclosure, GCU_NODE_RENAME, DevelopedItem, PlusSign, MinusSign
+	}
+
+	public enum UIFontType
+	{
+		SmallTitle
 	}
 
 	public interface IGCUIControl
 	{
 		Size Size { get; set; }
 
+		/// <summary>A hidden control is not shown (nor are its buttons).</summary>
+		bool Visible { get; set; }
+
 		/// <summary>Runs the method once the panel is shown.</summary>
 		void BeginInvoke(Delegate method);
+
+		/// <summary>False: the control is left out of the panel as shown.</summary>
+		bool VisibleInLayout { get; set; }
 	}
 
 	public interface IGCForm : IGCUIControl
@@ -55,7 +66,9 @@ namespace Brimeto.SCS900.UI
 	public interface IGCExpandablePanel
 	{
 		void AddControl(IGCUIControl control);
+		void RemoveControl(IGCUIControl control);
 		event System.Windows.Forms.KeyEventHandler KeyUp;
+		bool ShouldHideTitle { get; set; }
 	}
 
 	public interface IGCLabeledControl : IGCUIControl
@@ -72,6 +85,7 @@ namespace Brimeto.SCS900.UI
 		bool HasBorder { get; set; }
 		Color TextColor { get; set; }
 		Color BackColor { get; set; }
+		UIFontType TextFontType { get; set; }
 	}
 
 	public interface IGCEditableTextControl : IGCLabeledControl
@@ -81,6 +95,10 @@ namespace Brimeto.SCS900.UI
 		bool Enabled { get; set; }
 		void RefreshDisplay();
 		void AddBitmapButton(IGCBitmapButtonControl button);
+		void Focus();
+
+		/// <summary>The value shows as stars.</summary>
+		bool UsePasswordMask { get; set; }
 	}
 
 	public interface IGCClickableTextControl : IGCLabeledControl
@@ -92,6 +110,10 @@ namespace Brimeto.SCS900.UI
 	public interface IGCBitmapButtonControl : IGCUIControl
 	{
 		event EventHandler Click;
+
+		/// <summary>What the button's owner keeps with it.</summary>
+		object ApplicationData { get; set; }
+		bool HasBorder { get; set; }
 	}
 
 	public interface IGCComboBoxControl : IGCLabeledControl
@@ -99,12 +121,19 @@ namespace Brimeto.SCS900.UI
 		UIControlWidthType WidthType { get; set; }
 		bool AutoPopupInTask { get; set; }
 		int AddItem(INLFormattableSmartString item);
+		int AddItem(INLFormattableSmartString item, bool favorite, bool link);
+		int AddItem(INLFormattableSmartString item, bool favorite, bool link, bool separator);
+		bool FavoriteEnabled { get; set; }
+		bool LinkEnabled { get; set; }
 		INLFormattableSmartString SelectedItem { get; set; }
 		int SelectedIndex { get; set; }
 
 		/// <summary>The controls shown below the combo while the item at the index is selected.</summary>
 		void AttachControls(int index, params IGCUIControl[] controls);
 		void AddBitmapButton(IGCBitmapButtonControl button);
+
+		/// <summary>Raised when the user picks an item.</summary>
+		event EventHandler OnSelectedItemChanged;
 	}
 
 	public interface IGCCheckBoxGroupControl : IGCUIControl
@@ -113,12 +142,21 @@ namespace Brimeto.SCS900.UI
 		void SetChecked(int index, bool isChecked);
 		bool IsChecked(int index);
 		void AttachControls(int index, IGCUIControl[] controls);
+
+		/// <summary>Raised with the box's index when the user toggles it.</summary>
+		event Action<int> ItemClick;
 	}
 
 	public interface IGCCompoundControl : IGCUIControl
 	{
 		void AddLeftControl(IGCUIControl control);
 		void AddRightControl(IGCUIControl control);
+		void AddBottomControl(IGCUIControl control);
+		void RemoveAllControls();
+		bool ShouldShowDivider { get; set; }
+
+		/// <summary>The console shows the controls again whenever they change.</summary>
+		void ForceRefresh();
 	}
 
 	public interface IGCBitmapControl : IGCUIControl
@@ -173,10 +211,13 @@ namespace Brimeto.SCS900.UI
 		IGCStaticTextControl CreateStaticTextControl();
 		IGCEditableTextControl CreateEditableTextControl();
 		IGCEditableTextControl CreateEditableTextControl(bool numeric);
+		IGCEditableTextControl CreateEditableTextControl(bool numeric, bool keyboard);
 		IGCEditableTextControl CreatePointNameEditControl();
 		IGCEditableTextControl CreatePointCodeEditControl();
+		void ShowErrorMessage(NLSmartString text);
 		IGCClickableTextControl CreateClickableTextControl();
 		IGCBitmapButtonControl CreateBitmapButtonControl(UIBitmapButton bitmap, bool toggle);
+		IGCBitmapButtonControl CreateBitmapButtonControl(UIBitmapButton bitmap);
 		IGCComboBoxControl CreateComboBoxControl();
 		IGCCheckBoxGroupControl CreateCheckBoxGroupControl();
 		IGCCompoundControl CreateCompoundControl();
@@ -187,11 +228,11 @@ namespace Brimeto.SCS900.UI
 		IGCListBoxControl CreateListBoxControl();
 		IGCRadioButtonGroupControl CreateRadioButtonGroupControl();
 		IGCDataGrid CreateDataGrid();
+		IGCSelectFileControl CreateSelectFileControl();
 		MessageBoxResultType ShowMessageBox(NLSmartString text, MessageBoxType type);
 		Brimeto.SCS900.Framework.Application.IApplication Application { get; }
 		IGCSimpleChoiceDialog CreateSimpleChoiceDialog();
 		IGCSimpleChoiceDialog CreateSimpleChoiceDialog(bool showCloseButton);
-		void ShowErrorMessage(NLSmartString text);
 		void ShowInfoMessage(NLSmartString text);
 	}
 
@@ -218,13 +259,21 @@ namespace Brimeto.SCS900.UI
 		public NLSmartString LabelText { get; set; }
 		public UIControlWidthType ValueWidthType { get; set; }
 		public Size Size { get; set; }
+		public bool Visible { get; set; } = true;
+		public object ApplicationData { get; set; }
 		public virtual string Value { get { return string.Empty; } }
 		public virtual IEnumerable<string> Lines { get { return Enumerable.Empty<string>(); } }
+		public bool VisibleInLayout { get; set; } = true;
 
-		/// <summary>This control and the ones shown with it (its buttons), in the panel's order.</summary>
+		/// <summary>This control and the ones shown with it (its buttons), in the panel's order; none when it is hidden.</summary>
 		public virtual IEnumerable<ConsoleControl> Shown
 		{
-			get { return new[] { this }.Concat(m_Buttons); }
+			get { return Visible ? new[] { this }.Concat(m_Buttons.Where(b => b.Visible)) : Enumerable.Empty<ConsoleControl>(); }
+		}
+
+		/// <summary>The console has no focus to move.</summary>
+		public void Focus()
+		{
 		}
 
 		public void AddBitmapButton(IGCBitmapButtonControl button)
@@ -281,14 +330,16 @@ namespace Brimeto.SCS900.UI
 		public bool HasBorder { get; set; }
 		public Color TextColor { get; set; }
 		public Color BackColor { get; set; }
+		public UIFontType TextFontType { get; set; }
 		public override string Value { get { return Convert.ToString(StaticText ?? StaticTextLabel); } }
 	}
 
 	public class ConsoleEditableText : ConsoleControl, IGCEditableTextControl
 	{
 		public override string Kind { get { return "edit"; } }
-		public NLSmartString ValueText { get; set; }
-		public override string Value { get { return Convert.ToString(ValueText); } }
+		public NLSmartString ValueText { get; set; } = NLSmartString.Empty;
+		public bool UsePasswordMask { get; set; }
+		public override string Value { get { return UsePasswordMask ? new string('*', Convert.ToString(ValueText).Length) : Convert.ToString(ValueText); } }
 
 		/// <summary>The most characters the field takes (0: no limit); a longer text is cut.</summary>
 		public int MaxLength { get; set; }
@@ -341,6 +392,7 @@ namespace Brimeto.SCS900.UI
 
 		public override string Kind { get { return "button"; } }
 		public override string Value { get { return m_Bitmap.ToString(); } }
+		public bool HasBorder { get; set; }
 		private EventHandler m_Click;
 
 		event EventHandler IGCBitmapButtonControl.Click
@@ -368,6 +420,7 @@ namespace Brimeto.SCS900.UI
 		public int SelectedIndex { get; set; } = -1;
 		public override string Value { get { return SelectedItem == null ? string.Empty : Show(SelectedItem); } }
 		public override IEnumerable<string> Lines { get { return Choices(m_Items); } }
+		public event EventHandler OnSelectedItemChanged;
 
 		public INLFormattableSmartString SelectedItem
 		{
@@ -387,11 +440,27 @@ namespace Brimeto.SCS900.UI
 			}
 		}
 
+		/// <summary>The first item added is selected.</summary>
 		public int AddItem(INLFormattableSmartString item)
 		{
 			m_Items.Add(item);
+			if (SelectedIndex < 0)
+				SelectedIndex = 0;
 			return m_Items.Count - 1;
 		}
+
+		public int AddItem(INLFormattableSmartString item, bool favorite, bool link)
+		{
+			return AddItem(item);
+		}
+
+		public int AddItem(INLFormattableSmartString item, bool favorite, bool link, bool separator)
+		{
+			return AddItem(item);
+		}
+
+		public bool FavoriteEnabled { get; set; }
+		public bool LinkEnabled { get; set; }
 
 		public void AttachControls(int index, params IGCUIControl[] controls)
 		{
@@ -404,6 +473,8 @@ namespace Brimeto.SCS900.UI
 			if (index < 0)
 				return false;
 			SelectedIndex = index;
+			if (OnSelectedItemChanged != null)
+				OnSelectedItemChanged(this, EventArgs.Empty);
 			return true;
 		}
 	}
@@ -461,20 +532,44 @@ namespace Brimeto.SCS900.UI
 			if (index < 0)
 				return false;
 			m_Checked[index] = !m_Checked[index];
+			if (ItemClick != null)
+				ItemClick(index);
 			return true;
 		}
+
+		public event Action<int> ItemClick;
 	}
 
-	/// <summary>Controls shown side by side; the console shows them one under the other.</summary>
-	public class ConsoleCompound : ConsoleControl, IGCCompoundControl
+	/// <summary>Controls shown side by side (or below); the console shows them one under the other.</summary>
+	public class ConsoleCompound : ConsoleControl, IGCCompoundControl, IDisposable
 	{
 		private readonly List<ConsoleControl> m_Controls = new List<ConsoleControl>();
 
 		public override string Kind { get { return "compound"; } }
+		public bool ShouldShowDivider { get; set; }
 
 		public override IEnumerable<ConsoleControl> Shown
 		{
-			get { return m_Controls.SelectMany(c => c.Shown); }
+			get { return Visible ? m_Controls.SelectMany(c => c.Shown) : Enumerable.Empty<ConsoleControl>(); }
+		}
+
+		public void AddBottomControl(IGCUIControl control)
+		{
+			m_Controls.Add((ConsoleControl)control);
+		}
+
+		public void RemoveAllControls()
+		{
+			m_Controls.Clear();
+		}
+
+		public void ForceRefresh()
+		{
+		}
+
+		public void Dispose()
+		{
+			m_Controls.Clear();
 		}
 
 		public void AddLeftControl(IGCUIControl control)
@@ -720,11 +815,12 @@ namespace Brimeto.SCS900.UI
 
 		/// <summary>The console has no keys to raise it.</summary>
 		public event System.Windows.Forms.KeyEventHandler KeyUp;
+		public bool ShouldHideTitle { get; set; }
 
-		/// <summary>The controls as shown now, with the buttons and the attached controls of the selected choices.</summary>
+		/// <summary>The controls as shown now (those visible in the layout), with the buttons and the attached controls of the selected choices.</summary>
 		public List<ConsoleControl> Shown
 		{
-			get { return Controls.SelectMany(c => c.Shown).ToList(); }
+			get { return Controls.Where(c => c.VisibleInLayout).SelectMany(c => c.Shown).ToList(); }
 		}
 
 		public void AddControl(IGCUIControl control)
@@ -734,6 +830,11 @@ namespace Brimeto.SCS900.UI
 
 		/// <summary>A map panel's answer to "tap e n" (false) or "hold e n" (true), in site units: false when the panel is to end; null for other panels.</summary>
 		public Func<bool, NLLocation, bool> MapInput;
+
+		public void RemoveControl(IGCUIControl control)
+		{
+			Controls.Remove((ConsoleControl)control);
+		}
 	}
 
 	/// <summary>
@@ -745,6 +846,7 @@ namespace Brimeto.SCS900.UI
 		private readonly TextWriter m_Out;
 		private readonly string m_RemovableFolder;
 		private readonly ConsoleForm m_Form = new ConsoleForm();
+		private bool m_SendOK;
 
 		public ConsoleUIFactory(TextReader input, TextWriter output, string removableFolder)
 		{
@@ -770,10 +872,17 @@ namespace Brimeto.SCS900.UI
 		public IGCStaticTextControl CreateStaticTextControl() { return new ConsoleStaticText(); }
 		public IGCEditableTextControl CreateEditableTextControl() { return new ConsoleEditableText(); }
 		public IGCEditableTextControl CreateEditableTextControl(bool numeric) { return new ConsoleEditableText(); }
+		public IGCEditableTextControl CreateEditableTextControl(bool numeric, bool keyboard) { return new ConsoleEditableText(); }
+
+		public void ShowErrorMessage(NLSmartString text)
+		{
+			ShowMessageBox(text, MessageBoxType.Error);
+		}
 		public IGCEditableTextControl CreatePointNameEditControl() { return new ConsoleEditableText(); }
 		public IGCEditableTextControl CreatePointCodeEditControl() { return new ConsoleEditableText(); }
 		public IGCClickableTextControl CreateClickableTextControl() { return new ConsoleClickableText(); }
 		public IGCBitmapButtonControl CreateBitmapButtonControl(UIBitmapButton bitmap, bool toggle) { return new ConsoleBitmapButton(bitmap); }
+		public IGCBitmapButtonControl CreateBitmapButtonControl(UIBitmapButton bitmap) { return new ConsoleBitmapButton(bitmap); }
 		public IGCComboBoxControl CreateComboBoxControl() { return new ConsoleComboBox(); }
 		public IGCCheckBoxGroupControl CreateCheckBoxGroupControl() { return new ConsoleCheckBoxGroup(); }
 		public IGCCompoundControl CreateCompoundControl() { return new ConsoleCompound(); }
@@ -786,11 +895,17 @@ namespace Brimeto.SCS900.UI
 		public IGCDataGrid CreateDataGrid() { return new ConsoleDataGrid(); }
 		public IGCSimpleChoiceDialog CreateSimpleChoiceDialog() { return new ConsoleChoiceDialog(this); }
 		public IGCSimpleChoiceDialog CreateSimpleChoiceDialog(bool showCloseButton) { return new ConsoleChoiceDialog(this); }
-		public void ShowErrorMessage(NLSmartString text) { ShowMessageBox(text, MessageBoxType.Error); }
 		public void ShowInfoMessage(NLSmartString text) { ShowMessageBox(text, MessageBoxType.Information); }
 
 		/// <summary>The host application the workflows run in.</summary>
 		public Brimeto.SCS900.Framework.Application.IApplication Application { get; set; }
+		public IGCSelectFileControl CreateSelectFileControl() { return new ConsoleSelectFile(); }
+
+		/// <summary>The shown panel is accepted once the typed line has been taken.</summary>
+		public void SendOK()
+		{
+			m_SendOK = true;
+		}
 
 		/// <summary>Prints the message and its buttons and reads the answer; the end of input cancels.</summary>
 		public MessageBoxResultType ShowMessageBox(NLSmartString text, MessageBoxType type)
@@ -910,7 +1025,13 @@ namespace Brimeto.SCS900.UI
 					continue;
 				}
 				ConsoleControl control = shown[number - 1];
+				m_SendOK = false;
 				bool taken = space < 0 ? control.Click() : control.Set(line.Substring(space + 1).Trim());
+				if (taken && m_SendOK)
+				{
+					m_SendOK = false;
+					return PanelAnswer.Next;
+				}
 				if (!taken)
 					WriteLine("?");
 				else if (panel.Shown.SequenceEqual(shown))
@@ -1015,6 +1136,61 @@ namespace Brimeto.SCS900.UI
 				Choice = chosen.Item;
 				return System.Windows.Forms.DialogResult.OK;
 			}
+		}
+	}
+
+	public delegate void SelectFileBrowse(IGCSelectFileControl control);
+
+	/// <summary>A file's path, typed or browsed for; the filters are the file kinds offered.</summary>
+	public interface IGCSelectFileControl : IGCLabeledControl
+	{
+		string SelectedFilePath { get; set; }
+		bool VerifyExisting { get; set; }
+		bool PromptOverwriting { get; set; }
+		List<NLSmartString> FilterDescriptions { get; }
+		List<string> FilterExtensions { get; }
+		event SelectFileBrowse BrowseHandler;
+		void AddFilter(NLSmartString description, string extension);
+		void ClearFilters();
+	}
+
+	/// <summary>
+	/// A file's path: "n path" types it, "n" browses (the control's browse handler, which reads a typed path).
+	/// </summary>
+	public class ConsoleSelectFile : ConsoleControl, IGCSelectFileControl
+	{
+		public override string Kind { get { return "file"; } }
+		public string SelectedFilePath { get; set; }
+		public bool VerifyExisting { get; set; }
+		public bool PromptOverwriting { get; set; }
+		public List<NLSmartString> FilterDescriptions { get; } = new List<NLSmartString>();
+		public List<string> FilterExtensions { get; } = new List<string>();
+		public event SelectFileBrowse BrowseHandler;
+		public override string Value { get { return SelectedFilePath ?? string.Empty; } }
+
+		public void AddFilter(NLSmartString description, string extension)
+		{
+			FilterDescriptions.Add(description);
+			FilterExtensions.Add(extension);
+		}
+
+		public void ClearFilters()
+		{
+			FilterDescriptions.Clear();
+			FilterExtensions.Clear();
+		}
+
+		public override bool Set(string text)
+		{
+			SelectedFilePath = text;
+			return true;
+		}
+
+		public override bool Click()
+		{
+			if (BrowseHandler != null)
+				BrowseHandler(this);
+			return true;
 		}
 	}
 }

@@ -99,6 +99,9 @@ namespace Brimeto.SCS900.Framework.Workflow
 		private readonly string m_Name;
 		private readonly string m_Default;
 
+		/// <summary>The value of a param that holds it itself (IntParam); null: the host keeps it.</summary>
+		private string m_Held;
+
 		public Param(string name, object defaultValue, IDoubleFormatter formatter = null)
 		{
 			m_Name = name;
@@ -115,7 +118,7 @@ namespace Brimeto.SCS900.Framework.Workflow
 
 		public string StringValue
 		{
-			get { return HostSettings.Get(m_Name, m_Default); }
+			get { return m_Held ?? HostSettings.Get(m_Name, m_Default); }
 		}
 
 		/// <summary>True when the setting holds a value.</summary>
@@ -185,6 +188,11 @@ namespace Brimeto.SCS900.Framework.Workflow
 
 		private void Keep(string text)
 		{
+			if (m_Held != null)
+			{
+				m_Held = text;
+				return;
+			}
 			if (s_Changes.Count > 0 && !s_Changes.Peek().ContainsKey(this))
 				s_Changes.Peek()[this] = Value.ToString();
 			HostSettings.Set(m_Name, text);
@@ -208,6 +216,47 @@ namespace Brimeto.SCS900.Framework.Workflow
 		public void SetBoolValue(bool value)
 		{
 			SetIntValue(value ? 1 : 0);
+		}
+
+		/// <summary>The name the setting is kept under.</summary>
+		public string Name
+		{
+			get { return m_Name; }
+		}
+
+		/// <summary>The settings the param belongs to; null: the host's.</summary>
+		public ArgSettings Settings { get; protected set; }
+
+		/// <summary>From now on the param holds its value itself (its default until set), not the host.</summary>
+		protected void HoldValue()
+		{
+			m_Held = m_Default;
+		}
+	}
+
+	/// <summary>Settings that params belong to (the host's, kept in host.settings, are null).</summary>
+	public class ArgSettings
+	{
+	}
+
+	/// <summary>
+	/// An integer setting of the settings given, holding its value itself: a copy to be saved
+	/// elsewhere (such as into a site's settings by SiteSettings.SaveSiteSettings).
+	/// </summary>
+	public class IntParam : Param
+	{
+		public IntParam(string name, ArgSettings settings, int value) : base(name, value)
+		{
+			Settings = settings;
+			HoldValue();
+		}
+	}
+
+	/// <summary>A setting that is a flag.</summary>
+	public class BoolParam : Param
+	{
+		public BoolParam(string name, bool defaultValue) : base(name, defaultValue)
+		{
 		}
 	}
 
@@ -443,7 +492,7 @@ namespace Brimeto.SCS900.Framework.Workflow
 			get { return null; }
 		}
 
-		/// <summary>Runs when the workflow that showed the panel ends.</summary>
+		/// <summary>Runs when the panel goes: its workflow ends, or a link leads back to the task (which makes it anew).</summary>
 		protected virtual void OnDestroyPanel()
 		{
 		}
@@ -484,10 +533,9 @@ namespace Brimeto.SCS900.Framework.Workflow
 			return ShowMessageBox(text, MessageBoxType.YesNo);
 		}
 
-		/// <summary>Runs the command to its end.</summary>
-		protected void RunCommandUntilFinish(WorkflowCommand command)
+		protected void ShowInfoMessage(NLSmartString text)
 		{
-			command.Run();
+			ShowMessageBox(text, MessageBoxType.Information);
 		}
 
 		protected object GetData(string key)
@@ -535,6 +583,43 @@ namespace Brimeto.SCS900.Framework.Workflow
 		protected void RefreshPanelDisplay()
 		{
 			WorkflowManager.Instance.UIFactory.ShowControls(m_Panel);
+		}
+
+		/// <summary>The console shows the controls again whenever they change.</summary>
+		protected void RefreshPanelDisplay(bool layout)
+		{
+		}
+
+		/// <summary>The panel's title is the task's name (as it always is here).</summary>
+		protected void UseTaskNameOnly(bool taskNameOnly)
+		{
+		}
+
+		/// <summary>The console has no on-screen keyboard to show.</summary>
+		protected bool ForceKeyboardDisplay { get; set; }
+
+		/// <summary>Accepts the panel, as its OK button would, once the typed line has been taken.</summary>
+		protected void SendOKEvent()
+		{
+			WorkflowManager.Instance.UIFactory.SendOK();
+		}
+
+		protected IGCUIFactory GetUIFactory()
+		{
+			return WorkflowManager.Instance.UIFactory;
+		}
+
+		/// <summary>Runs the command to its end; its IsSuccess tells how it went.</summary>
+		protected void RunCommandUntilFinish(WorkflowCommand command)
+		{
+			command.Run();
+		}
+
+		/// <summary>The panel is made anew the next time the task is shown.</summary>
+		internal void RecreatePanel()
+		{
+			DestroyPanel();
+			m_Panel = null;
 		}
 
 		/// <summary>Shows the task's panel (made on its first showing) and returns what the user did.</summary>
@@ -666,15 +751,24 @@ namespace Brimeto.SCS900.Framework.Workflow
 			return true;
 		}
 
+		/// <summary>Runs before the first panel is shown; false cancels the workflow.</summary>
+		protected virtual bool OnInit()
+		{
+			return true;
+		}
+
+		/// <summary>Any task may be opened from any other (the console moves by links and "back").</summary>
+		protected bool ShouldAllTasksOpenable { get; set; }
+
 		protected virtual bool OnWorkflowCancel()
 		{
 			return true;
 		}
 
-		/// <summary>The first linked task whose condition holds, or null.</summary>
+		/// <summary>The first linked task whose condition holds, or null; from the final task only a link with a condition is followed.</summary>
 		private WorkflowPanelTask NextTask(WorkflowPanelTask task)
 		{
-			TaskLink link = m_Links.FirstOrDefault(l => l.From == task && (l.Condition == null || l.Condition()));
+			TaskLink link = m_Links.FirstOrDefault(l => l.From == task && (l.Condition == null ? task != m_FinalTask : l.Condition()));
 			return link == null ? null : link.To;
 		}
 
@@ -700,6 +794,11 @@ namespace Brimeto.SCS900.Framework.Workflow
 		private bool Run()
 		{
 			ConsoleUIFactory ui = WorkflowManager.Instance.UIFactory;
+			if (!OnInit())
+			{
+				OnWorkflowCancel();
+				return false;
+			}
 			WorkflowCommand initialCommand = OnCreateInitialCommand(m_InitialTask);
 			if (initialCommand != null && !initialCommand.Run())
 			{
@@ -742,13 +841,16 @@ namespace Brimeto.SCS900.Framework.Workflow
 					}
 					continue;
 				}
-				WorkflowPanelTask next = task == m_FinalTask || m_Tabs != null ? null : NextTask(task);
+				WorkflowPanelTask next = m_Tabs != null ? null : NextTask(task);
 				if (next == null)
 				{
 					if (OnWorkflowAccept())
 						return true;
 					continue;
 				}
+				// a task reached again by a link is shown on a new panel
+				if (m_Shown.Contains(next))
+					next.RecreatePanel();
 				shown.Push(task);
 				task = next;
 			}
@@ -784,10 +886,33 @@ namespace Brimeto.SCS900.Framework.Workflow
 			get { return false; }
 		}
 
-		/// <summary>True when the wait message offers no cancel button.</summary>
+		/// <summary>The console shows no cancel button.</summary>
 		public virtual bool HideCancelButton
 		{
 			get { return false; }
+		}
+
+		/// <summary>True when the command ran and succeeded.</summary>
+		public bool IsSuccess { get; private set; }
+
+		protected MessageBoxResultType ShowMessageBox(NLSmartString text, MessageBoxType type)
+		{
+			return WorkflowManager.Instance.UIFactory.ShowMessageBox(text, type);
+		}
+
+		protected void ShowErrorMessage(NLSmartString text)
+		{
+			ShowMessageBox(text, MessageBoxType.Error);
+		}
+
+		protected void ShowInfoMessage(NLSmartString text)
+		{
+			ShowMessageBox(text, MessageBoxType.Information);
+		}
+
+		/// <summary>The console shows no progress bar.</summary>
+		protected void ShowProgressBar(bool show)
+		{
 		}
 
 		protected virtual bool OnStart()
@@ -822,13 +947,11 @@ namespace Brimeto.SCS900.Framework.Workflow
 		public bool Run()
 		{
 			if (!OnStart())
-				return IsSuccess = false;
+				return false;
 			bool executed = Execute();
-			return IsSuccess = OnFinish() && executed;
+			IsSuccess = executed;
+			return OnFinish() && executed;
 		}
-
-		/// <summary>True when the command's last run succeeded.</summary>
-		public bool IsSuccess { get; private set; }
 
 		/// <summary>True when the user cancelled the command's last run: the console's wait message offers no cancel.</summary>
 		public bool IsCancelled

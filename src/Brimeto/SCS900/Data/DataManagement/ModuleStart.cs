@@ -3,6 +3,7 @@ using System.IO;
 using Brimeto.SCS900.FeatureSet;
 using Brimeto.SCS900.Data.DataManagement.Workflows;
 using Brimeto.SCS900.Framework.Application;
+using Brimeto.SCS900.Framework.Data;
 using Brimeto.SCS900.Framework.Settings;
 using Brimeto.SCS900.Framework.Workflow;
 using Brimeto.SCS900.Framework.WorkflowArgs;
@@ -65,6 +66,11 @@ namespace Brimeto.SCS900.Data.DataManagement
 			foreach (Type select in new[] { typeof(SelectObjectFromDBWorkflow), typeof(SelectPointFromDBWorkflow), typeof(SelectLineFromDBWorkflow),
 				typeof(SelectRoadFromDBWorkflow), typeof(SelectPointLineFromDBWorkflow), typeof(SelectLineRoadFromDBWorkflow) })
 				manager.Register(select, () => new SelectObjectsWorkflowArgs());
+			manager.Register(typeof(ImportPointsWorkflow), () => new ImportPointsWorkflowArgs());
+			manager.Register(typeof(SelectStyleGuideWorkflow), () => new BaseWorkflowArgs(), WORKFLOW_TYPE.STYLEGUIDELIST_CLICK);
+			manager.Register(typeof(SelectFileWorkflow), () => new BaseWorkflowArgs(), WORKFLOW_TYPE.WF_SELECT_FILE);
+			manager.Register(typeof(Verity.VerityWorkflow), () => new VerityArgs());
+			manager.Register(typeof(Verity.VeritySettingsWorkflow), () => new VerityArgs(), WORKFLOW_TYPE.WT_VERITY, WORKFLOW_TYPE.Login);
 			manager.Register(typeof(AddPointToDBWorkflow), () => new SaveObjectWorkflowArgs(), WORKFLOW_TYPE.WORKFLOW_ADD_POINT);
 			manager.Register(typeof(MapSelectActiveLineWorkflow), () => new MapSelectActiveLineArgs(), WORKFLOW_TYPE.MAP_SELECT_ACTIVE_ALIGNMENT);
 
