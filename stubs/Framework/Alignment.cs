@@ -112,7 +112,7 @@ namespace Brimeto.SCS900.Framework.Data
 		}
 	}
 
-	/// <summary>A station along an alignment and its location.</summary>
+	/// <summary>A station along an alignment and its location (each one a key of its own in the tangent-point tables).</summary>
 	public class StationPoint
 	{
 		public StationPoint(NLLocation point, double station)
@@ -123,18 +123,6 @@ namespace Brimeto.SCS900.Framework.Data
 
 		public NLLocation Point { get; private set; }
 		public double Station { get; private set; }
-
-		/// <summary>Two station points are the same when their stations and their locations are.</summary>
-		public override bool Equals(object obj)
-		{
-			StationPoint other = obj as StationPoint;
-			return other != null && other.Station == Station && Equals(other.Point, Point);
-		}
-
-		public override int GetHashCode()
-		{
-			return Station.GetHashCode();
-		}
 	}
 
 	public enum AlignmentPointType

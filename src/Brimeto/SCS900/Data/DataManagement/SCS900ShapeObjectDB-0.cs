@@ -404,7 +404,7 @@ namespace Brimeto.SCS900.Data.DataManagement
                 n++;
 
             int digitCount = name.Length - digitStart;
-            numPart = n.ToString(StringXorCodec.ApplyXor("", 60223) + digitCount.ToString());
+            numPart = n.ToString(StringXorCodec.ApplyXor("", 60223));
 
             if ((numPart.Length > maxLength))
             {
