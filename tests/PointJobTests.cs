@@ -24,15 +24,17 @@ public class PointJobTests
 		Assert.True(GCDocumentManager.Instance.OpenTaskLogs(site, "S1", workOrder, "W1"));
 	}
 
-	/// <summary>A job line through the locations (east, north, elevation), saved as the line-saving code does.</summary>
+	/// <summary>A job line through measured points at the locations (east, north, elevation), saved as the line-saving code does.</summary>
 	internal static IGCPolyline SaveLine(string description, params NLLocation[] locations)
 	{
 		IGCPolyline line = Db.CreateJobPolyline();
-		IGCPoint previous = Db.CreateJobPoint(locations[0], description + "0");
-		for (int i = 1; i < locations.Length; i++)
+		IGCPoint previous = null;
+		for (int i = 0; i < locations.Length; i++)
 		{
 			IGCPoint point = Db.CreateJobPoint(locations[i], description + i);
-			line.AddSegment(Db.CreateLineSegment(line, previous, point, true));
+			Assert.True(Db.SetAttributeValue(point, PointAttributes.DataGroup, jobDataGroup.GPS));
+			if (previous != null)
+				line.AddSegment(Db.CreateLineSegment(line, previous, point, true));
 			previous = point;
 		}
 		Assert.True(Db.SetPolylineAttributeValue(line, PolylineAttributes.DataGroup, jobDataGroup.NonSurface));
