@@ -61,7 +61,7 @@ namespace Brimeto.SCS900.FeatureSet
 		public bool Execute()
 		{
 			IPointManager manager = (IPointManager)Args.GetData(WorkflowTypeEnums.PointManagerData);
-			IWorkflow edit = new EditPointDataWorkflow(new SaveObjectWorkflowArgs());
+			IWorkflow edit = WorkflowManager.Instance.CreateWorkflow(nameof(EditPointDataWorkflow));
 			edit.Args.SetData(SaveObjectWorkflowArgs.SelectedPointName, manager.GetCurrentPoint().pointRecord.Name);
 			return edit.Execute();
 		}

@@ -145,23 +145,12 @@ namespace Brimeto.SCS900.Framework.Data
 		InCorner, Outcorner
 	}
 
-	/// <summary>A corner of a slope along an alignment: its station, the directions either side and their bisector.</summary>
+	/// <summary>A corner of a slope along an alignment: its station, the directions either side and their bisector (which nothing here reads).</summary>
 	public class SlopeCorner
 	{
 		public SlopeCorner(StationPoint stationPoint, double azimuth1, double azimuth2, double bisectorAzimuth, SlopeCornerType cornerType)
 		{
-			StationPoint = stationPoint;
-			Azimuth1 = azimuth1;
-			Azimuth2 = azimuth2;
-			BisectorAzimuth = bisectorAzimuth;
-			CornerType = cornerType;
 		}
-
-		public StationPoint StationPoint { get; private set; }
-		public double Azimuth1 { get; private set; }
-		public double Azimuth2 { get; private set; }
-		public double BisectorAzimuth { get; private set; }
-		public SlopeCornerType CornerType { get; private set; }
 	}
 
 	public enum SegmentType
@@ -226,7 +215,7 @@ namespace Brimeto.SCS900.Framework.Data
 		}
 
 		/// <summary>The location the distance along from the start, its elevation between the ends' (missing unless both have one).</summary>
-		public NLLocation LocationAt(double along)
+		internal NLLocation LocationAt(double along)
 		{
 			double t = Length == 0 ? 0 : along / Length;
 			double z = V1.Is3d() && V2.Is3d() ? V1.z + t * (V2.z - V1.z) : NLConstants.MissingDoubleValue;

@@ -490,11 +490,6 @@ namespace Brimeto.SCS900.Framework.Data
 			ePointRecSubType = subType;
 			ePrecisionType = precision;
 		}
-
-		public override string ToString()
-		{
-			return ePointRecType + " " + ePointRecSubType + " " + ePrecisionType;
-		}
 	}
 
 	/// <summary>A point's cut (negative) or fill against the design.</summary>

@@ -80,23 +80,23 @@ namespace Brimeto.SCS900.Framework.Map
 		}
 
 		/// <summary>The alignment shown (its shape, tangent points and cross-section lines), by the factory that shows it.</summary>
-		public System.Collections.Generic.Dictionary<string, SCS900Polyline> AlignmentShapes { get; } = new System.Collections.Generic.Dictionary<string, SCS900Polyline>();
-		public System.Collections.Generic.Dictionary<string, System.Collections.Generic.Dictionary<StationPoint, AlignmentPointType>> AlignmentTangentPoints { get; } = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.Dictionary<StationPoint, AlignmentPointType>>();
-		public System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<SCS900Polyline>> AlignmentCrossSectionLines { get; } = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<SCS900Polyline>>();
+		private readonly System.Collections.Generic.Dictionary<string, SCS900Polyline> m_AlignmentShapes = new System.Collections.Generic.Dictionary<string, SCS900Polyline>();
+		private readonly System.Collections.Generic.Dictionary<string, System.Collections.Generic.Dictionary<StationPoint, AlignmentPointType>> m_AlignmentTangentPoints = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.Dictionary<StationPoint, AlignmentPointType>>();
+		private readonly System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<SCS900Polyline>> m_AlignmentCrossSectionLines = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<SCS900Polyline>>();
 
 		public void SetAlignmentShape(string factoryId, SCS900Polyline shape)
 		{
-			AlignmentShapes[factoryId] = shape;
+			m_AlignmentShapes[factoryId] = shape;
 		}
 
 		public void SetAlignmentTangentPoints(string factoryId, System.Collections.Generic.Dictionary<StationPoint, AlignmentPointType> tangentPoints)
 		{
-			AlignmentTangentPoints[factoryId] = tangentPoints;
+			m_AlignmentTangentPoints[factoryId] = tangentPoints;
 		}
 
 		public void SetAlignmentCrossSectionLines(string factoryId, System.Collections.Generic.List<SCS900Polyline> crossSectionLines)
 		{
-			AlignmentCrossSectionLines[factoryId] = crossSectionLines;
+			m_AlignmentCrossSectionLines[factoryId] = crossSectionLines;
 		}
 
 		public IGCMapBatchedUpdateDrawing CreateJobUpdator()

@@ -73,6 +73,7 @@ namespace Brimeto.SCS900.Data.DataManagement
 			manager.Register(typeof(Verity.VeritySettingsWorkflow), () => new VerityArgs(), WORKFLOW_TYPE.WT_VERITY, WORKFLOW_TYPE.Login);
 			manager.Register(typeof(AddPointToDBWorkflow), () => new SaveObjectWorkflowArgs(), WORKFLOW_TYPE.WORKFLOW_ADD_POINT);
 			manager.Register(typeof(MapSelectActiveLineWorkflow), () => new MapSelectActiveLineArgs(), WORKFLOW_TYPE.MAP_SELECT_ACTIVE_ALIGNMENT);
+			manager.Register(typeof(EditPointDataWorkflow), () => new SaveObjectWorkflowArgs());
 
 			// The host's workflows that start the module's, or that the module starts (stand-ins).
 			manager.Register(typeof(MeasurePointWorkflow), () => new BaseWorkflowArgs());
