@@ -31,7 +31,7 @@ namespace Brimeto.SCS900.Data.DataManagement
     {
         private const double MISSING_VALUE = -9.99e+27;
 
-        private double m_zValue = MISSING_VALUE;
+        private double m_zValue;
         private double m_dDesignZ = MISSING_VALUE;
         private NLLocation pointLocation;
 
