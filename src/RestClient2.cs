@@ -172,7 +172,7 @@ internal class RestClient2 : IDisposable
           throw new TAMException(TAMErrorCodes.UserCancelled);
         }
         if (request.CookieReceived != null)
-          this.Cookies.AddFromHeader(request.CookieReceived);
+          this.Cookies.Load(request.CookieReceived);
         return response;
       }
       catch (Exception ex)

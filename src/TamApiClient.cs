@@ -109,10 +109,10 @@ internal class TamApiClient : RestClient2
         if (size.HasValue || imageType.HasValue)
         {
             if (size.HasValue)
-                fdata.AddParam("size", size.Value);
+                fdata.SetInt("size", size.Value);
             
             if (imageType.HasValue)
-                fdata.AddParam("imageType", imageType.Value);
+                fdata.SetInt("imageType", imageType.Value);
         }
 
         bool first = true;
@@ -126,7 +126,7 @@ internal class TamApiClient : RestClient2
             first = false;
         }
 
-        fdata.AddParam("id", thumbIds);
+        fdata.Set("id", thumbIds);
 
         NLWebResponse res = RequestWithParameters(HttpVerb.GET, VerbSelection.ForVerb(TAMVerbs.SyncThumbs).ToString(), fdata);
 
@@ -218,12 +218,12 @@ internal class TamApiClient : RestClient2
         {
             RequestParameters fdata = new RequestParameters();
 
-            fdata.AddParam("take", PageSize);
-            fdata.AddParam("skip", skipRows);
+            fdata.SetInt("take", PageSize);
+            fdata.SetInt("skip", skipRows);
 
             if (urlParamaters != null)
             {
-                fdata.AddParams(urlParamaters);
+                fdata.AddAll(urlParamaters);
             }
 
             if (this.LastSyncTime != null && this.LastSyncTime.HasValue)
@@ -233,7 +233,7 @@ internal class TamApiClient : RestClient2
                     string dtFormat = "yyyy-MM-ddTHH:mm:ss.fff'Z'";
                     string since = this.LastSyncTime.Value.ToString(dtFormat);
 
-                    fdata.AddParam("lastUpdated", since);
+                    fdata.Set("lastUpdated", since);
                 }
             }
 

@@ -134,3 +134,5 @@ namespace Brimeto.SCS900.Keyboard { }
 namespace Brimeto.SCS900.UI.General { }
 namespace Brimeto.SCS900.UI.PanelImplementations { }
 namespace Brimeto.SCS900.UI.Panels { }
+namespace RestSharp.Compact { }
+namespace Brimeto.SCS900.Framework.Services { }

@@ -27,16 +27,23 @@ internal sealed class Session
 		return Start(lines, prompt: true, setUp: setUp);
 	}
 
-	/// <summary>Starts the program with the lines as the answers to what it then shows.</summary>
+	/// <summary>Starts the program with the lines as the answers to what it then shows; the program ends after them.</summary>
 	public Session Start(string[] lines, bool prompt = false, Action setUp = null)
 	{
 		StringReader input = new StringReader(string.Join("\n", lines) + "\n");
 		SCS900ShapeObjectDB.Instance.RemoveAllDocuments();
 		ModuleStart.Start(DataFolder, null, input, m_Output);
-		if (setUp != null)
-			setUp();
-		if (prompt)
-			ModuleStart.Prompt(input, m_Output);
+		try
+		{
+			if (setUp != null)
+				setUp();
+			if (prompt)
+				ModuleStart.Prompt(input, m_Output);
+		}
+		finally
+		{
+			ModuleStart.Stop();
+		}
 		return this;
 	}
 

@@ -1,8 +1,10 @@
 // Stand-in for the host application (Brimeto.SCS900.Framework.Application): one display language,
 // no optional modules installed, and no licence: VerifyLicensedForModule always answers unlicensed.
+// Its services are registered by type; its loggers keep their lines in the data folder.
 using System;
 using System.Collections.Generic;
 using System.Text;
+using Brimeto.SCS900.Framework.Data;
 using Brimeto.SCS900.Testing.API;
 using Brimeto.SCS900.UI;
 
@@ -30,10 +32,6 @@ namespace Brimeto.SCS900.Framework.Application
 		public const string VCL = "VCL";
 	}
 
-	public interface IApplicationLogger
-	{
-	}
-
 	public interface IApplication
 	{
 		Version ProgramVersion { get; }
@@ -43,6 +41,12 @@ namespace Brimeto.SCS900.Framework.Application
 		bool GetOptionFlag(string name, bool defaultValue);
 		IApplicationLogger GetApplicationLogger(string name);
 		Brimeto.SCS900.UI.IGCUIFactory UIFactory { get; }
+		ServiceContainer ServiceContainer { get; }
+		string PlatformInternalName { get; }
+		string ApplicationFullname { get; }
+		string ControllerSerialNumber { get; }
+		bool Emulated { get; }
+		bool CheckForInternetConnection(object owner, bool showMessage);
 	}
 
 	/// <summary>The console program as the host application.</summary>
@@ -100,9 +104,63 @@ namespace Brimeto.SCS900.Framework.Application
 			return defaultValue;
 		}
 
+		/// <summary>A log of the name, kept in the data folder.</summary>
 		public IApplicationLogger GetApplicationLogger(string name)
 		{
-			return null;
+			return new Brimeto.SCS900.Framework.Logger.FileLogger(name);
+		}
+
+		/// <summary>The services the program offers, by type.</summary>
+		public ServiceContainer ServiceContainer { get; } = new ServiceContainer();
+
+		/// <summary>The platform the program runs on: the console.</summary>
+		public string PlatformInternalName
+		{
+			get { return "Console"; }
+		}
+
+		/// <summary>The module, on the console.</summary>
+		public string ApplicationFullname
+		{
+			get { return "DataManagement " + PlatformInternalName; }
+		}
+
+		/// <summary>The controller is the machine the console runs on: its name.</summary>
+		public string ControllerSerialNumber
+		{
+			get { return Environment.MachineName; }
+		}
+
+		/// <summary>The console stands in for a controller.</summary>
+		public bool Emulated
+		{
+			get { return true; }
+		}
+
+		/// <summary>The console has no network state of its own: it is taken as connected (a service that can't be reached fails on its request).</summary>
+		public bool CheckForInternetConnection(object owner, bool showMessage)
+		{
+			return true;
+		}
+	}
+
+	/// <summary>The services that the program and its modules offer, registered by type.</summary>
+	public class ServiceContainer
+	{
+		private readonly Dictionary<Type, object> m_Services = new Dictionary<Type, object>();
+
+		public void Register<T>(T service) where T : class
+		{
+			lock (m_Services)
+				m_Services[typeof(T)] = service;
+		}
+
+		/// <summary>The service registered for the type, or null.</summary>
+		public T Resolve<T>() where T : class
+		{
+			object service;
+			lock (m_Services)
+				return m_Services.TryGetValue(typeof(T), out service) ? (T)service : null;
 		}
 	}
 }
@@ -110,10 +168,43 @@ namespace Brimeto.SCS900.Framework.Application
 namespace Brimeto.SCS900.Framework.Logger
 {
 	using Brimeto.SCS900.Framework.Application;
+	using Brimeto.SCS900.Framework.Data;
+	using Brimeto.SCS900.Framework.Settings;
 
 	/// <summary>A logger that keeps nothing.</summary>
 	public class FakeLogger : IApplicationLogger
 	{
+		public bool IsLevelEnabled(LoggingLevels level)
+		{
+			return false;
+		}
+
+		public void Log(LoggingLevels level, string message)
+		{
+		}
+	}
+
+	/// <summary>A log that keeps every line, with its time and level, in "&lt;name&gt;.log" in the data folder.</summary>
+	public class FileLogger : IApplicationLogger
+	{
+		private static readonly object s_Lock = new object();
+		private readonly string m_File;
+
+		public FileLogger(string name)
+		{
+			m_File = System.IO.Path.Combine(HostSettings.DataFolder ?? System.IO.Path.GetTempPath(), name + ".log");
+		}
+
+		public bool IsLevelEnabled(LoggingLevels level)
+		{
+			return true;
+		}
+
+		public void Log(LoggingLevels level, string message)
+		{
+			lock (s_Lock)
+				System.IO.File.AppendAllText(m_File, string.Format("{0:yyyy-MM-dd HH:mm:ss.fff} {1} {2}{3}", DateTime.Now, level, message, Environment.NewLine));
+		}
 	}
 }
 

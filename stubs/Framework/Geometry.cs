@@ -22,7 +22,7 @@ namespace Brimeto.Notelib
 			return value == MissingDoubleValue;
 		}
 
-		public static bool AreAnyMissingValue(double[] values)
+		public static bool AreAnyMissingValue(params double[] values)
 		{
 			return Array.Exists(values, IsMissingValue);
 		}

@@ -1,5 +1,6 @@
 // Stand-in for the host's task-log and report types (Brimeto.SCS900.Framework.Data): the interfaces
-// that the module's task logger implements, the section flags, and report items.
+// that the module's task logger implements, the section flags, and report items; the application's
+// loggers.
 using System;
 using System.Collections.Generic;
 using Brimeto.Notelib;
@@ -70,5 +71,22 @@ namespace Brimeto.SCS900.Framework.Data
 
 	public interface IGCDocumentManager
 	{
+	}
+
+	/// <summary>How much a log line matters.</summary>
+	public enum LoggingLevels
+	{
+		Uncategorized,
+		Debug,
+		Info,
+		Warning,
+		Error
+	}
+
+	/// <summary>A log of the program's (the application's loggers, by name).</summary>
+	public interface IApplicationLogger
+	{
+		bool IsLevelEnabled(LoggingLevels level);
+		void Log(LoggingLevels level, string message);
 	}
 }

@@ -201,7 +201,7 @@ namespace Brimeto.Notelib
 		}
 	}
 
-	public static class NLHelpers
+	public static partial class NLHelpers
 	{
 		/// <summary>The folders in a folder; none when it does not exist.</summary>
 		public static string[] GetDirectories(string path)

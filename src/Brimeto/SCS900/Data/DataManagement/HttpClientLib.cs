@@ -83,7 +83,8 @@ namespace Brimeto.SCS900.Data.DataManagement
         SyncThumbs,
         Sections,
         VoyagerSettings,
-        Issues
+        Issues,
+        Logout
     }
 
     /// <summary>

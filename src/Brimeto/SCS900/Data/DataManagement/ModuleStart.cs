@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using Brimeto.SCS900.FeatureSet;
 using Brimeto.SCS900.Framework.Application;
@@ -35,12 +36,13 @@ namespace Brimeto.SCS900.Data.DataManagement
 
 			Start(dataFolder, removableFolder, Console.In, Console.Out);
 			Prompt(Console.In, Console.Out);
+			Stop();
 			return 0;
 		}
 
 		/// <summary>
-		/// Opens the host settings kept in the data folder, creates the console UI and registers the
-		/// module's workflows.
+		/// Opens the host settings kept in the data folder, creates the console UI, starts the device
+		/// heartbeat and registers the module's workflows.
 		/// </summary>
 		public static void Start(string dataFolder, string removableFolder, TextReader input, TextWriter output)
 		{
@@ -50,6 +52,7 @@ namespace Brimeto.SCS900.Data.DataManagement
 			WorkflowManager.Instance.Feature = new MapFeature();
 			GCDocumentManager.Instance.Initialize(new ConsoleApplication());
 			SCS900ShapeObjectDB.InitDataEngine();
+			StartEventServices(GCDocumentManager.Instance.Application);
 
 			WorkflowManager manager = WorkflowManager.Instance;
 			manager.Register(typeof(EnterRootDataFolderWorkflow), () => new BaseWorkflowArgs());
@@ -106,6 +109,38 @@ namespace Brimeto.SCS900.Data.DataManagement
 					output.WriteLine("Error: " + (e.InnerException ?? e).Message);
 				}
 			}
+		}
+
+		/// <summary>
+		/// Starts the device heartbeat as the host does: the event client, registered for the module
+		/// (IEventServicesClient), sends the device's configuration and position to the fleet service
+		/// (TccArgs) every minute (WaitAny counts milliseconds), or at once when they change.
+		/// </summary>
+		private static void StartEventServices(IApplication application)
+		{
+			IApplicationLogger logger = application.GetApplicationLogger("EventServices");
+			EventServicesClient events = new EventServicesClient();
+			events.Initialize(new TAMEventDataStore(logger), logger, TccArgs.GetDeviceId(application), application.ControllerSerialNumber,
+				string.Empty, application.PlatformInternalName, 60 * 1000);
+			application.ServiceContainer.Register<IEventServicesClient>(events);
+
+			string[] position = TccArgs.Position.StringValue.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+			double latitude, longitude, height;
+			if (position.Length == 3 && double.TryParse(position[0], NumberStyles.Float, CultureInfo.InvariantCulture, out latitude)
+				&& double.TryParse(position[1], NumberStyles.Float, CultureInfo.InvariantCulture, out longitude)
+				&& double.TryParse(position[2], NumberStyles.Float, CultureInfo.InvariantCulture, out height))
+				events.CurrentPosition = EventServicePosition.CreatePostion(DateTime.Now, latitude * Math.PI / 180, longitude * Math.PI / 180, height);
+			events.UpdateOSConfiguration(new EventOSInfo { OSName = Environment.OSVersion.Platform.ToString(), OSVersion = Environment.OSVersion.Version.ToString() });
+			events.UpdateSoftwareConfiguration(new EventSoftwareInfo { Name = application.ApplicationFullname, Version = application.ProgramVersion.ToString() });
+			events.Start();
+		}
+
+		/// <summary>Stops the device heartbeat, as the host does when the program ends.</summary>
+		public static void Stop()
+		{
+			IEventServicesClient events = GCDocumentManager.Instance.Application.ServiceContainer.Resolve<IEventServicesClient>();
+			if (events != null)
+				events.Stop();
 		}
 	}
 }

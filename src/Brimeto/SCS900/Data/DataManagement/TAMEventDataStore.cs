@@ -264,7 +264,7 @@ namespace Brimeto.SCS900.Data.DataManagement
           string assetID = TccArgs.GetTAMUserName(GCDocumentManager.Instance.Application);
           string organization = TccArgs.Org.Value.ToString();
           string password = TccArgs.Password.Value.ToString();
-          string serverUrl = SERVICE_URL_ISSUES;
+          string serverUrl = TccArgs.ServerURL.StringValue;
 
           if (assetID.Length == 0 || organization.Length == 0 || password.Length <= 0)
           {
@@ -294,11 +294,11 @@ namespace Brimeto.SCS900.Data.DataManagement
 
         switch (tamWebErrorCode)
         {
-          case TAMErrorCodes.NetServer_WebServerParmBadValue:
+          case TAMErrorCodes.BadDataFromServer:
             LastError = SCS900Strings.Err_BadDataReturnedFromServer;
             ret = false;
             break;
-          case TAMErrorCodes.NetServer_ExceptionCancelError:
+          case TAMErrorCodes.CommunicationTimeout:
             LastError = SCS900Strings.Err_CommunicationTimeout;
             ret = false;
             break;
@@ -306,7 +306,7 @@ namespace Brimeto.SCS900.Data.DataManagement
             LastError = SCS900Strings.Err_NoNetworkAvailable;
             ret = false;
             break;
-          case TAMErrorCodes.NetServer_WebServerGeneral:
+          case TAMErrorCodes.UnexpectedWebError:
             LastError = SCS900Strings.Err_UnexpectedWebErrorFormat(NLSmartString.FromFixedText(tamErr.Message));
             ret = false;
             break;
@@ -370,7 +370,7 @@ namespace Brimeto.SCS900.Data.DataManagement
         {
           if (parts[i].ToLower().Equals("responsestring"))
           {
-            status = parts[++i];
+            status = parts[i += 2];
             continue;
           }
         }
@@ -392,7 +392,7 @@ namespace Brimeto.SCS900.Data.DataManagement
     public TAMAsset GetAssetMatchingUniqueId(string uniqueId)
     {
       RequestParameters restFilter = new RequestParameters();
-      restFilter.AddOption("Filter_UniqueID", string.Format("[{{\"UniqueID\":\"{0}\"}}]", uniqueId));
+      restFilter.Set("Filter_UniqueID", string.Format("[{{\"UniqueID\":\"{0}\"}}]", uniqueId));
 
       TAMAsset[] result = Connection.GetListing<TAMAsset>(VerbSelection.ForVerb(TAMVerbs.Assets), false, restFilter);
 

@@ -166,7 +166,7 @@ namespace Brimeto.SCS900.Data.DataManagement
 
             string filter = string.Format("syncId = '{0}'", syncIdStr);
             RequestParameters parameters = new RequestParameters();
-            parameters.AddParameter("$filter", filter);
+            parameters.Set("$filter", filter);
 
             IssueResponse response = this.ActiveSession.GetWithParameters<IssueResponse>(VerbSelection.ForVerb(TAMVerbs.Issues), parameters);
 
@@ -254,7 +254,7 @@ namespace Brimeto.SCS900.Data.DataManagement
                 if (str.ToLower().Equals("id"))
                 {
                     str = list[++ind];
-                    if (str.ToLower().Equals("null"))
+                    if (str.ToLower().Equals(":"))
                     {
                         issueStrId = list[++ind];
                     }
@@ -266,7 +266,7 @@ namespace Brimeto.SCS900.Data.DataManagement
                 if (str.ToLower().Equals("attachments"))
                 {
                     str = list[++ind];
-                    if (str.ToLower().Equals("null"))
+                    if (str.ToLower().Equals(":"))
                     {
                         attchString = list[++ind];
                     }
@@ -333,7 +333,7 @@ namespace Brimeto.SCS900.Data.DataManagement
                 if (str.ToLower().Equals("id"))
                 {
                     str = list[++ind];
-                    if (str.ToLower().Equals("null"))
+                    if (str.ToLower().Equals(":"))
                     {
                         issueStrId = list[++ind];
                     }

@@ -1,0 +1,9 @@
+namespace Brimeto.SCS900.Data.DataManagement
+{
+    /// <summary>
+    /// An issue created by a device and its crew.
+    /// </summary>
+    public interface IIssueDeviceCreated : IIssueCreated, IIssueDeviceCreationProperties
+    {
+    }
+}
