@@ -134,6 +134,8 @@ namespace Brimeto.SCS900.Keyboard { }
 namespace Brimeto.SCS900.UI.General { }
 namespace Brimeto.SCS900.UI.PanelImplementations { }
 namespace Brimeto.SCS900.UI.Panels { }
+namespace RestSharp.Compact { }
+namespace Brimeto.SCS900.Framework.Services { }
 namespace Brimeto.Graphix.Graphix2D { }
 namespace Brimeto.SCS900.CGALib { }
 namespace Brimeto.SCS900.CoreGeometry { }

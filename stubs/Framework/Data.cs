@@ -361,6 +361,9 @@ namespace Brimeto.SCS900.Framework.Data
 		int AddInspectionCriteriaCollection(JOB_VCL_OBJ_REF vclRef, string objType, string objSubType);
 		int AddInspectionCriterion(int collectionID, Guid refCriteriaGuid, string criteria);
 		void GenerateTAMIssueItems();
+		IEnumerable<Brimeto.SCS900.Data.JobData.IssueReports.TAMIssueItem> GetCurrentTAMIssueItems();
+		int GetNumberOfQueuedInspectionIssues();
+		bool UploadIssues(Brimeto.SCS900.Data.JobData.IssueReports.IIssueDataStore store, string mediaPath, Action<int, int> progress, out bool photosSentAll);
 	}
 
 	/// <summary>Why the projection engine failed: the code of the projection library, as a number.</summary>

@@ -221,6 +221,18 @@ namespace Brimeto.SCS900.Framework.Settings
 		public const string ControlContentExtension = ".control.txt";
 	}
 
+	/// <summary>The open work order's settings, as the host keeps them.</summary>
+	public class WOSettings
+	{
+		public static readonly WOSettings Instance = new WOSettings();
+
+		/// <summary>Where the photos of the work order's check-report issues are kept: "Media" in the data folder.</summary>
+		public string MediaPath
+		{
+			get { return Path.Combine(HostSettings.DataFolder, "Media"); }
+		}
+	}
+
 	public static class AllSiteSettings
 	{
 		/// <summary>The key of the site's localisation (snake) grid file in the data of the workflow that selects it.</summary>

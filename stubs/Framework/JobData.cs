@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using Brimeto.Notelib;
+using Brimeto.SCS900.Data.JobData.IssueReports;
 using Brimeto.SCS900.Framework.Data;
 using Brimeto.SCS900.UI;
 
@@ -650,6 +651,46 @@ namespace Brimeto.SCS900.Data.JobData
 		/// <summary>Check-report issues are made from inspection points, which only a utility design gives.</summary>
 		public void GenerateTAMIssueItems()
 		{
+		}
+
+		private readonly List<TAMIssueItem> m_IssueItems = new List<TAMIssueItem>();
+
+		/// <summary>The check-report issues waiting to be sent.</summary>
+		public IEnumerable<TAMIssueItem> GetCurrentTAMIssueItems()
+		{
+			return m_IssueItems;
+		}
+
+		public int GetNumberOfQueuedInspectionIssues()
+		{
+			return m_IssueItems.Count;
+		}
+
+		/// <summary>
+		/// Sends the waiting issues, and their photos from the media folder, through the store; a sent issue
+		/// leaves the queue. False when the store refuses an issue; photosSentAll is false when a photo is missing.
+		/// </summary>
+		public bool UploadIssues(IIssueDataStore store, string mediaPath, Action<int, int> progress, out bool photosSentAll)
+		{
+			photosSentAll = true;
+			int total = m_IssueItems.Count;
+			for (int sent = 0; m_IssueItems.Count > 0; sent++)
+			{
+				progress(sent, total);
+				TAMIssueItem item = m_IssueItems[0];
+				Guid issueId = Guid.Empty;
+				if (!store.UploadIssue(item, ref issueId))
+					return false;
+				foreach (string photo in item.Photos ?? new string[0])
+				{
+					Guid imageId = Guid.Empty;
+					string path = Path.Combine(mediaPath, photo);
+					if (!File.Exists(path) || !store.UploadAttachment(issueId, path, ref imageId))
+						photosSentAll = false;
+				}
+				m_IssueItems.RemoveAt(0);
+			}
+			return true;
 		}
 
 		/// <summary>Writes the job's points, one a line: name, x, y, z and the other attributes.</summary>

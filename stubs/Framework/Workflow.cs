@@ -604,7 +604,7 @@ namespace Brimeto.SCS900.Framework.Workflow
 			WorkflowManager.Instance.UIFactory.SendOK();
 		}
 
-		protected IGCUIFactory GetUIFactory()
+		public IGCUIFactory GetUIFactory()
 		{
 			return WorkflowManager.Instance.UIFactory;
 		}
@@ -951,6 +951,24 @@ namespace Brimeto.SCS900.Framework.Workflow
 			bool executed = Execute();
 			IsSuccess = executed;
 			return OnFinish() && executed;
+		}
+
+		/// <summary>False when the command has nothing to do.</summary>
+		public virtual bool CanExecute
+		{
+			get { return true; }
+		}
+
+		/// <summary>The wait message the command starts with.</summary>
+		protected virtual NLSmartString InitMsg
+		{
+			get { return NLSmartString.Empty; }
+		}
+
+		/// <summary>True when the command starts once its wait message is shown: the console shows it at once.</summary>
+		protected virtual bool ShouldDelayStart
+		{
+			get { return false; }
 		}
 
 		/// <summary>True when the user cancelled the command's last run: the console's wait message offers no cancel.</summary>

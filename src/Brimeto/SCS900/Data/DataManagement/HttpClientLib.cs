@@ -31,8 +31,11 @@ namespace Brimeto.SCS900.Data.DataManagement
         /// The 1000 range covers transport and server-data failures.
         /// </summary>
         NoInternet = 1000,
+        NoNetwork = 1001,
+        HttpWebErrorWithResponse = 1002,
         CommunicationTimeout = 1003,
         UnexpectedWebError = 1004,
+        BadDataReturned = 1005,
         BadDataFromServer = 1006,
         /// <summary>
         /// The 1100 range covers credential, version and configuration problems that block sending
@@ -83,7 +86,8 @@ namespace Brimeto.SCS900.Data.DataManagement
         SyncThumbs,
         Sections,
         VoyagerSettings,
-        Issues
+        Issues,
+        Logout
     }
 
     /// <summary>
