@@ -212,7 +212,7 @@ internal class CreateDesignTask : WorkflowStep
 			errorMsg = SCS900Strings.Err_InvalidCharInFileNameFormat(NLSmartString.FromFixedText(name), NLSmartString.FromFixedText(invalidChars));
 			return false;
 		}
-		SCS900Design[] designs = SCS900Project.GetProject(eul).GetDesigns(OpenWOWorkflowArgs.SelectedSite.StringValue);
+		SCS900Design[] designs = SCS900Project.GetProject(Project).GetDesigns(OpenWOWorkflowArgs.SelectedSite.StringValue);
 		for (int index = 0; index < designs.Length; index++)
 		{
 			if (designs[index].Folder.Equals(name, StringComparison.OrdinalIgnoreCase))
@@ -312,7 +312,7 @@ internal class CreateDesignTask : WorkflowStep
 		{
 			base.ResetParamValue(ImportPointsWorkflowArgs.IsEditingStyleGuideDesign);
 		}
-		string designFolder = SCS900Project.GetProject(eul).CreateDesign(OpenWOWorkflowArgs.SelectedSite.StringValue, OpenWOWorkflowArgs.NewDesign.StringValue);
+		string designFolder = SCS900Project.GetProject(Project).CreateDesign(OpenWOWorkflowArgs.SelectedSite.StringValue, OpenWOWorkflowArgs.NewDesign.StringValue);
 		if (((Param)OpenWOWorkflowArgs.DesignStakeoutPtFile).IsValid)
 		{
 			if (this.stakeoutLines != null && this.stakeoutLines.Count > 0)
@@ -332,7 +332,7 @@ internal class CreateDesignTask : WorkflowStep
 		{
 			File.Copy(OpenWOWorkflowArgs.DesignMapFile.StringValue, Path.Combine(designFolder, Path.GetFileName(OpenWOWorkflowArgs.DesignMapFile.StringValue)));
 		}
-		string logRoot = base.Args.GetData(StringXorCodec.ApplyXor("", 57913)).ToString();
+		string logRoot = AllSiteSettings.ProjectPath;
 		string site = OpenWOWorkflowArgs.SelectedSite.StringValue;
 		string workOrder = OpenWOWorkflowArgs.SelectedWorkOrder.StringValue;
 		string sitePath = Path.Combine(logRoot, site);

@@ -713,7 +713,7 @@ class ImportPointsPanel : WorkflowStep
         }
 
         #region create the new site
-        string sitePath = SCS900Project.GetProject(ProjectName).CreateSite(OpenWOWorkflowArgs.NewSite.StringValue);
+        string sitePath = SCS900Project.GetProject(Project).CreateSite(OpenWOWorkflowArgs.NewSite.StringValue);
 
         SetParamValue(OpenWOWorkflowArgs.SelectedSite, ((Param)OpenWOWorkflowArgs.NewSite).Value);
 

@@ -1,4 +1,5 @@
 using Brimeto.SCS900.Framework.Workflow;
+using Brimeto.SCS900.Framework.Settings;
 using Brimeto.SCS900.Data.DataManagement;
 
 #region WorkflowStep
@@ -12,6 +13,17 @@ internal abstract class WorkflowStep : WorkflowPanelTask
     public WorkflowStep(IWorkflowArgs workflowArgs) : base(workflowArgs)
     {
 
+    }
+
+    /// <summary>The project (root data) folder.</summary>
+    protected string Project
+    {
+        get { return AllSiteSettings.ProjectPath; }
+    }
+
+    protected SCS900Project GetProject()
+    {
+        return SCS900Project.GetProject(Project);
     }
 }
 #endregion

@@ -58,7 +58,6 @@ namespace Brimeto.SCS900.Log { }
 namespace Brimeto.SCS900.ProData.IPC.Client { }
 namespace Brimeto.SCS900.Resources.Base { }
 namespace Brimeto.SCS900.Resources.Common { }
-namespace Brimeto.SCS900.Settings { }
 namespace Brimeto.SCS900.VclData.IPC.Client { }
 namespace Brimeto.SKZ900.Shared.Data { }
 namespace Brimeto.SKZ900.Shared.Library { }
@@ -161,3 +160,11 @@ namespace Brimeto.SCS900.TSPLib { }
 namespace Brimeto.SCS900.TSVLib { }
 namespace Brimeto.SCS900.TSXLib { }
 namespace Brimeto.SCS900.Framework.System { }
+namespace Brimeto.Notelib.Strings { }
+namespace Brimeto.Notelib.Debugging { }
+namespace Brimeto.Notelib.Config { }
+namespace Brimeto.Notelib.Config.Xml { }
+namespace Brimeto.SCS900.Framework.Definition { }
+namespace Brimeto.SCS900.Utility { }
+namespace Brimeto.SCS900.Data.DataManagement.Liveview { }
+namespace Brimeto.SCS900.Framework.Diagnostics { }

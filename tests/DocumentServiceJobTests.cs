@@ -104,18 +104,17 @@ public class DocumentServiceJobTests
 			Session session = new Session().Run(Login(url, "s3cret").Concat(new[] { "VerityWorkflow", "4 Dam", "", "quit" }).ToArray());
 
 			string site = Path.Combine(session.DataFolder, "Dam");
-			Assert.Equal(new[] { "Dam.ifc", "Dam.rvt" }, Directory.GetFiles(site).Select(Path.GetFileName).OrderBy(n => n));
+			Assert.Equal(new[] { "Dam.ifc", "Dam.rvt", "Site.settings" }, Directory.GetFiles(site).Select(Path.GetFileName).OrderBy(n => n));
 			Assert.Equal("ifc 4", File.ReadAllText(Path.Combine(site, "Dam.ifc")));
 			Assert.Equal("e1 active", File.ReadAllText(Path.Combine(site, "entries", "E1", "E1.active")));
 			Assert.Equal("e1 first", File.ReadAllText(Path.Combine(site, "entries", "E1", "E1.first")));
 			Assert.Equal("e1 last", File.ReadAllText(Path.Combine(site, "entries", "E1", "E1.rvt")));
 			Assert.Equal(new[] { "E2.rvt" }, Directory.GetFiles(Path.Combine(site, "entries", "E2")).Select(Path.GetFileName));
-			Assert.True(Directory.Exists(Path.Combine(site, "WorkOrders")) && Directory.Exists(Path.Combine(site, "Designs")));
-			string[] kept = File.ReadAllLines(Path.Combine(session.DataFolder, "host.settings"));
-			Assert.Contains("Site.Dam.OpenWOWorkflowArgs.SurveyUnit=2", kept);
-			Assert.Contains("Site.Dam.OpenWOWorkflowArgs.AngleUnit=1", kept);
-			Assert.Contains("Site.Dam.OpenWOWorkflowArgs.StationFormat=1", kept);
-			Assert.DoesNotContain(kept, line => line.StartsWith("OpenWOWorkflowArgs."));
+			string[] kept = File.ReadAllLines(Path.Combine(site, "Site.settings"));
+			Assert.Contains("OpenWOWorkflowArgs.SurveyUnit=2", kept);
+			Assert.Contains("OpenWOWorkflowArgs.AngleUnit=1", kept);
+			Assert.Contains("OpenWOWorkflowArgs.StationFormat=1", kept);
+			Assert.DoesNotContain(File.ReadAllLines(Path.Combine(session.DataFolder, "host.settings")), line => line.StartsWith("OpenWOWorkflowArgs."));
 		}
 	}
 

@@ -50,8 +50,8 @@ public class JobDatabaseTests
 
 		Assert.True(workflow.Execute());
 		string output = session.Output;
-		Assert.Contains("Column_PointName | Column_PointCode | Lbl_Easting | Lbl_Northing | Lbl_Elevation", output);
-		Assert.Contains("1. A2 | BM | 2010.000 | 1010.000 | 11.000", output);
+		Assert.Contains("Column_PointName | Column_PointCode | Lbl_Northing | Lbl_Easting | Lbl_Elevation", output);
+		Assert.Contains("1. A2 | BM | 1010.000 | 2010.000 | 11.000", output);
 		Assert.True(output.IndexOf("1. Z3 |", output.IndexOf("1. A2 |")) > 0, "descending after the name column is clicked");
 		IGCPoint picked = (IGCPoint)workflow.Args.GetData(DataItemKeys.InternalPoint);
 		Assert.Equal("A2", picked.Name);

@@ -110,6 +110,17 @@ namespace Brimeto.SCS900.Framework.Data
 			ReferencePolyLine = null;
 			ReferenceAlignment = null;
 		}
+
+		/// <summary>True when measuring (with feature codes) is licensed.</summary>
+		public static bool AdvancedMeasurementModuleEnabled { get; set; }
+
+		/// <summary>Forgets the job's lines and tapped object (a work order is opened).</summary>
+		public static void ClearData()
+		{
+			ClearReferenceLine(false);
+			LastReferenceLine = null;
+			TapObject = null;
+		}
 	}
 
 	/// <summary>A station along an alignment and its location (each one a key of its own in the tangent-point tables).</summary>

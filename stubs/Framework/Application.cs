@@ -1,5 +1,6 @@
 // Stand-in for the host application (Brimeto.SCS900.Framework.Application): one display language,
-// no optional modules installed, and no licence: VerifyLicensedForModule always answers unlicensed.
+// the optional installs that host.settings names (Application.Options, comma-separated; none by
+// default), and no licence: VerifyLicensedForModule always answers unlicensed.
 // Its services are registered by type; its loggers keep their lines in the data folder.
 using System;
 using System.Collections.Generic;
@@ -25,6 +26,7 @@ namespace Brimeto.SCS900.Framework.Application
 		public const string Stakeout = "Stakeout";
 		public const string AdvancedMeasurement = "AdvancedMeasurement";
 		public const string Measure = "Measure";
+		public const string Elteza = "Elteza";
 	}
 
 	/// <summary>Names of the optional installs of the program.</summary>
@@ -49,6 +51,10 @@ namespace Brimeto.SCS900.Framework.Application
 		string ControllerSerialNumber { get; }
 		bool Emulated { get; }
 		bool CheckForInternetConnection(object owner, bool showMessage);
+
+		/// <summary>The program's folder, ending in its separator.</summary>
+		string ProgramPath { get; }
+		string GetOptionValue(string option);
 	}
 
 	/// <summary>The console program as the host application.</summary>
@@ -96,9 +102,21 @@ namespace Brimeto.SCS900.Framework.Application
 			return false;
 		}
 
+		/// <summary>True for an install that host.settings names (Application.Options).</summary>
 		public bool IsOptionInstalled(string option)
 		{
-			return false;
+			return Array.IndexOf(Brimeto.SCS900.Framework.Settings.HostSettings.Get("Application.Options", string.Empty).Split(','), option) >= 0;
+		}
+
+		/// <summary>The installs carry no values.</summary>
+		public string GetOptionValue(string option)
+		{
+			return string.Empty;
+		}
+
+		public string ProgramPath
+		{
+			get { return AppDomain.CurrentDomain.BaseDirectory; }
 		}
 
 		public bool GetOptionFlag(string name, bool defaultValue)
@@ -215,6 +233,7 @@ namespace Brimeto.SCS900.Testing.API
 	public interface ITestLanguage
 	{
 		string CultureName { get; }
+		System.Text.Encoding TextEncoding { get; }
 	}
 }
 

@@ -270,6 +270,11 @@ namespace Brimeto.SCS900.Framework.Converter
 			get { return 3; }
 		}
 
+		/// <summary>The formatters read the units from the site's settings as they are kept: there is nothing to change.</summary>
+		public void ChangeUnits(AngleUnits angleUnits, SurveyUnits surveyUnits, AzimuthFormats azimuthFormat, GridCoordinate gridCoordinate)
+		{
+		}
+
 		public DoubleFormatter GetDoubleFormatter(DoubleFormatTypes type)
 		{
 			return GetDoubleFormatter(type, null);

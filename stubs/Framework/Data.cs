@@ -122,7 +122,8 @@ namespace Brimeto.SCS900.Framework.Data
 	public enum GCDocumentType
 	{
 		Unknown, RW5, VCL, PRO, DXF, CSV, HiddenPointsDocument, ReferenceDocument,
-		AttributeCsv = CSV, Csv = CSV, GCDocumentType_CSV = CSV, GCDocumentType_VCL = VCL, GCDocumentType_DXF = DXF, GCDocumentType_ProPoint = PRO
+		AttributeCsv = CSV, Csv = CSV, GCDocumentType_CSV = CSV, GCDocumentType_VCL = VCL, GCDocumentType_DXF = DXF, GCDocumentType_ProPoint = PRO,
+		gcdtCTRLDocument = CSV, gcdtRoadDocument = PRO, gcdtDxfDocument = DXF, gcdtVclDocument = VCL
 	}
 
 	public enum PolylineType
@@ -151,6 +152,9 @@ namespace Brimeto.SCS900.Framework.Data
 		NLLocation Location { get; set; }
 		bool IsControlPoint();
 		bool IsStakeoutPoint();
+
+		/// <summary>The map layer the point is drawn on; null: none.</summary>
+		IGCShapeLayer GetLayer();
 	}
 
 	public interface IGCSegment
@@ -165,6 +169,9 @@ namespace Brimeto.SCS900.Framework.Data
 
 	public interface IGCPolyline : IGCShapeObject
 	{
+		/// <summary>The map layer the line is drawn on; null: none.</summary>
+		IGCShapeLayer GetLayer();
+
 		PolylineType Type { get; }
 		SourceFileType FileType { get; }
 		NLBoundary Boundary { get; }
@@ -234,6 +241,12 @@ namespace Brimeto.SCS900.Framework.Data
 	/// <summary>A polyline of plan segments between locations, for extents and picking.</summary>
 	public partial class SCS900Polyline : IGCPolyline, INLFormattableSmartString
 	{
+		/// <summary>A plan polyline is on no layer of the map.</summary>
+		public IGCShapeLayer GetLayer()
+		{
+			return null;
+		}
+
 		private class Segment : IGCSegment
 		{
 			public IGCPoint Point1 { get; set; }
@@ -364,6 +377,12 @@ namespace Brimeto.SCS900.Framework.Data
 		IEnumerable<Brimeto.SCS900.Data.JobData.IssueReports.TAMIssueItem> GetCurrentTAMIssueItems();
 		int GetNumberOfQueuedInspectionIssues();
 		bool UploadIssues(Brimeto.SCS900.Data.JobData.IssueReports.IIssueDataStore store, string mediaPath, Action<int, int> progress, out bool photosSentAll);
+
+		/// <summary>Keeps the units and formats of the site in the job.</summary>
+		void SaveFileHeader(Brimeto.Notelib.Units.SurveyUnits surveyUnits, Brimeto.Notelib.Units.AngleUnits angleUnits, Brimeto.Notelib.Units.StationFormats stationFormats, Brimeto.Notelib.Units.CoordinateOrders coordinateOrder, Brimeto.Notelib.Units.AzimuthFormats azimuthFormat, Brimeto.Notelib.Units.GridCoordinate gridCoordinate);
+
+		/// <summary>Makes the traverse file of the job from a traverse's JSON file, adjusted within the tolerance.</summary>
+		bool GenerateTraverseSpjFileFromJsonFile(string jsonFileName, string tolerance, string spjFileName);
 	}
 
 	/// <summary>Why the projection engine failed: the code of the projection library, as a number.</summary>
@@ -572,10 +591,21 @@ namespace Brimeto.SCS900.Framework.Data
 
 	public interface IGCShapeRoadDocument
 	{
+		/// <summary>True when the road's surface (TTM) is in the site's survey unit.</summary>
+		bool CheckTMUnitToSiteUnit(Brimeto.Notelib.Units.SurveyUnits surveyUnit);
 	}
 
+	/// <summary>A layer of the map's objects, shown or hidden.</summary>
 	public interface IGCShapeLayer
 	{
+		string LayerName();
+		bool Visible { get; set; }
+	}
+
+	/// <summary>A VCL design as a document of shape objects: its networks.</summary>
+	public interface IGCVclDocument : IGCShapeObjectDocument
+	{
+		int NumberOfNetworks { get; }
 	}
 
 	/// <summary>A line to station along: stations and offsets of positions from it.</summary>
@@ -604,6 +634,8 @@ namespace Brimeto.SCS900.Framework.Data
 		bool GetGradeFromSurface(NLLocation location, ref double grade);
 		bool GetGradeFromSurface(NLLocation location, SurfaceOffsetType offsetType, double dOffset, ref double grade);
 		bool GetThicknessToSurface(NLLocation location, SurfaceOffsetType offsetType, ref double grade);
+		double GetMinimumContourInterval();
+		bool OpenDesignSurfaceFile(string fileName, object internalObject);
 	}
 
 	/// <summary>
@@ -632,6 +664,12 @@ namespace Brimeto.SCS900.Framework.Data
 		public string Name { get; set; }
 		public NLLocation Location { get; set; }
 		public int LoadTimePoint { get; set; }
+
+		/// <summary>A drawing's point is on no layer of the map.</summary>
+		public IGCShapeLayer GetLayer()
+		{
+			return null;
+		}
 
 		public object this[ShapeAttribute attribute]
 		{
@@ -680,6 +718,14 @@ namespace Brimeto.SCS900.Framework
 	/// <summary>The coordinate-system engine that the module implements.</summary>
 	public interface IProjectionEngine
 	{
+		void Initialize();
+		bool IsCalibrated();
+		bool LoadCalibrationFromDC(string dcFileName, out NLSmartString errorMsg);
+		bool WriteCalibrationToDC(string dcFileName);
+		bool PreSelectGroupAndZone(string group, string zone, string datum, string geoid, out NLSmartString errorMsg);
+		bool SelectGroupAndZone(string group, string zone, string datum, string geoid, out NLSmartString errorMsg);
+		bool LogDcFileInfo();
+		bool SetToUseCsdFile(string csdFileName);
 	}
 
 	/// <summary>What a localisation (site calibration) point fixes: the projection library's dimensions, by the same names and values.</summary>

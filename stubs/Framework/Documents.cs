@@ -89,11 +89,15 @@ namespace Brimeto.SCS900.Framework.Data
 
 namespace Brimeto.SCS900.Data.VclData
 {
-	/// <summary>Names of the folders of a site and of the VCL design files in a design folder.</summary>
+	/// <summary>
+	/// Names of the folders of a site and of the VCL design files in a design folder. The module opens a
+	/// work order and a design in folders whose names it hides (empty here), so the site's work orders
+	/// and designs are folders of the site itself.
+	/// </summary>
 	public static class DmStringUtils
 	{
-		public const string WorkorderFolderName = "WorkOrders";
-		public const string DesignFolderName = "Designs";
+		public const string WorkorderFolderName = "";
+		public const string DesignFolderName = "";
 		public const string VclDcExtension = ".dc";
 		public const string VclDcExtensionAlign = ".align.dc";
 	}
@@ -247,6 +251,12 @@ namespace Brimeto.SCS900.Data.ProData
 		}
 
 		public GCDocumentType DocumentType { get { return GCDocumentType.PRO; } }
+
+		/// <summary>The road engine is not rebuilt: a road holds no surface of its own, in no other unit.</summary>
+		public bool CheckTMUnitToSiteUnit(SurveyUnits surveyUnit)
+		{
+			return true;
+		}
 
 		public bool OpenDocument(string fileName, bool readOnly)
 		{

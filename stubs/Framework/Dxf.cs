@@ -1,6 +1,7 @@
 // Stand-in for the host's DXF library (SCS900DxfUnmanaged) and DXF documents
 // (Brimeto.SCS900.Data.DxfData): the entities of a drawing held in memory (lines, arcs, circles), the
-// search for the entities near a location, and their conversion to plan polylines.
+// search for the entities near a location, and their conversion to plan polylines. Drawings are read
+// from and written to plain ASCII DXF (LINE, LWPOLYLINE and POLYLINE, ARC, CIRCLE, POINT).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -16,7 +17,7 @@ namespace SCS900DxfUnmanaged
 	{
 		public enum NativeDxfEntityRecType
 		{
-			LINE, ARC, CIRCLE
+			LINE = 2, ARC = 3, CIRCLE = 4
 		}
 
 		internal NativeDxfEntityRecType RecType;
@@ -25,6 +26,8 @@ namespace SCS900DxfUnmanaged
 		internal double Radius;
 		internal double StartAngle;
 		internal double EndAngle;
+		internal bool Closed;
+		internal List<double> Bulges = new List<double>();
 
 		protected NativeDxfEntity()
 		{
@@ -39,6 +42,8 @@ namespace SCS900DxfUnmanaged
 			Radius = entity.Radius;
 			StartAngle = entity.StartAngle;
 			EndAngle = entity.EndAngle;
+			Closed = entity.Closed;
+			Bulges = entity.Bulges;
 		}
 
 		public static HandleRef getCPtr(NativeDxfEntity entity)
@@ -55,7 +60,7 @@ namespace SCS900DxfUnmanaged
 		internal List<NLLocation> Outline()
 		{
 			if (RecType == NativeDxfEntityRecType.LINE)
-				return Vertices;
+				return Closed && Vertices.Count > 2 ? new List<NLLocation>(Vertices) { Vertices[0] } : Vertices;
 			double end = RecType == NativeDxfEntityRecType.CIRCLE ? StartAngle + 2 * Math.PI : EndAngle;
 			while (end < StartAngle)
 				end += 2 * Math.PI;
@@ -70,10 +75,30 @@ namespace SCS900DxfUnmanaged
 		}
 	}
 
+	/// <summary>A line or polyline (its vertices, and a bulge at each where a segment is an arc).</summary>
 	public class NativeDxfPLine : NativeDxfEntity
 	{
 		public NativeDxfPLine(HandleRef cPtr, bool cMemoryOwn) : base(cPtr)
 		{
+		}
+
+		public bool IsClosed()
+		{
+			return Closed;
+		}
+
+		public int GetVertexCount()
+		{
+			return Vertices.Count;
+		}
+
+		/// <summary>True when a segment of the first vertices is an arc.</summary>
+		public bool HasBulge(int vertexCount)
+		{
+			for (int i = 0; i < vertexCount && i < Bulges.Count; i++)
+				if (Bulges[i] != 0.0)
+					return true;
+			return false;
 		}
 	}
 
@@ -141,8 +166,8 @@ namespace Brimeto.SCS900.Data.DxfData
 		}
 	}
 
-	/// <summary>A drawing shown on the map.</summary>
-	public class DxfDocument : IGCDocument, IGCDxfDocument
+	/// <summary>A drawing shown on the map: read only, its entities read from its file.</summary>
+	public class DxfDocument : IGCShapeObjectDocument, IGCDxfDocument
 	{
 		internal readonly List<NativeDxfEntity> Entities = new List<NativeDxfEntity>();
 
@@ -150,10 +175,39 @@ namespace Brimeto.SCS900.Data.DxfData
 		public bool ShouldLoadArc { get; set; }
 		public bool ShouldLoadCircle { get; set; }
 
+		/// <summary>Stakeout points come from the drawing's point blocks, which the stand-in's drawings hold none of.</summary>
+		public bool ShouldLoadStakeoutPoints { get; set; }
+
+		/// <summary>Reads the drawing's entities; false when it is no drawing.</summary>
 		public bool OpenDocument(string fileName, bool readOnly)
 		{
-			return File.Exists(fileName);
+			NativeDxfFile file = new NativeDxfFile();
+			if (new NativeDxfReader(false).ReadDXF(fileName, file) != 0)
+				return false;
+			Entities.Clear();
+			Entities.AddRange(file.Entities);
+			return true;
 		}
+
+		/// <summary>The drawing's entities are shown on the map, not held as points or lines of the job.</summary>
+		public bool LoadShapeObjects(IShapeObjectStore store, IGCUIFactory uiFactory)
+		{
+			return true;
+		}
+
+		public bool IsReadOnly() { return true; }
+		public IGCPoint CreatePoint(NLLocation location) { return null; }
+		public bool DeletePoint(IGCPoint point) { return false; }
+		public bool SavePoint(IGCPoint point) { return false; }
+		public bool AddPolyline(IGCPolyline polyline) { return false; }
+		public bool SavePolyline(IGCPolyline polyline, bool bSaveHeaderOnly) { return false; }
+		public IGCPolyline CreatePolyline() { return null; }
+		public IGCLineSegment CreateLineSegment(IGCPolyline polyline, IGCPoint pt1, IGCPoint pt2, bool bSaveToFile) { return null; }
+		public bool DeletePolyline(IGCPolyline polyline) { return false; }
+		public bool SetAttributeValue(IGCShapeObject shapeObj, ShapeAttribute attribute, object attrObj) { return false; }
+		public IShapeAttributeMap CreateAttributeMap(IGCShapeObject shapeObj) { return null; }
+		public bool SetAttributeValues(IGCShapeObject shapeObj, IShapeAttributeMap attrMap) { return false; }
+		public bool RemoveAttribute(IGCShapeObject shapeObj, ShapeAttribute attribute) { return false; }
 
 		public bool CloseDocument()
 		{
@@ -189,6 +243,213 @@ namespace Brimeto.SCS900.Data.DxfData
 					near.Add(entity);
 			}
 			return new NativeDxfLineIterator(near);
+		}
+	}
+}
+
+namespace SCS900DxfUnmanaged
+{
+	using System.Globalization;
+	using System.Linq;
+
+	/// <summary>A drawing's entities, and the survey unit of its coordinates.</summary>
+	public class NativeDxfFile : IDisposable
+	{
+		internal readonly List<NativeDxfEntity> Entities = new List<NativeDxfEntity>();
+
+		public int DocUnit { get; private set; }
+
+		public void SetDocUnit(int unit)
+		{
+			DocUnit = unit;
+		}
+
+		public void AddEntity(NativeDxfEntity entity)
+		{
+			Entities.Add(entity);
+		}
+
+		/// <summary>The entities are held in memory: there is no native memory to hand over.</summary>
+		public void GiveUpPointerOwnership()
+		{
+		}
+
+		/// <summary>A TTM surface of the drawing's 3D faces: the reader reads no faces, so none is made.</summary>
+		public bool ConvertSurfaceDxfToTTM(string ttmFileName)
+		{
+			return false;
+		}
+
+		public void Dispose()
+		{
+			Entities.Clear();
+		}
+	}
+
+	/// <summary>Reads the entities of an ASCII DXF file (group code and value lines).</summary>
+	public class NativeDxfReader : IDisposable
+	{
+		public NativeDxfReader(bool verbose)
+		{
+		}
+
+		private static NativeDxfEntity New(NativeDxfEntity.NativeDxfEntityRecType type)
+		{
+			return new NativeDxfPLine(default(HandleRef), false) { RecType = type };
+		}
+
+		/// <summary>Adds the drawing's lines, polylines, arcs and circles to the file: 0 when read, 1 when the file is missing or no drawing.</summary>
+		public int ReadDXF(string fileName, NativeDxfFile file)
+		{
+			if (!File.Exists(fileName))
+				return 1;
+			string[] lines = File.ReadAllLines(fileName);
+			List<NativeDxfEntity> read = new List<NativeDxfEntity>();
+			NativeDxfEntity entity = null, polyline = null;
+			string kind = null;
+			double elevation = 0;
+			for (int i = 0; i + 1 < lines.Length; i += 2)
+			{
+				int code;
+				double number = 0;
+				string value = lines[i + 1].Trim();
+				if (!int.TryParse(lines[i].Trim(), NumberStyles.Integer, CultureInfo.InvariantCulture, out code)
+					|| (code >= 10 && code < 60 && !double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out number)))
+					return 1;
+				if (code == 0)
+				{
+					kind = value;
+					entity = kind == "VERTEX" ? polyline : null;
+					if (kind == "LINE" || kind == "LWPOLYLINE" || kind == "POLYLINE")
+						entity = New(NativeDxfEntity.NativeDxfEntityRecType.LINE);
+					else if (kind == "ARC" || kind == "CIRCLE")
+						entity = New(kind == "ARC" ? NativeDxfEntity.NativeDxfEntityRecType.ARC : NativeDxfEntity.NativeDxfEntityRecType.CIRCLE);
+					if (entity != null && kind != "VERTEX")
+						read.Add(entity);
+					if (kind == "POLYLINE" || kind == "SEQEND")
+						polyline = entity;
+					elevation = 0;
+					continue;
+				}
+				if (entity == null)
+					continue;
+				bool line = entity.RecType == NativeDxfEntity.NativeDxfEntityRecType.LINE;
+				NLLocation at = line ? entity.Vertices.LastOrDefault() : entity.Center;
+				if (code == 70 && (kind == "LWPOLYLINE" || kind == "POLYLINE"))
+					entity.Closed = (int.Parse(value, CultureInfo.InvariantCulture) & 1) != 0;
+				else if (kind == "POLYLINE")
+					continue; // its own location is a placeholder: the vertices follow it
+				else if (code == 10 || code == 11)
+				{
+					if (line)
+					{
+						entity.Vertices.Add(new NLLocation(number, 0, elevation));
+						entity.Bulges.Add(0);
+					}
+					else
+						entity.Center = new NLLocation(number, 0, 0);
+				}
+				else if ((code == 20 || code == 21) && at != null)
+					at.y = number;
+				else if ((code == 30 || code == 31) && at != null)
+					at.z = number;
+				else if (code == 38)
+					elevation = number;
+				else if (code == 40)
+					entity.Radius = number;
+				else if (code == 42 && entity.Bulges.Count > 0)
+					entity.Bulges[entity.Bulges.Count - 1] = number;
+				else if (code == 50 || code == 51)
+				{
+					if (code == 50)
+						entity.StartAngle = number * Math.PI / 180;
+					else
+						entity.EndAngle = number * Math.PI / 180;
+				}
+			}
+			file.Entities.AddRange(read);
+			return 0;
+		}
+
+		public void Dispose()
+		{
+		}
+	}
+
+	/// <summary>Reads a drawing whose closed polylines are the areas (avoidance zones) of a site.</summary>
+	public class NativeClosedAreaDxfReader : NativeDxfReader
+	{
+		public NativeClosedAreaDxfReader(bool verbose) : base(verbose)
+		{
+		}
+	}
+
+	/// <summary>Walks a drawing's entities.</summary>
+	public class NativeDxfObjectIterator
+	{
+		private readonly NativeDxfFile m_File;
+		private int m_Next;
+
+		public NativeDxfObjectIterator(NativeDxfFile file, bool ownsFile)
+		{
+			m_File = file;
+		}
+
+		public void StartIterate()
+		{
+			m_Next = 0;
+		}
+
+		public NativeDxfEntity Iterate()
+		{
+			return m_Next < m_File.Entities.Count ? m_File.Entities[m_Next++] : null;
+		}
+	}
+
+	/// <summary>Writes a drawing's entities as an ASCII DXF file (lines and polylines as POLYLINE with their vertices).</summary>
+	public class NativeDxfWriter : IDisposable
+	{
+		private readonly NativeDxfFile m_File;
+		private readonly string m_FileName;
+
+		public NativeDxfWriter(NativeDxfFile file, string fileName, bool binary, bool append)
+		{
+			m_File = file;
+			m_FileName = fileName;
+		}
+
+		private static string N(double value)
+		{
+			return value.ToString("R", CultureInfo.InvariantCulture);
+		}
+
+		public bool WriteToFile()
+		{
+			List<string> lines = new List<string> { "0", "SECTION", "2", "ENTITIES" };
+			foreach (NativeDxfEntity entity in m_File.Entities)
+			{
+				if (entity.RecType == NativeDxfEntity.NativeDxfEntityRecType.LINE)
+				{
+					lines.AddRange(new[] { "0", "POLYLINE", "66", "1", "70", entity.Closed ? "1" : "0" });
+					for (int i = 0; i < entity.Vertices.Count; i++)
+						lines.AddRange(new[] { "0", "VERTEX", "10", N(entity.Vertices[i].x), "20", N(entity.Vertices[i].y), "30", N(entity.Vertices[i].z), "42", N(i < entity.Bulges.Count ? entity.Bulges[i] : 0) });
+					lines.AddRange(new[] { "0", "SEQEND" });
+				}
+				else
+				{
+					bool arc = entity.RecType == NativeDxfEntity.NativeDxfEntityRecType.ARC;
+					lines.AddRange(new[] { "0", arc ? "ARC" : "CIRCLE", "10", N(entity.Center.x), "20", N(entity.Center.y), "30", N(entity.Center.z), "40", N(entity.Radius) });
+					if (arc)
+						lines.AddRange(new[] { "50", N(entity.StartAngle * 180 / Math.PI), "51", N(entity.EndAngle * 180 / Math.PI) });
+				}
+			}
+			lines.AddRange(new[] { "0", "ENDSEC", "0", "EOF" });
+			File.WriteAllLines(m_FileName, lines);
+			return true;
+		}
+
+		public void Dispose()
+		{
 		}
 	}
 }

@@ -10,6 +10,14 @@ namespace Brimeto.SCS900.Driver.GPS
 	{
 		public static readonly GPSInterface TheReceivers = new GPSInterface();
 
+		/// <summary>Where the map was last tapped (or centred): the position reported without a fix.</summary>
+		public Brimeto.Notelib.NLLocation MouseClickedPosition { get; private set; }
+
+		public void UpdateMouseClickedPosition(Brimeto.Notelib.NLLocation location)
+		{
+			MouseClickedPosition = location;
+		}
+
 		public bool IsReceiverConnected()
 		{
 			return false;

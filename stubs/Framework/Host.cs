@@ -1,6 +1,6 @@
 // Stand-ins for the host's instrument driver and its kept settings. No instrument is connected: a
 // shot is typed at the console; the settings the host kept are plain "key=value" lines in a file in
-// the data folder.
+// the data folder, a site's in its folder and a work order's in its folder.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -76,6 +76,14 @@ namespace Brimeto.SCS900.Driver.Instrument
 		public bool IsInDRMode
 		{
 			get { return false; }
+		}
+
+		/// <summary>Where the map was last tapped (or centred): what the instrument aims at without a shot.</summary>
+		public NLLocation MouseClickedPosition { get; private set; }
+
+		public void UpdateMouseClickedPosition(NLLocation location)
+		{
+			MouseClickedPosition = location;
 		}
 
 		/// <summary>The prism constant of a target type: the stand-in's target types carry none.</summary>
@@ -170,14 +178,23 @@ namespace Brimeto.SCS900.Framework.Settings
 		public const string GEOID_FILE_PATH = "GeoidFilePath";
 	}
 
-	/// <summary>The open site, as the host keeps it.</summary>
+	/// <summary>
+	/// A site's settings, kept in "Site.settings" in the site's folder; the instance is the open site's
+	/// (its name kept in host.settings). A site named by a full path is the folder of the path.
+	/// </summary>
 	public class SiteSettings : NLSettings
 	{
-		public static readonly SiteSettings Instance = new SiteSettings();
+		public static readonly SiteSettings Instance = new SiteSettings(null);
+
+		private string m_SiteName = string.Empty;
+
+		public SiteSettings(object parent)
+		{
+		}
 
 		public string SiteName
 		{
-			get { return HostSettings.Get("SiteName", string.Empty); }
+			get { return ReferenceEquals(this, Instance) ? HostSettings.Get("SiteName", string.Empty) : m_SiteName; }
 		}
 
 		/// <summary>The site's folder in the project folder.</summary>
@@ -186,21 +203,46 @@ namespace Brimeto.SCS900.Framework.Settings
 			get { return Path.Combine(AllSiteSettings.ProjectPath, SiteName); }
 		}
 
-		protected override string Scope
+		public override string Filename
 		{
-			get { return "Site." + SiteName; }
+			get { return Path.Combine(FilePath, "Site.settings"); }
 		}
 
-		public void SetSiteName(string name)
+		/// <summary>True when a site is set and its settings are kept.</summary>
+		public bool IsValid
 		{
-			HostSettings.Set("SiteName", name);
+			get { return SiteName.Length > 0 && File.Exists(Filename); }
 		}
 
-		/// <summary>Keeps the values of the params as the settings of the site, under its scope.</summary>
+		/// <summary>Sets the site; false when its folder does not exist.</summary>
+		public bool SetSiteName(string name)
+		{
+			if (ReferenceEquals(this, Instance))
+				HostSettings.Set("SiteName", name);
+			else
+				m_SiteName = name;
+			return name.Length == 0 || Directory.Exists(FilePath);
+		}
+
+		/// <summary>Keeps the values of the params as the settings of the site.</summary>
 		public static void SaveSiteSettings(string site, Brimeto.SCS900.Framework.Workflow.Param[] values)
 		{
+			SiteSettings settings = new SiteSettings(null);
+			settings.SetSiteName(site);
 			foreach (Brimeto.SCS900.Framework.Workflow.Param value in values)
-				HostSettings.Set("Site." + site + "." + value.Name, value.StringValue);
+				settings.Keep(value.Name, value.StringValue);
+		}
+
+		/// <summary>The settings of the section, by key.</summary>
+		public IEnumerable<KeyValuePair<string, object>> ReadSettingsBySection(string section)
+		{
+			return Read().Where(p => p.Key.StartsWith(section + ".")).Select(p => new KeyValuePair<string, object>(p.Key.Substring(section.Length + 1), p.Value)).ToList();
+		}
+
+		public void SaveSectionToCurrentSite(string section, IEnumerable<KeyValuePair<string, object>> settings)
+		{
+			foreach (KeyValuePair<string, object> setting in settings)
+				WriteSetting(section, setting.Key, Convert.ToString(setting.Value, CultureInfo.InvariantCulture));
 		}
 	}
 
@@ -221,10 +263,33 @@ namespace Brimeto.SCS900.Framework.Settings
 		public const string ControlContentExtension = ".control.txt";
 	}
 
-	/// <summary>The open work order's settings, as the host keeps them.</summary>
-	public class WOSettings
+	/// <summary>The open work order's settings, kept in "WorkOrder.settings" in its folder (its name kept in host.settings).</summary>
+	public class WOSettings : NLSettings
 	{
 		public static readonly WOSettings Instance = new WOSettings();
+
+		public string WOName
+		{
+			get { return HostSettings.Get("WOName", string.Empty); }
+		}
+
+		/// <summary>The work order's folder in the open site's folder.</summary>
+		public string FilePath
+		{
+			get { return Path.Combine(Path.Combine(SiteSettings.Instance.FilePath, Brimeto.SCS900.Data.VclData.DmStringUtils.WorkorderFolderName), WOName); }
+		}
+
+		public override string Filename
+		{
+			get { return Path.Combine(FilePath, "WorkOrder.settings"); }
+		}
+
+		/// <summary>Sets the work order of the open site; false when its folder does not exist.</summary>
+		public bool SetWOName(string name)
+		{
+			HostSettings.Set("WOName", name);
+			return Directory.Exists(FilePath);
+		}
 
 		/// <summary>Where the photos of the work order's check-report issues are kept: "Media" in the data folder.</summary>
 		public string MediaPath
@@ -233,7 +298,7 @@ namespace Brimeto.SCS900.Framework.Settings
 		}
 	}
 
-	public static class AllSiteSettings
+	public class AllSiteSettings
 	{
 		/// <summary>The key of the site's localisation (snake) grid file in the data of the workflow that selects it.</summary>
 		public const string LocalizationFilePath = "LocalizationFilePath";
@@ -251,15 +316,40 @@ namespace Brimeto.Notelib
 {
 	using Brimeto.SCS900.Framework.Settings;
 
-	/// <summary>Settings by section and key, kept in host.settings under the settings' scope.</summary>
-	public abstract class NLSettings
+	/// <summary>
+	/// Settings by section and key ("section.key=value" lines), and the values of the params that belong
+	/// to them ("param=value"), kept in a file; nothing is kept while its folder does not exist.
+	/// </summary>
+	public abstract class NLSettings : Brimeto.SCS900.Framework.Workflow.ArgSettings
 	{
-		protected abstract string Scope { get; }
+		public abstract string Filename { get; }
+
+		protected Dictionary<string, string> Read()
+		{
+			return File.Exists(Filename)
+				? File.ReadAllLines(Filename).Where(l => l.Contains("=")).ToDictionary(l => l.Substring(0, l.IndexOf('=')), l => l.Substring(l.IndexOf('=') + 1))
+				: new Dictionary<string, string>();
+		}
+
+		protected internal override string Kept(string name)
+		{
+			string value;
+			return Read().TryGetValue(name, out value) ? value : null;
+		}
+
+		protected internal override void Keep(string name, string text)
+		{
+			if (!Directory.Exists(Path.GetDirectoryName(Filename)))
+				return;
+			Dictionary<string, string> values = Read();
+			values[name] = text;
+			File.WriteAllLines(Filename, values.Select(p => p.Key + "=" + p.Value));
+		}
 
 		/// <summary>False (and the value left) when nothing is kept under the key.</summary>
 		public bool ReadSetting(string section, string key, ref string value)
 		{
-			string kept = HostSettings.Get(Scope + "." + section + "." + key, null);
+			string kept = Kept(section + "." + key);
 			if (kept == null)
 				return false;
 			value = kept;
@@ -268,7 +358,7 @@ namespace Brimeto.Notelib
 
 		public void WriteSetting(string section, string key, string value)
 		{
-			HostSettings.Set(Scope + "." + section + "." + key, value);
+			Keep(section + "." + key, value);
 		}
 	}
 }
@@ -297,6 +387,46 @@ namespace Brimeto.SCS900.BlueBerryTask
 		public uint GetNewResourceID()
 		{
 			return (uint)System.Threading.Interlocked.Increment(ref m_LastId);
+		}
+	}
+
+	/// <summary>The host's background tasks: held while a work order is opened.</summary>
+	public class BlueBerryTaskManager
+	{
+		private static readonly BlueBerryTaskManager s_Instance = new BlueBerryTaskManager();
+
+		public static BlueBerryTaskManager GetInstance()
+		{
+			return s_Instance;
+		}
+
+		public bool IsExecuting { get; private set; } = true;
+
+		public void StopExecuting()
+		{
+			IsExecuting = false;
+		}
+
+		public void StartExecuting()
+		{
+			IsExecuting = true;
+		}
+	}
+
+	/// <summary>The hints of the host's status bar, by number: the console shows none; each one's last text is kept.</summary>
+	public class BlueBerryHintManager
+	{
+		private static readonly BlueBerryHintManager s_Instance = new BlueBerryHintManager();
+		private readonly Dictionary<int, object> m_Hints = new Dictionary<int, object>();
+
+		public static BlueBerryHintManager GetInstance()
+		{
+			return s_Instance;
+		}
+
+		public void SetHint(int id, object text, object image)
+		{
+			m_Hints[id] = text;
 		}
 	}
 }

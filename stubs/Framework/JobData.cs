@@ -1,5 +1,6 @@
 // Stand-in for the host's job database (Brimeto.SCS900.Data.JobData): the job's point and polyline
-// records with their attributes, kept in memory while the job is open, and the feature library that
+// records with their attributes, kept in memory while the job is open and written to its file at each
+// change (a plain layout of its own, read back when the job is opened), and the feature library that
 // the job uses.
 using System;
 using System.Collections.Generic;
@@ -50,6 +51,32 @@ namespace Brimeto.SCS900.Data.JobData
 		public bool FindCode(string name, out FxlCode code)
 		{
 			return m_Codes.TryGetValue(name, out code);
+		}
+
+		/// <summary>The library's groups and categories of codes.</summary>
+		public readonly List<FxlGroup> m_GroupLists = new List<FxlGroup>();
+		public readonly List<FxlGroup> m_CategoryGroupList = new List<FxlGroup>();
+
+		/// <summary>The stand-in reads no feature library file (measuring with feature codes is licensed, and no licence is held): false.</summary>
+		public bool LoadFromFile(string fileName)
+		{
+			return false;
+		}
+	}
+
+	/// <summary>A named group of the library's codes.</summary>
+	public class FxlGroup
+	{
+		private readonly string m_Name;
+
+		public FxlGroup(string name)
+		{
+			m_Name = name;
+		}
+
+		public string GetGroupName()
+		{
+			return m_Name;
 		}
 	}
 
@@ -128,6 +155,11 @@ namespace Brimeto.SCS900.Data.JobData
 		private readonly Dictionary<GCJobPoint, FxlCodeAttribute> m_PointCodes = new Dictionary<GCJobPoint, FxlCodeAttribute>();
 
 		public void ClearList()
+		{
+		}
+
+		/// <summary>The job keeps its records' codes itself (by record): the library's definitions need no copy in it.</summary>
+		public void TransferFxlDefinitions(object job, FxlFile library)
 		{
 		}
 
@@ -217,6 +249,12 @@ namespace Brimeto.SCS900.Data.JobData
 		public bool IsVisible()
 		{
 			return true;
+		}
+
+		/// <summary>The job's records are on no layer of the map.</summary>
+		public IGCShapeLayer GetLayer()
+		{
+			return null;
 		}
 
 		public NLSmartString ToSmartString()
@@ -484,10 +522,46 @@ namespace Brimeto.SCS900.Data.JobData
 
 		public string FileName { get; private set; }
 
+		private bool m_ReadOnly;
+		private string m_Header;
+
+		/// <summary>Opens the job file, reading back its points and lines when it exists; false when it can't be read.</summary>
 		public bool OpenDocument(string fileName, bool readOnly)
 		{
 			FileName = fileName;
+			m_ReadOnly = readOnly;
+			m_Points.Clear();
+			m_Polylines.Clear();
+			try
+			{
+				if (File.Exists(fileName))
+					JobFile.Read(this, fileName, m_Points, m_Polylines, out m_Header);
+				return true;
+			}
+			catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException || e is IOException)
+			{
+				return false;
+			}
+		}
+
+		/// <summary>Writes the job to its file (unless it was opened read only).</summary>
+		private bool Save()
+		{
+			if (!m_ReadOnly && FileName != null)
+				JobFile.Write(FileName, m_Header, m_Points, m_Polylines);
 			return true;
+		}
+
+		public void SaveFileHeader(Brimeto.Notelib.Units.SurveyUnits surveyUnits, Brimeto.Notelib.Units.AngleUnits angleUnits, Brimeto.Notelib.Units.StationFormats stationFormats, Brimeto.Notelib.Units.CoordinateOrders coordinateOrder, Brimeto.Notelib.Units.AzimuthFormats azimuthFormat, Brimeto.Notelib.Units.GridCoordinate gridCoordinate)
+		{
+			m_Header = string.Join(" ", surveyUnits, angleUnits, stationFormats, coordinateOrder, azimuthFormat, gridCoordinate);
+			Save();
+		}
+
+		/// <summary>The traverse adjustment (VCL) is not rebuilt: no traverse file is made.</summary>
+		public bool GenerateTraverseSpjFileFromJsonFile(string jsonFileName, string tolerance, string spjFileName)
+		{
+			return false;
 		}
 
 		public bool CloseDocument()
@@ -519,17 +593,18 @@ namespace Brimeto.SCS900.Data.JobData
 		{
 			GCJobPoint point = new GCJobPoint(this, location);
 			m_Points.Add(point);
+			Save();
 			return point;
 		}
 
 		public bool DeletePoint(IGCPoint point)
 		{
-			return m_Points.Remove(point as GCJobPoint);
+			return m_Points.Remove(point as GCJobPoint) && Save();
 		}
 
 		public bool SavePoint(IGCPoint point)
 		{
-			return m_Points.Contains(point as GCJobPoint);
+			return m_Points.Contains(point as GCJobPoint) && Save();
 		}
 
 		public IGCPolyline CreatePolyline()
@@ -543,12 +618,12 @@ namespace Brimeto.SCS900.Data.JobData
 			if (line == null || m_Polylines.Contains(line))
 				return false;
 			m_Polylines.Add(line);
-			return true;
+			return Save();
 		}
 
 		public bool SavePolyline(IGCPolyline polyline, bool bSaveHeaderOnly)
 		{
-			return m_Polylines.Contains(polyline as GCJobPolyline);
+			return m_Polylines.Contains(polyline as GCJobPolyline) && Save();
 		}
 
 		public IGCLineSegment CreateLineSegment(IGCPolyline polyline, IGCPoint pt1, IGCPoint pt2, bool bSaveToFile)
@@ -558,7 +633,7 @@ namespace Brimeto.SCS900.Data.JobData
 
 		public bool DeletePolyline(IGCPolyline polyline)
 		{
-			return m_Polylines.Remove(polyline as GCJobPolyline);
+			return m_Polylines.Remove(polyline as GCJobPolyline) && Save();
 		}
 
 		public bool SetAttributeValue(IGCShapeObject shapeObj, ShapeAttribute attribute, object attrObj)
@@ -567,7 +642,7 @@ namespace Brimeto.SCS900.Data.JobData
 			if (shape == null || shape.Owner != this)
 				return false;
 			shape.Attributes[attribute] = attrObj;
-			return true;
+			return Save();
 		}
 
 		public IShapeAttributeMap CreateAttributeMap(IGCShapeObject shapeObj)
@@ -589,7 +664,7 @@ namespace Brimeto.SCS900.Data.JobData
 				return false;
 			foreach (KeyValuePair<ShapeAttribute, object> value in map.Values)
 				shape.Attributes[value.Key] = value.Value;
-			return true;
+			return Save();
 		}
 
 		public int StationSetupTotalCount
@@ -712,7 +787,208 @@ namespace Brimeto.SCS900.Data.JobData
 		public bool RemoveAttribute(IGCShapeObject shapeObj, ShapeAttribute attribute)
 		{
 			GCJobShape shape = shapeObj as GCJobShape;
-			return shape != null && shape.Attributes.Values.Remove(attribute);
+			return shape != null && shape.Attributes.Values.Remove(attribute) && Save();
+		}
+	}
+}
+
+namespace Brimeto.SCS900.Data.JobData
+{
+	using System.Linq;
+	using System.Reflection;
+
+	/// <summary>
+	/// The job file's layout: a line a record ("header" and the site's units and formats; "point x y z";
+	/// "line"; "segment i j", the indexes of its points among the points), each followed by a line a
+	/// value of its attributes ("&lt;tab&gt;Name value"). A value is its text; a record structure is
+	/// "{" its fields "}", a list "[" its items "]", a missing one "~", all separated by spaces (a segment
+	/// between points that are not the job's is not kept). Texts
+	/// keep no space, comma, tab, line break, bracket, "~" or "%": those are written "%" and their hex code.
+	/// </summary>
+	internal static class JobFile
+	{
+		private static Dictionary<string, ShapeAttribute> Attributes(Type type)
+		{
+			return type.GetFields(BindingFlags.Public | BindingFlags.Static).Where(f => f.FieldType == typeof(ShapeAttribute))
+				.Select(f => (ShapeAttribute)f.GetValue(null)).GroupBy(a => a.Name).ToDictionary(g => g.Key, g => g.First());
+		}
+
+		private static readonly Dictionary<string, ShapeAttribute> s_PointAttributes = Attributes(typeof(PointAttributes));
+		private static readonly Dictionary<string, ShapeAttribute> s_LineAttributes = Attributes(typeof(PolylineAttributes));
+
+		private const string Special = "% ,\t\r\n{}[]~";
+
+		private static string Escape(string text)
+		{
+			if (text.Length == 0)
+				return "%";
+			System.Text.StringBuilder escaped = new System.Text.StringBuilder();
+			foreach (char c in text)
+				escaped.Append(Special.IndexOf(c) >= 0 ? "%" + ((int)c).ToString("X2") : c.ToString());
+			return escaped.ToString();
+		}
+
+		private static string Unescape(string token)
+		{
+			if (token == "%")
+				return string.Empty;
+			System.Text.StringBuilder text = new System.Text.StringBuilder();
+			for (int i = 0; i < token.Length; i++)
+			{
+				if (token[i] == '%')
+				{
+					text.Append((char)Convert.ToInt32(token.Substring(i + 1, 2), 16));
+					i += 2;
+				}
+				else
+					text.Append(token[i]);
+			}
+			return text.ToString();
+		}
+
+		private static Type ItemType(Type type)
+		{
+			if (type.IsArray)
+				return type.GetElementType();
+			return type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) ? type.GetGenericArguments()[0] : null;
+		}
+
+		private static FieldInfo[] Fields(Type type)
+		{
+			return type.GetFields(BindingFlags.Public | BindingFlags.Instance).OrderBy(f => f.MetadataToken).ToArray();
+		}
+
+		private static void Encode(object value, Type type, List<string> tokens)
+		{
+			if (value == null || type == typeof(object) || type.IsInterface)
+				tokens.Add("~");
+			else if (type == typeof(string))
+				tokens.Add(Escape((string)value));
+			else if (type.IsEnum || type.IsPrimitive || type == typeof(DateTime) || type == typeof(Guid) || type == typeof(decimal))
+				tokens.Add(Escape(type == typeof(DateTime) ? ((DateTime)value).ToString("o", CultureInfo.InvariantCulture)
+					: type == typeof(double) || type == typeof(float) ? ((IFormattable)value).ToString("R", CultureInfo.InvariantCulture)
+					: Convert.ToString(value, CultureInfo.InvariantCulture)));
+			else if (ItemType(type) != null)
+			{
+				tokens.Add("[");
+				foreach (object item in (System.Collections.IEnumerable)value)
+					Encode(item, ItemType(type), tokens);
+				tokens.Add("]");
+			}
+			else
+			{
+				tokens.Add("{");
+				foreach (FieldInfo field in Fields(type))
+					Encode(field.GetValue(value), field.FieldType, tokens);
+				tokens.Add("}");
+			}
+		}
+
+		private static object Decode(Type type, string[] tokens, ref int next)
+		{
+			string token = tokens[next++];
+			if (token == "~")
+				return null;
+			if (type == typeof(string))
+				return Unescape(token);
+			if (type.IsEnum)
+				return Enum.Parse(type, Unescape(token));
+			if (type == typeof(DateTime))
+				return DateTime.Parse(Unescape(token), CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
+			if (type == typeof(Guid))
+				return Guid.Parse(token);
+			if (type.IsPrimitive || type == typeof(decimal))
+				return Convert.ChangeType(token, type, CultureInfo.InvariantCulture);
+			Type itemType = ItemType(type);
+			if (itemType != null)
+			{
+				if (token != "[")
+					throw new FormatException(token);
+				System.Collections.IList items = (System.Collections.IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(itemType));
+				while (tokens[next] != "]")
+					items.Add(Decode(itemType, tokens, ref next));
+				next++;
+				if (!type.IsArray)
+					return items;
+				Array array = Array.CreateInstance(itemType, items.Count);
+				items.CopyTo(array, 0);
+				return array;
+			}
+			if (token != "{")
+				throw new FormatException(token);
+			object value = Activator.CreateInstance(type);
+			foreach (FieldInfo field in Fields(type))
+				field.SetValue(value, Decode(field.FieldType, tokens, ref next));
+			if (tokens[next++] != "}")
+				throw new FormatException(type.Name);
+			return value;
+		}
+
+		private static string Number(double value)
+		{
+			return value.ToString("R", CultureInfo.InvariantCulture);
+		}
+
+		private static void WriteAttributes(GCJobShape shape, List<string> lines)
+		{
+			foreach (KeyValuePair<ShapeAttribute, object> value in shape.Attributes.Values)
+			{
+				if (value.Value != null && !value.Key.ClassType.IsInstanceOfType(value.Value))
+					continue;
+				List<string> tokens = new List<string> { "\t" + value.Key.Name };
+				Encode(value.Value, value.Key.ClassType, tokens);
+				lines.Add(string.Join(" ", tokens));
+			}
+		}
+
+		public static void Write(string fileName, string header, List<GCJobPoint> points, List<GCJobPolyline> polylines)
+		{
+			List<string> lines = new List<string>();
+			if (header != null)
+				lines.Add("header " + header);
+			foreach (GCJobPoint point in points)
+			{
+				lines.Add(string.Join(" ", "point", Number(point.Location.x), Number(point.Location.y), Number(point.Location.z)));
+				WriteAttributes(point, lines);
+			}
+			foreach (GCJobPolyline polyline in polylines)
+			{
+				lines.Add("line");
+				for (int i = 0; i < polyline.SegmentCount; i++)
+				{
+					int first = points.IndexOf(polyline.GetSegment(i).Point1 as GCJobPoint), second = points.IndexOf(polyline.GetSegment(i).Point2 as GCJobPoint);
+					if (first >= 0 && second >= 0)
+						lines.Add(string.Join(" ", "segment", first, second));
+				}
+				WriteAttributes(polyline, lines);
+			}
+			File.WriteAllLines(fileName, lines);
+		}
+
+		public static void Read(GCJobDocument job, string fileName, List<GCJobPoint> points, List<GCJobPolyline> polylines, out string header)
+		{
+			header = null;
+			GCJobShape shape = null;
+			foreach (string line in File.ReadAllLines(fileName))
+			{
+				string[] tokens = line.Trim().Split(' ');
+				if (tokens[0] == "header")
+					header = line.Substring("header ".Length);
+				else if (tokens[0] == "point")
+					points.Add((GCJobPoint)(shape = new GCJobPoint(job, new NLLocation(double.Parse(tokens[1], CultureInfo.InvariantCulture), double.Parse(tokens[2], CultureInfo.InvariantCulture), double.Parse(tokens[3], CultureInfo.InvariantCulture)))));
+				else if (tokens[0] == "line")
+					polylines.Add((GCJobPolyline)(shape = new GCJobPolyline(job)));
+				else if (tokens[0] == "segment")
+					((GCJobPolyline)shape).AddSegment(new GCJobLineSegment(points[int.Parse(tokens[1], CultureInfo.InvariantCulture)], points[int.Parse(tokens[2], CultureInfo.InvariantCulture)]));
+				else if (tokens[0].Length > 0)
+				{
+					ShapeAttribute attribute;
+					if (!(shape is GCJobPolyline && s_LineAttributes.TryGetValue(tokens[0], out attribute)) && !s_PointAttributes.TryGetValue(tokens[0], out attribute))
+						throw new FormatException(tokens[0]);
+					int next = 1;
+					shape.Attributes[attribute] = Decode(attribute.ClassType, tokens, ref next);
+				}
+			}
 		}
 	}
 }

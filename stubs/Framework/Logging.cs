@@ -16,7 +16,13 @@ namespace Brimeto.SCS900.Framework.Data
 		WO = 2,
 		noTimings = Site | WO | 4,
 		LOG_FILE = Site | WO,
-		REPORT = 8
+		REPORT = 8,
+
+		/// <summary>A section whose time is written (to both logs).</summary>
+		TimeStamp = LOG_FILE | 16,
+
+		/// <summary>A section set in (or out) from the one before it (to both logs).</summary>
+		LOGGERFLAGS_INDENT_OR_OUTDENT = LOG_FILE | 32
 	}
 
 	public interface IGCTaskSection

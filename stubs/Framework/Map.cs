@@ -29,6 +29,41 @@ namespace Brimeto.SCS900.Framework.Map
 		IGCMapBatchedUpdateDrawing CreateJobUpdator();
 		void UpdateScreen(System.Drawing.Rectangle area, bool now);
 		void RedrawWithUpdatedCoverageMap();
+
+		/// <summary>The drawings shown (the site map, a design's lines), by file name.</summary>
+		void OpenDesignFile(string fileName, object drawing, bool isFence);
+		System.Collections.Generic.IEnumerable<string> GetDesignFileNames();
+		void CloseDesignFile(string fileName);
+
+		/// <summary>The avoidance zones: the closed lines of the drawing.</summary>
+		bool LoadAvoidanceFile(string fileName, SCS900DxfUnmanaged.NativeDxfFile drawing, bool show);
+		bool CreateAvoidanceZones(SCS900DxfUnmanaged.NativeDxfFile drawing);
+		void SetUnits(int surveyUnit);
+		NLExtents GetMapExtents();
+		void SetExtents(double top, double bottom, double left, double right);
+		void ClearSurfaceInView();
+		void SetMirror(bool mirror, MapAxis axis);
+		void SetRotation(bool rotate);
+		void SetCoverageMap(eCoverageType type, double gridSize, bool recompute);
+		void SetCoverageMap(eCoverageType type, double gridSize, bool recompute, bool redraw);
+		bool ShowCrossSectionLines { get; set; }
+		void ReinitializeHiddenDxfLayers();
+	}
+
+	/// <summary>What the coverage grid of the map shows.</summary>
+	public enum eCoverageType
+	{
+		None, CutFill, Elevation, CutFillSurface
+	}
+
+	public enum MapRotationTypes
+	{
+		NorthRotation, TravelRotation
+	}
+
+	public enum MapAxis
+	{
+		maXAxis, maYAxis
 	}
 
 	/// <summary>Changes to the job drawn in one go.</summary>
@@ -86,7 +121,7 @@ namespace Brimeto.SCS900.Framework.Map
 
 		public void SetAlignmentShape(string factoryId, SCS900Polyline shape)
 		{
-			m_AlignmentShapes[factoryId] = shape;
+			m_AlignmentShapes[factoryId ?? string.Empty] = shape;
 		}
 
 		public void SetAlignmentTangentPoints(string factoryId, System.Collections.Generic.Dictionary<StationPoint, AlignmentPointType> tangentPoints)
@@ -111,6 +146,133 @@ namespace Brimeto.SCS900.Framework.Map
 
 		/// <summary>No map is drawn.</summary>
 		public void RedrawWithUpdatedCoverageMap()
+		{
+		}
+
+		/// <summary>The drawings shown, by file name: their lines, arcs and circles as plan polylines.</summary>
+		private readonly System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<SCS900Polyline>> m_Drawings = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<SCS900Polyline>>();
+
+		private static System.Collections.Generic.IEnumerable<SCS900DxfUnmanaged.NativeDxfEntity> EntitiesOf(object drawing)
+		{
+			SCS900DxfUnmanaged.NativeDxfFile file = drawing as SCS900DxfUnmanaged.NativeDxfFile;
+			Brimeto.SCS900.Data.DxfData.DxfDocument document = drawing as Brimeto.SCS900.Data.DxfData.DxfDocument;
+			return file != null ? file.Entities : document != null ? document.Entities : new System.Collections.Generic.List<SCS900DxfUnmanaged.NativeDxfEntity>();
+		}
+
+		public void OpenDesignFile(string fileName, object drawing, bool isFence)
+		{
+			CloseDesignFile(fileName);
+			System.Collections.Generic.List<SCS900Polyline> lines = new System.Collections.Generic.List<SCS900Polyline>();
+			foreach (SCS900DxfUnmanaged.NativeDxfEntity entity in EntitiesOf(drawing))
+			{
+				SCS900Polyline line = SCS900DxfUnmanaged.SCS900DxfUnmanagedLib.ConvertLine(entity, 1.0);
+				if (line != null)
+					lines.Add(line);
+			}
+			m_Drawings[fileName] = lines;
+			DxfLines.AddRange(lines);
+		}
+
+		public System.Collections.Generic.IEnumerable<string> GetDesignFileNames()
+		{
+			return new System.Collections.Generic.List<string>(m_Drawings.Keys);
+		}
+
+		public void CloseDesignFile(string fileName)
+		{
+			System.Collections.Generic.List<SCS900Polyline> lines;
+			if (m_Drawings.TryGetValue(fileName, out lines))
+				DxfLines.RemoveAll(lines.Contains);
+			m_Drawings.Remove(fileName);
+		}
+
+		/// <summary>The closed lines that are avoidance zones.</summary>
+		public System.Collections.Generic.List<SCS900Polyline> AvoidanceZones { get; } = new System.Collections.Generic.List<SCS900Polyline>();
+
+		public bool LoadAvoidanceFile(string fileName, SCS900DxfUnmanaged.NativeDxfFile drawing, bool show)
+		{
+			return CreateAvoidanceZones(drawing);
+		}
+
+		public bool CreateAvoidanceZones(SCS900DxfUnmanaged.NativeDxfFile drawing)
+		{
+			AvoidanceZones.Clear();
+			foreach (SCS900DxfUnmanaged.NativeDxfEntity entity in drawing.Entities)
+				if (entity.Closed)
+					AvoidanceZones.Add(SCS900DxfUnmanaged.SCS900DxfUnmanagedLib.ConvertLine(entity, 1.0));
+			return AvoidanceZones.Count > 0;
+		}
+
+		public int SurveyUnit { get; private set; }
+
+		public void SetUnits(int surveyUnit)
+		{
+			SurveyUnit = surveyUnit;
+		}
+
+		private NLExtents m_Extents;
+
+		/// <summary>The extents set, else those of the drawings' lines.</summary>
+		public NLExtents GetMapExtents()
+		{
+			if (m_Extents != null)
+				return m_Extents;
+			NLExtents extents = new NLExtents();
+			foreach (SCS900Polyline line in DxfLines)
+			{
+				NLExtents lineExtents = line.GetExtents();
+				extents.AddPoint(lineExtents.Left, lineExtents.Bottom);
+				extents.AddPoint(lineExtents.Right, lineExtents.Top);
+			}
+			return extents;
+		}
+
+		public void SetExtents(double top, double bottom, double left, double right)
+		{
+			m_Extents = new NLExtents { Top = top, Bottom = bottom, Left = left, Right = right };
+		}
+
+		/// <summary>No surface is drawn.</summary>
+		public void ClearSurfaceInView()
+		{
+		}
+
+		/// <summary>The axes drawn mirrored (as the site's grid turns them).</summary>
+		public bool MirrorX { get; private set; }
+		public bool MirrorY { get; private set; }
+
+		public void SetMirror(bool mirror, MapAxis axis)
+		{
+			if (axis == MapAxis.maXAxis)
+				MirrorX = mirror;
+			else
+				MirrorY = mirror;
+		}
+
+		/// <summary>True when the map turns with the direction of travel.</summary>
+		public bool Rotates { get; private set; }
+
+		public void SetRotation(bool rotate)
+		{
+			Rotates = rotate;
+		}
+
+		public eCoverageType CoverageType { get; private set; }
+
+		public void SetCoverageMap(eCoverageType type, double gridSize, bool recompute)
+		{
+			CoverageType = type;
+		}
+
+		public void SetCoverageMap(eCoverageType type, double gridSize, bool recompute, bool redraw)
+		{
+			CoverageType = type;
+		}
+
+		public bool ShowCrossSectionLines { get; set; }
+
+		/// <summary>The drawings' layers are all shown: none is hidden to show again.</summary>
+		public void ReinitializeHiddenDxfLayers()
 		{
 		}
 

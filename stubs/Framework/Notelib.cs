@@ -43,6 +43,11 @@ namespace Brimeto.Notelib
 			return value == null || value.IsEmpty();
 		}
 
+		public static bool HasText(NLSmartString value)
+		{
+			return !IsNullOrEmpty(value);
+		}
+
 		public bool IsEmpty()
 		{
 			return m_Text.Length == 0;
@@ -208,6 +213,17 @@ namespace Brimeto.Notelib
 		{
 			return System.IO.Directory.Exists(path) ? System.IO.Directory.GetDirectories(path) : new string[0];
 		}
+
+		/// <summary>The folder of the program's assemblies.</summary>
+		public static string GetExecutableFolder()
+		{
+			return AppDomain.CurrentDomain.BaseDirectory;
+		}
+	}
+
+	public static class NLString
+	{
+		public const string Empty = "";
 	}
 }
 

@@ -43,7 +43,7 @@ namespace Brimeto.SCS900.Resources
 		public static NLSmartString Column_PointCode { get { return Text(); } }
 		public static NLSmartString Column_PointName { get { return Text(); } }
 		public static NLSmartString Column_RoadName { get { return Text(); } }
-		public static NLSmartString EltezaJobStick_DirName { get { return Text(); } }
+		public static string EltezaJobStick_DirName { get { return Text().ToString(); } }
 		public static NLSmartString EnterLineElevation { get { return Text(); } }
 		public static NLSmartString Err_AppDataFolderNotExist { get { return Text(); } }
 		public static NLSmartString Err_AzimuthOrGridDirectionNotMatch { get { return Text(); } }
@@ -132,17 +132,17 @@ namespace Brimeto.SCS900.Resources
 		public static NLSmartString Error_RegionalSeparatorError { get { return Text(); } }
 		public static NLSmartString Error_StyleGuideEmpty { get { return Text(); } }
 		public static NLSmartString Error_StyleGuideImportColumnMissing { get { return Text(); } }
-		public static NLSmartString Filter_AllData_Files { get { return Text(); } }
+		public static string Filter_AllData_Files { get { return Text().ToString(); } }
 		public static NLSmartString Filter_All_Files { get { return Text(); } }
-		public static NLSmartString Filter_Calib_Files { get { return Text(); } }
-		public static NLSmartString Filter_Csv_Files { get { return Text(); } }
+		public static string Filter_Calib_Files { get { return Text().ToString(); } }
+		public static string Filter_Csv_Files { get { return Text().ToString(); } }
 		public static NLSmartString Filter_DXFFile { get { return Text(); } }
-		public static NLSmartString Filter_Dc_File { get { return Text(); } }
-		public static NLSmartString Filter_Dxf_Files { get { return Text(); } }
-		public static NLSmartString Filter_Ini_Files { get { return Text(); } }
+		public static string Filter_Dc_File { get { return Text().ToString(); } }
+		public static string Filter_Dxf_Files { get { return Text().ToString(); } }
+		public static string Filter_Ini_Files { get { return Text().ToString(); } }
 		public static NLSmartString Filter_PointTextFile { get { return Text(); } }
 		public static NLSmartString Filter_Salesfiles { get { return Text(); } }
-		public static NLSmartString Filter_Txt_Files { get { return Text(); } }
+		public static string Filter_Txt_Files { get { return Text().ToString(); } }
 		public static NLSmartString Folder_EltezaUpload { get { return Text(); } }
 		public static NLSmartString Folder_WorkOrders { get { return Text(); } }
 		public static NLSmartString Info_DesignLineworkExportDXFOnly { get { return Text(); } }
@@ -153,7 +153,7 @@ namespace Brimeto.SCS900.Resources
 		public static NLSmartString Instruct_AcqMachineLocation { get { return Text(); } }
 		public static NLSmartString Instruct_AcqStickPoint { get { return Text(); } }
 		public static NLSmartString Instruct_ExcavatorSensor { get { return Text(); } }
-		public static NLSmartString ItemWord_Instructions { get { return Text(); } }
+		public static string ItemWord_Instructions { get { return Text().ToString(); } }
 		public static NLSmartString Item_ApplyForAllPoints { get { return Text(); } }
 		public static NLSmartString Item_ApplyForThisPoint { get { return Text(); } }
 		public static NLSmartString Item_AutoAdvance_ToNextStation { get { return Text(); } }
@@ -573,7 +573,7 @@ namespace Brimeto.SCS900.Resources
 		public static NLSmartString Msg_UnableToOffsetSegments { get { return Text(); } }
 		/// <summary>A format for string.Format, so a plain string.</summary>
 		public static string NoteRecordInfo { get { return Text().ToString(); } }
-		public static NLSmartString PlainText_FileExtensionWithDot { get { return Text(); } }
+		public static string PlainText_FileExtensionWithDot { get { return Text().ToString(); } }
 		public static NLSmartString PlainText_FileNameForWOTaskLog { get { return Text(); } }
 		public static NLSmartString PlainText_PathSeparator { get { return Text(); } }
 		public static NLSmartString Query_Retry { get { return Text(); } }
@@ -654,7 +654,7 @@ namespace Brimeto.SCS900.Resources
 		public static NLSmartString Task_StyleGuideImport { get { return Text(); } }
 		public static NLSmartString Task_TapMergeBoundaries { get { return Text(); } }
 		public static NLSmartString Task_TestDataGrid { get { return Text(); } }
-		public static NLSmartString TextExtensionName { get { return Text(); } }
+		public static string TextExtensionName { get { return Text().ToString(); } }
 		public static NLSmartString Text_LeftPoint { get { return Text(); } }
 		public static NLSmartString Text_RightPoint { get { return Text(); } }
 		public static NLSmartString Title_AvoidanceZoneSettings { get { return Text(); } }

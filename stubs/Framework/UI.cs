@@ -69,6 +69,9 @@ namespace Brimeto.SCS900.UI
 		void RemoveControl(IGCUIControl control);
 		event System.Windows.Forms.KeyEventHandler KeyUp;
 		bool ShouldHideTitle { get; set; }
+
+		/// <summary>The control that takes the panel's room (the console sizes nothing).</summary>
+		void SetMainControl(IGCUIControl control, bool fill, int rows);
 	}
 
 	public interface IGCLabeledControl : IGCUIControl
@@ -134,6 +137,13 @@ namespace Brimeto.SCS900.UI
 
 		/// <summary>Raised when the user picks an item.</summary>
 		event EventHandler OnSelectedItemChanged;
+
+		IEnumerable<INLFormattableSmartString> Items { get; }
+		void RemoveAll();
+		int AddItem(INLFormattableSmartString item, bool favorite);
+
+		/// <summary>A disabled combo takes no choice.</summary>
+		bool Enabled { get; set; }
 	}
 
 	public interface IGCCheckBoxGroupControl : IGCUIControl
@@ -234,6 +244,12 @@ namespace Brimeto.SCS900.UI
 		IGCSimpleChoiceDialog CreateSimpleChoiceDialog();
 		IGCSimpleChoiceDialog CreateSimpleChoiceDialog(bool showCloseButton);
 		void ShowInfoMessage(NLSmartString text);
+		IGCReportControl CreateReportControl();
+		IGCButtonGroupControl CreateButtonGroupControl();
+
+		/// <summary>A text field of the task log's kind (instructions): one typed line here.</summary>
+		IGCEditableTextControl CreateTaskLogTextBox(NLSmartString label);
+		IGCEditableTextControl CreateTaskLogTextBox(NLSmartString label, bool readOnly);
 	}
 
 	/// <summary>What the user did with a shown panel.</summary>
@@ -467,8 +483,28 @@ namespace Brimeto.SCS900.UI
 			m_Attached[index] = controls;
 		}
 
+		public IEnumerable<INLFormattableSmartString> Items
+		{
+			get { return m_Items.Cast<INLFormattableSmartString>(); }
+		}
+
+		public void RemoveAll()
+		{
+			m_Items.Clear();
+			SelectedIndex = -1;
+		}
+
+		public int AddItem(INLFormattableSmartString item, bool favorite)
+		{
+			return AddItem(item);
+		}
+
+		public bool Enabled { get; set; } = true;
+
 		public override bool Set(string text)
 		{
+			if (!Enabled)
+				return false;
 			int index = Pick(m_Items, text);
 			if (index < 0)
 				return false;
@@ -835,6 +871,10 @@ namespace Brimeto.SCS900.UI
 		{
 			Controls.Remove((ConsoleControl)control);
 		}
+
+		public void SetMainControl(IGCUIControl control, bool fill, int rows)
+		{
+		}
 	}
 
 	/// <summary>
@@ -900,6 +940,10 @@ namespace Brimeto.SCS900.UI
 		/// <summary>The host application the workflows run in.</summary>
 		public Brimeto.SCS900.Framework.Application.IApplication Application { get; set; }
 		public IGCSelectFileControl CreateSelectFileControl() { return new ConsoleSelectFile(); }
+		public IGCReportControl CreateReportControl() { return new ConsoleReport(); }
+		public IGCButtonGroupControl CreateButtonGroupControl() { return new ConsoleButtonGroup(); }
+		public IGCEditableTextControl CreateTaskLogTextBox(NLSmartString label) { return new ConsoleEditableText { LabelText = label }; }
+		public IGCEditableTextControl CreateTaskLogTextBox(NLSmartString label, bool readOnly) { return new ConsoleEditableText { LabelText = label, Enabled = !readOnly }; }
 
 		/// <summary>The shown panel is accepted once the typed line has been taken.</summary>
 		public void SendOK()
@@ -1049,7 +1093,10 @@ namespace Brimeto.SCS900.UI
 		int ChoiceID { get; }
 		object Choice { get; }
 		void SetTitle(NLSmartString title);
-		void AddChoice(NLSmartString text, int id);
+		int AddChoice(NLSmartString text, int id);
+
+		/// <summary>A choice without an id of its own (its id is -1).</summary>
+		int AddChoice(NLSmartString text);
 		void AddChoiceWithImage(object item, int imageIndex);
 		void AddChoiceWithImageAndLabel(object item, int imageIndex, NLSmartString label);
 		void EnableChoice(int id, bool enable);
@@ -1090,9 +1137,15 @@ namespace Brimeto.SCS900.UI
 			m_Title = title;
 		}
 
-		public void AddChoice(NLSmartString text, int id)
+		public int AddChoice(NLSmartString text, int id)
 		{
 			m_Choices.Add(new Choosable { Item = text, Id = id, Text = Convert.ToString(text) });
+			return id;
+		}
+
+		public int AddChoice(NLSmartString text)
+		{
+			return AddChoice(text, -1);
 		}
 
 		public void AddChoiceWithImage(object item, int imageIndex)
@@ -1152,21 +1205,56 @@ namespace Brimeto.SCS900.UI
 		event SelectFileBrowse BrowseHandler;
 		void AddFilter(NLSmartString description, string extension);
 		void ClearFilters();
+
+		/// <summary>The field has a check box (its text the caption): checked, its file is to be used.</summary>
+		bool ShowCheckBox { get; set; }
+		void SetCheckBoxText(NLSmartString text, bool bold);
+		bool IsChecked();
+		void SetCheck(bool isChecked);
+
+		/// <summary>Raised (with 0) when the user toggles the check box.</summary>
+		event Action<int> ItemHandler;
 	}
 
 	/// <summary>
 	/// A file's path: "n path" types it, "n" browses (the control's browse handler, which reads a typed path).
+	/// With a check box, "n path" also checks it and "n" toggles it (browsing when it is checked with no path).
 	/// </summary>
 	public class ConsoleSelectFile : ConsoleControl, IGCSelectFileControl
 	{
 		public override string Kind { get { return "file"; } }
-		public string SelectedFilePath { get; set; }
+		public string SelectedFilePath { get; set; } = string.Empty;
 		public bool VerifyExisting { get; set; }
 		public bool PromptOverwriting { get; set; }
 		public List<NLSmartString> FilterDescriptions { get; } = new List<NLSmartString>();
 		public List<string> FilterExtensions { get; } = new List<string>();
 		public event SelectFileBrowse BrowseHandler;
-		public override string Value { get { return SelectedFilePath ?? string.Empty; } }
+		public override string Value { get { return (ShowCheckBox ? (m_Checked ? "[x] " : "[ ] ") : string.Empty) + (SelectedFilePath ?? string.Empty); } }
+		public bool ShowCheckBox { get; set; }
+		public event Action<int> ItemHandler;
+		private bool m_Checked;
+
+		public void SetCheckBoxText(NLSmartString text, bool bold)
+		{
+			LabelText = text;
+		}
+
+		public bool IsChecked()
+		{
+			return ShowCheckBox && m_Checked;
+		}
+
+		public void SetCheck(bool isChecked)
+		{
+			m_Checked = isChecked;
+		}
+
+		private void Toggle()
+		{
+			m_Checked = !m_Checked;
+			if (ItemHandler != null)
+				ItemHandler(0);
+		}
 
 		public void AddFilter(NLSmartString description, string extension)
 		{
@@ -1183,14 +1271,102 @@ namespace Brimeto.SCS900.UI
 		public override bool Set(string text)
 		{
 			SelectedFilePath = text;
+			if (ShowCheckBox && !m_Checked)
+				Toggle();
 			return true;
 		}
 
 		public override bool Click()
 		{
-			if (BrowseHandler != null)
+			if (ShowCheckBox)
+				Toggle();
+			if ((!ShowCheckBox || m_Checked && string.IsNullOrEmpty(SelectedFilePath)) && BrowseHandler != null)
 				BrowseHandler(this);
 			return true;
+		}
+	}
+}
+
+namespace Brimeto.SCS900.UI
+{
+	using Brimeto.SCS900.Framework.Data;
+
+	/// <summary>A read-only report: headings, each with its named values.</summary>
+	public interface IGCReportControl : IGCUIControl
+	{
+		void AddReportItem(ReportGroupItem item);
+	}
+
+	public class ConsoleReport : ConsoleControl, IGCReportControl
+	{
+		private readonly List<ReportGroupItem> m_Items = new List<ReportGroupItem>();
+
+		public override string Kind { get { return "report"; } }
+
+		public void AddReportItem(ReportGroupItem item)
+		{
+			m_Items.Add(item);
+		}
+
+		public override IEnumerable<string> Lines
+		{
+			get
+			{
+				foreach (ReportGroupItem group in m_Items)
+				{
+					yield return "      " + group.Name;
+					foreach (ReportItem item in group.GetReportItems())
+						yield return "        " + item.Name + ": " + item.Value;
+				}
+			}
+		}
+	}
+
+	/// <summary>Buttons side by side; each is shown as a button of its own.</summary>
+	public interface IGCButtonGroupControl : IGCUIControl
+	{
+		int AddButton(NLSmartString text, EventHandler click);
+		void EnableButton(int index, bool enable);
+	}
+
+	public class ConsoleButtonGroup : ConsoleControl, IGCButtonGroupControl
+	{
+		/// <summary>A button of the group: a click runs its handler while it is enabled.</summary>
+		private class Button : ConsoleControl
+		{
+			public EventHandler Handler;
+			public bool Enabled = true;
+
+			public override string Kind { get { return "button"; } }
+			public override string Value { get { return Enabled ? string.Empty : "(disabled)"; } }
+
+			public override bool Click()
+			{
+				if (!Enabled)
+					return false;
+				Handler(this, EventArgs.Empty);
+				return true;
+			}
+		}
+
+		private readonly List<Button> m_Buttons = new List<Button>();
+
+		public override string Kind { get { return "buttons"; } }
+
+		public override IEnumerable<ConsoleControl> Shown
+		{
+			get { return Visible ? m_Buttons.Cast<ConsoleControl>() : Enumerable.Empty<ConsoleControl>(); }
+		}
+
+		public int AddButton(NLSmartString text, EventHandler click)
+		{
+			m_Buttons.Add(new Button { LabelText = text, Handler = click });
+			return m_Buttons.Count - 1;
+		}
+
+		public void EnableButton(int index, bool enable)
+		{
+			m_Buttons[index].Enabled = enable;
 		}
 	}
 }

@@ -34,7 +34,10 @@ namespace Brimeto.Notelib.Units
 	{
 		GRID, GROUND, CALIBRATED, LOCALGRID,
 		NORTH_AT_0_EAST_AT_90_CLOCKWISE = 1, SOUTH_AT_0_WEST_AT_90_CLOCKWISE = 2,
-		NORTH_AT_0_WEST_AT_90_COUNTER = 3, SOUTH_AT_0_EAST_AT_90_COUNTER = 4
+		NORTH_AT_0_WEST_AT_90_COUNTER = 3, SOUTH_AT_0_EAST_AT_90_COUNTER = 4,
+
+		/// <summary>The map's orientations of the grids: south and west (both axes turned), and west (the first axis turned).</summary>
+		ccRightToLeft = SOUTH_AT_0_WEST_AT_90_CLOCKWISE, ccTopBottom = NORTH_AT_0_WEST_AT_90_COUNTER
 	}
 
 	/// <summary>How stations are shown.</summary>
@@ -77,10 +80,10 @@ namespace Brimeto.Notelib
 
 namespace Brimeto.Notelib.Units
 {
-	/// <summary>The order of the two horizontal coordinates in point files and lists (the site's setting).</summary>
+	/// <summary>The order of the two horizontal coordinates in point files and lists (the site's setting, numbered as the module's units list numbers it).</summary>
 	public enum CoordinateOrders
 	{
-		NorthingEasting, EastingNorthing,
+		EastingNorthing = 0, NorthingEasting = 1,
 		NEZ = NorthingEasting, NE = NorthingEasting, NORTH_EAST = NorthingEasting,
 		EN = EastingNorthing, EAST_NORTH = EastingNorthing
 	}

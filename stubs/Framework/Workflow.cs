@@ -85,6 +85,9 @@ namespace Brimeto.SCS900.Framework.Workflow
 		object GetData(string key);
 		void SetData(string key, object value);
 		Func<object, bool> GetExternalTask(WORKFLOW_EXTERNAL_TASK_TYPE type);
+
+		/// <summary>True while the workflow accepts its panels unseen (as the host's start does).</summary>
+		bool AutoAccept { get; set; }
 	}
 
 	/// <summary>
@@ -204,13 +207,26 @@ namespace Brimeto.SCS900.Framework.Workflow
 			s_Changes.Push(new Dictionary<Param, string>());
 		}
 
-		/// <summary>A workflow ends: its changes are kept when it was accepted, else undone.</summary>
+		/// <summary>
+		/// A workflow ends: its changes are kept when it was accepted (those of a param of a site's or work
+		/// order's settings into them too), else undone.
+		/// </summary>
 		internal static void EndChanges(bool keep)
 		{
 			Dictionary<Param, string> changes = s_Changes.Pop();
-			if (!keep)
-				foreach (KeyValuePair<Param, string> change in changes)
+			foreach (KeyValuePair<Param, string> change in changes)
+			{
+				if (!keep)
 					HostSettings.Set(change.Key.m_Name, change.Value);
+				else if (change.Key.Settings != null)
+					change.Key.Settings.Keep(change.Key.m_Name, change.Key.StringValue);
+			}
+		}
+
+		/// <summary>Takes the text the param's settings kept for it.</summary>
+		internal void Restore(string text)
+		{
+			Keep(text);
 		}
 
 		public void SetBoolValue(bool value)
@@ -225,7 +241,7 @@ namespace Brimeto.SCS900.Framework.Workflow
 		}
 
 		/// <summary>The settings the param belongs to; null: the host's.</summary>
-		public ArgSettings Settings { get; protected set; }
+		public ArgSettings Settings { get; protected internal set; }
 
 		/// <summary>From now on the param holds its value itself (its default until set), not the host.</summary>
 		protected void HoldValue()
@@ -237,6 +253,16 @@ namespace Brimeto.SCS900.Framework.Workflow
 	/// <summary>Settings that params belong to (the host's, kept in host.settings, are null).</summary>
 	public class ArgSettings
 	{
+		/// <summary>The text kept for the param of the name, or null.</summary>
+		protected internal virtual string Kept(string name)
+		{
+			return null;
+		}
+
+		/// <summary>Keeps the param's text.</summary>
+		protected internal virtual void Keep(string name, string text)
+		{
+		}
 	}
 
 	/// <summary>
@@ -297,6 +323,24 @@ namespace Brimeto.SCS900.Framework.Workflow
 		{
 			param.ResetValue();
 		}
+
+		/// <summary>The params are kept as they are set: there is nothing more to save.</summary>
+		public void QuickSaveSetting()
+		{
+		}
+	}
+
+	/// <summary>Keys of the data the host keeps in a workflow's args.</summary>
+	public static class WorkflowConstants
+	{
+		/// <summary>False while the host's background tasks are not to run (during opening a work order).</summary>
+		public const string Data_EnableExecute = "EnableExecute";
+	}
+
+	/// <summary>Keys of the workflow data that the module's panels read.</summary>
+	public static class WorkflowDataKeys
+	{
+		public const string InputFileName = "InputFileName";
 	}
 
 	/// <summary>Workflow data kept by key.</summary>
@@ -307,6 +351,13 @@ namespace Brimeto.SCS900.Framework.Workflow
 
 		/// <summary>The measure mode (MEASUREMODE) the workflow is for.</summary>
 		public const string MeasureMode_Data = "MEASUREMODE";
+
+		/// <summary>The host's file selection: its folder, whether the file must exist, whether to ask before overwriting, its filters, and the file chosen (as the host's string constants name them).</summary>
+		public const string FileSelectDirectory = Brimeto.SCS900.Framework.Data.StrConst.SmartSiteWorkflow_InitialAbsolutePath;
+		public const string FileSelectVerify = Brimeto.SCS900.Framework.Data.StrConst.IGSmartSiteWorkflow_VerifyExisting;
+		public const string FileSelectPrompt = Brimeto.SCS900.Framework.Data.StrConst.IGSmartSiteWorkflow_PromptOverwriting;
+		public const string FileSelectFilters = Brimeto.SCS900.Framework.Data.StrConst.IGSmartSiteWorkflow_FilterDescriptions;
+		public const string FileSelectInitial = Brimeto.SCS900.Framework.Data.StrConst.IGSmartSiteWorkflow_SelectedFilePath;
 
 		private readonly Dictionary<string, object> m_Data = new Dictionary<string, object>();
 		private readonly Dictionary<string, Type> m_DataTypes = new Dictionary<string, Type>();
@@ -341,6 +392,8 @@ namespace Brimeto.SCS900.Framework.Workflow
 			Func<object, bool> task;
 			return m_ExternalTasks.TryGetValue(type, out task) ? task : null;
 		}
+
+		public bool AutoAccept { get; set; }
 	}
 
 	public interface IWorkflow
@@ -403,6 +456,41 @@ namespace Brimeto.SCS900.Framework.Workflow
 		public IWorkflow CreateWorkflow(WORKFLOW_TYPE type)
 		{
 			return CreateWorkflow(type.ToString());
+		}
+
+		/// <summary>The params that belong to settings (a site's or a work order's), as reloading them tells.</summary>
+		private readonly List<Param> m_SettingsParams = new List<Param>();
+
+		/// <summary>
+		/// The params belong to the settings from now on, and take what the settings keep for them (their
+		/// start value when they keep nothing); what an accepted workflow changes in them is kept there.
+		/// </summary>
+		public void ReloadParams(ArgSettings settings, params Param[] parameters)
+		{
+			foreach (Param param in parameters)
+			{
+				param.Settings = settings;
+				if (!m_SettingsParams.Contains(param))
+					m_SettingsParams.Add(param);
+				string kept = settings.Kept(param.Name);
+				if (kept == null)
+					param.ResetValue();
+				else
+					param.Restore(kept);
+			}
+		}
+
+		/// <summary>Reloads the params that belong to the settings.</summary>
+		public void ReloadAllParams(ArgSettings settings)
+		{
+			ReloadParams(settings, m_SettingsParams.Where(p => p.Settings == settings).ToArray());
+		}
+
+		/// <summary>Reloads the params of all settings.</summary>
+		public void ReloadAllParams()
+		{
+			foreach (ArgSettings settings in m_SettingsParams.Select(p => p.Settings).Distinct().ToList())
+				ReloadAllParams(settings);
 		}
 	}
 
@@ -579,11 +667,14 @@ namespace Brimeto.SCS900.Framework.Workflow
 			param.SetBoolValue(value);
 		}
 
-		/// <summary>Shows the panel's controls again, with the values they hold now.</summary>
+		/// <summary>Shows the panel's controls again, with the values they hold now (once it is shown).</summary>
 		protected void RefreshPanelDisplay()
 		{
-			WorkflowManager.Instance.UIFactory.ShowControls(m_Panel);
+			if (m_Panel != null && !m_Creating)
+				WorkflowManager.Instance.UIFactory.ShowControls(m_Panel);
 		}
+
+		private bool m_Creating;
 
 		/// <summary>The console shows the controls again whenever they change.</summary>
 		protected void RefreshPanelDisplay(bool layout)
@@ -628,9 +719,13 @@ namespace Brimeto.SCS900.Framework.Workflow
 			if (m_Panel == null)
 			{
 				m_Panel = new ConsolePanel();
+				m_Creating = true;
 				OnCreatePanel(m_Panel, ui);
+				m_Creating = false;
 				m_Panel.MapInput = MapInput;
 			}
+			if (Args.AutoAccept)
+				return PanelAnswer.Next;
 			string next = m_ActionButtonText == null ? "next" : "next (" + m_ActionButtonText + ")";
 			string buttons = m_CancelButtonText == null ? (m_ActionButtonText == null ? null : next) : (m_OkButtonShown ? next + ", " : string.Empty) + "cancel (" + m_CancelButtonText + ")";
 			return ui.ShowPanel(Convert.ToString(workflowName), Convert.ToString(TaskName), m_Panel, m_OkButtonShown, buttons);
@@ -656,6 +751,28 @@ namespace Brimeto.SCS900.Framework.Workflow
 				return false;
 			}
 			return OnAction() && (m_PostCommand == null || m_PostCommand.Run());
+		}
+
+		/// <summary>True while the panel's data is validated for its acceptance: the console validates a panel only then.</summary>
+		protected bool IsAcceptingData
+		{
+			get { return true; }
+		}
+
+		/// <summary>The console shows no cancel button: "cancel" is always typed.</summary>
+		protected void ShowCancelButton(bool show)
+		{
+		}
+
+		/// <summary>A caption with a text beside it.</summary>
+		protected IGCCompoundControl CreateLabeledTextControl(NLSmartString label, NLSmartString text, out IGCStaticTextControl textControl)
+		{
+			textControl = WorkflowManager.Instance.UIFactory.CreateStaticTextControl();
+			((ConsoleControl)textControl).LabelText = label;
+			textControl.StaticText = text;
+			IGCCompoundControl compound = WorkflowManager.Instance.UIFactory.CreateCompoundControl();
+			compound.AddLeftControl(textControl);
+			return compound;
 		}
 	}
 
@@ -768,7 +885,7 @@ namespace Brimeto.SCS900.Framework.Workflow
 		/// <summary>The first linked task whose condition holds, or null; from the final task only a link with a condition is followed.</summary>
 		private WorkflowPanelTask NextTask(WorkflowPanelTask task)
 		{
-			TaskLink link = m_Links.FirstOrDefault(l => l.From == task && (l.Condition == null ? task != m_FinalTask : l.Condition()));
+			TaskLink link = m_Links.FirstOrDefault(l => l.From == task && (l.Condition == null ? !IsFinal(task) : l.Condition()));
 			return link == null ? null : link.To;
 		}
 
@@ -780,7 +897,6 @@ namespace Brimeto.SCS900.Framework.Workflow
 			try
 			{
 				accepted = Run();
-				return accepted;
 			}
 			finally
 			{
@@ -789,6 +905,90 @@ namespace Brimeto.SCS900.Framework.Workflow
 				Param.EndChanges(accepted);
 				OnCleanUp();
 			}
+			if (accepted && ShouldHandleAfterWorkflowAccepted)
+				AfterWorkflowAccepted();
+			return accepted;
+		}
+
+		private ConditionChecker m_FinalCondition;
+		private readonly Dictionary<WorkflowPanelTask, KeyValuePair<NLSmartString, ConditionChecker>> m_Wizards = new Dictionary<WorkflowPanelTask, KeyValuePair<NLSmartString, ConditionChecker>>();
+
+		/// <summary>The task is the final one while the condition holds.</summary>
+		protected void SetFinalTask(WorkflowPanelTask task, ConditionChecker condition)
+		{
+			m_FinalTask = task;
+			m_FinalCondition = condition;
+		}
+
+		private bool IsFinal(WorkflowPanelTask task)
+		{
+			return task == m_FinalTask && (m_FinalCondition == null || m_FinalCondition());
+		}
+
+		/// <summary>The command that ends the workflow once its final task is accepted; none by default.</summary>
+		protected virtual WorkflowCommand OnCreateFinalCommand(WorkflowPanelTask task)
+		{
+			return null;
+		}
+
+		/// <summary>True for a workflow that has work to do once it has been accepted (AfterWorkflowAccepted).</summary>
+		public virtual bool ShouldHandleAfterWorkflowAccepted
+		{
+			get { return false; }
+		}
+
+		protected virtual void AfterWorkflowAccepted()
+		{
+		}
+
+		/// <summary>The wait message shown while the panels are accepted unseen.</summary>
+		public virtual NLSmartString HideUICaption
+		{
+			get { return null; }
+		}
+
+		/// <summary>A sub-wizard of tasks: while the validator holds (always, without one) they are shown under its title.</summary>
+		protected void AddWizard(NLSmartString key, params WorkflowPanelTask[] tasks)
+		{
+			AddWizard(key, null, tasks);
+		}
+
+		protected void AddWizard(NLSmartString key, ConditionChecker validator, params WorkflowPanelTask[] tasks)
+		{
+			foreach (WorkflowPanelTask task in tasks)
+				m_Wizards[task] = new KeyValuePair<NLSmartString, ConditionChecker>(key, validator);
+		}
+
+		private NLSmartString TitleOf(WorkflowPanelTask task)
+		{
+			KeyValuePair<NLSmartString, ConditionChecker> wizard;
+			return m_Wizards.TryGetValue(task, out wizard) && (wizard.Value == null || wizard.Value()) ? wizard.Key : WorkflowName;
+		}
+
+		/// <summary>A condition that holds while the flag is set.</summary>
+		protected ConditionChecker CreateConditionChecker(Param flag)
+		{
+			return () => flag.BoolValue;
+		}
+
+		protected void ResetParamValue(Param param)
+		{
+			param.ResetValue();
+		}
+
+		protected void SetParamValue(Param param, NLSmartString text)
+		{
+			param.SetValue(text);
+		}
+
+		protected void SetBoolParamValue(Param param, bool value)
+		{
+			param.SetBoolValue(value);
+		}
+
+		protected void SetDoubleParamValue(Param param, double value)
+		{
+			param.SetDoubleValue(value);
 		}
 
 		private bool Run()
@@ -799,6 +999,8 @@ namespace Brimeto.SCS900.Framework.Workflow
 				OnWorkflowCancel();
 				return false;
 			}
+			if (Args.AutoAccept && HideUICaption != null)
+				ui.WriteLine("wait: " + HideUICaption);
 			WorkflowCommand initialCommand = OnCreateInitialCommand(m_InitialTask);
 			if (initialCommand != null && !initialCommand.Run())
 			{
@@ -814,7 +1016,7 @@ namespace Brimeto.SCS900.Framework.Workflow
 					m_Shown.Add(task);
 				if (m_Tabs != null)
 					ui.WriteLine("tabs: " + string.Join(", ", m_Tabs.Select((t, i) => (i + 1) + ". " + t.TaskName)));
-				PanelAnswer answer = task.PostCommandOnly ? PanelAnswer.Next : task.Show(WorkflowName, ui);
+				PanelAnswer answer = task.PostCommandOnly ? PanelAnswer.Next : task.Show(TitleOf(task), ui);
 				if (answer == PanelAnswer.Tab)
 				{
 					if (m_Tabs != null && ui.LastTab >= 1 && ui.LastTab <= m_Tabs.Length)
@@ -839,13 +1041,17 @@ namespace Brimeto.SCS900.Framework.Workflow
 						OnWorkflowCancel();
 						return false;
 					}
+					Args.AutoAccept = false;
 					continue;
 				}
 				WorkflowPanelTask next = m_Tabs != null ? null : NextTask(task);
 				if (next == null)
 				{
-					if (OnWorkflowAccept())
+					// a final command that fails leaves the final panel shown
+					WorkflowCommand finalCommand = OnCreateFinalCommand(task);
+					if ((finalCommand == null || finalCommand.Run()) && OnWorkflowAccept())
 						return true;
+					Args.AutoAccept = false;
 					continue;
 				}
 				// a task reached again by a link is shown on a new panel
@@ -932,7 +1138,7 @@ namespace Brimeto.SCS900.Framework.Workflow
 			return true;
 		}
 
-		protected void UpdateWaitMessageBox(NLSmartString message)
+		public void UpdateWaitMessageBox(NLSmartString message)
 		{
 			WorkflowManager.Instance.UIFactory.WriteLine("wait: " + message);
 		}
@@ -975,6 +1181,11 @@ namespace Brimeto.SCS900.Framework.Workflow
 		public bool IsCancelled
 		{
 			get { return false; }
+		}
+
+		protected void SetBoolParamValue(Param param, bool value)
+		{
+			param.SetBoolValue(value);
 		}
 	}
 

@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using System.IO;
 using Brimeto.SCS900.FeatureSet;
+using Brimeto.SCS900.Framework;
 using Brimeto.SCS900.Data.DataManagement.Workflows;
 using Brimeto.SCS900.Framework.Application;
 using Brimeto.SCS900.Framework.Data;
@@ -36,6 +37,7 @@ namespace Brimeto.SCS900.Data.DataManagement
 			}
 
 			Start(dataFolder, removableFolder, Console.In, Console.Out);
+			OpenLastWorkOrder(Console.Out);
 			Prompt(Console.In, Console.Out);
 			Stop();
 			return 0;
@@ -84,6 +86,38 @@ namespace Brimeto.SCS900.Data.DataManagement
 			manager.Register(typeof(ManagePointWorkflow), () => new BaseWorkflowArgs(), WORKFLOW_TYPE.GCmanagePoint);
 			manager.Register(typeof(GeneralReportWorkflow), () => new GeneralReportArgs(), WORKFLOW_TYPE.GeneralReport);
 			manager.Register(typeof(PointManagerWorkflow), () => new PointManagerWorkflowArgs(), WORKFLOW_TYPE.PointManager);
+
+			// Sites, work orders and designs: opened from the host's site list (which offers a new site).
+			manager.Register(typeof(OpenWOWorkflow), () =>
+			{
+				OpenWOWorkflowArgs args = new OpenWOWorkflowArgs();
+				args.SetData(GeneralArgs.FromDropdown, true);
+				return args;
+			});
+			manager.Register(typeof(SiteSettingsReviewWorkflow), () => new BaseWorkflowArgs());
+			manager.Register(typeof(SelectFileWorkflow), () => new BaseWorkflowArgs(), WORKFLOW_TYPE.WF_SELECT_FILE, WORKFLOW_TYPE.WORKFLOW_FILE_SELECT,
+				WORKFLOW_TYPE.WORKFLOW_TYPE_SELECT_OPEN_OR_SAVE_FILE);
+		}
+
+		/// <summary>
+		/// Runs OpenWOWorkflow as the program does first: its panels accepted unseen (AutoAccept), it
+		/// reopens the last work order, and shows the panels whose choice is missing.
+		/// </summary>
+		public static bool OpenLastWorkOrder(TextWriter output)
+		{
+			try
+			{
+				IWorkflow workflow = WorkflowManager.Instance.CreateWorkflow(nameof(OpenWOWorkflow));
+				workflow.Args.AutoAccept = true;
+				bool accepted = workflow.Execute();
+				output.WriteLine(accepted ? "accepted" : "cancelled");
+				return accepted;
+			}
+			catch (Exception e)
+			{
+				output.WriteLine("Error: " + (e.InnerException ?? e).Message);
+				return false;
+			}
 		}
 
 		/// <summary>

@@ -500,7 +500,7 @@ namespace Brimeto.SCS900.Data.DataManagement
                 BlueBerryHintManager.GetInstance().SetHint(1, null, null);
                 SetBoolParamValue(WorkflowArgs.OpenWOWorkflowArgs.IgnoreInvalidPtNameOnLoad, false);
 
-                bool success = SiteManagmentUtilities.OpenWorkOrder(this, Args.GetData(StringXorCodec.ApplyXor("", 57913)).ToString(),
+                bool success = SiteManagmentUtilities.OpenWorkOrder(this, Settings.AllSiteSettings.ProjectPath,
                     site, workOrder, WorkflowArgs.OpenWOWorkflowArgs.SelectedDesign.StringValue, feature.MapManager,
                     ref _ErrorMessage, _Warnings, Task.GetUIFactory(), false);
 

@@ -1,3 +1,4 @@
+using WorkflowArgs = Brimeto.SCS900.Framework.WorkflowArgs;
 using System;
 using System.IO;
 using System.Collections.Generic;
@@ -82,7 +83,7 @@ namespace Brimeto.SCS900.Data.DataManagement
 			}
 
 			// Get all the sites in the project.
-			string[] sitePaths = SCS900Project.GetProject(ProjectDir).GetSitePaths();
+			string[] sitePaths = SCS900Project.GetProject(Project).GetSitePaths();
 
 			if (sitePaths.Length > 0)
 			{

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 
 using Brimeto.Notelib;
 using Brimeto.SCS900.Resources;
-using Brimeto.SCS900.Settings;
 using Brimeto.SCS900.Framework.Data;
 using Brimeto.SCS900.Framework.Device;
 using Brimeto.SCS900.Data.JobData;

@@ -1,3 +1,4 @@
+using WorkflowArgs = Brimeto.SCS900.Framework.WorkflowArgs;
 using System;
 
 using Brimeto.Notelib;

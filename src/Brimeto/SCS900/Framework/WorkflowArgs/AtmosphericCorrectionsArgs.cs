@@ -21,5 +21,8 @@ namespace Brimeto.SCS900.Framework.WorkflowArgs
 		public static readonly Param ApplyCnRCorrection = new Param(Name + nameof(ApplyCnRCorrection), false);
 		public static readonly Param ApplyScaleFactor = new Param(Name + nameof(ApplyScaleFactor), true);
 		public static readonly Param CorrectionOptionSet = new Param(Name + nameof(CorrectionOptionSet), false);
+
+		/// <summary>The scale factor applied to measured distances.</summary>
+		public static readonly Param ScaleFactor = new Param(Name + nameof(ScaleFactor), 1.0);
 	}
 }

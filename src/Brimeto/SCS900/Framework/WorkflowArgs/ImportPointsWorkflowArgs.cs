@@ -13,5 +13,8 @@ namespace Brimeto.SCS900.Framework.WorkflowArgs
         public static readonly Param SelectedStyleGuideName = new Param(Name + nameof(SelectedStyleGuideName), string.Empty);
         public static readonly Param ImportFilePath = new Param(Name + nameof(ImportFilePath), string.Empty);
         public static readonly BoolParam IsEditingStyleGuide = new BoolParam(Name + nameof(IsEditingStyleGuide), false);
+
+        /// <summary>True when the style-guide definition panel is to be shown next from the new design's panel.</summary>
+        public static readonly BoolParam IsEditingStyleGuideDesign = new BoolParam(Name + nameof(IsEditingStyleGuideDesign), false);
     }
 }

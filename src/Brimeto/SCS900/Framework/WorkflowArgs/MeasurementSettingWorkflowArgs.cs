@@ -19,5 +19,8 @@ namespace Brimeto.SCS900.Framework.WorkflowArgs
 		public static readonly Param EnableMachineMeasureup = new Param(Name + nameof(EnableMachineMeasureup), 0);
 		public static readonly Param SecondSurfaceOffset = new Param(Name + nameof(SecondSurfaceOffset), 0.0, m_dbleFormatter);
 		public static readonly Param SecondSurfaceOffsetType = new Param(Name + nameof(SecondSurfaceOffsetType), 0);
+
+		/// <summary>The design whose surface is the second surface, if any.</summary>
+		public static readonly Param SecondSurfaceDesign = new Param(Name + nameof(SecondSurfaceDesign), string.Empty);
 	}
 }
