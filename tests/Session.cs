@@ -47,6 +47,26 @@ internal sealed class Session
 		return this;
 	}
 
+	/// <summary>
+	/// Starts the program as its Main does: the set-up (if any), then the opening of the last work order
+	/// (OpenWOWorkflow, its panels accepted unseen), then the lines at the prompt (and before it, to the
+	/// opening's panels).
+	/// </summary>
+	public Session Open(Action setUp, params string[] lines)
+	{
+		return Start(lines, prompt: true, setUp: () =>
+		{
+			if (setUp != null)
+				setUp();
+			ModuleStart.OpenLastWorkOrder(m_Output);
+		});
+	}
+
+	public Session Open(params string[] lines)
+	{
+		return Open(null, lines);
+	}
+
 	/// <summary>A file in the data folder with the lines as its text.</summary>
 	public string WriteFile(string name, params string[] lines)
 	{

@@ -208,6 +208,11 @@ namespace Brimeto.SCS900.Framework.Settings
 			get { return Path.Combine(FilePath, "Site.settings"); }
 		}
 
+		protected override bool IsSet
+		{
+			get { return SiteName.Length > 0; }
+		}
+
 		/// <summary>True when a site is set and its settings are kept.</summary>
 		public bool IsValid
 		{
@@ -284,6 +289,11 @@ namespace Brimeto.SCS900.Framework.Settings
 			get { return Path.Combine(FilePath, "WorkOrder.settings"); }
 		}
 
+		protected override bool IsSet
+		{
+			get { return WOName.Length > 0 && SiteSettings.Instance.SiteName.Length > 0; }
+		}
+
 		/// <summary>Sets the work order of the open site; false when its folder does not exist.</summary>
 		public bool SetWOName(string name)
 		{
@@ -331,15 +341,18 @@ namespace Brimeto.Notelib
 				: new Dictionary<string, string>();
 		}
 
+		/// <summary>False while no site (or work order) is set: nothing is kept.</summary>
+		protected abstract bool IsSet { get; }
+
 		protected internal override string Kept(string name)
 		{
 			string value;
-			return Read().TryGetValue(name, out value) ? value : null;
+			return IsSet && Read().TryGetValue(name, out value) ? value : null;
 		}
 
 		protected internal override void Keep(string name, string text)
 		{
-			if (!Directory.Exists(Path.GetDirectoryName(Filename)))
+			if (!IsSet || !Directory.Exists(Path.GetDirectoryName(Filename)))
 				return;
 			Dictionary<string, string> values = Read();
 			values[name] = text;
