@@ -5,6 +5,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using Brimeto.Notelib;
+using ConstProjectionNS;
 using Brimeto.SCS900.Data.DataManagement;
 using Brimeto.SCS900.Framework.Data;
 using Brimeto.SCS900.Framework.Settings;
@@ -110,6 +111,28 @@ public class SiteRulesTests
 		Assert.Contains("message: Err_Grid_Coordinate_Not_Supported", session.Output);
 		Assert.Contains("message: Err_FailedOpeningLockedFileFormat(" + job + ")", session.Output);
 		Assert.DoesNotContain("accepted", session.Output);
+	}
+
+	[Fact]
+	public void TheSitesCalibrationIsLoadedOnOpeningAndOneTheEngineCannotReadStopsIt()
+	{
+		Session session = new Session();
+		session.Open(() =>
+			{
+				Assert.True(NorlavexProjectionDllApp.GetApp().InitializeNorlavexProjectionDll(false, ""));
+				NorlavexProjectionDllEngine engine = NorlavexProjectionDllApp.GetApp().CreateProjectionEngine(new TDSPROJECTION_COORDSYSTEM_STRUCT());
+				Assert.True(engine.SelectZoneRecord("UTM North", "Zone 32 North", "", ""));
+				CDcFile file = new CDcFile();
+				Assert.True(file.Create(new CStringWrapper { Text = Path.Combine(MakeSite("Cal"), "site.cal") }));
+				Assert.True(engine.WriteProjectionRecordsToDCFile(file, 0, 0, 1, "", false));
+				file.Close();
+				File.WriteAllText(Path.Combine(MakeSite("Bad"), "site.cal"), "no calibration");
+			},
+			"1 Cal", "", "1 W1", "", "", "OpenWOWorkflow", "1 Bad", "", "1 W1", "", "", "ok", "cancel", "quit");
+
+		Assert.Equal(1, session.Output.Split('\n').Count(l => l.StartsWith("accepted")));
+		Assert.Contains("message: Err_FailedLoadingProjection", session.Output);
+		Assert.False(AtmosphericCorrectionsArgs.ApplyScaleFactor.BoolValue); // the calibrated site applies no scale factor
 	}
 
 	[Fact]
