@@ -1,4 +1,5 @@
 using System;
+using Brimeto.SCS900.Data.DataManagement;
 using Brimeto.SCS900.Framework.Workflow;
 using Brimeto.SCS900.UI;
 using Brimeto.Notelib;

@@ -1,4 +1,5 @@
 using Brimeto.Notelib;
+using Brimeto.SCS900.Data.DataManagement;
 using Brimeto.SCS900.Framework.Converter;
 using Brimeto.SCS900.Resources;
 using Brimeto.SCS900.UI;

@@ -1,6 +1,7 @@
 using System.Threading;
 using Brimeto.Notelib;
 using Brimeto.SCS900.Driver.GPS;
+using Brimeto.SCS900.Data.DataManagement;
 using Brimeto.SCS900.Framework.Workflow;
 using Brimeto.SCS900.Resources;
 

@@ -378,7 +378,8 @@ namespace Brimeto.SCS900.Framework.Data
 		Curve, Area, Break, Inner, Outer,
 		PlainPoint, InspectionPoint, StakedPoint, StakedAlignmentPoint, StakedLinePoint, MeasuredAlignmentPoint, MeasuredLinePoint,
 		PointSubTypeCheck, PointSubTypeCheckMarking, PointSubTypeLineMarking, PointSubTypeLineOffsetMarking, PointSubTypeMarking,
-		PointSubTypeNonRoadSurface, PointSubTypeOffsetMarking, PointSubTypeRoadSurface, PointSubTypeStake, PointSubTypeStationMarking
+		PointSubTypeNonRoadSurface, PointSubTypeOffsetMarking, PointSubTypeRoadSurface, PointSubTypeStake, PointSubTypeStationMarking,
+		Point = PlainPoint
 	}
 
 	public enum jobTSFaceType

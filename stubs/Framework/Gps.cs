@@ -15,6 +15,11 @@ namespace Brimeto.SCS900.Driver.GPS
 			return false;
 		}
 
+		/// <summary>No receiver is connected to restart.</summary>
+		public void ResetReceiver()
+		{
+		}
+
 		public bool IsCurrentReceiverRocky()
 		{
 			return false;

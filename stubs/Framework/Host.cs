@@ -13,7 +13,7 @@ using Brimeto.SCS900.UI;
 
 namespace Brimeto.SCS900.Driver.Instrument
 {
-	public class InstrumentsInterface
+	public partial class InstrumentsInterface
 	{
 		public static readonly InstrumentsInterface TheInstruments = new InstrumentsInterface();
 
@@ -233,8 +233,11 @@ namespace Brimeto.SCS900.Framework.Settings
 		}
 	}
 
-	public static class AllSiteSettings
+	public class AllSiteSettings : ISettings
 	{
+		/// <summary>The settings of all sites, as settings that params are kept in.</summary>
+		public static readonly AllSiteSettings Instance = new AllSiteSettings();
+
 		/// <summary>The key of the site's localisation (snake) grid file in the data of the workflow that selects it.</summary>
 		public const string LocalizationFilePath = "LocalizationFilePath";
 

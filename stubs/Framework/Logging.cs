@@ -16,7 +16,10 @@ namespace Brimeto.SCS900.Framework.Data
 		WO = 2,
 		noTimings = Site | WO | 4,
 		LOG_FILE = Site | WO,
-		REPORT = 8
+		REPORT = 8,
+		/// <summary>A section of a setting made on a panel, written to both task logs.</summary>
+		UITask = LOG_FILE,
+		DocumentLogging = LOG_FILE
 	}
 
 	public interface IGCTaskSection
@@ -80,7 +83,8 @@ namespace Brimeto.SCS900.Framework.Data
 		Debug,
 		Info,
 		Warning,
-		Error
+		Error,
+		WARNING = Warning
 	}
 
 	/// <summary>A log of the program's (the application's loggers, by name).</summary>

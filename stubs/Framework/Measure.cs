@@ -37,7 +37,9 @@ namespace Brimeto.SCS900.Framework.Workflow
 		NextDefaultPointName = 1,
 		NextDefaultLinePointName = 2,
 		EditPointName = 4,
-		PointManuallyEntered = 8
+		PointManuallyEntered = 8,
+		/// <summary>The next free name after the job's last point's.</summary>
+		WholeNumber = 16
 	}
 }
 
@@ -82,6 +84,76 @@ namespace Brimeto.SCS900.FeatureSet
 			save.Args.SetData(WorkflowArgsNames.PointNameTypeParamName, PointNameTypes.PointManuallyEntered);
 			save.Args.SetData(WorkflowConstant.StreetName, string.Empty);
 			return save.Execute();
+		}
+	}
+}
+
+namespace Brimeto.SCS900.Framework.Workflow
+{
+	/// <summary>
+	/// Keys of the data that the total station's measuring workflows hand back (the shot) and that a
+	/// measured point is handed to the save-point workflow under (those of WorkflowConstant).
+	/// </summary>
+	public static class DataTypes
+	{
+		/// <summary>False: the measuring workflow shows its panels.</summary>
+		public const string HIDE_UI = "HIDE_UI";
+		/// <summary>The shot a measuring workflow took (TSShotData).</summary>
+		public const string TS_SHOT_DATA = "TS_SHOT_DATA";
+		public const string POINT_LOCATION = WorkflowConstant.RawLocation;
+		public const string CORRECTED_SHOT_DATA = WorkflowConstant.DeviceData;
+		public const string POINT_FEATURE_TYPE = WorkflowConstant.PointType;
+		public const string POINT_NAME_TYPE = WorkflowConstant.PointNameType;
+		public const string POINT_NAME = WorkflowConstant.PointName;
+		/// <summary>The string (line) the point is measured on: empty for none.</summary>
+		public const string POINT_LIBRARY_LINEAR_FINISH_DATE = WorkflowConstant.StreetName;
+	}
+}
+
+namespace Brimeto.SCS900.FeatureSet
+{
+	/// <summary>
+	/// The total station's measuring (WORKFLOW_TOPOGRAPHY_TS_MEASURE) and averaging
+	/// (WORKFLOW_TOPOGRAPHY_TS_AVERAGING): the instrument takes a shot (typed at the console) and
+	/// hands it back under DataTypes.TS_SHOT_DATA; the instrument keeps it as its last shot.
+	/// </summary>
+	public class TsMeasureWorkflow : IWorkflow
+	{
+		public TsMeasureWorkflow(IWorkflowArgs args)
+		{
+			Args = args;
+		}
+
+		public IWorkflowArgs Args { get; private set; }
+
+		public bool Execute()
+		{
+			TSShotData shot;
+			if (InstrumentsInterface.TheInstruments.MeasurePoint(out shot) == null)
+				return false;
+			InstrumentsInterface.TheInstruments.LastShot = shot;
+			Args.SetData(DataTypes.TS_SHOT_DATA, shot);
+			return true;
+		}
+	}
+
+	/// <summary>
+	/// The damping of the total station's averaged measurement (WORKFLOW_TOPOGRAPHY_DAMPING): hands back
+	/// the instrument's last shot as it is (the stand-in instrument's shots need no damping).
+	/// </summary>
+	public class TsDampingWorkflow : IWorkflow
+	{
+		public TsDampingWorkflow(IWorkflowArgs args)
+		{
+			Args = args;
+		}
+
+		public IWorkflowArgs Args { get; private set; }
+
+		public bool Execute()
+		{
+			Args.SetData(DataTypes.TS_SHOT_DATA, InstrumentsInterface.TheInstruments.LastShot);
+			return true;
 		}
 	}
 }

@@ -14,13 +14,16 @@ namespace Brimeto.SCS900.Framework.Position
 		Walking_GPS,
 		Driving_GPS,
 		DrivingManual_GPS,
-		Occupation
+		Occupation,
+		Autopoint, DR_AVERAGE, DR_FAST, DR_STANDARD, DirectReflex, DirectReflexAveraging, GP1200_CS35_RFRL_ANB_MODE, GP1200_CS35_RFRL_MODE, IR_STANDARD, MEASUREMODE_NONE, MODE_DR, MODE_LDR, MODE_STANDARD, Normal, Prism, Remote, SCAN_SINGLE_SHOT, SETTING_OUT, STANDARD, STANDARD_MODE, SURVEY_NOPRISM, Standard, TPS, TRACKING
 	}
 
 	public enum PrismTypes
 	{
 		Prism,
-		CUSTOMPRISM
+		CUSTOMPRISM,
+		ANTTI22, ActiveTarget, ActiveTarget360, ActiveTargetLongRange, ActiveTrack, ActiveTrack360, BluetoothHuS1, CIRCULAR_PRISM, Ccs1, CookieCutter, Detail, DirectReflex, GMP111, GrZ1, LeicaTrackerSphereReflector, LowProfileTiltTarget, MT900Target, MTPrism, MachineControlTarget_EX, MachineControlTarget_LR, ManualTiltTarget, Mini360, Mini360Collinear, MultiTrack, MultiTrackTarget, NoPrism, None, OtherConstantType, PG1, Prism360, Prism360Deg, R7360, RBPrism, ROUND_MINI, ReflectiveTape, Reflectorless, ReflectorlessPrism, Robot, Robot360, Robotic, Round, RoundPrism360, SR20, SR20Latest, SURVEY_POLE, Sensor, Sokkia_Omni, Standard, StructureSensor, TileCableBucket, Tsc3, USER_PRISM, VA360, VA810, VAFrame,
+		CUSTOM_PRISM = CUSTOMPRISM
 	}
 }
 
@@ -93,5 +96,14 @@ namespace Brimeto.SCS900.Framework.Position
 		{
 			return DeviceDataType.DEVICE_DATA_GPS;
 		}
+	}
+}
+
+namespace Brimeto.SCS900.Framework.Position
+{
+	/// <summary>What an instrument can do.</summary>
+	public enum InstrumentCapabilities
+	{
+		ACCEPTS_NON_PRISM_REMOVABLE_LASER_POINTER, CAPEABLE_WIRELESS_STRUCTURESENSOR, DR_MODE, MD, RLC, SXMultiSensor, USING_DR_FOR_LASER_RANGING, WEAKSIGNAL_MODE
 	}
 }

@@ -148,10 +148,10 @@ namespace Brimeto.SCS900.Resources
 		public static NLSmartString Info_DesignLineworkExportDXFOnly { get { return Text(); } }
 		public static NLSmartString Info_MaxDataItems { get { return Text(); } }
 		public static NLSmartString Info_SCS900DefaultName { get { return Text(); } }
-		public static NLSmartString Instruct_AcqBlade1Bucket { get { return Text(); } }
-		public static NLSmartString Instruct_AcqBoomPivot { get { return Text(); } }
-		public static NLSmartString Instruct_AcqMachineLocation { get { return Text(); } }
-		public static NLSmartString Instruct_AcqStickPoint { get { return Text(); } }
+		public static string Instruct_AcqBlade1Bucket { get { return Text().ToString(); } }
+		public static string Instruct_AcqBoomPivot { get { return Text().ToString(); } }
+		public static string Instruct_AcqMachineLocation { get { return Text().ToString(); } }
+		public static string Instruct_AcqStickPoint { get { return Text().ToString(); } }
 		public static NLSmartString Instruct_ExcavatorSensor { get { return Text(); } }
 		public static NLSmartString ItemWord_Instructions { get { return Text(); } }
 		public static NLSmartString Item_ApplyForAllPoints { get { return Text(); } }
@@ -655,8 +655,8 @@ namespace Brimeto.SCS900.Resources
 		public static NLSmartString Task_TapMergeBoundaries { get { return Text(); } }
 		public static NLSmartString Task_TestDataGrid { get { return Text(); } }
 		public static NLSmartString TextExtensionName { get { return Text(); } }
-		public static NLSmartString Text_LeftPoint { get { return Text(); } }
-		public static NLSmartString Text_RightPoint { get { return Text(); } }
+		public static string Text_LeftPoint { get { return Text().ToString(); } }
+		public static string Text_RightPoint { get { return Text().ToString(); } }
 		public static NLSmartString Title_AvoidanceZoneSettings { get { return Text(); } }
 		public static NLSmartString Title_SurfaceOffset { get { return Text(); } }
 		public static NLSmartString Txt_AdjustedPoints { get { return Text(); } }

@@ -35,12 +35,13 @@ namespace Brimeto.SCS900.UI
 
 	public enum UIBitmapButton
 	{
-		IconHelp, MeasureHeight, PreviewPicture, Settings, Disclosure, GCU_NODE_RENAME, DevelopedItem, PlusSign, MinusSign
+		IconHelp, MeasureHeight, PreviewPicture, Settings, Disclosure, GCU_NODE_RENAME, DevelopedItem, PlusSign, MinusSign,
+		TargetCenter, ShowHelp
 	}
 
 	public enum UIFontType
 	{
-		SmallTitle
+		SmallTitle, Bold
 	}
 
 	public interface IGCUIControl
@@ -69,6 +70,9 @@ namespace Brimeto.SCS900.UI
 		void RemoveControl(IGCUIControl control);
 		event System.Windows.Forms.KeyEventHandler KeyUp;
 		bool ShouldHideTitle { get; set; }
+
+		/// <summary>The console shows the controls again whenever they change.</summary>
+		void RefreshDisplay();
 	}
 
 	public interface IGCLabeledControl : IGCUIControl
@@ -99,6 +103,9 @@ namespace Brimeto.SCS900.UI
 
 		/// <summary>The value shows as stars.</summary>
 		bool UsePasswordMask { get; set; }
+
+		/// <summary>Raised when the user leaves the field: once a text is typed into it.</summary>
+		event EventHandler LostTextFocus;
 	}
 
 	public interface IGCClickableTextControl : IGCLabeledControl
@@ -134,6 +141,16 @@ namespace Brimeto.SCS900.UI
 
 		/// <summary>Raised when the user picks an item.</summary>
 		event EventHandler OnSelectedItemChanged;
+
+		/// <summary>Raised before the items are shown to pick from: before each typed pick.</summary>
+		event EventHandler OnBeforeShowDropDown;
+		IEnumerable<INLFormattableSmartString> Items { get; }
+		void RemoveItem(INLFormattableSmartString item);
+
+		/// <summary>The console shows the items with the combo: opening it changes nothing.</summary>
+		void OpenComboBox();
+		void Update();
+		void Focus();
 	}
 
 	public interface IGCCheckBoxGroupControl : IGCUIControl
@@ -234,6 +251,10 @@ namespace Brimeto.SCS900.UI
 		IGCSimpleChoiceDialog CreateSimpleChoiceDialog();
 		IGCSimpleChoiceDialog CreateSimpleChoiceDialog(bool showCloseButton);
 		void ShowInfoMessage(NLSmartString text);
+		IGCClickableBitmapControl CreateClickableBitmapControl(Bitmap bitmap, NLSmartString text);
+		IGCStaticNewLineControl CreateStaticNewLineControl();
+		IGCStaticTextControl CreateTitleTextControl();
+		IGCReportControl CreateReportControl();
 	}
 
 	/// <summary>What the user did with a shown panel.</summary>
@@ -352,8 +373,12 @@ namespace Brimeto.SCS900.UI
 			if (!Enabled)
 				return false;
 			ValueText = NLSmartString.FromFixedText(MaxLength > 0 && text.Length > MaxLength ? text.Substring(0, MaxLength) : text);
+			if (LostTextFocus != null)
+				LostTextFocus(this, EventArgs.Empty);
 			return true;
 		}
+
+		public event EventHandler LostTextFocus;
 
 		public override bool Click()
 		{
@@ -469,6 +494,8 @@ namespace Brimeto.SCS900.UI
 
 		public override bool Set(string text)
 		{
+			if (OnBeforeShowDropDown != null)
+				OnBeforeShowDropDown(this, EventArgs.Empty);
 			int index = Pick(m_Items, text);
 			if (index < 0)
 				return false;
@@ -476,6 +503,34 @@ namespace Brimeto.SCS900.UI
 			if (OnSelectedItemChanged != null)
 				OnSelectedItemChanged(this, EventArgs.Empty);
 			return true;
+		}
+
+		public event EventHandler OnBeforeShowDropDown;
+
+		public IEnumerable<INLFormattableSmartString> Items
+		{
+			get { return m_Items.Cast<INLFormattableSmartString>(); }
+		}
+
+		/// <summary>Removes the item (the first equal to it); the selection stays on the item it was on, if still there.</summary>
+		public void RemoveItem(INLFormattableSmartString item)
+		{
+			int index = m_Items.FindIndex(i => Show(i) == Show(item));
+			if (index < 0)
+				return;
+			m_Items.RemoveAt(index);
+			if (SelectedIndex == index)
+				SelectedIndex = -1;
+			else if (SelectedIndex > index)
+				SelectedIndex--;
+		}
+
+		public void OpenComboBox()
+		{
+		}
+
+		public void Update()
+		{
 		}
 	}
 
@@ -835,6 +890,10 @@ namespace Brimeto.SCS900.UI
 		{
 			Controls.Remove((ConsoleControl)control);
 		}
+
+		public void RefreshDisplay()
+		{
+		}
 	}
 
 	/// <summary>
@@ -900,6 +959,10 @@ namespace Brimeto.SCS900.UI
 		/// <summary>The host application the workflows run in.</summary>
 		public Brimeto.SCS900.Framework.Application.IApplication Application { get; set; }
 		public IGCSelectFileControl CreateSelectFileControl() { return new ConsoleSelectFile(); }
+		public IGCClickableBitmapControl CreateClickableBitmapControl(Bitmap bitmap, NLSmartString text) { return new ConsoleClickableBitmap(text); }
+		public IGCStaticNewLineControl CreateStaticNewLineControl() { return new ConsoleNewLine(); }
+		public IGCStaticTextControl CreateTitleTextControl() { return new ConsoleStaticText(); }
+		public IGCReportControl CreateReportControl() { return new ConsoleReport(); }
 
 		/// <summary>The shown panel is accepted once the typed line has been taken.</summary>
 		public void SendOK()
@@ -1191,6 +1254,121 @@ namespace Brimeto.SCS900.UI
 			if (BrowseHandler != null)
 				BrowseHandler(this);
 			return true;
+		}
+	}
+
+	/// <summary>A picture whose regions (numbered from 0) are clicked: each shows its state (bitmap index), 1 marked.</summary>
+	public interface IGCClickableBitmapControl : IGCUIControl
+	{
+		void SetRegionClickEventHandler(int region, EventHandler handler);
+		void SetRegionBitmapIndex(int region, int index);
+
+		/// <summary>True: a click only raises the region's handler, which sets the region's state itself.</summary>
+		void SetOnlyNotify(bool onlyNotify);
+	}
+
+	/// <summary>
+	/// A picture with clickable regions: a line a region ("r. [x]" when its state is 1); "n r" clicks
+	/// region r (as the code numbers it, from 0).
+	/// </summary>
+	public class ConsoleClickableBitmap : ConsoleControl, IGCClickableBitmapControl
+	{
+		private readonly SortedDictionary<int, EventHandler> m_Handlers = new SortedDictionary<int, EventHandler>();
+		private readonly Dictionary<int, int> m_States = new Dictionary<int, int>();
+		private readonly NLSmartString m_Text;
+		private bool m_OnlyNotify;
+
+		public ConsoleClickableBitmap(NLSmartString text)
+		{
+			m_Text = text;
+		}
+
+		public override string Kind { get { return "picture"; } }
+		public override string Value { get { return Convert.ToString(m_Text); } }
+
+		public override IEnumerable<string> Lines
+		{
+			get { return m_Handlers.Keys.Select(r => string.Format("      {0}. [{1}]", r, State(r) == 1 ? "x" : " ")); }
+		}
+
+		private int State(int region)
+		{
+			int state;
+			return m_States.TryGetValue(region, out state) ? state : 0;
+		}
+
+		public void SetRegionClickEventHandler(int region, EventHandler handler)
+		{
+			m_Handlers[region] = handler;
+		}
+
+		public void SetRegionBitmapIndex(int region, int index)
+		{
+			m_States[region] = index;
+		}
+
+		public void SetOnlyNotify(bool onlyNotify)
+		{
+			m_OnlyNotify = onlyNotify;
+		}
+
+		public override bool Set(string text)
+		{
+			int region;
+			EventHandler handler;
+			if (!int.TryParse(text, out region) || !m_Handlers.TryGetValue(region, out handler))
+				return false;
+			if (!m_OnlyNotify)
+				m_States[region] = 1 - State(region);
+			handler(this, EventArgs.Empty);
+			return true;
+		}
+	}
+
+	/// <summary>A break between controls: the console shows nothing for it.</summary>
+	public interface IGCStaticNewLineControl : IGCUIControl
+	{
+	}
+
+	public class ConsoleNewLine : ConsoleControl, IGCStaticNewLineControl
+	{
+		public override string Kind { get { return "newline"; } }
+
+		public override IEnumerable<ConsoleControl> Shown
+		{
+			get { return Enumerable.Empty<ConsoleControl>(); }
+		}
+	}
+
+	/// <summary>A report: its groups' headings and their items.</summary>
+	public interface IGCReportControl : IGCUIControl
+	{
+		void AddReportItem(Brimeto.SCS900.Framework.Data.ReportGroupItem item);
+	}
+
+	/// <summary>A report: a line a heading, and under it a line an item ("name: value").</summary>
+	public class ConsoleReport : ConsoleControl, IGCReportControl
+	{
+		private readonly List<Brimeto.SCS900.Framework.Data.ReportGroupItem> m_Groups = new List<Brimeto.SCS900.Framework.Data.ReportGroupItem>();
+
+		public override string Kind { get { return "report"; } }
+
+		public override IEnumerable<string> Lines
+		{
+			get
+			{
+				foreach (Brimeto.SCS900.Framework.Data.ReportGroupItem group in m_Groups)
+				{
+					yield return "      " + group.Name;
+					foreach (Brimeto.SCS900.Framework.Data.ReportItem item in group.GetReportItems())
+						yield return "        " + item.Name + ": " + item.Value;
+				}
+			}
+		}
+
+		public void AddReportItem(Brimeto.SCS900.Framework.Data.ReportGroupItem item)
+		{
+			m_Groups.Add(item);
 		}
 	}
 }

@@ -85,6 +85,9 @@ namespace Brimeto.SCS900.Framework.Workflow
 		object GetData(string key);
 		void SetData(string key, object value);
 		Func<object, bool> GetExternalTask(WORKFLOW_EXTERNAL_TASK_TYPE type);
+
+		/// <summary>True: the workflow runs its tasks' actions without showing their panels.</summary>
+		bool HideUI { get; set; }
 	}
 
 	/// <summary>
@@ -237,6 +240,19 @@ namespace Brimeto.SCS900.Framework.Workflow
 	/// <summary>Settings that params belong to (the host's, kept in host.settings, are null).</summary>
 	public class ArgSettings
 	{
+		public ArgSettings()
+		{
+		}
+
+		/// <summary>Settings kept under the name in the settings given (such as the site's).</summary>
+		public ArgSettings(ISettings[] settings, string name)
+		{
+			Kept = settings;
+			Name = name;
+		}
+
+		public ISettings[] Kept { get; private set; }
+		public string Name { get; private set; }
 	}
 
 	/// <summary>
@@ -265,6 +281,23 @@ namespace Brimeto.SCS900.Framework.Workflow
 	{
 		public StringParam(string name, string defaultValue) : base(name, defaultValue)
 		{
+		}
+
+		/// <summary>A text of the settings given, holding its value itself (as IntParam does).</summary>
+		public StringParam(string name, ArgSettings settings, string defaultValue) : base(name, defaultValue)
+		{
+			Settings = settings;
+			HoldValue();
+		}
+	}
+
+	/// <summary>A number of the settings given, holding its value itself (as IntParam does).</summary>
+	public class DoubleParam : Param
+	{
+		public DoubleParam(string name, ArgSettings settings, double value) : base(name, value)
+		{
+			Settings = settings;
+			HoldValue();
 		}
 	}
 
@@ -341,6 +374,21 @@ namespace Brimeto.SCS900.Framework.Workflow
 			Func<object, bool> task;
 			return m_ExternalTasks.TryGetValue(type, out task) ? task : null;
 		}
+
+		public bool HideUI { get; set; }
+
+		private readonly List<Param> m_Params = new List<Param>();
+
+		/// <summary>The params the args hold.</summary>
+		public IEnumerable<Param> Params
+		{
+			get { return m_Params; }
+		}
+
+		protected void AddParam(Param param)
+		{
+			m_Params.Add(param);
+		}
 	}
 
 	public interface IWorkflow
@@ -358,6 +406,32 @@ namespace Brimeto.SCS900.Framework.Workflow
 		{
 			public Type WorkflowClass;
 			public Func<IWorkflowArgs> CreateArgs;
+			public Func<IWorkflowArgs, WorkflowCommand> CreateCommand;
+		}
+
+		/// <summary>A command started by its name, as the host's menus start commands: it runs once on its task and ends.</summary>
+		private class CommandWorkflow : IWorkflow
+		{
+			private readonly Func<IWorkflowArgs, WorkflowCommand> m_Create;
+
+			public CommandWorkflow(IWorkflowArgs args, Func<IWorkflowArgs, WorkflowCommand> create)
+			{
+				Args = args;
+				m_Create = create;
+			}
+
+			public IWorkflowArgs Args { get; private set; }
+
+			public bool Execute()
+			{
+				return m_Create(Args).Run();
+			}
+		}
+
+		/// <summary>Registers a command under its class name: starting it runs the command that the function makes.</summary>
+		public void RegisterCommand(Type commandClass, Func<IWorkflowArgs> createArgs, Func<IWorkflowArgs, WorkflowCommand> createCommand)
+		{
+			m_ByName[commandClass.Name] = new Entry { WorkflowClass = commandClass, CreateArgs = createArgs, CreateCommand = createCommand };
 		}
 
 		private readonly Dictionary<string, Entry> m_ByName = new Dictionary<string, Entry>(StringComparer.OrdinalIgnoreCase);
@@ -392,6 +466,8 @@ namespace Brimeto.SCS900.Framework.Workflow
 			IWorkflowArgs args = entry.CreateArgs();
 			if (Feature != null)
 				args.SetData(BaseWorkflowArgs.Feature_Data, Feature);
+			if (entry.CreateCommand != null)
+				return new CommandWorkflow(args, entry.CreateCommand);
 			return (IWorkflow)Activator.CreateInstance(entry.WorkflowClass, args);
 		}
 
@@ -533,6 +609,19 @@ namespace Brimeto.SCS900.Framework.Workflow
 			return ShowMessageBox(text, MessageBoxType.YesNo);
 		}
 
+		/// <summary>A yes / no question whose buttons read as given (the console answers "yes" or "no").</summary>
+		protected MessageBoxResultType ShowYesNoMessage(NLSmartString text, NLSmartString yesText, NLSmartString noText)
+		{
+			WorkflowManager.Instance.UIFactory.WriteLine("yes: " + yesText + ", no: " + noText);
+			return ShowMessageBox(text, MessageBoxType.YesNo);
+		}
+
+		/// <summary>The log the task writes to: the application's "Workflow" log.</summary>
+		protected Brimeto.SCS900.Framework.Data.IApplicationLogger Logger
+		{
+			get { return WorkflowManager.Instance.UIFactory.Application.GetApplicationLogger("Workflow"); }
+		}
+
 		protected void ShowInfoMessage(NLSmartString text)
 		{
 			ShowMessageBox(text, MessageBoxType.Information);
@@ -634,6 +723,23 @@ namespace Brimeto.SCS900.Framework.Workflow
 			string next = m_ActionButtonText == null ? "next" : "next (" + m_ActionButtonText + ")";
 			string buttons = m_CancelButtonText == null ? (m_ActionButtonText == null ? null : next) : (m_OkButtonShown ? next + ", " : string.Empty) + "cancel (" + m_CancelButtonText + ")";
 			return ui.ShowPanel(Convert.ToString(workflowName), Convert.ToString(TaskName), m_Panel, m_OkButtonShown, buttons);
+		}
+
+		/// <summary>Runs when the user goes back from the task; false: the task stays.</summary>
+		protected virtual bool OnBack()
+		{
+			return true;
+		}
+
+		internal bool Back()
+		{
+			return OnBack();
+		}
+
+		/// <summary>Runs the task's action (and its post command) with no panel, as a workflow whose UI is hidden does.</summary>
+		internal bool Act()
+		{
+			return OnAction() && (m_PostCommand == null || m_PostCommand.Run());
 		}
 
 		/// <summary>Validates the panel, then runs its action; a value that is no valid number is refused with the formatter's message.</summary>
@@ -746,6 +852,40 @@ namespace Brimeto.SCS900.Framework.Workflow
 			return null;
 		}
 
+		/// <summary>The command that the final task runs once accepted; the workflow ends when it succeeds, else the task stays.</summary>
+		protected virtual WorkflowCommand OnCreateFinalCommand(WorkflowPanelTask task)
+		{
+			return null;
+		}
+
+		private class Wizard
+		{
+			public NLSmartString Name;
+			public ConditionChecker Condition;
+			public WorkflowPanelTask[] Tasks;
+		}
+
+		private readonly List<Wizard> m_Wizards = new List<Wizard>();
+
+		/// <summary>A route of tasks shown under the wizard's name.</summary>
+		protected void AddWizard(NLSmartString name, params WorkflowPanelTask[] tasks)
+		{
+			AddWizard(name, null, tasks);
+		}
+
+		/// <summary>A route of tasks shown under the wizard's name while the condition holds.</summary>
+		protected void AddWizard(NLSmartString name, ConditionChecker condition, params WorkflowPanelTask[] tasks)
+		{
+			m_Wizards.Add(new Wizard { Name = name, Condition = condition, Tasks = tasks });
+		}
+
+		/// <summary>The name the task is shown under: its wizard's (the first that holds it), else the workflow's.</summary>
+		private NLSmartString WizardName(WorkflowPanelTask task)
+		{
+			Wizard wizard = m_Wizards.FirstOrDefault(w => w.Tasks.Contains(task) && (w.Condition == null || w.Condition()));
+			return wizard == null ? WorkflowName : wizard.Name;
+		}
+
 		protected virtual bool OnWorkflowAccept()
 		{
 			return true;
@@ -814,7 +954,7 @@ namespace Brimeto.SCS900.Framework.Workflow
 					m_Shown.Add(task);
 				if (m_Tabs != null)
 					ui.WriteLine("tabs: " + string.Join(", ", m_Tabs.Select((t, i) => (i + 1) + ". " + t.TaskName)));
-				PanelAnswer answer = task.PostCommandOnly ? PanelAnswer.Next : task.Show(WorkflowName, ui);
+				PanelAnswer answer = task.PostCommandOnly || Args.HideUI ? PanelAnswer.Next : task.Show(WizardName(task), ui);
 				if (answer == PanelAnswer.Tab)
 				{
 					if (m_Tabs != null && ui.LastTab >= 1 && ui.LastTab <= m_Tabs.Length)
@@ -828,13 +968,13 @@ namespace Brimeto.SCS900.Framework.Workflow
 				}
 				if (answer == PanelAnswer.Back)
 				{
-					if (shown.Count > 0)
+					if (shown.Count > 0 && task.Back())
 						task = shown.Pop();
 					continue;
 				}
-				if (!task.Accept(ui))
+				if (!(Args.HideUI ? task.Act() : task.Accept(ui)))
 				{
-					if (task.PostCommandOnly)
+					if (task.PostCommandOnly || Args.HideUI)
 					{
 						OnWorkflowCancel();
 						return false;
@@ -844,8 +984,14 @@ namespace Brimeto.SCS900.Framework.Workflow
 				WorkflowPanelTask next = m_Tabs != null ? null : NextTask(task);
 				if (next == null)
 				{
-					if (OnWorkflowAccept())
+					WorkflowCommand finalCommand = task == m_FinalTask ? OnCreateFinalCommand(task) : null;
+					if ((finalCommand == null || finalCommand.Run()) && OnWorkflowAccept())
 						return true;
+					if (Args.HideUI)
+					{
+						OnWorkflowCancel();
+						return false;
+					}
 					continue;
 				}
 				// a task reached again by a link is shown on a new panel

@@ -45,6 +45,7 @@ namespace Brimeto.SCS900.Data.DataManagement
     {
 
         private IGCClickableBitmapControl m_bitmap;
+        private NLLocation m_pMeasureupLocation;
 
         public override NLSmartString TaskName
         { get { return SCS900Strings.Task_MeasureupTarget; } }

@@ -4,6 +4,7 @@ using Brimeto.SCS900.Framework;
 using Brimeto.SCS900.Framework.Workflow;
 using Brimeto.SCS900.Framework.WorkflowArgs;
 using Brimeto.SCS900.Resources;
+using ExcavatorCorWorkflow2 = ExcavatorCorWorkflow;
 
 
 namespace Brimeto.SCS900.Data.DataManagement

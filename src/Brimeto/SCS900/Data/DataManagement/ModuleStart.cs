@@ -84,6 +84,24 @@ namespace Brimeto.SCS900.Data.DataManagement
 			manager.Register(typeof(ManagePointWorkflow), () => new BaseWorkflowArgs(), WORKFLOW_TYPE.GCmanagePoint);
 			manager.Register(typeof(GeneralReportWorkflow), () => new GeneralReportArgs(), WORKFLOW_TYPE.GeneralReport);
 			manager.Register(typeof(PointManagerWorkflow), () => new PointManagerWorkflowArgs(), WORKFLOW_TYPE.PointManager);
+
+			// The machine measure-up, its coplanar check (the checklist of the DBI paver's point capture),
+			// the receiver reset; the total station's measuring and its target workflows (stand-ins).
+			manager.Register(typeof(MeasureupWorkflow), () => new MeasureupSettings());
+			manager.Register(typeof(MeasureupDBIResultsWorkflow), () => new MeasureupSettings(), WORKFLOW_TYPE.WORKFLOW_CHECKLIST);
+			manager.RegisterCommand(typeof(ReceiverResetCommand), () => new BaseWorkflowArgs(), args => new ReceiverResetCommand(new AntennaHeightPanel(args)));
+			manager.Register(typeof(TsMeasureWorkflow), () => new BaseWorkflowArgs(),
+				WORKFLOW_TYPE.WORKFLOW_TOPOGRAPHY_TS_MEASURE, WORKFLOW_TYPE.WORKFLOW_TOPOGRAPHY_TS_AVERAGING);
+			manager.Register(typeof(TsDampingWorkflow), () => new BaseWorkflowArgs(), WORKFLOW_TYPE.WORKFLOW_TOPOGRAPHY_DAMPING);
+			manager.Register(typeof(InstrumentTargetWorkflow), () => new ChangeTargetArgs(),
+				WORKFLOW_TYPE.SetupInstrumentTarget, WORKFLOW_TYPE.InstrumentCalibration, WORKFLOW_TYPE.Sec_MTCalibrationFlow,
+				WORKFLOW_TYPE.CHANGE_TARGET, WORKFLOW_TYPE.ChangeTarget, WORKFLOW_TYPE.CHANGE_TARGET_WORKFLOW, WORKFLOW_TYPE.CHANGE_TARGET_TYPE_WORKFLOW,
+				WORKFLOW_TYPE.TARGET_TYPES_WORKFLOW, WORKFLOW_TYPE.MEASUREUP_TARGETTYPE_SELECTION, WORKFLOW_TYPE.EXCAVATOR_SELECTION_CHANGE_TARGET,
+				WORKFLOW_TYPE.DOZER_SELECTION_CHANGE_TARGET, WORKFLOW_TYPE.eJobSetTargetPage, WORKFLOW_TYPE.eLSearchPrism, WORKFLOW_TYPE.COMPASS_RULE,
+				WORKFLOW_TYPE.CONFIGURE, WORKFLOW_TYPE.DR_TARGET_WORKFLOW, WORKFLOW_TYPE.DR_MEASUREMENT, WORKFLOW_TYPE.DR_MEASURE,
+				WORKFLOW_TYPE.DR_AVERAGE_MEASURE, WORKFLOW_TYPE.DirectReflexMeasure, WORKFLOW_TYPE.DirectReflexAverageMeasure,
+				WORKFLOW_TYPE.MeasureDRSingleObservation, WORKFLOW_TYPE.MeasureDRMultipleObservations, WORKFLOW_TYPE.eLDRMeasurement,
+				WORKFLOW_TYPE.eLAutoMeasureScannerLDRRound, WORKFLOW_TYPE.ABM_REFLECTORLESS, WORKFLOW_TYPE.ANB, WORKFLOW_TYPE.ANB_AVG);
 		}
 
 		/// <summary>

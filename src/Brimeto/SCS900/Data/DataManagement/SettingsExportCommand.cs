@@ -473,7 +473,6 @@ namespace Brimeto.SCS900.Data.DataManagement
                                 writer.WriteRaw("<Point Name=\"csT\">" + PointMeasureTask.CheckPointNine.x.ToString() + ";" + PointMeasureTask.CheckPointNine.y.ToString() + ";" + PointMeasureTask.CheckPointNine.z.ToString() + "</Point>");
                                 writer.WriteRaw("<Point Name=\"remoteSerial1\">" + PointMeasureTask.CheckPointFourteen.x.ToString() + ";" + PointMeasureTask.CheckPointFourteen.y.ToString() + ";" + PointMeasureTask.CheckPointFourteen.z.ToString() + "</Point>");
                                 writer.WriteRaw("<Point Name=\"GBT\">" + PointMeasureTask.CheckPointTen.x.ToString() + ";" + PointMeasureTask.CheckPointTen.y.ToString() + ";" + PointMeasureTask.CheckPointTen.z.ToString() + "</Point>");
-                                writer.WriteRaw("</a>");
                                 writer.WriteEndElement();
                                 writer.WriteEndElement();
                                 writer.WriteEndElement();
