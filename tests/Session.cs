@@ -15,6 +15,9 @@ internal sealed class Session
 
 	public string Output { get { return m_Output.ToString(); } }
 
+	/// <summary>The folder that stands for the memory card (--removable); none when null.</summary>
+	public string RemovableFolder;
+
 	/// <summary>Starts the program and types the lines at its prompt.</summary>
 	public Session Run(params string[] lines)
 	{
@@ -32,7 +35,7 @@ internal sealed class Session
 	{
 		StringReader input = new StringReader(string.Join("\n", lines) + "\n");
 		SCS900ShapeObjectDB.Instance.RemoveAllDocuments();
-		ModuleStart.Start(DataFolder, null, input, m_Output);
+		ModuleStart.Start(DataFolder, RemovableFolder, input, m_Output);
 		try
 		{
 			if (setUp != null)
