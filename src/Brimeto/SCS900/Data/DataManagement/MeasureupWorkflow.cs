@@ -176,17 +176,17 @@ namespace Brimeto.SCS900.Data.DataManagement
 			base.AddTaskLink(excavatorReviewTask4, new ConditionChecker(measureupPanelTask.IsMachineTwoVAboomLaserOn), excavatorThirdCalibrationWorkflow);
 			base.AddTaskLink(excavatorThirdCalibrationWorkflow, new ConditionChecker(measureupPanelTask.IsMachineTwoVAboomLaserOn), excavatorReviewTask);
 			base.AddTaskLink(excavatorReviewTask, new ConditionChecker(measureupPanelTask.IsMachineTwoVAboomLaserOn), measureUsbPanelTask);
-			base.AddTaskLink(averagingModeSettingsTask, new ConditionChecker(measureupPanelTask.IsMachineTwoVAboomLaserOn), measureupPanWorkflow);
-			base.AddTaskLink(measureupPanWorkflow, new ConditionChecker(measureupPanelTask.IsMachineTwoVAboomLaserOn), excavatorBucketMeasurement);
-			base.AddTaskLink(excavatorBucketMeasurement, new ConditionChecker(measureupPanelTask.IsMachineTwoVAboomLaserOn), laserCatcherWorkflow);
-			base.AddTaskLink(excavatorBucketMeasurement, new ConditionChecker(measureupPanelTask.IsMachineTwoVAboomLaserOn), excavatorSensorPanel);
-			base.AddTaskLink(excavatorSensorPanel, new ConditionChecker(measureupPanelTask.IsMachineTwoVAboomLaserOn), excavatorAutomaticsWorkflow);
-			base.AddTaskLink(excavatorAutomaticsWorkflow, new ConditionChecker(measureupPanelTask.IsMachineTwoVAboomLaserOn), excavatorReviewTask3);
-			base.AddTaskLink(excavatorReviewTask3, new ConditionChecker(measureupPanelTask.IsMachineTwoVAboomLaserOn), secondCalibrationLinkage);
-			base.AddTaskLink(secondCalibrationLinkage, new ConditionChecker(measureupPanelTask.IsMachineTwoVAboomLaserOn), excavatorReviewTask4);
-			base.AddTaskLink(excavatorReviewTask4, new ConditionChecker(measureupPanelTask.IsMachineTwoVAboomLaserOn), excavatorThirdCalibrationWorkflow);
-			base.AddTaskLink(excavatorThirdCalibrationWorkflow, new ConditionChecker(measureupPanelTask.IsMachineTwoVAboomLaserOn), excavatorReviewTask);
-			base.AddTaskLink(excavatorReviewTask, new ConditionChecker(measureupPanelTask.IsMachineTwoVAboomLaserOn), measureUsbPanelTask);
+			base.AddTaskLink(averagingModeSettingsTask, new ConditionChecker(measureupPanelTask.IsMachineTwoVAboomLaserOff), measureupPanWorkflow);
+			base.AddTaskLink(measureupPanWorkflow, new ConditionChecker(measureupPanelTask.IsMachineTwoVAboomLaserOff), excavatorBucketMeasurement);
+			base.AddTaskLink(excavatorBucketMeasurement, new ConditionChecker(measureupPanelTask.IsMachineTwoVAboomLaserOff), laserCatcherWorkflow);
+			base.AddTaskLink(laserCatcherWorkflow, new ConditionChecker(measureupPanelTask.IsMachineTwoVAboomLaserOff), excavatorSensorPanel);
+			base.AddTaskLink(excavatorSensorPanel, new ConditionChecker(measureupPanelTask.IsMachineTwoVAboomLaserOff), excavatorAutomaticsWorkflow);
+			base.AddTaskLink(excavatorAutomaticsWorkflow, new ConditionChecker(measureupPanelTask.IsMachineTwoVAboomLaserOff), excavatorReviewTask3);
+			base.AddTaskLink(excavatorReviewTask3, new ConditionChecker(measureupPanelTask.IsMachineTwoVAboomLaserOff), secondCalibrationLinkage);
+			base.AddTaskLink(secondCalibrationLinkage, new ConditionChecker(measureupPanelTask.IsMachineTwoVAboomLaserOff), excavatorReviewTask4);
+			base.AddTaskLink(excavatorReviewTask4, new ConditionChecker(measureupPanelTask.IsMachineTwoVAboomLaserOff), excavatorThirdCalibrationWorkflow);
+			base.AddTaskLink(excavatorThirdCalibrationWorkflow, new ConditionChecker(measureupPanelTask.IsMachineTwoVAboomLaserOff), excavatorReviewTask);
+			base.AddTaskLink(excavatorReviewTask, new ConditionChecker(measureupPanelTask.IsMachineTwoVAboomLaserOff), measureUsbPanelTask);
 
 			// These chains are guarded by the laser catcher state alone. They leave out the sensor
 			// panel.

@@ -1,0 +1,160 @@
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using Brimeto.Notelib;
+using Brimeto.SCS900.Data.DataManagement;
+using Brimeto.SCS900.Framework.WorkflowArgs;
+using Xunit;
+
+/// <summary>The rules the measure-up rests on: its checks of the measured points, the routes its first panel picks, the coplanar check, the settings' distances.</summary>
+public class MeasureupRulesTests
+{
+	private static string Run(Session session, IEnumerable<string> lines)
+	{
+		session.Run(() => MeasureupJobTests.SetUp(session), lines.ToArray());
+		return session.Output.Replace("\r", "");
+	}
+
+	private static string[] Paver(string two, string three)
+	{
+		return new[] { "MeasureupWorkflow", "1 PV", "3 Lbl_ConcretePaver", "4 Lbl_Gomaco", "5 Lbl_DBIOption", "", "", "" }
+			.Concat(MeasureupJobTests.Shots("2", "0 0 10", "3", "3 0 10", "0", two, "1", three)).Concat(new[] { "" }).ToArray();
+	}
+
+	public static IEnumerable<object[]> RefusedPoints()
+	{
+		// the placer's reference and check point 5 cm apart
+		yield return new object[] { new[] { "MeasureupWorkflow", "1 PS", "3 Lbl_PlacerSpreader", "", "", "" }.Concat(MeasureupJobTests.Shots("0", "0 0 10", "1", "0.05 0 10")).Concat(new[] { "" }), "Error: Err_NonUniquePoints" };
+		// the pan's right side 0.2 m off square over 3 m
+		yield return new object[] { Paver("0.2 3 10", "3.2 3 10"), "Error: Err_LeftNotSquareFormat(0.200, 0.200)" };
+		// the right rear 2 cm out of parallel over 3 m (more than 0.5 degrees)
+		yield return new object[] { Paver("0 3 10", "3.03 3 10"), "Error: Err_LeftRightNotParallelFormat(0.030)" };
+		// 1.5 cm (between 0.25 and 0.5 degrees): asked, and "yes" measures again
+		yield return new object[] { Paver("0 3 10", "3.015 3 10").Concat(new[] { "yes" }), "yes: Btn_Retry, no: Btn_Ignore\nmessage: Err_LeftRightNotParallelFormat(0.015)\nbuttons: yes, no\nError: \n== Task_Measureup / Task_MeasureupPan" };
+		// the targets across the machine's direction, and below the pan
+		yield return new object[] { MeasureupJobTests.DbiPaver("0 -1 10", "2 -1 10").Concat(new[] { "" }).Concat(MeasureupJobTests.Shots("0", "1 -0.5 12", "1", "1 0.5 12")).Concat(new[] { "" }), "Error: Err_TargetsSwapped" };
+		yield return new object[] { MeasureupJobTests.DbiPaver("0 -1 10", "2 -1 10").Concat(new[] { "" }).Concat(MeasureupJobTests.Shots("0", "0.5 0 10.05", "1", "1.5 0 12")).Concat(new[] { "" }), "Error: Err_TargetsUnderneathPan" };
+		// the curb mould's two vertical points 30 cm apart
+		yield return new object[] { new[] { "MeasureupWorkflow", "1 CG", "3 Lbl_CurbandGutter", "4 Lbl_Wirtgen", "5 Lbl_Left", "", "", "" }
+			.Concat(MeasureupJobTests.Shots("0", "10 20 3", "1", "10 22 3")).Concat(new[] { "" })
+			.Concat(MeasureupJobTests.Shots("0", "12 20 1", "1", "12 21.7 1", "2", "12 22 1")).Concat(new[] { "" }), "Error: Err_V1_V2" };
+	}
+
+	[Theory]
+	[MemberData(nameof(RefusedPoints))]
+	public void MeasuredPointsThatDoNotFitTheMachineAreRefusedWithTheirMessage(IEnumerable<string> lines, string refusal)
+	{
+		Session session = MeasureupJobTests.NewSession();
+		string output = Run(session, lines);
+
+		Assert.Contains(refusal, output);
+		Assert.Empty(Directory.GetFiles(session.RemovableFolder));
+	}
+
+	public static IEnumerable<object[]> ExcavatorRoutes()
+	{
+		string[] catcher = { "1 0", "1000.2 2006 11", "" };
+		string[] sensor = { "1 0", "1000.1 2002.5 11", "1 1", "1000.1 2005.5 11.5", "1 2", "1000.1 2006.5 10.5", "" };
+		string[] vaSensor = { "1 0", "1000.1 2002.5 11", "1 1", "1000.1 2005.5 11.5", "1 2", "1000.1 2006.5 10.5", "1 3", "1000.1 2007.2 10", "" };
+		string[] automatics = Enumerable.Range(0, 5).SelectMany(r => new[] { "1 " + r, "1000.3 " + (2003 + r) + " 11" }).Concat(new[] { "" }).ToArray();
+		// current system with a laser catcher: the catcher after the bucket
+		yield return new object[] { "Lbl_System_Generation_GCS900", "Lbl_No", "Lbl_No", "Lbl_Yes", catcher, new[] { "Task_Excavator_Laser_Catcher_measurement" } };
+		// next generation, manual, no catcher: the sensors
+		yield return new object[] { "Lbl_System_Generation_EarthWork", "Lbl_No", "Lbl_No", "Lbl_No", sensor, new[] { "Task_Measure_Excavator_with_Sensor_Side" } };
+		// automation without catcher: sensors, then automatics
+		yield return new object[] { "Lbl_System_Generation_EarthWork", "Lbl_Yes", "Lbl_No", "Lbl_No", sensor.Concat(automatics), new[] { "Task_Measure_Excavator_with_Sensor_Side", "Task_Measure_Excavator_Automatics" } };
+		// automation, VA boom and catcher: catcher, sensors, automatics
+		yield return new object[] { "Lbl_System_Generation_EarthWork", "Lbl_Yes", "Lbl_Yes", "Lbl_Yes", catcher.Concat(vaSensor).Concat(automatics),
+			new[] { "Task_Excavator_Laser_Catcher_measurement", "Task_Measure_Excavator_with_Sensor_Side", "Task_Measure_Excavator_Automatics" } };
+	}
+
+	[Theory]
+	[MemberData(nameof(ExcavatorRoutes))]
+	public void TheExcavatorsSensorsPickTheStepsBetweenTheBucketAndTheFirstReview(string generation, string automation, string vaBoom, string catcher, IEnumerable<string> answers, string[] steps)
+	{
+		Session session = MeasureupJobTests.NewSession();
+		string[] head = { "MeasureupWorkflow", "1 EX", "3 Lbl_Excavator", "4 1", "5 Lbl_No", "6 " + generation, "7 " + automation, "8 " + vaBoom, "9 " + catcher, "", "", "" };
+		string[] linkage = MeasureupJobTests.Excavator("EX").Skip(12).ToArray();
+		string output = Run(session, head.Concat(linkage).Concat(new[] { "" }).Concat(answers));
+
+		string[] panels = output.Split('\n').Where(l => l.StartsWith("== ")).Select(l => l.Substring(l.IndexOf('/') + 2)).ToArray();
+		int bucket = System.Array.IndexOf(panels, "Task_Excavator_bucket_measurement");
+		Assert.Equal(steps.Concat(new[] { "Lbl_Excavator_Review" }), panels.Skip(bucket + 1).Take(steps.Length + 1));
+	}
+
+	[Fact]
+	public void TheSecondLinkageRoundGoesIntoTheReviewAndTheSettingsOrIsSkipped()
+	{
+		string[] second = MeasureupJobTests.Shots("0", "1001 2003 12", "1", "1001 2005 11", "2", "1001 2000 10", "3", "1001 2002 10",
+			"4", "1001 2007 10", "5", "1001 2006 10.5", "6", "1001 2007.5 9.8").ToArray();
+		Session measured = MeasureupJobTests.NewSession();
+		string output = Run(measured, MeasureupJobTests.Excavator("R2", "", "").Concat(second).Concat(new[] { "", "", "", "", "", "quit" }));
+
+		Assert.Contains("[27] text: Lbl_Excavator_Review_ab_Sd_R2\n[28] text: 2.236", output);
+		XElement bmt = XDocument.Load(Path.Combine(measured.RemovableFolder, "R2_Excavator_Settings.xml")).Root.Element("pl_BMT");
+		Assert.Equal(new[] { "2005", "1001", "11" }, bmt.Elements().Select(e => e.Value));
+
+		Session skipped = MeasureupJobTests.NewSession();
+		output = Run(skipped, MeasureupJobTests.Excavator("R2", "", "").Concat(new[] { "", "", "", "", "", "quit" }));
+		Assert.DoesNotContain("_R2", output);
+		Assert.Null(XDocument.Load(Path.Combine(skipped.RemovableFolder, "R2_Excavator_Settings.xml")).Root.Element("pl_BMT"));
+	}
+
+	[Fact]
+	public void AnOcbPointOffThePansPlaneIsOutOfToleranceByItsDistance()
+	{
+		Session session = new Session();
+		session.Run(() =>
+		{
+			PointMeasureTask.ReferencePoint = new NLLocation(0, 0, 10);
+			PointMeasureTask.CheckPointOne = new NLLocation(0, 2, 10);
+			PointMeasureTask.CheckPointTwo = new NLLocation(3, 0, 10);
+			PointMeasureTask.CheckPointThree = new NLLocation(3, 2, 10);
+			PointMeasureTask.CheckPointSix = new NLLocation(-1, 0, 10.02);
+			PointMeasureTask.CheckPointSeven = new NLLocation(-1, 2, 10);
+		}, "MeasureupDBIResultsWorkflow", "", "quit");
+
+		string output = session.Output.Replace("\r", "");
+		Assert.Contains("[1] text: Msg_MeasuresOutOfTolerance", output);
+		Assert.Contains("      Lbl_CoplanarOCBHeading\n        Lbl_RaiseFormat(B): 0.020\n        Lbl_RaiseFormat(A): 0.000\n      Lbl_CoplanarPanHeading\n        Lbl_LowerFormat(B): 0.060", output);
+	}
+
+	[Fact]
+	public void TheExcavatorsDistancesRunAlongItsAxisAndLeaveItsSideOffsetsOut()
+	{
+		Session session = MeasureupJobTests.NewSession();
+		session.Run(() =>
+		{
+			MeasureupJobTests.SetUp(session);
+			MeasureupSettings.Machine.SetIntValue(2);
+			MeasureupSettings.Excavator_VAboom_indicator.SetIntValue(1);
+			MeasureupSettings.Excavator_Laser_Catcher_indicator.SetIntValue(1);
+			MeasureupSettings.Current_or_NextGen_system.SetIntValue(0);
+			// the axis from the cutting edge along x; B 2 m to the side of A
+			PointMeasureTask.StoredPoint02 = new NLLocation(0, 0, 0);
+			PointMeasureTask.StoredPoint03 = new NLLocation(10, 0, 0);
+			PointMeasureTask.CheckPointSixteen = new NLLocation(1, 0, 5);
+			PointMeasureTask.CheckPointSeventeen = new NLLocation(3, 2, 4);
+			PointMeasureTask.CheckPointNineteen = new NLLocation(5, 0, 3);
+			PointMeasureTask.CheckPointTwenty = new NLLocation(4, -1, 3.5);
+			PointMeasureTask.CheckPointTwentyOne = new NLLocation(6, 0, 2);
+			PointMeasureTask.CheckPointTwentyTwo = new NLLocation(7, 0, 1);
+			PointMeasureTask.CheckPointTwentyThree = new NLLocation(8, 0, 1);
+			PointMeasureTask.CheckPointTwentyFour = new NLLocation(9, 0, 1);
+			PointMeasureTask.StoredPoint15 = new NLLocation(2, 0, 1);
+			PointMeasureTask.IsAutoRecordEnabled = true;
+			Assert.True(new SettingsExportCommand(new MeasureUsbPanelTask(new MeasureupSettings())).Run());
+		});
+
+		XElement settings = XDocument.Load(Path.Combine(session.RemovableFolder, "_Excavator_Settings.xml")).Root;
+		System.Func<string, double> value = name => double.Parse(settings.Element(name).Element(name).Value, CultureInfo.InvariantCulture);
+		Assert.Equal(2.236, value("Blade_Angle_0to360"));
+		Assert.Equal(3.606, value("Blade_Angle_gt90_lt90"));
+		Assert.Equal(1.118, value("Blade_Rotation"));
+		Assert.Equal(1, value("Swing_Boom_Offset"), 9);
+		Assert.Equal(4, value("dz_cnp_coq"), 9);
+		Assert.Null(PointMeasureTask.CheckPointSixteen);
+	}
+}
