@@ -2,7 +2,8 @@
 // kept in (ISettings); the instrument's target and mode settings (no instrument is connected: the
 // target type set is kept, the rest changes nothing) and its working out of a measured point from a shot;
 // the averaging settings panel and the instrument's target, prism and calibration workflows (panels
-// with nothing to set); the host's constants the measure-up names (hidden texts stay empty).
+// with nothing to set); the on-screen keyboard (none); the host's constants the measure-up names
+// (hidden texts stay empty).
 namespace Brimeto.SCS900.Framework.Settings
 {
 	/// <summary>Settings that params are kept in (ArgSettings).</summary>
@@ -194,6 +195,22 @@ namespace Brimeto.SCS900.Framework.Workflow
 	{
 		public AveragingModeSettingsTask(IWorkflowArgs args, bool inWizard) : base(args)
 		{
+		}
+	}
+
+	/// <summary>The on-screen keyboard (SOFT_KBD_WORKFLOW): the console's fields are typed into, so it shows nothing.</summary>
+	public class SoftKeyboardWorkflow : IWorkflow
+	{
+		public SoftKeyboardWorkflow(IWorkflowArgs args)
+		{
+			Args = args;
+		}
+
+		public IWorkflowArgs Args { get; private set; }
+
+		public bool Execute()
+		{
+			return true;
 		}
 	}
 

@@ -85,14 +85,16 @@ namespace Brimeto.SCS900.Data.DataManagement
 			manager.Register(typeof(GeneralReportWorkflow), () => new GeneralReportArgs(), WORKFLOW_TYPE.GeneralReport);
 			manager.Register(typeof(PointManagerWorkflow), () => new PointManagerWorkflowArgs(), WORKFLOW_TYPE.PointManager);
 
-			// The machine measure-up, its coplanar check (the checklist of the DBI paver's point capture),
-			// the receiver reset; the total station's measuring and its target workflows (stand-ins).
+			// The machine measure-up, its coplanar check (the checklist of the DBI paver's point capture) and
+			// its description's help, the receiver reset; the total station's measuring and its target workflows (stand-ins).
 			manager.Register(typeof(MeasureupWorkflow), () => new MeasureupSettings());
 			manager.Register(typeof(MeasureupDBIResultsWorkflow), () => new MeasureupSettings(), WORKFLOW_TYPE.WORKFLOW_CHECKLIST);
+			manager.Register(typeof(MeasureupDescriptionHelpWorkflow), () => new DescHelpArgs(), WORKFLOW_TYPE.MeasureUp_Options);
 			manager.RegisterCommand(typeof(ReceiverResetCommand), () => new BaseWorkflowArgs(), args => new ReceiverResetCommand(new AntennaHeightPanel(args)));
 			manager.Register(typeof(TsMeasureWorkflow), () => new BaseWorkflowArgs(),
 				WORKFLOW_TYPE.WORKFLOW_TOPOGRAPHY_TS_MEASURE, WORKFLOW_TYPE.WORKFLOW_TOPOGRAPHY_TS_AVERAGING);
 			manager.Register(typeof(TsDampingWorkflow), () => new BaseWorkflowArgs(), WORKFLOW_TYPE.WORKFLOW_TOPOGRAPHY_DAMPING);
+			manager.Register(typeof(SoftKeyboardWorkflow), () => new BaseWorkflowArgs(), WORKFLOW_TYPE.SOFT_KBD_WORKFLOW);
 			manager.Register(typeof(InstrumentTargetWorkflow), () => new ChangeTargetArgs(),
 				WORKFLOW_TYPE.SetupInstrumentTarget, WORKFLOW_TYPE.InstrumentCalibration, WORKFLOW_TYPE.Sec_MTCalibrationFlow,
 				WORKFLOW_TYPE.CHANGE_TARGET, WORKFLOW_TYPE.ChangeTarget, WORKFLOW_TYPE.CHANGE_TARGET_WORKFLOW, WORKFLOW_TYPE.CHANGE_TARGET_TYPE_WORKFLOW,
