@@ -161,3 +161,4 @@ namespace Brimeto.SCS900.TSPLib { }
 namespace Brimeto.SCS900.TSVLib { }
 namespace Brimeto.SCS900.TSXLib { }
 namespace Brimeto.SCS900.Framework.System { }
+namespace Brimeto.SCS900.Geomatics { }

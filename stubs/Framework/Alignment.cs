@@ -28,7 +28,9 @@ namespace Brimeto.Notelib
 	{
 		public enum SideType
 		{
-			Invalid, Left, Right
+			Invalid, Left, Right,
+			/// <summary>The side the right cross slope of a sloping plane lies on.</summary>
+			SAME_SIDE = Right
 		}
 
 		/// <summary>The angle under which two azimuths count as the same (radians).</summary>

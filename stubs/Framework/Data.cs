@@ -229,6 +229,7 @@ namespace Brimeto.SCS900.Framework.Data
 		IEnumerable<IGCPolyline> Polylines { get; }
 		IEnumerable<IGCPolyline> PolylinesInExtents(NLExtents extents);
 		IEnumerable<IGCPolyline> PolylinesInFilter(NLExtents extents, uint dataGroupMask);
+		IGCAlignment GetWorkingAlignment();
 	}
 
 	/// <summary>A polyline of plan segments between locations, for extents and picking.</summary>
@@ -604,6 +605,7 @@ namespace Brimeto.SCS900.Framework.Data
 		bool GetGradeFromSurface(NLLocation location, ref double grade);
 		bool GetGradeFromSurface(NLLocation location, SurfaceOffsetType offsetType, double dOffset, ref double grade);
 		bool GetThicknessToSurface(NLLocation location, SurfaceOffsetType offsetType, ref double grade);
+		bool GetDesignExtents(out NLExtents extent);
 	}
 
 	/// <summary>
@@ -627,6 +629,10 @@ namespace Brimeto.SCS900.Framework.Data
 		{
 			Location = location;
 			Name = name;
+		}
+
+		public LocationPoint(NLLocation location) : this(location, null)
+		{
 		}
 
 		public string Name { get; set; }

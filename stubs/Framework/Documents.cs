@@ -220,6 +220,12 @@ namespace Brimeto.SCS900.Data.VclData
 			grade = NLConstants.MissingDoubleValue;
 			return false;
 		}
+
+		/// <summary>The line where two planes (each through three points) meet: the engine is not rebuilt, so none is found.</summary>
+		public static bool GetPlaneIntersectionLine(NLLocation plane1Point1, NLLocation plane1Point2, NLLocation plane1Point3, NLLocation plane2Point1, NLLocation plane2Point2, NLLocation plane2Point3, ref NLLocation linePoint1, ref NLLocation linePoint2)
+		{
+			return false;
+		}
 	}
 }
 

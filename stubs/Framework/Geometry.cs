@@ -243,6 +243,50 @@ namespace Brimeto.Notelib
 		{
 			return !box.IsEmpty() && box.Left <= Right && box.Right >= Left && box.Bottom <= Top && box.Top >= Bottom;
 		}
+
+		public double Width
+		{
+			get { return Right - Left; }
+		}
+
+		public double Height
+		{
+			get { return Top - Bottom; }
+		}
+
+		public bool IsPointWithinExtents(NLLocation location)
+		{
+			return IsPointWithinExtents(location, 0);
+		}
+
+		/// <summary>Grows the extents to hold the other ones too.</summary>
+		public void UnionExtents(NLExtents other)
+		{
+			if (other == null || other.IsEmpty())
+				return;
+			Left = Math.Min(Left, other.Left);
+			Right = Math.Max(Right, other.Right);
+			Bottom = Math.Min(Bottom, other.Bottom);
+			Top = Math.Max(Top, other.Top);
+		}
+
+		/// <summary>Shrinks the extents to their overlap with the other ones (empty where they do not overlap).</summary>
+		public void Intersect(NLExtents other)
+		{
+			Left = Math.Max(Left, other.Left);
+			Right = Math.Min(Right, other.Right);
+			Bottom = Math.Max(Bottom, other.Bottom);
+			Top = Math.Min(Top, other.Top);
+		}
+
+		/// <summary>Moves each side out by the distance.</summary>
+		public void AdjustBorder(double distance)
+		{
+			Left -= distance;
+			Right += distance;
+			Bottom -= distance;
+			Top += distance;
+		}
 	}
 
 	public class NLBoundary

@@ -80,7 +80,8 @@ namespace Brimeto.SCS900.Framework.Data
 		Debug,
 		Info,
 		Warning,
-		Error
+		Error,
+		DETAIL = Debug
 	}
 
 	/// <summary>A log of the program's (the application's loggers, by name).</summary>

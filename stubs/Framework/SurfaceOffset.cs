@@ -8,6 +8,10 @@ namespace Brimeto.SCS900.Framework.Data
 		Perpendicular,
 		Unknown,
 		Distance = Vertical,
-		Slope = Perpendicular
+		Slope = Perpendicular,
+		// As the plane designs name them: an offset added to the elevation, and one along the plane's
+		// normal ("vertical" to the plane).
+		SURFACE_OFFSET_NONE = Vertical,
+		SURFACE_OFFSET_VERTICAL = Perpendicular
 	}
 }

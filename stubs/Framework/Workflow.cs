@@ -932,7 +932,7 @@ namespace Brimeto.SCS900.Framework.Workflow
 			return true;
 		}
 
-		protected void UpdateWaitMessageBox(NLSmartString message)
+		public void UpdateWaitMessageBox(NLSmartString message)
 		{
 			WorkflowManager.Instance.UIFactory.WriteLine("wait: " + message);
 		}

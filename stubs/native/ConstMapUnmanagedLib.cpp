@@ -850,6 +850,8 @@ struct ContourGen
 {
 	TinFile *tin = nullptr;
 	std::vector<Polyline> contours, edgeLines;
+	bool hasElevations = false;
+	double minZ = 0, maxZ = 0;
 };
 
 EXPORT void *CSharp_new_NativeTTMContourGen()
@@ -875,6 +877,7 @@ EXPORT void CSharp_NativeTTMContourGen_Reset(void *handle)
 	ContourGen *gen = (ContourGen *) handle;
 	gen->contours.clear();
 	gen->edgeLines.clear();
+	gen->hasElevations = false;
 }
 
 // Joins pieces that meet at a shared key into polylines: open chains from their free ends first,
@@ -928,18 +931,14 @@ static void Chain(const std::vector<std::pair<uint64_t, uint64_t>> &pieces, cons
 	}
 }
 
-// Contours at every multiple of the interval between the lowest and highest elevation, and the
-// outline of the surface, all in absolute east/north. cBoldInc only marks bold lines for drawing,
-// which the results do not carry.
-EXPORT BOOL CSharp_NativeTTMContourGen_GenerateContoursByDistance(void *handle, double interval, unsigned char boldIncrement)
+// Contours at the levels base + k * interval (k from first to last) between the lowest and highest
+// elevation, and the outline of the surface, all in absolute east/north.
+static void Contour(ContourGen *gen, double base, double interval, long first, long last)
 {
-	ContourGen *gen = (ContourGen *) handle;
-	CSharp_NativeTTMContourGen_Reset(gen);
-	if (gen->tin == nullptr || !gen->tin->open || !(interval > 0))
-	{
-		return 0;
-	}
 	const TinFile &tin = *gen->tin;
+	gen->hasElevations = !tin.mesh.v.empty();
+	gen->minZ = tin.minZ;
+	gen->maxZ = tin.maxZ;
 	auto absolute = [&tin](double x, double y)
 	{
 		std::array<double, 2> eastNorth;
@@ -955,9 +954,9 @@ EXPORT BOOL CSharp_NativeTTMContourGen_GenerateContoursByDistance(void *handle, 
 	{
 		const P3 *v[3] = { &tin.mesh.v[t[0]], &tin.mesh.v[t[1]], &tin.mesh.v[t[2]] };
 		double low = std::min({ v[0]->z, v[1]->z, v[2]->z }), high = std::max({ v[0]->z, v[1]->z, v[2]->z });
-		for (long k = (long) std::ceil(low / interval); k * interval <= high; k++)
+		for (long k = std::max(first, (long) std::ceil((low - base) / interval)); k <= last && base + k * interval <= high; k++)
 		{
-			double level = k * interval;
+			double level = base + k * interval;
 			std::vector<uint64_t> ends;
 			for (int s = 0; s < 3; s++)
 			{
@@ -999,7 +998,51 @@ EXPORT BOOL CSharp_NativeTTMContourGen_GenerateContoursByDistance(void *handle, 
 		}
 	}
 	Chain(sides, corners, gen->edgeLines);
+}
+
+// Contours at every multiple of the interval. cBoldInc only marks bold lines for drawing, which the
+// results do not carry.
+EXPORT BOOL CSharp_NativeTTMContourGen_GenerateContoursByDistance(void *handle, double interval, unsigned char boldIncrement)
+{
+	ContourGen *gen = (ContourGen *) handle;
+	CSharp_NativeTTMContourGen_Reset(gen);
+	if (gen->tin == nullptr || !gen->tin->open || !(interval > 0))
+	{
+		return 0;
+	}
+	Contour(gen, 0, interval, std::numeric_limits<long>::min(), std::numeric_limits<long>::max());
 	return 1;
+}
+
+// The range from the lowest to the highest elevation cut into the count of intervals: contours at
+// the lowest elevation and at each interval above it, as the module's own generator makes them.
+EXPORT BOOL CSharp_NativeTTMContourGen_GenerateContoursByCount(void *handle, unsigned char count, unsigned char boldIncrement)
+{
+	ContourGen *gen = (ContourGen *) handle;
+	CSharp_NativeTTMContourGen_Reset(gen);
+	if (gen->tin == nullptr || !gen->tin->open || count < 1)
+	{
+		return 0;
+	}
+	double interval = (gen->tin->maxZ - gen->tin->minZ) / count;
+	Contour(gen, gen->tin->minZ, interval > 0 ? interval : 1, 0, interval > 0 ? count - 1 : -1);
+	return 1;
+}
+
+// The lowest and highest elevations of the surface the contours were made of.
+EXPORT BOOL CSharp_NativeTTMContourGen_HasValidElev(void *handle)
+{
+	return ((ContourGen *) handle)->hasElevations;
+}
+
+EXPORT void CSharp_NativeTTMContourGen_GetMinElev(void *handle, double *elevation)
+{
+	*elevation = ((ContourGen *) handle)->minZ;
+}
+
+EXPORT void CSharp_NativeTTMContourGen_GetMaxElev(void *handle, double *elevation)
+{
+	*elevation = ((ContourGen *) handle)->maxZ;
 }
 
 static const Polyline *LineAt(const std::vector<Polyline> &lines, int line)
@@ -1048,6 +1091,222 @@ EXPORT int CSharp_NativeTTMContourGen_GetEdgeLineVertexCount(void *handle, int l
 EXPORT BOOL CSharp_NativeTTMContourGen_GetEdgeLineVertex(void *handle, int line, int vertex, double *east, double *north)
 {
 	return VertexAt(LineAt(((ContourGen *) handle)->edgeLines, line), vertex, east, north);
+}
+
+// ---- NativeEarthReporter ---------------------------------------------------------------------
+
+// The volumes between a surface and a reference (its boundary's base, a level or the design surface)
+// inside a boundary. Init names the surface and SetDesignTinFile the design, each a TTM file of this
+// stand-in's layout. A report is made at once, so its cancel event is not watched.
+struct EarthReporter
+{
+	bool hasSurface = false, hasDesign = false;
+	Mesh surface, design;
+	int roadContext = -1;
+};
+
+// The report's error codes.
+static const uint32_t ew_OK = 0, ew_NOSURFACE = 1, ew_NODESIGN = 2, ew_BOUNDARY = 3, ew_OUTSIDE = 4;
+
+// A TTM file's triangles in absolute coordinates.
+static bool LoadMesh(const char16_t *fileName, Mesh &mesh)
+{
+	TinFile tin;
+	if (!CSharp_NativeTinFile_Open(&tin, fileName, 0, 1))
+	{
+		return false;
+	}
+	mesh = tin.mesh;
+	for (P3 &p : mesh.v)
+	{
+		p.x += tin.offsetX;
+		p.y += tin.offsetY;
+	}
+	return true;
+}
+
+// The elevation of the triangle that covers (x, y).
+static bool ElevationAt(const Mesh &mesh, double x, double y, double *z)
+{
+	for (const std::array<int, 3> &t : mesh.t)
+	{
+		const P3 &a = mesh.v[t[0]], &b = mesh.v[t[1]], &c = mesh.v[t[2]];
+		double d = (b.x - a.x) * (c.y - a.y) - (c.x - a.x) * (b.y - a.y);
+		if (d != 0 && InTriangle(a, b, c, x, y))
+		{
+			double u = ((b.x - x) * (c.y - y) - (c.x - x) * (b.y - y)) / d, v = ((c.x - x) * (a.y - y) - (a.x - x) * (c.y - y)) / d;
+			*z = u * a.z + v * b.z + (1 - u - v) * c.z;
+			return true;
+		}
+	}
+	return false;
+}
+
+// Adds the volumes where the difference, linear over the triangle (its values d at the corners),
+// is above zero (cut) and below it (fill).
+static void AddVolumes(double area, const double d[3], double *cut, double *fill)
+{
+	double total = area * (d[0] + d[1] + d[2]) / 3;
+	int above = (d[0] > 0) + (d[1] > 0) + (d[2] > 0), below = (d[0] < 0) + (d[1] < 0) + (d[2] < 0);
+	if (below == 0 || above == 0)
+	{
+		*(below == 0 ? cut : fill) += std::fabs(total);
+		return;
+	}
+	// The corner alone on its side of zero, and the volume on that side (of its sign).
+	int lone = 0;
+	while (above == 1 ? !(d[lone] > 0) : !(d[lone] < 0))
+	{
+		lone++;
+	}
+	double a = d[lone], b = d[(lone + 1) % 3], c = d[(lone + 2) % 3];
+	double part = area * a * a * a / (3 * (a - b) * (a - c));
+	*cut += a > 0 ? part : total - part;
+	*fill += a > 0 ? part - total : -part;
+}
+
+// The surface against the reference inside the boundary: the triangles of the surface, of the
+// other meshes the reference is made of, and of the boundary are overlaid, so that the difference
+// is linear over each piece.
+template <typename Reference>
+static uint32_t Volumes(const EarthReporter &reporter, const std::vector<P3> &boundary, const std::vector<const Mesh *> &others, Reference reference, double *fill, double *cut, double *area)
+{
+	*fill = *cut = *area = 0;
+	std::vector<P3> points = reporter.surface.v;
+	std::vector<Line> lines;
+	AddMeshEdges(reporter.surface, lines);
+	for (const Mesh *other : others)
+	{
+		points.insert(points.end(), other->v.begin(), other->v.end());
+		AddMeshEdges(*other, lines);
+	}
+	for (size_t i = 0; i < boundary.size(); i++)
+	{
+		lines.push_back({ boundary[i], boundary[(i + 1) % boundary.size()] });
+	}
+	Mesh pieces = Triangulate(points, lines, &boundary);
+	for (const std::array<int, 3> &t : pieces.t)
+	{
+		const P3 &a = pieces.v[t[0]], &b = pieces.v[t[1]], &c = pieces.v[t[2]];
+		if (!InMesh(reporter.surface, (a.x + b.x + c.x) / 3, (a.y + b.y + c.y) / 3))
+		{
+			continue;
+		}
+		double d[3];
+		bool covered = true;
+		for (int i = 0; i < 3 && covered; i++)
+		{
+			const P3 &p = pieces.v[t[i]];
+			double z, zReference;
+			covered = ElevationAt(reporter.surface, p.x, p.y, &z) && reference(p.x, p.y, &zReference);
+			d[i] = covered ? z - zReference : 0;
+		}
+		if (covered)
+		{
+			double pieceArea = std::fabs((b.x - a.x) * (c.y - a.y) - (c.x - a.x) * (b.y - a.y)) / 2;
+			*area += pieceArea;
+			AddVolumes(pieceArea, d, cut, fill);
+		}
+	}
+	return *area > 0 ? ew_OK : ew_OUTSIDE;
+}
+
+static uint32_t CheckReport(const EarthReporter &reporter, const std::vector<P3> *boundary)
+{
+	return !reporter.hasSurface ? ew_NOSURFACE : boundary == nullptr || boundary->size() < 3 ? ew_BOUNDARY : ew_OK;
+}
+
+EXPORT void *CSharp_new_NativeEarthReporter()
+{
+	return new EarthReporter();
+}
+
+EXPORT void CSharp_delete_NativeEarthReporter(void *handle)
+{
+	delete (EarthReporter *) handle;
+}
+
+EXPORT void CSharp_NativeEarthReporter_Init(void *handle, const char16_t *fileName)
+{
+	EarthReporter *reporter = (EarthReporter *) handle;
+	reporter->hasSurface = LoadMesh(fileName, reporter->surface);
+}
+
+EXPORT void CSharp_NativeEarthReporter_Destroy(void *handle)
+{
+	*(EarthReporter *) handle = EarthReporter();
+}
+
+EXPORT BOOL CSharp_NativeEarthReporter_SetDesignTinFile(void *handle, const char16_t *fileName)
+{
+	EarthReporter *reporter = (EarthReporter *) handle;
+	reporter->hasDesign = LoadMesh(fileName, reporter->design);
+	return reporter->hasDesign;
+}
+
+// A road design's surface is the road engine's, which is not rebuilt: the context is kept only.
+EXPORT void CSharp_NativeEarthReporter_SetRoadTMContext(void *handle, int context)
+{
+	((EarthReporter *) handle)->roadContext = context;
+}
+
+static const std::vector<P3> *BoundaryOf(void *vertices)
+{
+	return vertices != nullptr ? &((TriVertices *) vertices)->points : nullptr;
+}
+
+// The outputs are fill, cut and area, as the wrapper passes them. The stockpile's base is the surface
+// through the boundary's vertices.
+EXPORT BOOL CSharp_NativeEarthReporter_GetEarthReportStockpile(void *handle, void *vertices, double *fill, double *cut, double *area, uint32_t *error, void *cancelEvent)
+{
+	EarthReporter *reporter = (EarthReporter *) handle;
+	const std::vector<P3> *boundary = BoundaryOf(vertices);
+	*fill = *cut = *area = 0;
+	if ((*error = CheckReport(*reporter, boundary)) != ew_OK)
+	{
+		return 0;
+	}
+	std::vector<Line> ring;
+	for (size_t i = 0; i < boundary->size(); i++)
+	{
+		ring.push_back({ (*boundary)[i], (*boundary)[(i + 1) % boundary->size()] });
+	}
+	Mesh base = Triangulate(*boundary, ring, boundary);
+	*error = Volumes(*reporter, *boundary, { &base }, [&base](double x, double y, double *z) { return ElevationAt(base, x, y, z); }, fill, cut, area);
+	return *error == ew_OK;
+}
+
+EXPORT BOOL CSharp_NativeEarthReporter_GetEarthReportToElevation(void *handle, double elevation, void *vertices, double *fill, double *cut, double *area, uint32_t *error, void *cancelEvent)
+{
+	EarthReporter *reporter = (EarthReporter *) handle;
+	const std::vector<P3> *boundary = BoundaryOf(vertices);
+	*fill = *cut = *area = 0;
+	if ((*error = CheckReport(*reporter, boundary)) != ew_OK)
+	{
+		return 0;
+	}
+	*error = Volumes(*reporter, *boundary, {}, [elevation](double, double, double *z) { *z = elevation; return true; }, fill, cut, area);
+	return *error == ew_OK;
+}
+
+// The design raised by the offset.
+EXPORT BOOL CSharp_NativeEarthReporter_GetEarthReportToDesignWithOffset(void *handle, void *vertices, double offset, double *fill, double *cut, double *area, uint32_t *error, void *cancelEvent)
+{
+	EarthReporter *reporter = (EarthReporter *) handle;
+	const std::vector<P3> *boundary = BoundaryOf(vertices);
+	*fill = *cut = *area = 0;
+	if ((*error = CheckReport(*reporter, boundary)) != ew_OK || (*error = reporter->hasDesign ? ew_OK : ew_NODESIGN) != ew_OK)
+	{
+		return 0;
+	}
+	const Mesh &design = reporter->design;
+	*error = Volumes(*reporter, *boundary, { &design }, [&design, offset](double x, double y, double *z) { return ElevationAt(design, x, y, z) && (*z += offset, true); }, fill, cut, area);
+	return *error == ew_OK;
+}
+
+EXPORT BOOL CSharp_NativeEarthReporter_GetEarthReportToDesign(void *handle, void *vertices, double *fill, double *cut, double *area, uint32_t *error, void *cancelEvent)
+{
+	return CSharp_NativeEarthReporter_GetEarthReportToDesignWithOffset(handle, vertices, 0, fill, cut, area, error, cancelEvent);
 }
 
 // ---- NativeZipFile ---------------------------------------------------------------------------

@@ -105,10 +105,23 @@ namespace Brimeto.SCS900.Data.DataManagement
         /// <param name="contours">A list, to which the contours will be added.</param>
         public void GetContours(List<IMapPolyLine> contours)
         {
+            foreach (ContourLine contour in m_Contours)
+                contours.Add(ToPolyline(contour, contour.Color));
         }
 
         public void GetEdgeLines(List<IMapPolyLine> edges)
         {
+            foreach (ContourLine edge in m_EdgeLines)
+                edges.Add(ToPolyline(edge, System.Drawing.Color.Red));
+        }
+
+        private static ContourPolyline ToPolyline(ContourLine line, System.Drawing.Color color)
+        {
+            ContourPolyline polyline = new ContourPolyline();
+            polyline.AddPoint(line.Location1);
+            polyline.AddPoint(line.Location2);
+            polyline.Color = color;
+            return polyline;
         }
 
 

@@ -1,0 +1,223 @@
+// Stand-in for the host's surface types that the module's planes, coverage map and surface layers use:
+// the plane designs' interface (IPlane, PLANETYPE), the coverage map's interface, Notelib's rotation in
+// plan (C3DMatrix), and the VCL engine's merge surface layers (VclMergeSurfaceLayers, VclIpcAPI). The
+// VCL engine is not rebuilt: its layers keep the vertices, break lines and boundary they are given, and
+// triangulate nothing.
+using System;
+using System.Collections.Generic;
+using Brimeto.Notelib;
+using Brimeto.SCS900.Framework.Data;
+
+namespace Brimeto.Notelib
+{
+	/// <summary>A rotation in plan about the vertical axis.</summary>
+	public class C3DMatrix
+	{
+		private double m_Angle;
+
+		/// <summary>The angle (radians) turned clockwise, as azimuths turn.</summary>
+		public void SetRotation(double angle)
+		{
+			m_Angle = angle;
+		}
+
+		public static NLLocation operator *(C3DMatrix m, NLLocation v)
+		{
+			double cos = Math.Cos(m.m_Angle), sin = Math.Sin(m.m_Angle);
+			return new NLLocation(v.x * cos + v.y * sin, -v.x * sin + v.y * cos, v.z);
+		}
+	}
+
+	public static partial class NLMath
+	{
+		/// <summary>The cut (positive) or fill (negative) of a measured elevation against the design elevation.</summary>
+		public static double ComputeCutFill(double measured, double design)
+		{
+			return measured - design;
+		}
+	}
+}
+
+namespace Brimeto.SCS900.Framework.Data
+{
+	/// <summary>The kinds of plane design: a level elevation, a slope in a direction, three points.</summary>
+	public enum PLANETYPE
+	{
+		PLANE_ELEDIF, PLANE_ELEDIR, PLANE_3PT
+	}
+
+	/// <summary>A plane design: its elevation at a location and a measured location's cut (positive) or fill.</summary>
+	public interface IPlane
+	{
+		PLANETYPE planeType { get; set; }
+		void Init();
+		double ComputeCutFill(NLLocation location);
+		double GetDesignElevation(NLLocation location);
+		void SetOffsetValue(double dOffset);
+		void SetOffsetType(SurfaceOffsetType type);
+	}
+
+	public partial class SCS900Polyline
+	{
+		/// <summary>The polyline's points, from its start.</summary>
+		public IEnumerable<NLLocation> GetNodes()
+		{
+			for (int i = 0; i < PointCount; i++)
+				yield return GetPoint(i).Location;
+		}
+	}
+
+	/// <summary>A triangle of a VCL surface.</summary>
+	public class VclSurfaceTriangle
+	{
+		public NLLocation v1, v2, v3;
+	}
+
+	/// <summary>The VCL engine's layers for merging a measured surface into a design's.</summary>
+	public interface IVclMergeSurfaceLayers
+	{
+		void CreateLayers();
+		void MeasuredSurfaceSetBoundary(IGCPolyline boundary);
+		void MeasuredSurfaceStartPopulate();
+		void MeasuredSurfaceFinishPopulate();
+		bool MeasuredSurfaceAddVertex(double x, double y, double z);
+		bool MeasuredSurfaceAddBreakLine(double x, double y, double z, double x1, double y1, double z1);
+		IEnumerable<VclSurfaceTriangle> MeasuredSurfaceGetTriangles();
+		void Close();
+	}
+}
+
+namespace Brimeto.SCS900.Framework.Map
+{
+	using Brimeto.SCS900.Framework.Data;
+
+	/// <summary>The coverage map of the A (design) and B (second) surfaces: the difference between them on a grid.</summary>
+	public interface IGCCoverageMapManager
+	{
+		NLExtents GetABSurfaceExtents();
+		List<IGCPoint> GetPoints(NLExtents coverageExtents, int coverageWidth, int coverageHeight, double coverageSize);
+		bool VerifyGridSize(double gridSize, out double minGridSize);
+	}
+}
+
+namespace Brimeto.SCS900.Data.VclData
+{
+	/// <summary>A VCL surface layer: what it is populated with (the engine's triangulation is not rebuilt).</summary>
+	public class VclSurfaceLayer
+	{
+		public readonly List<NLLocation> Vertices = new List<NLLocation>();
+		public readonly List<NLLocation[]> BreakLines = new List<NLLocation[]>();
+		public SCS900Polyline Boundary { get; private set; }
+
+		/// <summary>Starts the layer afresh.</summary>
+		public void StartPopulate()
+		{
+			Vertices.Clear();
+			BreakLines.Clear();
+			Boundary = null;
+		}
+
+		public void FinishPopulate()
+		{
+		}
+
+		public void SetBoundary(SCS900Polyline boundary)
+		{
+			Boundary = boundary;
+		}
+
+		public bool AddVertex(double x, double y, double z)
+		{
+			Vertices.Add(new NLLocation(x, y, z));
+			return true;
+		}
+
+		public bool AddBreakLine(double x, double y, double z, double x1, double y1, double z1)
+		{
+			BreakLines.Add(new[] { new NLLocation(x, y, z), new NLLocation(x1, y1, z1) });
+			return true;
+		}
+
+		/// <summary>The engine's triangles: none, as it is not rebuilt.</summary>
+		public IEnumerable<VclSurfaceTriangle> GetTriangles()
+		{
+			return new VclSurfaceTriangle[0];
+		}
+	}
+
+	/// <summary>The VCL engine's merge layers: the design's (initial) surface and the measured one.</summary>
+	public class VclMergeSurfaceLayers
+	{
+		private VclSurfaceLayer m_InitialSurface;
+		private VclSurfaceLayer m_MeasuredSurface;
+
+		public void CreateLayers()
+		{
+			m_InitialSurface = new VclSurfaceLayer();
+			m_MeasuredSurface = new VclSurfaceLayer();
+		}
+
+		public VclSurfaceLayer GetInitialSurface()
+		{
+			return m_InitialSurface;
+		}
+
+		public VclSurfaceLayer GetMeasuredSurface()
+		{
+			return m_MeasuredSurface;
+		}
+
+		public void Close()
+		{
+			m_InitialSurface = null;
+			m_MeasuredSurface = null;
+		}
+	}
+
+	/// <summary>The VCL engine's merge layer as the handheld reaches it (by calls to the engine's process).</summary>
+	public static class VclIpcAPI
+	{
+		private static VclSurfaceLayer s_Layer;
+
+		public static void MergeSurfaceLayersCreate()
+		{
+			s_Layer = new VclSurfaceLayer();
+		}
+
+		public static void MergeSurfaceLayersStartPopulate()
+		{
+			s_Layer?.StartPopulate();
+		}
+
+		public static void MergeSurfaceLayersFinishPopulate()
+		{
+		}
+
+		public static bool MergeSurfaceLayerAddVertex(double x, double y, double z)
+		{
+			return s_Layer != null && s_Layer.AddVertex(x, y, z);
+		}
+
+		public static bool MergeSurfaceLayerAddBreakline(double x, double y, double z, double x1, double y1, double z1)
+		{
+			return s_Layer != null && s_Layer.AddBreakLine(x, y, z, x1, y1, z1);
+		}
+
+		public static void MergeSurfaceLayersGetTriangleCount(out int count)
+		{
+			count = 0;
+		}
+
+		/// <summary>A triangle as its three vertices' x, y and z: there is none.</summary>
+		public static bool MergeSurfaceLayersGetTriangle(int index, out double[] values)
+		{
+			values = new double[0];
+			return false;
+		}
+
+		public static void MergeSurfaceLayersClose()
+		{
+			s_Layer = null;
+		}
+	}
+}
