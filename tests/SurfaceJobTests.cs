@@ -111,6 +111,7 @@ public class SurfaceJobTests
 			BaseDesignSurface design = Surfaces.Open(Surfaces.Ttm("Pad", Surfaces.Pad, Surfaces.Plane));
 			List<IMapPolyLine> lines = new List<IMapPolyLine>();
 			design.GenerateSurfaceInPlanView(lines);
+			MapOptionArgs.IntervalDesignContours.ResetValue();
 
 			// The outline (red, closed), then a contour at each multiple of 0.25 from 99.7 to 100.8.
 			ContourPolyline outline = (ContourPolyline)lines[0];
@@ -170,6 +171,8 @@ public class SurfaceJobTests
 
 			double minimum;
 			Assert.True(coverage.VerifyGridSize(0.5, out minimum));
+			SCS900ShapeObjectDB.Instance.CloseDesignSurface();
+			SCS900ShapeObjectDB.Instance.CloseSecondaryDesignSurface();
 		});
 	}
 
