@@ -1,11 +1,12 @@
 // Stand-in for the native surface library ConstMapUnmanagedLib that the host program supplied
 // (libConstMapUnmanagedLib.so here): the entry points of src/NativeMethods2.cs that the module
-// reaches through src/SCS900SurfaceUnmanaged/*. TIN surfaces are built with CGAL's constrained
-// Delaunay triangulation and zip archives written with libzip. The TTM file is this stand-in's own
-// plain text layout, shared by its writer (ExportToTTM) and reader (NativeTinFile). Where the
-// comments in NativeMethods2.cs disagree with the wrappers and their callers, the callers are
-// followed. Strings are UTF-16 (char16_t) and a bool is a 4-byte int, as the managed side marshals
-// them. Mono binds each entry when it is first called, so only the reached entries are exported.
+// reaches through src/SCS900SurfaceUnmanaged/*, and the earthwork volume report of its library. TIN
+// surfaces are built with CGAL's constrained Delaunay triangulation and zip archives written with
+// libzip. The TTM file is this stand-in's own plain text layout, shared by its writer (ExportToTTM)
+// and reader (NativeTinFile). Where the comments in NativeMethods2.cs disagree with the wrappers
+// and their callers, the callers are followed. Strings are UTF-16 (char16_t) and a bool is a 4-byte
+// int, as the managed side marshals them. Mono binds each entry when it is first called, so only
+// the reached entries are exported.
 
 #include <CGAL/Exact_predicates_inexact_constructions_kernel.h>
 #include <CGAL/Constrained_Delaunay_triangulation_2.h>
