@@ -194,3 +194,4 @@ namespace TS4Y09 { }
 namespace TSVxFileLib { }
 namespace TTMLib { }
 namespace TsvXmlConverter { }
+namespace Brimeto.SCS900.Geomatics { }

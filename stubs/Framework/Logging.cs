@@ -84,7 +84,8 @@ namespace Brimeto.SCS900.Framework.Data
 		Info,
 		Warning,
 		Error,
-		WARNING = Warning
+		WARNING = Warning,
+		DETAIL = Debug
 	}
 
 	/// <summary>A log of the program's (the application's loggers, by name).</summary>
