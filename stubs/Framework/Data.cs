@@ -236,6 +236,7 @@ namespace Brimeto.SCS900.Framework.Data
 		IEnumerable<IGCPolyline> Polylines { get; }
 		IEnumerable<IGCPolyline> PolylinesInExtents(NLExtents extents);
 		IEnumerable<IGCPolyline> PolylinesInFilter(NLExtents extents, uint dataGroupMask);
+		IGCAlignment GetWorkingAlignment();
 	}
 
 	/// <summary>A polyline of plan segments between locations, for extents and picking.</summary>
@@ -397,7 +398,8 @@ namespace Brimeto.SCS900.Framework.Data
 		Curve, Area, Break, Inner, Outer,
 		PlainPoint, InspectionPoint, StakedPoint, StakedAlignmentPoint, StakedLinePoint, MeasuredAlignmentPoint, MeasuredLinePoint,
 		PointSubTypeCheck, PointSubTypeCheckMarking, PointSubTypeLineMarking, PointSubTypeLineOffsetMarking, PointSubTypeMarking,
-		PointSubTypeNonRoadSurface, PointSubTypeOffsetMarking, PointSubTypeRoadSurface, PointSubTypeStake, PointSubTypeStationMarking
+		PointSubTypeNonRoadSurface, PointSubTypeOffsetMarking, PointSubTypeRoadSurface, PointSubTypeStake, PointSubTypeStationMarking,
+		Point = PlainPoint
 	}
 
 	public enum jobTSFaceType
@@ -636,6 +638,7 @@ namespace Brimeto.SCS900.Framework.Data
 		bool GetThicknessToSurface(NLLocation location, SurfaceOffsetType offsetType, ref double grade);
 		double GetMinimumContourInterval();
 		bool OpenDesignSurfaceFile(string fileName, object internalObject);
+		bool GetDesignExtents(out NLExtents extent);
 	}
 
 	/// <summary>
@@ -659,6 +662,10 @@ namespace Brimeto.SCS900.Framework.Data
 		{
 			Location = location;
 			Name = name;
+		}
+
+		public LocationPoint(NLLocation location) : this(location, null)
+		{
 		}
 
 		public string Name { get; set; }

@@ -13,7 +13,7 @@ using Brimeto.SCS900.UI;
 
 namespace Brimeto.SCS900.Driver.Instrument
 {
-	public class InstrumentsInterface
+	public partial class InstrumentsInterface
 	{
 		public static readonly InstrumentsInterface TheInstruments = new InstrumentsInterface();
 
@@ -235,7 +235,7 @@ namespace Brimeto.SCS900.Framework.Settings
 			SiteSettings settings = new SiteSettings(null);
 			settings.SetSiteName(site);
 			foreach (Brimeto.SCS900.Framework.Workflow.Param value in values)
-				settings.Keep(value.Name, value.StringValue);
+				settings.KeepText(value.Name, value.StringValue);
 		}
 
 		/// <summary>The settings of the section, by key.</summary>
@@ -308,8 +308,11 @@ namespace Brimeto.SCS900.Framework.Settings
 		}
 	}
 
-	public class AllSiteSettings
+	public class AllSiteSettings : ISettings
 	{
+		/// <summary>The settings of all sites, as settings that params are kept in.</summary>
+		public static readonly AllSiteSettings Instance = new AllSiteSettings();
+
 		/// <summary>The key of the site's localisation (snake) grid file in the data of the workflow that selects it.</summary>
 		public const string LocalizationFilePath = "LocalizationFilePath";
 
@@ -344,13 +347,13 @@ namespace Brimeto.Notelib
 		/// <summary>False while no site (or work order) is set: nothing is kept.</summary>
 		protected abstract bool IsSet { get; }
 
-		protected internal override string Kept(string name)
+		protected internal override string KeptText(string name)
 		{
 			string value;
 			return IsSet && Read().TryGetValue(name, out value) ? value : null;
 		}
 
-		protected internal override void Keep(string name, string text)
+		protected internal override void KeepText(string name, string text)
 		{
 			if (!IsSet || !Directory.Exists(Path.GetDirectoryName(Filename)))
 				return;
@@ -362,7 +365,7 @@ namespace Brimeto.Notelib
 		/// <summary>False (and the value left) when nothing is kept under the key.</summary>
 		public bool ReadSetting(string section, string key, ref string value)
 		{
-			string kept = Kept(section + "." + key);
+			string kept = KeptText(section + "." + key);
 			if (kept == null)
 				return false;
 			value = kept;
@@ -371,7 +374,7 @@ namespace Brimeto.Notelib
 
 		public void WriteSetting(string section, string key, string value)
 		{
-			Keep(section + "." + key, value);
+			KeepText(section + "." + key, value);
 		}
 	}
 }

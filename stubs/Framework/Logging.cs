@@ -17,6 +17,9 @@ namespace Brimeto.SCS900.Framework.Data
 		noTimings = Site | WO | 4,
 		LOG_FILE = Site | WO,
 		REPORT = 8,
+		/// <summary>A section of a setting made on a panel, written to both task logs.</summary>
+		UITask = LOG_FILE,
+		DocumentLogging = LOG_FILE,
 
 		/// <summary>A section whose time is written (to both logs).</summary>
 		TimeStamp = LOG_FILE | 16,
@@ -86,7 +89,9 @@ namespace Brimeto.SCS900.Framework.Data
 		Debug,
 		Info,
 		Warning,
-		Error
+		Error,
+		WARNING = Warning,
+		DETAIL = Debug
 	}
 
 	/// <summary>A log of the program's (the application's loggers, by name).</summary>
