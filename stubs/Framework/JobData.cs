@@ -147,6 +147,25 @@ namespace Brimeto.SCS900.Data.JobData
 		{
 			return !string.IsNullOrEmpty(m_Code);
 		}
+
+		private readonly List<FXLAttribute> m_Attributes = new List<FXLAttribute>();
+
+		/// <summary>The attributes the user gave values, in order.</summary>
+		public int GetAttributeCount()
+		{
+			return m_Attributes.Count;
+		}
+
+		public bool GetAttribute(int index, out FXLAttribute attribute)
+		{
+			attribute = index >= 0 && index < m_Attributes.Count ? m_Attributes[index] : null;
+			return attribute != null;
+		}
+
+		public void AddAttribute(FXLAttribute attribute)
+		{
+			m_Attributes.Add(attribute);
+		}
 	}
 
 	/// <summary>The feature definitions the job's records use.</summary>
@@ -179,9 +198,14 @@ namespace Brimeto.SCS900.Data.JobData
 			m_PointCodes[point] = code;
 		}
 
+		/// <summary>
+		/// The point record takes the code. A saved point takes a code only from the check-report issue it
+		/// is saved with (no feature library loads: it is licensed), so the record takes the issue too.
+		/// </summary>
 		public void AddFxlCodeToPointRecord(GCJobPoint point, FxlCodeAttribute code)
 		{
 			m_PointCodes[point] = code;
+			point.Owner.SetAttributeValue(point, PointAttributes.IssueReport, new JOB_ISSUE_REPORT(code));
 		}
 
 		/// <summary>The code the point record carries, or null.</summary>
@@ -723,9 +747,33 @@ namespace Brimeto.SCS900.Data.JobData
 			return -1;
 		}
 
-		/// <summary>Check-report issues are made from inspection points, which only a utility design gives.</summary>
+		/// <summary>
+		/// Queues the check-report issue of each point saved with one that is not sent yet: the device's and
+		/// its user's, at the point's GNSS position (missing for a total station's point), its code as the
+		/// subject, its notes as the content, its photos by file name.
+		/// </summary>
 		public void GenerateTAMIssueItems()
 		{
+			foreach (GCJobPoint point in m_Points)
+			{
+				JOB_ISSUE_REPORT report = point[PointAttributes.IssueReport] as JOB_ISSUE_REPORT;
+				if (report == null || report.bSent || m_IssueItems.Exists(item => item.SyncID == report.syncId))
+					continue;
+				object gps = point[PointAttributes.GpsRawData];
+				JOB_GPS_RAW_DATA position = gps is JOB_GPS_RAW_DATA ? (JOB_GPS_RAW_DATA)gps
+					: new JOB_GPS_RAW_DATA { dLatitude = NLConstants.MissingDoubleValue, dLongitude = NLConstants.MissingDoubleValue, dHeight = NLConstants.MissingDoubleValue };
+				object crew = point[PointAttributes.OperatorInfo];
+				string user = Brimeto.SCS900.Framework.WorkflowArgs.TccArgs.UserName.StringValue;
+				m_IssueItems.Add(new TAMIssueItem
+				{
+					CreatedByDeviceIdVal = Brimeto.SCS900.Framework.WorkflowArgs.TccArgs.GetDeviceId(Brimeto.SCS900.Framework.Workflow.WorkflowManager.Instance.UIFactory.Application),
+					CreatedByCrewNameVal = crew is JOB_OPERATOR_INFO ? ((JOB_OPERATOR_INFO)crew).wzName : string.Empty,
+					CreatorVal = user, UpdaterVal = user, CreationDateVal = report.created, UpdateDateVal = report.created,
+					LocationLat = position.dLatitude, LocationLong = position.dLongitude, LocationHeight = position.dHeight,
+					SubjectVal = report.wzCode, ContentVal = string.Join(Environment.NewLine, report.wzNotes), Photos = report.wzPhotos,
+					SyncID = report.syncId, TagsVal = new string[0]
+				});
+			}
 		}
 
 		private readonly List<TAMIssueItem> m_IssueItems = new List<TAMIssueItem>();
@@ -743,7 +791,8 @@ namespace Brimeto.SCS900.Data.JobData
 
 		/// <summary>
 		/// Sends the waiting issues, and their photos from the media folder, through the store; a sent issue
-		/// leaves the queue. False when the store refuses an issue; photosSentAll is false when a photo is missing.
+		/// leaves the queue and its point is marked sent. False when the store refuses an issue; photosSentAll
+		/// is false when a photo is missing.
 		/// </summary>
 		public bool UploadIssues(IIssueDataStore store, string mediaPath, Action<int, int> progress, out bool photosSentAll)
 		{
@@ -756,6 +805,12 @@ namespace Brimeto.SCS900.Data.JobData
 				Guid issueId = Guid.Empty;
 				if (!store.UploadIssue(item, ref issueId))
 					return false;
+				JOB_ISSUE_REPORT report = m_Points.ConvertAll(p => p[PointAttributes.IssueReport] as JOB_ISSUE_REPORT).Find(r => r != null && r.syncId == item.SyncID);
+				if (report != null)
+				{
+					report.bSent = true;
+					Save();
+				}
 				foreach (string photo in item.Photos ?? new string[0])
 				{
 					Guid imageId = Guid.Empty;

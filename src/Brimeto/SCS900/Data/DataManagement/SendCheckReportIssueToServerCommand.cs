@@ -195,7 +195,7 @@ public class SendCheckReportIssueToServerCommand : Brimeto.SCS900.Framework.Work
             dataStore = new TAMIssueDataStore(applicationLogger, org, "", "");
             if (!dataStore.IsLoggedIntoServer)
             {
-                dataStore.LoginToServer(user, password, StringXorCodec.ApplyXor("", 58128), m_cancelEvent);
+                dataStore.LoginToServer(user, password, Brimeto.SCS900.Framework.WorkflowArgs.TccArgs.ServerURL.StringValue.Replace(Brimeto.SCS900.Framework.WorkflowArgs.ObservationSimplified.CstmSrvrOrgToken, org), m_cancelEvent);
             }
             bReturn = dataStore.IsLoggedIntoServer;
         }
