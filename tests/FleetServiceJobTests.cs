@@ -7,7 +7,9 @@ using System.Net.Sockets;
 using System.Threading;
 using Brimeto.Notelib;
 using Brimeto.SCS900.Data.DataManagement;
+using Brimeto.SCS900.Data.JobData;
 using Brimeto.SCS900.Data.JobData.IssueReports;
+using Brimeto.SCS900.Framework.Data;
 using Brimeto.SCS900.Framework.Logger;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -183,6 +185,53 @@ public class FleetServiceJobTests
 			Assert.Equal(m_Device, (string)posted["deviceId"]);
 			Assert.Equal(new[] { 0.144, 0.829, 420.5 }, posted["geometry"]["coordinates"].Select(c => (double)c));
 		}
+	}
+
+	/// <summary>The typed lines that mark an issue with its photo (a path, or empty) at the shot and save its point under the name.</summary>
+	private static string[] MarkIssue(string text, string photo, string shot, string name)
+	{
+		return new[] { "MarkIssueWorkflow", text, photo, shot, "1 " + name, "" };
+	}
+
+	[Fact]
+	public void APointSavedWithAnIssueAndAPhotoFromTheStartUploadsBothAndTheIssueIsFoundByItsId()
+	{
+		byte[] bytes = { 0xFF, 0xD8, 0x0D, 0x0A, 0x41, 0x00, 0xFF, 0xD9 };
+		string photo = Photo("crack.jpg", bytes);
+		Session session = WithSettings();
+		using (StartService())
+		{
+			session.Run(() => PointJobTests.OpenJob(session), MarkIssue("Crack at the ramp", photo, "1000 2000 50.5", "C1").Concat(new[] { "ok", "quit" }).ToArray());
+
+			JOB_ISSUE_REPORT report = (JOB_ISSUE_REPORT)SCS900ShapeObjectDB.Instance.GetPointByName("C1")[PointAttributes.IssueReport];
+			TAMIssueDataStore issues = IssueStore();
+			DateTime updated;
+			Guid issueId = issues.QueryForIssueId(report.syncId, out updated);
+			AttachmentFileInfo kept = Assert.Single(issues.QueryForIssuePhotos(issueId));
+			Assert.Equal("crack.jpg", kept.FileName);
+			Assert.Equal(bytes, File.ReadAllBytes(Path.Combine(m_Kept, "issues", issueId.ToString(), "attachments", kept.ID, "crack.jpg")));
+			JObject posted = JObject.Parse(File.ReadAllText(Path.Combine(m_Kept, "issues", issueId.ToString(), "issue.json")));
+			Assert.Equal("Crack at the ramp", (string)posted["content"]);
+			Assert.Equal(m_Device, (string)posted["deviceId"]);
+		}
+		Assert.Contains("message: Msg_ReportsUploadedOK", session.Output);
+	}
+
+	[Fact]
+	public void WithTheServiceDownTheSaveOffersARetryAndTheWaitingIssueGoesOnceWithTheNext()
+	{
+		Session session = WithSettings();
+		session.Run(() => PointJobTests.OpenJob(session), MarkIssue("Crack", "", "1000 2000 50", "C1").Concat(new[] { "yes", "no", "quit" }).ToArray());
+		string failed = "message: Upload failed.\nErr_IssueUploadFailedFormat(Err_UnrecognizedAppErrorCode)\nbuttons: yes, no";
+		Assert.Equal(2, session.Output.Replace("\r", "").Split(new[] { failed }, StringSplitOptions.None).Length - 1);
+		Assert.NotNull(SCS900ShapeObjectDB.Instance.GetPointByName("C1"));
+
+		using (StartService())
+			session.Run(() => PointJobTests.OpenJob(session),
+				MarkIssue("Gap", "", "1010 2000 50", "C2").Concat(new[] { "ok" }).Concat(MarkIssue("Step", "", "1020 2000 50", "C3")).Concat(new[] { "ok", "quit" }).ToArray());
+		Assert.Contains("wait: Wait_UploadingIssuesWithCounterFormat(2, 2)", session.Output);
+		Assert.Equal(new[] { "Crack", "Gap", "Step" }, Directory.GetDirectories(Path.Combine(m_Kept, "issues"))
+			.Select(d => (string)JObject.Parse(File.ReadAllText(Path.Combine(d, "issue.json")))["content"]).OrderBy(c => c));
 	}
 
 	[Fact]
