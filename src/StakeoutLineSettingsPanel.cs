@@ -271,7 +271,7 @@ internal class StakeoutLineSettingsPanel : WorkflowPanelTask
 		catch (FormatException)
 		{
 			errorMsg = SCS900Strings.Err_NotAValidValue;
-			return true;
+			return false;
 		}
 		try
 		{
@@ -286,7 +286,7 @@ internal class StakeoutLineSettingsPanel : WorkflowPanelTask
 		catch (FormatException)
 		{
 			errorMsg = SCS900Strings.Err_NotAValidValue;
-			return true;
+			return false;
 		}
 		SetParamBoolValue(LineIsLeft, horizontalSideCombo.SelectedIndex == 0);
 		SetParamBoolValue(LineIsBelow, verticalSideCombo.SelectedIndex == 1);

@@ -25,7 +25,14 @@ namespace Brimeto.SCS900.Framework.Data
 		TimeStamp = LOG_FILE | 16,
 
 		/// <summary>A section set in (or out) from the one before it (to both logs).</summary>
-		LOGGERFLAGS_INDENT_OR_OUTDENT = LOG_FILE | 32
+		LOGGERFLAGS_INDENT_OR_OUTDENT = LOG_FILE | 32,
+
+		/// <summary>A section written to the log files (both task logs).</summary>
+		OnFileLogging = LOG_FILE,
+		Normal = LOG_FILE,
+
+		/// <summary>A main section of its own (to both logs).</summary>
+		CreateMainSection = LOG_FILE
 	}
 
 	public interface IGCTaskSection
@@ -99,5 +106,14 @@ namespace Brimeto.SCS900.Framework.Data
 	{
 		bool IsLevelEnabled(LoggingLevels level);
 		void Log(LoggingLevels level, string message);
+	}
+
+	/// <summary>A section started with no flags is written to both task logs.</summary>
+	public static class TaskLoggerDefaults
+	{
+		public static IGCTaskSection StartSection(this IGCTaskLogger logger, NLSmartString name)
+		{
+			return logger.StartSection(name, LoggerFlags.LOG_FILE);
+		}
 	}
 }

@@ -159,7 +159,7 @@ namespace Brimeto.SCS900.Framework.Workflow
 
 		public NLSmartString AbsoluteValueWithUnit
 		{
-			get { return Formatter.ToString(Math.Abs(DoubleValue), true, true); }
+			get { return Formatter.ToString(NLConstants.IsMissingValue(DoubleValue) ? DoubleValue : Math.Abs(DoubleValue), true, true); }
 		}
 
 		public NLSmartString AbsValue

@@ -250,7 +250,7 @@ namespace Brimeto.SCS900
 					catch (FormatException)
 					{
 						errorMsg = SCS900Strings.Err_NotAValidValue;
-						return true;
+						return false;
 					}
 					try
 					{
@@ -265,7 +265,7 @@ namespace Brimeto.SCS900
 					catch (FormatException)
 					{
 						errorMsg = SCS900Strings.Err_NotAValidValue;
-						return true;
+						return false;
 					}
 					base.SetParamBoolValue(CheckSettingArgs.LineIsLeft, this.hOffsetSideCombo.SelectedIndex == 0);
 					base.SetParamBoolValue(CheckSettingArgs.LineIsBelow, this.vOffsetDirectionCombo.SelectedIndex == 1);

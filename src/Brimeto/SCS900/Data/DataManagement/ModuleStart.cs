@@ -117,6 +117,20 @@ namespace Brimeto.SCS900.Data.DataManagement
 			manager.Register(typeof(SiteSettingsReviewWorkflow), () => new BaseWorkflowArgs());
 			manager.Register(typeof(SelectFileWorkflow), () => new BaseWorkflowArgs(), WORKFLOW_TYPE.WF_SELECT_FILE, WORKFLOW_TYPE.WORKFLOW_FILE_SELECT,
 				WORKFLOW_TYPE.WORKFLOW_TYPE_SELECT_OPEN_OR_SAVE_FILE);
+
+			// The settings workflows (measurement, moving measurement, stakeout, offsets, stakeout and check lines).
+			manager.Register(typeof(MeasurementSettingWorkflow), () => new MeasurementSettingWorkflowArgs());
+			manager.Register(typeof(MovingMeasurementSettingWorkflow), () => new MovingMeasurementSettingArgs());
+			manager.Register(typeof(StakeoutSettings), () => new StakeoutSettingArgs());
+			manager.Register(typeof(SurfaceOffsetSettings), () => new StakeoutSettingArgs());
+			manager.Register(typeof(PlaneOffsetWorkflow), () => new StakeoutPlaneSettingsArgs());
+			manager.Register(typeof(GetStakeoutLineParamsWorkflow), () => new StakeoutSettingArgs());
+			manager.Register(typeof(GetCheckLineParamsWorkflow), () => new CheckSettingArgs());
+			manager.Register(typeof(MeasureIntervalsHelpWorkflow), () => new BaseWorkflowArgs(), WORKFLOW_TYPE.MEAS_INTERVALS_HELP);
+			manager.Register(typeof(TargetHeightWorkflow), () => new BaseWorkflowArgs(), WORKFLOW_TYPE.WF_TARGET_HEIGHT);
+			manager.Register(typeof(InstrumentTargetWorkflow), () => new ChangeTargetArgs(), WORKFLOW_TYPE.WF_CHANGE_TARGET);
+			manager.Register(typeof(StakeMarkingDiagramWorkflow), () => new ShowDiagramWorkflowArgs(),
+				WORKFLOW_TYPE.WF_SHOW_STAKE_MARKING_DIAGRAM, WORKFLOW_TYPE.WF_SETTING_STAKE_MARKING_PARAMETERS);
 		}
 
 		/// <summary>
