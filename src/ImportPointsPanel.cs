@@ -645,7 +645,7 @@ class ImportPointsPanel : WorkflowStep
         SCS900ShapeObjectDB.Instance.GetProjectionEngine().Initialize();
 
         wf = WorkflowManager.Instance.CreateWorkflow(WORKFLOW_TYPE.WORKFLOW_CHANGE_CS);
-        wf.Args.SetData("Apply", true);
+        wf.Args.SetData("SCS900_CS_AUTOMATIC", true);
 
         ExecuteWorkflow(wf);
 

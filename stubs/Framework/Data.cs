@@ -733,6 +733,12 @@ namespace Brimeto.SCS900.Framework
 		bool SelectGroupAndZone(string group, string zone, string datum, string geoid, out NLSmartString errorMsg);
 		bool LogDcFileInfo();
 		bool SetToUseCsdFile(string csdFileName);
+		void SetGeoDataDirectory();
+		void GetZoneGroupNames(List<string> zoneGroups);
+		void GetZoneNames(string zoneGroupName, List<string> zoneNames);
+		void GetDatumNames(List<string> datumNames);
+		bool GetSelectedZoneGeoidName(string pZoneGroupName, string pZoneName, out System.Text.StringBuilder geoid);
+		void GetAllGgfFiles(List<string> gridNames, List<string> gridFileNames);
 	}
 
 	/// <summary>What a localisation (site calibration) point fixes: the projection library's dimensions, by the same names and values.</summary>

@@ -214,10 +214,11 @@ namespace Brimeto.Notelib
 			return System.IO.Directory.Exists(path) ? System.IO.Directory.GetDirectories(path) : new string[0];
 		}
 
-		/// <summary>The folder of the program's assemblies.</summary>
+		/// <summary>The folder of the program's assemblies, ending in a separator (callers append names to it).</summary>
 		public static string GetExecutableFolder()
 		{
-			return AppDomain.CurrentDomain.BaseDirectory;
+			string folder = AppDomain.CurrentDomain.BaseDirectory;
+			return folder.EndsWith(System.IO.Path.DirectorySeparatorChar.ToString()) ? folder : folder + System.IO.Path.DirectorySeparatorChar;
 		}
 	}
 

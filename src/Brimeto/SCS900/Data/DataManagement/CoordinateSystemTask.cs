@@ -1,3 +1,4 @@
+using WorkflowArgs = Brimeto.SCS900.Framework.WorkflowArgs;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -30,6 +31,12 @@ namespace Brimeto.SCS900.Data.DataManagement
 		List<string> datumNames = new List<string>();
 		List<string> geoidNames = new List<string>();
 		List<string> geoidFiles = new List<string>();
+
+		public CoordinateSystemTask(IWorkflowArgs args)
+			: base(args)
+		{
+			SetPostCommand(new ProjectionCommand(this));
+		}
 
 		public override NLSmartString TaskName
 		{
@@ -64,6 +71,7 @@ namespace Brimeto.SCS900.Data.DataManagement
 			panel.AddControl(geoidComboBox);
 			groupComboBox.OnSelectedItemChanged += new EventHandler(OnGroupSelected);
 			zoneComboBox.OnSelectedItemChanged += new EventHandler(OnZoneSelected);
+			InitializeSelection();
 			isPanelCreated = true;
 			return true;
 		}

@@ -44,8 +44,8 @@ namespace Brimeto.SCS900.Data.DataManagement
 		}
 
 		/// <summary>
-		/// Opens the host settings kept in the data folder, creates the console UI, starts the device
-		/// heartbeat and registers the module's workflows.
+		/// Opens the host settings kept in the data folder, creates the console UI, starts the projection
+		/// library and the device heartbeat and registers the module's workflows.
 		/// </summary>
 		public static void Start(string dataFolder, string removableFolder, TextReader input, TextWriter output)
 		{
@@ -56,6 +56,8 @@ namespace Brimeto.SCS900.Data.DataManagement
 			GCDocumentManager.Instance.Initialize(new ConsoleApplication());
 			WorkflowManager.Instance.UIFactory.Application = GCDocumentManager.Instance.Application;
 			SCS900ShapeObjectDB.InitDataEngine();
+			ConstProjectionNS.ConstProjectionLib.RegisterCoreDlls();
+			SCS900ProjectionEngine.InitInstance();
 			StartEventServices(GCDocumentManager.Instance.Application);
 
 			WorkflowManager manager = WorkflowManager.Instance;
@@ -117,6 +119,9 @@ namespace Brimeto.SCS900.Data.DataManagement
 			manager.Register(typeof(SiteSettingsReviewWorkflow), () => new BaseWorkflowArgs());
 			manager.Register(typeof(SelectFileWorkflow), () => new BaseWorkflowArgs(), WORKFLOW_TYPE.WF_SELECT_FILE, WORKFLOW_TYPE.WORKFLOW_FILE_SELECT,
 				WORKFLOW_TYPE.WORKFLOW_TYPE_SELECT_OPEN_OR_SAVE_FILE);
+
+			// Choosing the site's coordinate system from the database (the new site's button starts it).
+			manager.Register(typeof(SelectFromCsdWorkflow), () => new CoordinateSystemArgs(), WORKFLOW_TYPE.WORKFLOW_CHANGE_CS);
 		}
 
 		/// <summary>
@@ -201,12 +206,13 @@ namespace Brimeto.SCS900.Data.DataManagement
 			events.Start();
 		}
 
-		/// <summary>Stops the device heartbeat, as the host does when the program ends.</summary>
+		/// <summary>Stops the device heartbeat and the projection library, as the host does when the program ends.</summary>
 		public static void Stop()
 		{
 			IEventServicesClient events = GCDocumentManager.Instance.Application.ServiceContainer.Resolve<IEventServicesClient>();
 			if (events != null)
 				events.Stop();
+			SCS900ProjectionEngine.ExitInstance();
 		}
 	}
 }
