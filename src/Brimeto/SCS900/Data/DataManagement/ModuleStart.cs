@@ -44,8 +44,8 @@ namespace Brimeto.SCS900.Data.DataManagement
 		}
 
 		/// <summary>
-		/// Opens the host settings kept in the data folder, creates the console UI, starts the device
-		/// heartbeat and registers the module's workflows.
+		/// Opens the host settings kept in the data folder, creates the console UI, starts the projection
+		/// library and the device heartbeat and registers the module's workflows.
 		/// </summary>
 		public static void Start(string dataFolder, string removableFolder, TextReader input, TextWriter output)
 		{
@@ -56,6 +56,8 @@ namespace Brimeto.SCS900.Data.DataManagement
 			GCDocumentManager.Instance.Initialize(new ConsoleApplication());
 			WorkflowManager.Instance.UIFactory.Application = GCDocumentManager.Instance.Application;
 			SCS900ShapeObjectDB.InitDataEngine();
+			ConstProjectionNS.ConstProjectionLib.RegisterCoreDlls();
+			SCS900ProjectionEngine.InitInstance();
 			StartEventServices(GCDocumentManager.Instance.Application);
 
 			WorkflowManager manager = WorkflowManager.Instance;
@@ -132,6 +134,9 @@ namespace Brimeto.SCS900.Data.DataManagement
 			manager.Register(typeof(InstrumentTargetWorkflow), () => new ChangeTargetArgs(), WORKFLOW_TYPE.WF_CHANGE_TARGET);
 			manager.Register(typeof(StakeMarkingDiagramWorkflow), () => new ShowDiagramWorkflowArgs(),
 				WORKFLOW_TYPE.WF_SHOW_STAKE_MARKING_DIAGRAM, WORKFLOW_TYPE.WF_SETTING_STAKE_MARKING_PARAMETERS);
+
+			// Choosing the site's coordinate system from the database (the new site's button starts it).
+			manager.Register(typeof(SelectFromCsdWorkflow), () => new CoordinateSystemArgs(), WORKFLOW_TYPE.WORKFLOW_CHANGE_CS);
 		}
 
 		/// <summary>
@@ -216,12 +221,13 @@ namespace Brimeto.SCS900.Data.DataManagement
 			events.Start();
 		}
 
-		/// <summary>Stops the device heartbeat, as the host does when the program ends.</summary>
+		/// <summary>Stops the device heartbeat and the projection library, as the host does when the program ends.</summary>
 		public static void Stop()
 		{
 			IEventServicesClient events = GCDocumentManager.Instance.Application.ServiceContainer.Resolve<IEventServicesClient>();
 			if (events != null)
 				events.Stop();
+			SCS900ProjectionEngine.ExitInstance();
 		}
 	}
 }
