@@ -14,6 +14,7 @@ using Brimeto.SCS900.Framework.Data;
 using Brimeto.SCS900.Framework.Settings;
 using Brimeto.SCS900.Framework.Workflow;
 using Brimeto.SCS900.Resources;
+using WorkflowArgs = Brimeto.SCS900.Framework.WorkflowArgs;
 
 internal class SaveSurfaceCommand : SynchronousCommand
 {
@@ -28,8 +29,8 @@ internal class SaveSurfaceCommand : SynchronousCommand
 
   protected override bool OnExecute()
   {
-    string sourceDirName = Path.Combine(AllSiteSettings.ProjectPath, ((Param) WorkflowArgs.OpenWOWorkflowArgs.SelectedSite).Value + "." + ((Param) WorkflowArgs.OpenWOWorkflowArgs.SelectedDesign).Value);
-    string savingPath = Path.Combine(AllSiteSettings.ProjectPath, ((Param) WorkflowArgs.OpenWOWorkflowArgs.SelectedSite).Value + "." + ((Param) WorkflowArgs.SaveSurfaceWorkflowArgs.LastDesignName).Value);
+    string sourceDirName = SCS900Project.GetProject(AllSiteSettings.ProjectPath).GetDesignPath(((Param) WorkflowArgs.OpenWOWorkflowArgs.SelectedSite).StringValue, ((Param) WorkflowArgs.OpenWOWorkflowArgs.SelectedDesign).StringValue);
+    string savingPath = SCS900Project.GetProject(AllSiteSettings.ProjectPath).GetDesignPath(((Param) WorkflowArgs.OpenWOWorkflowArgs.SelectedSite).StringValue, ((Param) WorkflowArgs.SaveSurfaceWorkflowArgs.LastDesignName).StringValue);
     bool failed = false;
     bool directoryExists = System.IO.Directory.Exists(savingPath);
     if (!directoryExists)

@@ -11,6 +11,7 @@ using Brimeto.SCS900.Framework.Workflow;
 using Brimeto.SCS900.Resources;
 using Brimeto.SCS900.UI;
 using System.IO;
+using WorkflowArgs = Brimeto.SCS900.Framework.WorkflowArgs;
 
 
 internal class SaveSurfaceOptionsTask : WorkflowPanelTask
@@ -202,7 +203,7 @@ internal class SaveSurfaceOptionsTask : WorkflowPanelTask
 			return false;
 		}
 
-		var design = Path.Combine(AllSiteSettings.ProjectPath, WorkflowArgs.OpenWOWorkflowArgs.SelectedSite.Value + @"\Designs\" + newDesignNameCtrl.ValueText);
+		var design = SCS900Project.GetProject(AllSiteSettings.ProjectPath).GetDesignPath(WorkflowArgs.OpenWOWorkflowArgs.SelectedSite.StringValue, newDesignNameCtrl.ValueText.ToString());
 		if(Directory.Exists(design))
 		{
 			errorMsg = SCS900Strings.Err_DesignAlreadyExists;

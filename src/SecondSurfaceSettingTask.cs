@@ -26,7 +26,7 @@ internal class SecondSurfaceSettingTask : WorkflowPanelTask
         var Project = SCS900Project.GetProject(AllSiteSettings.ProjectPath);
         string site = OpenWOWorkflowArgs.SelectedSite.StringValue;
         string[] designFiles = Project.GetDesignFiles(site, folder);
-        return designFiles.Any(d => d.EndsWith(".brmld"));
+        return designFiles.Any(d => d.EndsWith(".ttm"));
     }
 
     protected override bool OnCreatePanel(IGCExpandablePanel panel, IGCUIFactory UIFactory)

@@ -201,3 +201,6 @@ namespace Brimeto.Notelib.Config.Xml { }
 namespace Brimeto.SCS900.Framework.Definition { }
 namespace Brimeto.SCS900.Utility { }
 namespace Brimeto.SCS900.Data.DataManagement.Liveview { }
+namespace Brimeto.SCS900.Data.DataManagement.GpsBasedStakeout { }
+namespace Brimeto.SCS900.Drawing { }
+namespace Brimeto.SCS900.Extensions { }

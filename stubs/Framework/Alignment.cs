@@ -168,10 +168,11 @@ namespace Brimeto.SCS900.Framework.Data
 
 	public enum SegmentType
 	{
-		Line, Arc
+		Line, Arc,
+		SegmentType_Line = Line, SegmentType_Arc = Arc
 	}
 
-	public interface IGCArcSegment
+	public interface IGCArcSegment : IGCSegment
 	{
 		NLLocation RadiusPoint { get; }
 		bool Left { get; }

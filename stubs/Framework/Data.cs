@@ -61,9 +61,17 @@ namespace Brimeto.SCS900.Framework.Data
 		Background = 8, Boundary = 9, Temporary = 10, Polyline = 11, StakedLines = 12, AIHorn = 13, TreeLine = 14,
 		Trail = 15, GRP_STAKEABLE_POINT = 16, GRP_STAKEPOINT_TARGET = 17, GRP_TSS3_STAKEOUT = 18,
 		GRP_LOCALGRID_PICKUP = 19, GRP_GENERAL_SURVEY_POINT = 20, GRP_TSS2_STAKEOUT_POINT = 21, GRP_FENCEMARKER_POINT = 22,
-		NonSurface = 23, SurfaceBreakline = 24, VolumeBoundary = 25, SurfaceBoundary = 26,
+		NonSurface = 23,
+		/// <summary>The line panel's surface lines are the groups that the job's filters find them by (masks 8, 2 and 1).</summary>
+		SurfaceBreakline = Boundary, VolumeBoundary = TreeLine, SurfaceBoundary = Trail,
 		eDataGroupBase = 27, eDataGroupFieldbook = 28, eDataGroupGridCoordinates = 29, eDataGroupCogo = 30,
 		kGradeCheck = 31, kMarkUpIssue = 32, Component = 33, Feature = 34
+	}
+
+	/// <summary>The job's line types as the bits of the job's line filter (GetPolylines): volume boundaries and breaklines.</summary>
+	public enum GCShapeType : uint
+	{
+		Boundary = 2, Breakline = 8
 	}
 
 	/// <summary>What the points of a job line make of it.</summary>
@@ -161,6 +169,9 @@ namespace Brimeto.SCS900.Framework.Data
 	{
 		IGCPoint Point1 { get; }
 		IGCPoint Point2 { get; }
+
+		/// <summary>A straight segment or an arc.</summary>
+		SegmentType Type { get; }
 	}
 
 	public interface IGCLineSegment : IGCSegment
@@ -184,6 +195,12 @@ namespace Brimeto.SCS900.Framework.Data
 		SCS900Polyline ConvertToPolySeg();
 		double StationOrigin { get; }
 		bool IsSameObjectForSelection(IGCPolyline other);
+
+		/// <summary>True when the line ends where it starts.</summary>
+		bool Closed { get; }
+
+		/// <summary>The line as the lists show it.</summary>
+		NLSmartString ToSmartString();
 	}
 
 	public interface IGCDocument
@@ -252,6 +269,7 @@ namespace Brimeto.SCS900.Framework.Data
 		{
 			public IGCPoint Point1 { get; set; }
 			public IGCPoint Point2 { get; set; }
+			public SegmentType Type { get { return SegmentType.Line; } }
 		}
 
 		private readonly List<NLLineSegment> m_Segments = new List<NLLineSegment>();
@@ -595,6 +613,9 @@ namespace Brimeto.SCS900.Framework.Data
 	{
 		/// <summary>True when the road's surface (TTM) is in the site's survey unit.</summary>
 		bool CheckTMUnitToSiteUnit(Brimeto.Notelib.Units.SurveyUnits surveyUnit);
+
+		/// <summary>The road engine's context that the surface library works in.</summary>
+		int ContextId { get; }
 	}
 
 	/// <summary>A layer of the map's objects, shown or hidden.</summary>
@@ -639,6 +660,9 @@ namespace Brimeto.SCS900.Framework.Data
 		double GetMinimumContourInterval();
 		bool OpenDesignSurfaceFile(string fileName, object internalObject);
 		bool GetDesignExtents(out NLExtents extent);
+
+		/// <summary>The design's surface as its library holds it (a TIN file, a VCL document), or null.</summary>
+		object GetInternalTinObject();
 	}
 
 	/// <summary>

@@ -204,6 +204,12 @@ namespace Brimeto.SCS900.Data.VclData
 			return 0;
 		}
 
+		/// <summary>The design's surface vertices: none.</summary>
+		public int GetVertexCount()
+		{
+			return 0;
+		}
+
 		public void GetTriangleVertexes(int index, out NLLocation vertex1, out NLLocation vertex2, out NLLocation vertex3, out int edge1, out int edge2, out int edge3)
 		{
 			throw new ArgumentOutOfRangeException("index");
@@ -262,6 +268,12 @@ namespace Brimeto.SCS900.Data.ProData
 		public bool CheckTMUnitToSiteUnit(SurveyUnits surveyUnit)
 		{
 			return true;
+		}
+
+		/// <summary>The road engine is not rebuilt: no context (-1, as with no road).</summary>
+		public int ContextId
+		{
+			get { return -1; }
 		}
 
 		public bool OpenDocument(string fileName, bool readOnly)

@@ -1,7 +1,8 @@
 // Stand-in for the host's DXF library (SCS900DxfUnmanaged) and DXF documents
 // (Brimeto.SCS900.Data.DxfData): the entities of a drawing held in memory (lines, arcs, circles), the
 // search for the entities near a location, and their conversion to plan polylines. Drawings are read
-// from and written to plain ASCII DXF (LINE, LWPOLYLINE and POLYLINE, ARC, CIRCLE, POINT).
+// from and written to plain ASCII DXF (LINE, LWPOLYLINE and POLYLINE, ARC, CIRCLE, POINT); the job's
+// lines are written into a drawing.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -423,7 +424,8 @@ namespace SCS900DxfUnmanaged
 			return value.ToString("R", CultureInfo.InvariantCulture);
 		}
 
-		public bool WriteToFile()
+		/// <summary>Writes the drawing: 0 when written.</summary>
+		public int WriteToFile()
 		{
 			List<string> lines = new List<string> { "0", "SECTION", "2", "ENTITIES" };
 			foreach (NativeDxfEntity entity in m_File.Entities)
@@ -445,7 +447,66 @@ namespace SCS900DxfUnmanaged
 			}
 			lines.AddRange(new[] { "0", "ENDSEC", "0", "EOF" });
 			File.WriteAllLines(m_FileName, lines);
-			return true;
+			return 0;
+		}
+
+		public void Dispose()
+		{
+		}
+	}
+
+	/// <summary>
+	/// Writes the job's lines into a drawing: a polyline record (its vertices) a line, an arc an arc. The
+	/// layers and their colours are taken by name, but the drawing keeps its entities only.
+	/// </summary>
+	public class NativeWorkToDXFWriter : IDisposable
+	{
+		private class WorkEntity : NativeDxfEntity
+		{
+		}
+
+		private NativeDxfFile m_File;
+		private NativeDxfEntity m_Polyline;
+
+		public void StartConversion(int distanceUnit, int layerType, NativeDxfFile file)
+		{
+			m_File = file;
+			file.SetDocUnit(distanceUnit);
+		}
+
+		public void StartWritePolylineRecordToDxf(string layer)
+		{
+			m_Polyline = new WorkEntity { RecType = NativeDxfEntity.NativeDxfEntityRecType.LINE };
+		}
+
+		public void WritePolylineVertex(double x, double y, double z)
+		{
+			m_Polyline.Vertices.Add(new NLLocation(x, y, z));
+			m_Polyline.Bulges.Add(0);
+		}
+
+		public void EndWritePolylineRecordToDxf()
+		{
+			m_File.AddEntity(m_Polyline);
+			m_Polyline = null;
+		}
+
+		/// <summary>An arc from the first point to the second about the centre, turning left (anticlockwise) or right.</summary>
+		public void WriteArcToDxf(string name, double x1, double y1, double z1, double x2, double y2, double z2, double cx, double cy, double cz, bool left, string layer)
+		{
+			double start = Math.Atan2(y1 - cy, x1 - cx), end = Math.Atan2(y2 - cy, x2 - cx);
+			m_File.AddEntity(new WorkEntity
+			{
+				RecType = NativeDxfEntity.NativeDxfEntityRecType.ARC,
+				Center = new NLLocation(cx, cy, cz),
+				Radius = Math.Sqrt((x1 - cx) * (x1 - cx) + (y1 - cy) * (y1 - cy)),
+				StartAngle = left ? start : end,
+				EndAngle = left ? end : start
+			});
+		}
+
+		public void SetLayerColor(int color, string layer)
+		{
 		}
 
 		public void Dispose()

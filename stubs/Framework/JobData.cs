@@ -318,6 +318,9 @@ namespace Brimeto.SCS900.Data.JobData
 
 		public IGCPoint Point1 { get; private set; }
 		public IGCPoint Point2 { get; private set; }
+
+		/// <summary>The job's lines are straight.</summary>
+		public SegmentType Type { get { return SegmentType.Line; } }
 	}
 
 	/// <summary>A job line: connected segments between job points.</summary>

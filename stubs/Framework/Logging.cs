@@ -25,10 +25,16 @@ namespace Brimeto.SCS900.Framework.Data
 		TimeStamp = LOG_FILE | 16,
 
 		/// <summary>A section set in (or out) from the one before it (to both logs).</summary>
-		LOGGERFLAGS_INDENT_OR_OUTDENT = LOG_FILE | 32
+		LOGGERFLAGS_INDENT_OR_OUTDENT = LOG_FILE | 32,
+
+		/// <summary>A section of both task logs, as most are.</summary>
+		Default = LOG_FILE,
+
+		/// <summary>A section of a setting that holds for every work order (to both logs).</summary>
+		Global = LOG_FILE
 	}
 
-	public interface IGCTaskSection
+	public interface IGCTaskSection : IDisposable
 	{
 		void AddText(NLSmartString caption, NLSmartString value);
 		void AddReportGroupItem(ReportGroupItem reportGroupItem);

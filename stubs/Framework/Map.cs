@@ -1,7 +1,7 @@
 // Stand-in for the host's map (Brimeto.SCS900.Framework.Map) and for the feature that starts the
 // module's workflows (Brimeto.SCS900.FeatureSet). Nothing is drawn: the map keeps what it is handed
 // (coverage size, avoidance-zone tolerance, the reference alignment). A map panel takes the typed
-// "tap e n" and "hold e n" (tap-and-hold) in site units.
+// "tap e n" and "hold e n" (tap-and-hold) in site units, and prints the lines it draws over the map.
 using Brimeto.Notelib;
 using Brimeto.SCS900.Framework.Data;
 using Brimeto.SCS900.Framework.Map;
@@ -453,6 +453,17 @@ namespace Brimeto.SCS900.Framework.Map
 		{
 			return MapObjectType.Polyline;
 		}
+
+		/// <summary>The line's width in pixels (nothing is drawn).</summary>
+		public int LineWidth { get; set; }
+
+		/// <summary>Adds a segment's ends to the line (an arc as its chord: the job's lines are straight).</summary>
+		public void AddSegment(MapLineSegment segment)
+		{
+			if (m_Locations.Count == 0 || m_Locations[m_Locations.Count - 1].Inverse(segment.Location1) > 0.0)
+				m_Locations.Add(segment.Location1);
+			m_Locations.Add(segment.Location2);
+		}
 	}
 }
 
@@ -528,9 +539,45 @@ namespace Brimeto.SCS900.Framework.Map
 		}
 
 		/// <summary>Ends the panel's workflow, as cancelled (a tapped object is handed on to another feature).</summary>
-		protected void SendCancelEvent()
+		protected new void SendCancelEvent()
 		{
 			m_CancelSent = true;
+		}
+
+		/// <summary>Whether the map panel offers its zoom-to-here, cross-section and profile buttons (the console shows none).</summary>
+		protected virtual bool HasZoomToHereButton()
+		{
+			return true;
+		}
+
+		protected virtual bool HasXSectionButton()
+		{
+			return true;
+		}
+
+		protected virtual bool HasVProfileButton()
+		{
+			return true;
+		}
+
+		/// <summary>The panel's temporary objects on the map, as the last redraw asked for them.</summary>
+		private readonly MapTemporaryDB m_TempDB = new MapTemporaryDB();
+
+		/// <summary>Asks the task for the objects it draws over the map, and prints them.</summary>
+		protected void UpdatePlanObjects()
+		{
+			m_TempDB.Clear();
+			OnUpdatePlanObjects(m_TempDB);
+			foreach (IMapObject shown in m_TempDB.Objects)
+			{
+				MapPolyline line = shown as MapPolyline;
+				if (line != null)
+					WorkflowManager.Instance.UIFactory.WriteLine("map: " + line.Color.Name + " line " + string.Join(", ", line.Locations.ConvertAll(l => l.x.ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + l.y.ToString(System.Globalization.CultureInfo.InvariantCulture))));
+			}
+		}
+
+		protected virtual void OnUpdatePlanObjects(IMapTemporaryDB mapTempDB)
+		{
 		}
 
 		internal override Func<bool, NLLocation, bool> MapInput
@@ -580,6 +627,52 @@ namespace Brimeto.SCS900.Framework
 		public static string Error_CannotStakeoutFromControl(string pointName)
 		{
 			return "Error_CannotStakeoutFromControl(" + pointName + ")";
+		}
+	}
+}
+
+namespace Brimeto.SCS900.Framework.Map
+{
+	using System.Collections.Generic;
+	using Brimeto.Notelib;
+
+	/// <summary>A straight segment of a map line.</summary>
+	public class MapLineSegment
+	{
+		public NLLocation Location1 { get; set; }
+		public NLLocation Location2 { get; set; }
+	}
+
+	/// <summary>An arc of a map line: its ends, the centre and the side it turns to.</summary>
+	public class MapArcSegment : MapLineSegment
+	{
+		public NLLocation RadiusLocation { get; set; }
+		public bool Left { get; set; }
+	}
+
+	/// <summary>The objects a map panel draws over the map for the while it is shown.</summary>
+	public interface IMapTemporaryDB
+	{
+		void AddTempObject(IMapObject mapObject);
+	}
+
+	public class MapTemporaryDB : IMapTemporaryDB
+	{
+		private readonly List<IMapObject> m_Objects = new List<IMapObject>();
+
+		public List<IMapObject> Objects
+		{
+			get { return m_Objects; }
+		}
+
+		public void AddTempObject(IMapObject mapObject)
+		{
+			m_Objects.Add(mapObject);
+		}
+
+		public void Clear()
+		{
+			m_Objects.Clear();
 		}
 	}
 }

@@ -41,6 +41,12 @@ namespace Brimeto.SCS900.Framework.Data
 
 		/// <summary>True when choosing a style guide replaces one being edited (and should ask first).</summary>
 		public const string CheckForPointFileStyleGuideMatch = "CheckForPointFileStyleGuideMatch";
+
+		/// <summary>
+		/// The key of the boundaries chosen on the map (a list of lines). The module reads them under hidden
+		/// text (StringXorCodec, empty here), so the key is empty.
+		/// </summary>
+		public const string SelectedTriangulationBoundaries = "";
 	}
 
 	/// <summary>The host's string constants: file-selection data keys, file names and filters.</summary>

@@ -2,7 +2,7 @@
 // the plane designs' interface (IPlane, PLANETYPE), the coverage map's interface, Notelib's rotation in
 // plan (C3DMatrix), and the VCL engine's merge surface layers (VclMergeSurfaceLayers, VclIpcAPI). The
 // VCL engine is not rebuilt: its layers keep the vertices, break lines and boundary they are given, and
-// triangulate nothing.
+// triangulate nothing. The names of the data that the host's boundary commands hand on.
 using System;
 using System.Collections.Generic;
 using Brimeto.Notelib;
@@ -172,6 +172,27 @@ namespace Brimeto.SCS900.Data.VclData
 			m_InitialSurface = null;
 			m_MeasuredSurface = null;
 		}
+
+		/// <summary>Merges the measured layer into the initial one: the engine is not rebuilt, so nothing is merged.</summary>
+		public void MergeSurfaces()
+		{
+		}
+
+		/// <summary>False: no merge runs.</summary>
+		public bool IsMerging()
+		{
+			return false;
+		}
+
+		public void PrepareForMergingNext()
+		{
+		}
+
+		/// <summary>Saves the merged surface as a VCL file: the engine is not rebuilt, so none is saved.</summary>
+		public bool SaveSurface(string fileName)
+		{
+			return false;
+		}
 	}
 
 	/// <summary>The VCL engine's merge layer as the handheld reaches it (by calls to the engine's process).</summary>
@@ -219,5 +240,23 @@ namespace Brimeto.SCS900.Data.VclData
 		{
 			s_Layer = null;
 		}
+	}
+}
+
+namespace Brimeto.SCS900.Framework.Workflow
+{
+	/// <summary>
+	/// The host's boundary commands, as the names of the data they hand on: the merged boundary (a line)
+	/// and the lines previewed. The module hands the same data on under hidden text (StringXorCodec,
+	/// empty here), so the names are empty.
+	/// </summary>
+	public static class MergePolylineCommand
+	{
+		public const string MergeResultPolylineName = "";
+	}
+
+	public static class ReadPolylineCommand
+	{
+		public const string PreviewPolylinesName = "";
 	}
 }

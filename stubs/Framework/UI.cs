@@ -164,6 +164,9 @@ namespace Brimeto.SCS900.UI
 	public interface IGCCheckBoxGroupControl : IGCUIControl
 	{
 		int AddCheckBox(NLSmartString text);
+
+		/// <summary>A box of the width given (the console shows no widths).</summary>
+		int AddCheckBox(NLSmartString text, int width);
 		void SetChecked(int index, bool isChecked);
 		bool IsChecked(int index);
 		void AttachControls(int index, IGCUIControl[] controls);
@@ -592,6 +595,11 @@ namespace Brimeto.SCS900.UI
 			m_Boxes.Add(text);
 			m_Checked.Add(false);
 			return m_Boxes.Count - 1;
+		}
+
+		public int AddCheckBox(NLSmartString text, int width)
+		{
+			return AddCheckBox(text);
 		}
 
 		public void SetChecked(int index, bool isChecked)
@@ -1152,6 +1160,9 @@ namespace Brimeto.SCS900.UI
 		/// <summary>A choice without an id of its own (its id is -1).</summary>
 		int AddChoice(NLSmartString text);
 		void AddChoiceWithImage(object item, int imageIndex);
+
+		/// <summary>An object as a choice (shown as its text); Choice is the object once it is picked.</summary>
+		void AddChoice(INLFormattableSmartString item);
 		void AddChoiceWithImageAndLabel(object item, int imageIndex, NLSmartString label);
 		void EnableChoice(int id, bool enable);
 		System.Windows.Forms.DialogResult ShowDialog(System.Windows.Forms.IWin32Window owner);
@@ -1206,6 +1217,11 @@ namespace Brimeto.SCS900.UI
 		{
 			INLFormattableSmartString smart = item as INLFormattableSmartString;
 			m_Choices.Add(new Choosable { Item = item, Id = -1, Text = smart != null ? Convert.ToString(smart.ToSmartString()) : Convert.ToString(item) });
+		}
+
+		public void AddChoice(INLFormattableSmartString item)
+		{
+			AddChoiceWithImage(item, -1);
 		}
 
 		public void AddChoiceWithImageAndLabel(object item, int imageIndex, NLSmartString label)

@@ -56,7 +56,9 @@ namespace Brimeto.SCS900.Framework.Workflow
 
 	public enum WORKFLOW_EXTERNAL_TASK_TYPE
 	{
-		PCCMap, VALIDATE_MAIN_TASK, WF_EXTERNAL_TASK_COLOR_BOUNDARY
+		PCCMap, VALIDATE_MAIN_TASK,
+		/// <summary>The boundary choice's check: the choice workflow validates the pick with it.</summary>
+		WF_EXTERNAL_TASK_COLOR_BOUNDARY = VALIDATE_MAIN_TASK
 	}
 
 	public delegate bool ConditionChecker();
@@ -662,6 +664,15 @@ namespace Brimeto.SCS900.Framework.Workflow
 		{
 		}
 
+		/// <summary>True once the task has asked to end its workflow, as cancelled.</summary>
+		internal bool CancelSent { get; private set; }
+
+		/// <summary>Ends the task's workflow, as cancelled, once its validation or action has failed (a tapped object went to another feature).</summary>
+		protected void SendCancelEvent()
+		{
+			CancelSent = true;
+		}
+
 		internal void DestroyPanel()
 		{
 			if (m_Panel != null)
@@ -1152,7 +1163,7 @@ namespace Brimeto.SCS900.Framework.Workflow
 				}
 				if (!(Args.HideUI ? task.Act() : task.Accept(ui)))
 				{
-					if (task.PostCommandOnly || Args.HideUI)
+					if (task.PostCommandOnly || Args.HideUI || task.CancelSent)
 					{
 						OnWorkflowCancel();
 						return false;

@@ -110,6 +110,11 @@ namespace Brimeto.SCS900.Data.DataManagement
 			return Logger.CancelSection(this);
 		}
 
+		/// <summary>A section keeps nothing open: it is written when it is saved.</summary>
+		public void Dispose()
+		{
+		}
+
 		public void AddText(NLSmartString caption, NLSmartString value)
 		{
 			Entries.Add(new TaskSectionRecord(caption, value));

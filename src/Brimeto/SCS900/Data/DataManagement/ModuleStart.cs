@@ -117,6 +117,13 @@ namespace Brimeto.SCS900.Data.DataManagement
 			manager.Register(typeof(SiteSettingsReviewWorkflow), () => new BaseWorkflowArgs());
 			manager.Register(typeof(SelectFileWorkflow), () => new BaseWorkflowArgs(), WORKFLOW_TYPE.WF_SELECT_FILE, WORKFLOW_TYPE.WORKFLOW_FILE_SELECT,
 				WORKFLOW_TYPE.WORKFLOW_TYPE_SELECT_OPEN_OR_SAVE_FILE);
+
+			// Surfaces on the open work order: the measured surface saved as a new design, the second surface,
+			// one boundary chosen on the map (for the surface's outline) and the boundaries to merge within.
+			manager.Register(typeof(SaveSurfaceWorkflow), () => new SaveSurfaceWorkflowArgs());
+			manager.Register(typeof(SecondSurfaceSettingWorkflow), () => new MeasurementSettingWorkflowArgs());
+			manager.Register(typeof(SelectOneBoundaryWorkflow), () => new BaseWorkflowArgs(), WORKFLOW_TYPE.WF_SELECT_BOUNDARY_WORKFLOW);
+			manager.Register(typeof(SelectVolumeBoundariesWorkflow), () => new BaseWorkflowArgs(), WORKFLOW_TYPE.WF_SET_CHOOSE_DIRECTION_WORKFLOW);
 		}
 
 		/// <summary>

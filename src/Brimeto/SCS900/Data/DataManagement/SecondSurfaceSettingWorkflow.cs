@@ -69,7 +69,7 @@ namespace Brimeto.SCS900.Data.DataManagement
                         for (var j = 0; j < designFiles.Length; j++)
                         {
                             string Path = designFiles[j];
-                            if (Path.EndsWith(".brmld"))
+                            if (Path.EndsWith(".ttm"))
                             {
                                 IDesignSurface designSurface = SCS900ShapeObjectDB.Instance.CreateDesignSurface(DesignType.SurfaceDesign, true);
                                 designSurface.OpenDesignSurfaceFile(Path, (object)null);

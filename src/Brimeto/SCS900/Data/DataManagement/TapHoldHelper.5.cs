@@ -124,7 +124,7 @@ namespace Brimeto.SCS900.Data.DataManagement
             execWorkflow(workflow);
             return true;
         }
-        public static bool WorkflowProcessTapAndHold(int id, object obj, NLLocation locTap, IGCUIFactory uiFactory, IGCMapManager mapManager, Action sendCancelEvent, Func<IWorkflow, bool> execWorkflow, Action followAction)
+        public static bool WorkflowProcessTapAndHold(int id, object obj, NLLocation locTap, IGCUIFactory uiFactory, IGCMapManager mapManager, Action sendCancelEvent, Func<IWorkflow, bool> execWorkflow, Action followAction = null)
         {
             TapHoldHelper.TapHoldContext context = new TapHoldHelper.TapHoldContext();
             context.TapTarget = obj;
