@@ -32,10 +32,16 @@ namespace Brimeto.SCS900.Framework.Data
 		Normal = LOG_FILE,
 
 		/// <summary>A main section of its own (to both logs).</summary>
-		CreateMainSection = LOG_FILE
+		CreateMainSection = LOG_FILE,
+
+		/// <summary>A section of both task logs, as most are.</summary>
+		Default = LOG_FILE,
+
+		/// <summary>A section of a setting that holds for every work order (to both logs).</summary>
+		Global = LOG_FILE
 	}
 
-	public interface IGCTaskSection
+	public interface IGCTaskSection : IDisposable
 	{
 		void AddText(NLSmartString caption, NLSmartString value);
 		void AddReportGroupItem(ReportGroupItem reportGroupItem);

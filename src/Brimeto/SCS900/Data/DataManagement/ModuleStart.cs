@@ -137,6 +137,13 @@ namespace Brimeto.SCS900.Data.DataManagement
 
 			// Choosing the site's coordinate system from the database (the new site's button starts it).
 			manager.Register(typeof(SelectFromCsdWorkflow), () => new CoordinateSystemArgs(), WORKFLOW_TYPE.WORKFLOW_CHANGE_CS);
+
+			// Surfaces on the open work order: the measured surface saved as a new design, the second surface,
+			// one boundary chosen on the map (for the surface's outline) and the boundaries to merge within.
+			manager.Register(typeof(SaveSurfaceWorkflow), () => new SaveSurfaceWorkflowArgs());
+			manager.Register(typeof(SecondSurfaceSettingWorkflow), () => new MeasurementSettingWorkflowArgs());
+			manager.Register(typeof(SelectOneBoundaryWorkflow), () => new BaseWorkflowArgs(), WORKFLOW_TYPE.WF_SELECT_BOUNDARY_WORKFLOW);
+			manager.Register(typeof(SelectVolumeBoundariesWorkflow), () => new BaseWorkflowArgs(), WORKFLOW_TYPE.WF_SET_CHOOSE_DIRECTION_WORKFLOW);
 		}
 
 		/// <summary>
