@@ -34,9 +34,12 @@ namespace SCS900DxfUnmanaged
 		{
 		}
 
+		/// <summary>A view of the entity the handle stands for; a new entity when the handle holds none.</summary>
 		protected NativeDxfEntity(HandleRef cPtr)
 		{
-			NativeDxfEntity entity = (NativeDxfEntity)cPtr.Wrapper;
+			NativeDxfEntity entity = cPtr.Wrapper as NativeDxfEntity;
+			if (entity == null)
+				return;
 			RecType = entity.RecType;
 			Vertices = entity.Vertices;
 			Center = entity.Center;
