@@ -176,6 +176,7 @@ namespace Brimeto.SCS900.Framework.Data
 	{
 		NLLocation RadiusPoint { get; }
 		bool Left { get; }
+		double Radius { get; }
 	}
 
 	/// <summary>A road's cross section: the stand-in's alignments have none.</summary>

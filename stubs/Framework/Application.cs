@@ -49,6 +49,7 @@ namespace Brimeto.SCS900.Framework.Application
 		string PlatformInternalName { get; }
 		string ApplicationFullname { get; }
 		string ControllerSerialNumber { get; }
+		Brimeto.Notelib.NLSmartString PlatformDisplayName { get; }
 		bool Emulated { get; }
 		bool CheckForInternetConnection(object owner, bool showMessage);
 
@@ -149,6 +150,12 @@ namespace Brimeto.SCS900.Framework.Application
 		public string ControllerSerialNumber
 		{
 			get { return Environment.MachineName; }
+		}
+
+		/// <summary>The platform's name as shown: its internal name.</summary>
+		public Brimeto.Notelib.NLSmartString PlatformDisplayName
+		{
+			get { return Brimeto.Notelib.NLSmartString.FromFixedText(PlatformInternalName); }
 		}
 
 		/// <summary>The console stands in for a controller.</summary>

@@ -102,6 +102,7 @@ namespace Brimeto.SCS900.Framework.Converter
 		NLSmartString ToString(double value, bool showUnit, bool rounded);
 		NLSmartString ToString(double value, bool showUnit, bool rounded, int precision);
 		NLSmartString ToString(double value, bool showUnit);
+		string ToString(double value, bool showUnit, bool rounded, int precision, bool invariant);
 	}
 
 	/// <summary>
@@ -173,6 +174,12 @@ namespace Brimeto.SCS900.Framework.Converter
 		public NLSmartString ToString(double value, bool showUnit)
 		{
 			return ToString(value, false, true);
+		}
+
+		/// <summary>The value as plain text (every value here is written with the invariant culture).</summary>
+		public string ToString(double value, bool showUnit, bool rounded, int precision, bool invariant)
+		{
+			return ToString(value, showUnit, rounded, precision).ToString();
 		}
 	}
 

@@ -71,7 +71,9 @@ namespace Brimeto.SCS900.Framework.Data
 	/// <summary>The job's line types as the bits of the job's line filter (GetPolylines): volume boundaries and breaklines.</summary>
 	public enum GCShapeType : uint
 	{
-		Boundary = 2, Breakline = 8
+		Boundary = 2, Breakline = 8,
+		/// <summary>Arc polylines: the job's lines are straight, so the filter finds none.</summary>
+		GCShapeType_ArcPly = 0
 	}
 
 	/// <summary>What the points of a job line make of it.</summary>
@@ -178,7 +180,7 @@ namespace Brimeto.SCS900.Framework.Data
 	{
 	}
 
-	public interface IGCPolyline : IGCShapeObject
+	public interface IGCPolyline : IGCShapeObject, IGCReadonlyPolyline
 	{
 		/// <summary>The map layer the line is drawn on; null: none.</summary>
 		IGCShapeLayer GetLayer();
@@ -763,6 +765,7 @@ namespace Brimeto.SCS900.Framework
 		void GetDatumNames(List<string> datumNames);
 		bool GetSelectedZoneGeoidName(string pZoneGroupName, string pZoneName, out System.Text.StringBuilder geoid);
 		void GetAllGgfFiles(List<string> gridNames, List<string> gridFileNames);
+		bool ProjectionUsedGeoid(out string geoidFileName);
 	}
 
 	/// <summary>What a localisation (site calibration) point fixes: the projection library's dimensions, by the same names and values.</summary>

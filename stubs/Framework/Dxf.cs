@@ -515,5 +515,16 @@ namespace SCS900DxfUnmanaged
 		public void Dispose()
 		{
 		}
+
+		/// <summary>The kind of entity the job's lines are written as (3, as the surface save passes it): polylines.</summary>
+		public enum NativeLayerType
+		{
+			nLayerTypePolyLine3D = 3
+		}
+
+		public void StartConversion(int distanceUnit, NativeLayerType layerType, NativeDxfFile file)
+		{
+			StartConversion(distanceUnit, (int)layerType, file);
+		}
 	}
 }

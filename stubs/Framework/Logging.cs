@@ -38,7 +38,13 @@ namespace Brimeto.SCS900.Framework.Data
 		Default = LOG_FILE,
 
 		/// <summary>A section of a setting that holds for every work order (to both logs).</summary>
-		Global = LOG_FILE
+		Global = LOG_FILE,
+
+		/// <summary>A section whose time is written (to both logs).</summary>
+		ShowTimeStamp = TimeStamp,
+
+		/// <summary>A main section of its own (to both logs).</summary>
+		Title = CreateMainSection
 	}
 
 	public interface IGCTaskSection : IDisposable

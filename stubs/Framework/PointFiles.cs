@@ -24,6 +24,16 @@ namespace Brimeto.SCS900.Framework.Data
 
 		/// <summary>The workflow data key of the style-guide manager.</summary>
 		public const string csStyleGuideMangerTag = "StyleGuideManager";
+
+		/// <summary>The machine export's zip of the site's control points (Earthworks), on the card.</summary>
+		public const string CONTROLS_ZIP_FILE = "ControlPoints.zip";
+
+		/// <summary>What follows a design's name for its surface's and its lines' files that the machine export zips.</summary>
+		public const string DESIGNPROFILES_TTM_EXTENSION = ".svl";
+		public const string DESIGNLINES_TTM_EXTENSION = ".3dl";
+
+		/// <summary>The file system's folder separator.</summary>
+		public static readonly char FOLDER_SEPARATOR_CHAR = System.IO.Path.DirectorySeparatorChar;
 	}
 
 	/// <summary>Workflow data keys of the style-guide workflows.</summary>

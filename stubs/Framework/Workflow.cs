@@ -716,6 +716,14 @@ namespace Brimeto.SCS900.Framework.Workflow
 			return ShowMessageBox(text, MessageBoxType.YesNo);
 		}
 
+		/// <summary>A message with a title and two buttons that read as given (yes / no: the first and the second).</summary>
+		protected MessageBoxResultType ShowMessageBox(NLSmartString text, MessageBoxType type, NLSmartString title, NLSmartString yesText, NLSmartString noText)
+		{
+			if (!title.IsEmpty())
+				WorkflowManager.Instance.UIFactory.WriteLine(title.ToString());
+			return ShowYesNoMessage(text, yesText, noText);
+		}
+
 		/// <summary>The log the task writes to: the application's "Workflow" log.</summary>
 		protected Brimeto.SCS900.Framework.Data.IApplicationLogger Logger
 		{

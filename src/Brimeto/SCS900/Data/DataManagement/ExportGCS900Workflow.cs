@@ -191,7 +191,7 @@ internal class ExportToGCS900Command : SynchronousCommand
 			{
 				// Perform the conversion ( from DC to CFG) to the Temp Folder
 				ConstProjectionNS.NorlavexDCToCFGResult convResult = ConstProjectionNS.NorlavexProjectionDllApp.GetApp().ConvertDCToCFG( dcFile, targetFile );
-				if (convResult != ConstProjectionNS.NorlavexDCToCFGResult.Succeed)
+				if (convResult != ConstProjectionNS.NorlavexDCToCFGResult.tpdCfgSUCCESS)
 				{
 					ErrorMessage = ExportWorkflow.m_Task.GetDcCfgConversionError(convResult);
 					return false;

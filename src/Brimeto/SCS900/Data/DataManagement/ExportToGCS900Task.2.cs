@@ -8,6 +8,7 @@ using Brimeto.SCS900.UI;
 using Brimeto.Notelib;
 using Brimeto.SCS900.Resources;
 using Brimeto.SCS900.Framework.Data;
+using WorkflowArgs = Brimeto.SCS900.Framework.WorkflowArgs;
 
 
 namespace Brimeto.SCS900.Data.DataManagement

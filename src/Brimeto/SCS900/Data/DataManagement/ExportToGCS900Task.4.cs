@@ -20,8 +20,6 @@ namespace Brimeto.SCS900.Data.DataManagement
 {
     public partial class ExportToGCS900Task : WorkflowPanelTask
     {
-        private FileStream ExportFileStream;
-        private FileStream ReportFileStream;
         public bool CopyGeoData(string strTargetPath, out NLSmartString errorMsg)
         {
             string strSource, folderName;
@@ -30,7 +28,7 @@ namespace Brimeto.SCS900.Data.DataManagement
             errorMsg = null;
 
             index = strTargetPath.IndexOf("Brimeto") + "Brimeto".Length;
-            folderName = strTargetPath.Substring(0, index) + "\\" + "Projects";
+            folderName = strTargetPath.Substring(0, index) + Path.DirectorySeparatorChar + "Projects";
             strSource = GetCoordSystemDatabase();
             string filename;
             filename = Path.GetFileName(strSource);
@@ -278,7 +276,7 @@ namespace Brimeto.SCS900.Data.DataManagement
             for (int j = 0; j < subFolders.Length; j++)
 			{
 
-                if (!ProcessFolder(subFolders[j], destFolder + subFolders[j].Substring(subFolders[j].LastIndexOf('\\'), subFolders[j].Length-subFolders[j].LastIndexOf('\\'))))
+                if (!ProcessFolder(subFolders[j], destFolder + subFolders[j].Substring(subFolders[j].LastIndexOf(Path.DirectorySeparatorChar), subFolders[j].Length-subFolders[j].LastIndexOf(Path.DirectorySeparatorChar))))
 				{
                     return false;
                 }

@@ -68,14 +68,14 @@ foreach (IGCPolyline arcObj in SCS900ShapeObjectDB.Instance.GetPolylines(new NLE
 if (arcObj.SegmentCount == 1 && arcObj.GetSegment(0) is IGCArcSegment)
 {
 var arc = arcObj.GetSegment(0) as IGCArcSegment;
-writer.WriteArcToDxf("", ((arc as IGCSegment).Point1 as SCS900.Framework.Data.INLPointLocation).Location.x, ((arc as IGCSegment).Point1 as SCS900.Framework.Data.INLPointLocation).Location.y, ((arc as IGCSegment).Point1 as SCS900.Framework.Data.INLPointLocation).Location.z, ((arc as IGCSegment).Point2 as SCS900.Framework.Data.INLPointLocation).Location.x, ((arc as IGCSegment).Point2 as SCS900.Framework.Data.INLPointLocation).Location.y, ((arc as IGCSegment).Point2 as SCS900.Framework.Data.INLPointLocation).Location.z, arc.RadiusPoint.x, arc.RadiusPoint.y, arc.RadiusPoint.z, arc.Left, "");
+writer.WriteArcToDxf("", ((arc as IGCSegment).Point1 as INLPointLocation).Location.x, ((arc as IGCSegment).Point1 as INLPointLocation).Location.y, ((arc as IGCSegment).Point1 as INLPointLocation).Location.z, ((arc as IGCSegment).Point2 as INLPointLocation).Location.x, ((arc as IGCSegment).Point2 as INLPointLocation).Location.y, ((arc as IGCSegment).Point2 as INLPointLocation).Location.z, arc.RadiusPoint.x, arc.RadiusPoint.y, arc.RadiusPoint.z, arc.Left, "");
 }
 else
 {
 writer.StartWritePolylineRecordToDxf("");
 for (int j = 0; j < arcObj.PointCount; j++)
 {
-var location = (arcObj.GetPoint(j) as SCS900.Framework.Data.INLPointLocation).Location;
+var location = (arcObj.GetPoint(j) as INLPointLocation).Location;
 writer.WritePolylineVertex(location.x, location.y, location.z);
 }
 writer.EndWritePolylineRecordToDxf();
@@ -193,7 +193,7 @@ strPath = Path.Combine(strPath, @"SUBTS");
 }
 else if (SelectedDeviceOption == DeviceOptions.Earthworks)
 {
-string subdir = string.Format(@"SURVEYS\{0}", OpenWOWorkflowArgs.SelectedSite.StringValue);
+string subdir = Path.Combine("SURVEYS", OpenWOWorkflowArgs.SelectedSite.StringValue);
 strPath = Path.Combine(strPath, subdir);
 }
 
@@ -221,7 +221,7 @@ string file;
 for(var i = 0;i<files.Length;i++)
 {
 file = files[i];
-if (!file.ToLower().EndsWith(".dtm"))
+if (!file.ToLower().EndsWith(".ttm"))
 continue;
 return Path.Combine(now.GetDesignPath(site, design), file);
 }
@@ -254,9 +254,9 @@ public string GetGeoDataFolder()
 {
 string projectHomeFolder = AllSiteSettings.ProjectPath;
 string projHomeFolderPath = projectHomeFolder.Substring(0, projectHomeFolder.Length - 1);//trim the last '\'
-int lastIndexOfSlash = projHomeFolderPath.LastIndexOf('\\');
+int lastIndexOfSlash = projHomeFolderPath.LastIndexOf(Path.DirectorySeparatorChar);
 string geodataFolderName = "GEOSPATIAL";
-return projHomeFolderPath.Substring(0, lastIndexOfSlash) + "\\" + geodataFolderName;
+return projHomeFolderPath.Substring(0, lastIndexOfSlash) + Path.DirectorySeparatorChar + geodataFolderName;
 }
 protected bool CheckBoundaryOption(object inputObj)
 {

@@ -63,7 +63,8 @@ namespace Brimeto.SCS900.Data.DataManagement
             SaveMeasureSurface,
             MeasuredLinework,
             CopyDesign,
-            WriteCalibration
+            WriteCalibration,
+            CopySurface = SaveMeasureSurface
         }
         private class OptionItem : NLEnumFormatWrapper<Options>
         {

@@ -144,6 +144,9 @@ namespace Brimeto.SCS900.Data.DataManagement
 			manager.Register(typeof(SecondSurfaceSettingWorkflow), () => new MeasurementSettingWorkflowArgs());
 			manager.Register(typeof(SelectOneBoundaryWorkflow), () => new BaseWorkflowArgs(), WORKFLOW_TYPE.WF_SELECT_BOUNDARY_WORKFLOW);
 			manager.Register(typeof(SelectVolumeBoundariesWorkflow), () => new BaseWorkflowArgs(), WORKFLOW_TYPE.WF_SET_CHOOSE_DIRECTION_WORKFLOW);
+
+			// The export to machine control (GCS900, Earthworks) on the memory card.
+			manager.Register(typeof(ExportToGCS900Workflow), () => new BaseWorkflowArgs());
 		}
 
 		/// <summary>
