@@ -7,6 +7,7 @@ using Brimeto.SCS900.Driver.Instrument;
 using Brimeto.SCS900.Framework.Data;
 using Brimeto.SCS900.Framework.WorkflowArgs;
 
+namespace Brimeto.SCS900.Data.DataManagement {
 internal partial class SetupExporter
 {
     private partial class PointXmlWriter
@@ -292,4 +293,5 @@ internal partial class SetupExporter
             return xmlNode;
         }
     }
+}
 }

@@ -2,6 +2,7 @@ using System.Xml;
 using Brimeto.SCS900.Driver.Instrument;
 using Brimeto.SCS900.Framework.Data;
 
+namespace Brimeto.SCS900.Data.DataManagement {
 internal partial class SetupExporter
 {
   private partial class PointXmlWriter
@@ -148,4 +149,5 @@ internal partial class SetupExporter
       return node;
     }
   }
+}
 }

@@ -1,6 +1,7 @@
 using System.Xml;
 using Brimeto.SCS900.Framework.Data;
 
+namespace Brimeto.SCS900.Data.DataManagement {
 internal partial class SetupExporter
 {
     private partial class PointXmlWriter
@@ -169,4 +170,5 @@ internal partial class SetupExporter
         }
         #endregion
     }
+}
 }

@@ -4,6 +4,7 @@ using System.Xml;
 using Brimeto.Notelib;
 using Brimeto.SCS900.Framework.Data;
 
+namespace Brimeto.SCS900.Data.DataManagement {
 internal partial class SetupExporter
 {
 	private partial class PointXmlWriter
@@ -227,4 +228,5 @@ internal partial class SetupExporter
             return pointNodes;
         }
     }
+}
 }

@@ -1,8 +1,10 @@
 using System.Xml;
 using Brimeto.SCS900.Framework.Data;
+using Brimeto.SCS900.Data.JobData;
 
 using Brimeto.SCS900.Framework.Converter;
 
+namespace Brimeto.SCS900.Data.DataManagement {
 internal partial class SetupExporter
 {
     private partial class PointXmlWriter
@@ -206,4 +208,5 @@ internal partial class SetupExporter
             return attributeNode;
         }
     }
+}
 }

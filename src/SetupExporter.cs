@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Xml;
 
+namespace Brimeto.SCS900.Data.DataManagement {
 partial class SetupExporter {
 	public static bool SaveXmlFile(string c, string d) {
 		string l = null;
@@ -303,4 +304,5 @@ partial class SetupExporter {
 			}
 		}
 	}
+}
 }

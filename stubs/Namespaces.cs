@@ -201,3 +201,4 @@ namespace Brimeto.Notelib.Config.Xml { }
 namespace Brimeto.SCS900.Framework.Definition { }
 namespace Brimeto.SCS900.Utility { }
 namespace Brimeto.SCS900.Data.DataManagement.Liveview { }
+namespace Brimeto.SCS900.ErrorLogging { }

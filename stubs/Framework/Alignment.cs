@@ -171,7 +171,7 @@ namespace Brimeto.SCS900.Framework.Data
 		Line, Arc
 	}
 
-	public interface IGCArcSegment
+	public interface IGCArcSegment : IGCSegment
 	{
 		NLLocation RadiusPoint { get; }
 		bool Left { get; }

@@ -102,6 +102,9 @@ namespace Brimeto.SCS900.Framework.Converter
 		NLSmartString ToString(double value, bool showUnit, bool rounded);
 		NLSmartString ToString(double value, bool showUnit, bool rounded, int precision);
 		NLSmartString ToString(double value, bool showUnit);
+
+		/// <summary>The value rounded to the decimals, as plain text without its unit.</summary>
+		string ToString(double value, int precision);
 	}
 
 	/// <summary>
@@ -173,6 +176,11 @@ namespace Brimeto.SCS900.Framework.Converter
 		public NLSmartString ToString(double value, bool showUnit)
 		{
 			return ToString(value, false, true);
+		}
+
+		public string ToString(double value, int precision)
+		{
+			return ToString(value, false, true, precision).ToString();
 		}
 	}
 

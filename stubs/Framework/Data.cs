@@ -55,11 +55,16 @@ namespace Brimeto.SCS900.Framework.Data
 		object this[ShapeAttribute attribute] { get; set; }
 	}
 
+	/// <summary>
+	/// A shape object's data group. The job's line filter names the kinds of job line otherwise: Boundary
+	/// the surface's break lines, AIHorn the lines not in the surface, TreeLine the volume boundaries and
+	/// Trail the surface's outer boundary (as the callers' filter flags 8, 4, 2 and 1 take them).
+	/// </summary>
 	public enum jobDataGroup
 	{
 		Unset = 0, GPS = 1, Inspection = 2, Control = 3, Design = 4, AsBuilt = 5, Stakeout = 6, Map = 7,
-		Background = 8, Boundary = 9, Temporary = 10, Polyline = 11, StakedLines = 12, AIHorn = 13, TreeLine = 14,
-		Trail = 15, GRP_STAKEABLE_POINT = 16, GRP_STAKEPOINT_TARGET = 17, GRP_TSS3_STAKEOUT = 18,
+		Background = 8, Boundary = SurfaceBreakline, Temporary = 10, Polyline = 11, StakedLines = 12, AIHorn = NonSurface, TreeLine = VolumeBoundary,
+		Trail = SurfaceBoundary, GRP_STAKEABLE_POINT = 16, GRP_STAKEPOINT_TARGET = 17, GRP_TSS3_STAKEOUT = 18,
 		GRP_LOCALGRID_PICKUP = 19, GRP_GENERAL_SURVEY_POINT = 20, GRP_TSS2_STAKEOUT_POINT = 21, GRP_FENCEMARKER_POINT = 22,
 		NonSurface = 23, SurfaceBreakline = 24, VolumeBoundary = 25, SurfaceBoundary = 26,
 		eDataGroupBase = 27, eDataGroupFieldbook = 28, eDataGroupGridCoordinates = 29, eDataGroupCogo = 30,
@@ -399,18 +404,30 @@ namespace Brimeto.SCS900.Framework.Data
 		PlainPoint, InspectionPoint, StakedPoint, StakedAlignmentPoint, StakedLinePoint, MeasuredAlignmentPoint, MeasuredLinePoint,
 		PointSubTypeCheck, PointSubTypeCheckMarking, PointSubTypeLineMarking, PointSubTypeLineOffsetMarking, PointSubTypeMarking,
 		PointSubTypeNonRoadSurface, PointSubTypeOffsetMarking, PointSubTypeRoadSurface, PointSubTypeStake, PointSubTypeStationMarking,
-		Point = PlainPoint
+		Point = PlainPoint,
+
+		/// <summary>The subtypes that the record reports name (a plain point, a line's kinds, the measuring methods), and how a setup point was had.</summary>
+		PNT = PlainPoint, AR = Area, BRKLN = Break, OUTBNDRY = Outer,
+		VOLBNDRY = PointSubTypeStationMarking + 1, LN, CATCHPNT, REFLN, SLOPE, LOC, FEATGUIDE, SURFACE, LOCLNPNT, OFST, HVPLANE, STKPL, PROFILE,
+		PSOPNT, _3DCTRLPNT, LOCREF, REFPNT, FORESITE, TUNSCAN, TUNPROFILE, TUNNEL_FLOOR, TUNNEL_PROFILE,
+		jobPointSubMeasured, jobPointSubCalculated, jobPointSubStored, jobPointSubInputed, PointSubTypeManuallyEntered
 	}
 
 	public enum jobTSFaceType
 	{
-		jobTS_FACE1, jobTS_FACE2, TS_FACE_TYPE_1 = jobTS_FACE1, TS_FACE_TYPE_2 = jobTS_FACE2
+		jobTS_FACE1, jobTS_FACE2, TS_FACE_TYPE_1 = jobTS_FACE1, TS_FACE_TYPE_2 = jobTS_FACE2,
+		jobTSReversedFace = jobTS_FACE2
 	}
 
 	public enum jobPrecisionType
 	{
 		jobTSP_OBSERV_PREC_THREE_FORE_THREE_BACK,
-		SURVEY, SENSORLESS, DR, REPETITION, REPETITION_DR
+		SURVEY, SENSORLESS, DR, REPETITION, REPETITION_DR,
+
+		/// <summary>The GNSS receiver's precisions.</summary>
+		FAST_1_CM, FAST_1_CM_EX, FAST_1_PM_FL, FAST_1_PM_BROADCAST, FAST_1_PM_XFILL, FAST_2_CM, FAST_2_CM_POST, FAST_2_CM_POS_2,
+		FAST_2_CM_POS_FL, FAST_2_CM_XF, FAST_4_CM, FAST_4_CM_EX, FAST_4_CM_HA, FAST_4_CM_HZ, FAST_X_CM, FAST_100_IN, FAST_50_IN,
+		FAST_2_IN, FAST_1_IN, FAST_0_5_IN, FAST_0_3_IN
 	}
 
 	/// <summary>A point of a total-station setup: its design and measured position, and the mean of its shots (radians, metres).</summary>
@@ -438,6 +455,17 @@ namespace Brimeto.SCS900.Framework.Data
 	public struct JOB_TS_SETUP_POINT_TARGET_INFO
 	{
 		public double dPrismConstant, dPrismOffset;
+		public double dTargetHeight;
+		public Brimeto.SCS900.Framework.Position.PrismTypes ePrismType;
+
+		/// <summary>The name of a custom prism; null for one of the prism types.</summary>
+		public string wzCustomPrismName;
+	}
+
+	/// <summary>How a setup's rounds of network measurements were shot: the rounds, their order and the faces.</summary>
+	public struct JOB_NETWORK_MEASUREMENT_INFO
+	{
+		public int iNumRounds, iRoundOrder, iFaceOrder;
 	}
 
 	/// <summary>The instrument's accuracy: angles in radians, distances in millimetres.</summary>
@@ -456,6 +484,22 @@ namespace Brimeto.SCS900.Framework.Data
 		JOB_TS_SETUP_POINT_TARGET_INFO TempTsStationSetupPointTargetInfo(int index);
 		JOB_TOTAL_STATION_ACCURACY TempTSAccuracy();
 		void UnloadTsSetup();
+
+		/// <summary>The target of the setup point; false when it has none.</summary>
+		bool TempTsStationSetupPointTargetInfo(int index, out JOB_TS_SETUP_POINT_TARGET_INFO targetInfo);
+
+		/// <summary>How the setup's network measurements were shot; false when it has none.</summary>
+		bool TempTsStationNetworkMeasurementInfo(ref JOB_NETWORK_MEASUREMENT_INFO info);
+
+		/// <summary>The instrument of the setup, its accuracies as text, and the weather it was set up in (the missing value when not given).</summary>
+		string TempTsStationModel { get; }
+		string TempTsStationSerial { get; }
+		string TempTsStationFirmware { get; }
+		string TempTsStationHorizAccuracy { get; }
+		string TempTsStationVertAccuracy { get; }
+		double TempTsStationPressure { get; }
+		double TempTsStationTemperature { get; }
+		double TempTsStationPPM { get; }
 	}
 
 	public struct JOB_VCL_OBJ_REF
@@ -494,7 +538,8 @@ namespace Brimeto.SCS900.Framework.Data
 		NORMAL, MEAS, TOPO, SSET, ROAD, CTRL_PT, GRDR_CHK, THICK_CK, AUTOMATED, DES_REC, CUSTOM1,
 		MAP, GRID_ON, GRID_OFF, kStakePointRecordType, kCheckPointRecordType, kBackSightPointRecordType, kForeSightPointRecordType,
 		kCogoReportPointRecordType, kNoteRecord, kInspectionPointRecordType, kStripPointRecordType, jrtPointDesign,
-		kPointRecordType = NORMAL, INSPECTION = kInspectionPointRecordType, PointRecordCheck = kCheckPointRecordType
+		kPointRecordType = NORMAL, INSPECTION = kInspectionPointRecordType, PointRecordCheck = kCheckPointRecordType,
+		jobPointRecControl = CTRL_PT, jobPointRecASCIIControlPoint = jrtPointDesign + 1
 	}
 
 	/// <summary>A point record's type, subtype and the precision it was measured with.</summary>
@@ -503,6 +548,12 @@ namespace Brimeto.SCS900.Framework.Data
 		public jobPointRecType ePointRecType;
 		public jobPointSubType ePointRecSubType;
 		public jobPrecisionType ePrecisionType;
+
+		public jobPrecisionType ePointPrecisionType
+		{
+			get { return ePrecisionType; }
+			set { ePrecisionType = value; }
+		}
 
 		public JOB_POINT_RECORD_TYPE()
 		{
@@ -739,6 +790,9 @@ namespace Brimeto.SCS900.Framework
 		void GetDatumNames(List<string> datumNames);
 		bool GetSelectedZoneGeoidName(string pZoneGroupName, string pZoneName, out System.Text.StringBuilder geoid);
 		void GetAllGgfFiles(List<string> gridNames, List<string> gridFileNames);
+
+		/// <summary>Writes the job's station setups (the last, or all) into a new DC file.</summary>
+		bool WriteStationSetupToDC(string dcFileName, List<string> controlPointNames, bool bCurrentTraverseDataOnly);
 	}
 
 	/// <summary>What a localisation (site calibration) point fixes: the projection library's dimensions, by the same names and values.</summary>

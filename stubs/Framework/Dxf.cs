@@ -2,6 +2,8 @@
 // (Brimeto.SCS900.Data.DxfData): the entities of a drawing held in memory (lines, arcs, circles), the
 // search for the entities near a location, and their conversion to plan polylines. Drawings are read
 // from and written to plain ASCII DXF (LINE, LWPOLYLINE and POLYLINE, ARC, CIRCLE, POINT).
+// The export's drawing of the job (NativeWorkToDXFWriter) is written with its layers, its points'
+// names as TEXT and a surface's triangles as 3DFACE.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -36,6 +38,8 @@ namespace SCS900DxfUnmanaged
 		protected NativeDxfEntity(HandleRef cPtr)
 		{
 			NativeDxfEntity entity = (NativeDxfEntity)cPtr.Wrapper;
+			if (entity == null)
+				return; // a new entity (the reader's)
 			RecType = entity.RecType;
 			Vertices = entity.Vertices;
 			Center = entity.Center;
@@ -269,6 +273,30 @@ namespace SCS900DxfUnmanaged
 			Entities.Add(entity);
 		}
 
+		internal readonly List<NativeDxfLayer> Layers = new List<NativeDxfLayer>();
+
+		/// <summary>The layer of the name, added when the drawing has none such.</summary>
+		public NativeDxfLayer AddLayer(string name)
+		{
+			NativeDxfLayer layer = Layers.Find(l => l.Name == name);
+			if (layer == null)
+				Layers.Add(layer = new NativeDxfLayer(name));
+			return layer;
+		}
+
+		/// <summary>The TABLES section with the layers (their names and colours); none when the drawing has no layers.</summary>
+		internal List<string> LayerTable()
+		{
+			List<string> lines = new List<string>();
+			if (Layers.Count == 0)
+				return lines;
+			lines.AddRange(new[] { "0", "SECTION", "2", "TABLES", "0", "TABLE", "2", "LAYER", "70", Layers.Count.ToString(CultureInfo.InvariantCulture) });
+			foreach (NativeDxfLayer layer in Layers)
+				lines.AddRange(new[] { "0", "LAYER", "2", layer.Name, "70", "0", "62", layer.Color.ToString(CultureInfo.InvariantCulture), "6", "CONTINUOUS" });
+			lines.AddRange(new[] { "0", "ENDTAB", "0", "ENDSEC" });
+			return lines;
+		}
+
 		/// <summary>The entities are held in memory: there is no native memory to hand over.</summary>
 		public void GiveUpPointerOwnership()
 		{
@@ -426,8 +454,10 @@ namespace SCS900DxfUnmanaged
 		public bool WriteToFile()
 		{
 			List<string> lines = new List<string> { "0", "SECTION", "2", "ENTITIES" };
+			lines.InsertRange(0, m_File.LayerTable());
 			foreach (NativeDxfEntity entity in m_File.Entities)
 			{
+				if (entity is NativeDxfDrawnEntity) { lines.AddRange(((NativeDxfDrawnEntity)entity).Codes()); continue; }
 				if (entity.RecType == NativeDxfEntity.NativeDxfEntityRecType.LINE)
 				{
 					lines.AddRange(new[] { "0", "POLYLINE", "66", "1", "70", entity.Closed ? "1" : "0" });
@@ -446,6 +476,212 @@ namespace SCS900DxfUnmanaged
 			lines.AddRange(new[] { "0", "ENDSEC", "0", "EOF" });
 			File.WriteAllLines(m_FileName, lines);
 			return true;
+		}
+
+		public void Dispose()
+		{
+		}
+	}
+}
+
+namespace SCS900DxfUnmanaged
+{
+	public struct NativeDxfLocation
+	{
+		public double x, y, z;
+
+		public NativeDxfLocation(double east, double north, double elevation)
+		{
+			x = east;
+			y = north;
+			z = elevation;
+		}
+	}
+}
+
+namespace SCS900DxfUnmanaged
+{
+	using System.Globalization;
+	using Brimeto.Notelib.Units;
+
+	/// <summary>A layer of a drawing: its name and its colour (an AutoCAD colour number).</summary>
+	public class NativeDxfLayer
+	{
+		internal readonly string Name;
+		internal int Color = 7;
+
+		internal NativeDxfLayer(string name)
+		{
+			Name = name;
+		}
+
+		public void SetLayerColor(int color)
+		{
+			Color = color;
+		}
+	}
+
+	/// <summary>An entity that an export draws, which writes its own group codes: on its layer, in its colour (256: the layer's).</summary>
+	public abstract class NativeDxfDrawnEntity : NativeDxfEntity
+	{
+		internal string LayerName = "0";
+		internal int ColorNumber = 256;
+
+		internal static string N(double value)
+		{
+			return value.ToString("R", CultureInfo.InvariantCulture);
+		}
+
+		/// <summary>The entity's lines of the ENTITIES section.</summary>
+		internal abstract IEnumerable<string> Codes();
+
+		protected string[] Head(string kind)
+		{
+			return new[] { "0", kind, "8", LayerName, "62", ColorNumber.ToString(CultureInfo.InvariantCulture) };
+		}
+	}
+
+	/// <summary>A polyline of an export: a line of the drawing, its vertices written as a POLYLINE's.</summary>
+	internal class NativeDxfDrawnPolyline : NativeDxfDrawnEntity
+	{
+		internal NativeDxfDrawnPolyline()
+		{
+			RecType = NativeDxfEntityRecType.LINE;
+		}
+
+		internal override IEnumerable<string> Codes()
+		{
+			List<string> lines = new List<string>(Head("POLYLINE")) { "66", "1", "70", "8" };
+			foreach (NLLocation vertex in Vertices)
+				lines.AddRange(new[] { "0", "VERTEX", "8", LayerName, "10", N(vertex.x), "20", N(vertex.y), "30", N(vertex.z), "70", "32" });
+			lines.AddRange(new[] { "0", "SEQEND", "8", LayerName });
+			return lines;
+		}
+	}
+
+	/// <summary>An arc of an export: its centre, radius and angles (counter-clockwise from the start).</summary>
+	internal class NativeDxfDrawnArc : NativeDxfDrawnEntity
+	{
+		internal NativeDxfDrawnArc()
+		{
+			RecType = NativeDxfEntityRecType.ARC;
+		}
+
+		internal override IEnumerable<string> Codes()
+		{
+			return new List<string>(Head("ARC")) { "10", N(Center.x), "20", N(Center.y), "30", N(Center.z), "40", N(Radius),
+				"50", N(StartAngle * 180 / Math.PI), "51", N(EndAngle * 180 / Math.PI) };
+		}
+	}
+
+	/// <summary>A point of an export: a POINT, and its name and description as TEXT beside it.</summary>
+	internal class NativeDxfDrawnPoint : NativeDxfDrawnEntity
+	{
+		internal string Name, Description;
+
+		internal override IEnumerable<string> Codes()
+		{
+			List<string> lines = new List<string>(Head("POINT")) { "10", N(Center.x), "20", N(Center.y), "30", N(Center.z) };
+			foreach (string text in new[] { Name, Description })
+				if (!string.IsNullOrEmpty(text))
+					lines.AddRange(new List<string>(Head("TEXT")) { "10", N(Center.x), "20", N(Center.y), "30", N(Center.z), "40", "1", "1", text });
+			return lines;
+		}
+	}
+
+	/// <summary>A triangle of a surface, as a 3DFACE (its third corner repeated as its fourth).</summary>
+	public class NativeDxf3dFace : NativeDxfDrawnEntity
+	{
+		public NativeDxfLocation m_loc1, m_loc2, m_loc3;
+
+		public void SetColor(int color)
+		{
+			ColorNumber = color;
+		}
+
+		public void SetLayer(NativeDxfLayer layer)
+		{
+			LayerName = layer.Name;
+		}
+
+		internal override IEnumerable<string> Codes()
+		{
+			List<string> lines = new List<string>(Head("3DFACE"));
+			NativeDxfLocation[] corners = { m_loc1, m_loc2, m_loc3, m_loc3 };
+			for (int i = 0; i < corners.Length; i++)
+				lines.AddRange(new[] { (10 + i).ToString(CultureInfo.InvariantCulture), N(corners[i].x), (20 + i).ToString(CultureInfo.InvariantCulture), N(corners[i].y),
+					(30 + i).ToString(CultureInfo.InvariantCulture), N(corners[i].z) });
+			return lines;
+		}
+	}
+
+	/// <summary>
+	/// Draws the job's work (in metres) into a drawing, in the site's survey unit and rounded to the
+	/// precision's decimals: polylines, arcs and points on layers named as the colours they are drawn
+	/// in, each layer given a colour number.
+	/// </summary>
+	public class NativeWorkToDXFWriter : IDisposable
+	{
+		private NativeDxfFile m_File;
+		private double m_MetersPerUnit = 1.0;
+		private int m_Decimals = 3;
+		private NativeDxfDrawnPolyline m_Polyline;
+
+		public void StartConversion(int units, int precision, NativeDxfFile file)
+		{
+			m_File = file;
+			file.SetDocUnit(units);
+			m_MetersPerUnit = NLConvert.UserUnitsToMeters(1.0, (SurveyUnits)units);
+			m_Decimals = precision;
+		}
+
+		private NLLocation At(double x, double y, double z)
+		{
+			return new NLLocation(Math.Round(x / m_MetersPerUnit, m_Decimals), Math.Round(y / m_MetersPerUnit, m_Decimals), Math.Round(z / m_MetersPerUnit, m_Decimals));
+		}
+
+		private string Layer(string layer)
+		{
+			return m_File.AddLayer(string.IsNullOrEmpty(layer) ? "0" : layer).Name;
+		}
+
+		public void StartWritePolylineRecordToDxf(string layer)
+		{
+			m_Polyline = new NativeDxfDrawnPolyline { LayerName = Layer(layer) };
+		}
+
+		public void WritePolylineVertex(double x, double y, double z)
+		{
+			m_Polyline.Vertices.Add(At(x, y, z));
+			m_Polyline.Bulges.Add(0);
+		}
+
+		public void EndWritePolylineRecordToDxf()
+		{
+			m_File.AddEntity(m_Polyline);
+			m_Polyline = null;
+		}
+
+		/// <summary>The arc from the first point to the second about the centre, turning left (counter-clockwise) or right.</summary>
+		public void WriteArcToDxf(string name, double x1, double y1, double z1, double x2, double y2, double z2, double cx, double cy, double cz, bool left, string layer)
+		{
+			NLLocation from = At(x1, y1, z1), to = At(x2, y2, z2), center = At(cx, cy, cz);
+			double start = Math.Atan2(from.y - center.y, from.x - center.x), end = Math.Atan2(to.y - center.y, to.x - center.x);
+			m_File.AddEntity(new NativeDxfDrawnArc
+			{
+				LayerName = Layer(layer), Center = center, Radius = Math.Sqrt((from.x - center.x) * (from.x - center.x) + (from.y - center.y) * (from.y - center.y)),
+				StartAngle = left ? start : end, EndAngle = left ? end : start
+			});
+		}
+
+		public void WritePointBlockToDxf(string name, string description, double x, double y, double z, string layer)
+		{
+			m_File.AddEntity(new NativeDxfDrawnPoint { LayerName = Layer(layer), Center = At(x, y, z), Name = name, Description = description });
+		}
+
+		public void SetLayerColor(int color, string layer)
+		{
+			m_File.AddLayer(layer).SetLayerColor(color);
 		}
 
 		public void Dispose()

@@ -130,5 +130,11 @@ namespace Brimeto.SCS900.Driver.GPS.Workflows.Tilt
 		{
 			get { return 0.0; }
 		}
+
+		/// <summary>The angle in decimal degrees.</summary>
+		public static double RadToDecimalAngle(double radians, bool withUnits, bool edit)
+		{
+			return radians * 180.0 / System.Math.PI;
+		}
 	}
 }

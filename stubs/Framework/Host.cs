@@ -306,6 +306,12 @@ namespace Brimeto.SCS900.Framework.Settings
 		{
 			get { return Path.Combine(HostSettings.DataFolder, "Media"); }
 		}
+
+		/// <summary>The work order's output folder (its task log's): "Output" in its folder.</summary>
+		public string OutputPath
+		{
+			get { return Path.Combine(FilePath, "Output"); }
+		}
 	}
 
 	public class AllSiteSettings : ISettings

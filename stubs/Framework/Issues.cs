@@ -13,10 +13,116 @@ namespace Brimeto.SCS900.Data.JobData
 	{
 		public enum AttributeType
 		{
-			STRING, PHOTO
+			STRING, PHOTO, DOUBLE, INTEGER, FILE, LIST, DATE, TIME,
+			ATTRIBUTE_STRING = STRING, ATTRIBUTE_PHOTO = PHOTO, ATTRIBUTE_DOUBLE = DOUBLE, ATTRIBUTE_INTEGER = INTEGER,
+			ATTRIBUTE_FILE = FILE, ATTRIBUTE_LIST = LIST, ATTRIBUTE_DATE = DATE, ATTRIBUTE_TIME = TIME
 		}
 
 		public abstract AttributeType Type();
+
+		/// <summary>The attribute's name in the feature library.</summary>
+		public string m_sName = string.Empty;
+
+		/// <summary>True when the user gave the attribute no value.</summary>
+		public virtual bool IsUserValueEmpty()
+		{
+			return false;
+		}
+
+		public bool IsUserValueAvailable()
+		{
+			return !IsUserValueEmpty();
+		}
+	}
+
+	/// <summary>An attribute of another kind than text or photo: its value as the user gave it (a number is kept with its precision).</summary>
+	public class FXLValueAttribute<TValue> : FXLAttribute
+	{
+		private readonly AttributeType m_Type;
+		private readonly TValue m_Value;
+		private readonly bool m_Given;
+
+		public FXLValueAttribute(AttributeType type, TValue value, bool given)
+		{
+			m_Type = type;
+			m_Value = value;
+			m_Given = given;
+		}
+
+		public override AttributeType Type()
+		{
+			return m_Type;
+		}
+
+		public override bool IsUserValueEmpty()
+		{
+			return !m_Given;
+		}
+
+		public TValue GetUserValue()
+		{
+			return m_Value;
+		}
+
+		/// <summary>The value as text (a date's or time's).</summary>
+		public string GetUserTextValue()
+		{
+			return Convert.ToString(m_Value, System.Globalization.CultureInfo.InvariantCulture);
+		}
+	}
+
+	public class FXLDoubleAttribute : FXLValueAttribute<double>
+	{
+		public int m_nPrecision;
+
+		public FXLDoubleAttribute(double value, bool given, int precision) : base(AttributeType.DOUBLE, value, given)
+		{
+			m_nPrecision = precision;
+		}
+	}
+
+	public class FXLIntegerAttribute : FXLValueAttribute<int>
+	{
+		public FXLIntegerAttribute(int value, bool given) : base(AttributeType.INTEGER, value, given)
+		{
+		}
+	}
+
+	public class FXLFileAttribute : FXLValueAttribute<string>
+	{
+		public FXLFileAttribute(string value) : base(AttributeType.FILE, value, !string.IsNullOrEmpty(value))
+		{
+		}
+	}
+
+	/// <summary>A choice of a list: its text and its number in the list.</summary>
+	public class FXLListAttribute : FXLValueAttribute<string>
+	{
+		private readonly int m_Item;
+
+		public FXLListAttribute(string value, int item) : base(AttributeType.LIST, value, !string.IsNullOrEmpty(value))
+		{
+			m_Item = item;
+		}
+
+		public int GetUserItemValue()
+		{
+			return m_Item;
+		}
+	}
+
+	public class FXLDateAttribute : FXLValueAttribute<string>
+	{
+		public FXLDateAttribute(string value) : base(AttributeType.DATE, value, !string.IsNullOrEmpty(value))
+		{
+		}
+	}
+
+	public class FXLTimeAttribute : FXLValueAttribute<string>
+	{
+		public FXLTimeAttribute(string value) : base(AttributeType.TIME, value, !string.IsNullOrEmpty(value))
+		{
+		}
 	}
 
 	/// <summary>A text attribute.</summary>
@@ -38,6 +144,11 @@ namespace Brimeto.SCS900.Data.JobData
 		{
 			return m_Value;
 		}
+
+		public override bool IsUserValueEmpty()
+		{
+			return string.IsNullOrEmpty(m_Value);
+		}
 	}
 
 	/// <summary>A photo attribute: the photo's file name in the work order's media folder.</summary>
@@ -58,6 +169,11 @@ namespace Brimeto.SCS900.Data.JobData
 		public string GetUserValue()
 		{
 			return m_FileName;
+		}
+
+		public override bool IsUserValueEmpty()
+		{
+			return string.IsNullOrEmpty(m_FileName);
 		}
 	}
 

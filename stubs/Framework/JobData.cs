@@ -483,6 +483,36 @@ namespace Brimeto.SCS900.Data.JobData
 		public void UnloadTsSetup()
 		{
 		}
+
+		public bool TempTsStationSetupPointTargetInfo(int index, out JOB_TS_SETUP_POINT_TARGET_INFO targetInfo)
+		{
+			bool has = index >= 0 && index < Targets.Count;
+			targetInfo = has ? Targets[index] : default(JOB_TS_SETUP_POINT_TARGET_INFO);
+			return has;
+		}
+
+		/// <summary>How the network measurements were shot; null when the setup has none.</summary>
+		public JOB_NETWORK_MEASUREMENT_INFO? NetworkMeasurements;
+
+		public bool TempTsStationNetworkMeasurementInfo(ref JOB_NETWORK_MEASUREMENT_INFO info)
+		{
+			if (NetworkMeasurements == null)
+				return false;
+			info = NetworkMeasurements.Value;
+			return true;
+		}
+
+		public string Model = string.Empty, Serial = string.Empty, Firmware = string.Empty;
+		public double Pressure = -9.99e+27, Temperature = -9.99e+27, PPM = -9.99e+27;
+
+		public string TempTsStationModel { get { return Model; } }
+		public string TempTsStationSerial { get { return Serial; } }
+		public string TempTsStationFirmware { get { return Firmware; } }
+		public string TempTsStationHorizAccuracy { get { return Accuracy.dHorzAngleAccuracy.ToString("R", System.Globalization.CultureInfo.InvariantCulture); } }
+		public string TempTsStationVertAccuracy { get { return Accuracy.dVertAngleAccuracy.ToString("R", System.Globalization.CultureInfo.InvariantCulture); } }
+		public double TempTsStationPressure { get { return Pressure; } }
+		public double TempTsStationTemperature { get { return Temperature; } }
+		public double TempTsStationPPM { get { return PPM; } }
 	}
 
 	/// <summary>The job's utility objects, as a utility design hands them in.</summary>

@@ -100,6 +100,12 @@ namespace Brimeto.Notelib
 		{
 			return m_Text.GetHashCode();
 		}
+
+		/// <summary>The text; empty for none.</summary>
+		public static string SafeToString(NLSmartString value)
+		{
+			return ReferenceEquals(value, null) ? string.Empty : value.ToString();
+		}
 	}
 
 	/// <summary>An error whose message is a smart string.</summary>
@@ -167,6 +173,18 @@ namespace Brimeto.Notelib
 		public override string ToString()
 		{
 			return ToSmartString().ToString();
+		}
+
+		/// <summary>Wrappers are equal when their values are.</summary>
+		public override bool Equals(object obj)
+		{
+			NLEnumFormatWrapper<T> other = obj as NLEnumFormatWrapper<T>;
+			return other != null && System.Collections.Generic.EqualityComparer<T>.Default.Equals(other.Value, Value);
+		}
+
+		public override int GetHashCode()
+		{
+			return Value == null ? 0 : Value.GetHashCode();
 		}
 	}
 }
@@ -262,6 +280,23 @@ namespace Brimeto.Notelib
 		public void Dispose()
 		{
 			m_Bitmap.Dispose();
+		}
+	}
+}
+
+namespace Brimeto.Notelib
+{
+	/// <summary>Plain values as smart strings (their text).</summary>
+	public static class NLSmartStringExtensions
+	{
+		public static NLSmartString ToSmartString(this string text)
+		{
+			return NLSmartString.FromFixedText(text);
+		}
+
+		public static NLSmartString ToSmartString(this int value)
+		{
+			return NLSmartString.From(value);
 		}
 	}
 }

@@ -189,3 +189,35 @@ namespace Brimeto.Notelib
 		}
 	}
 }
+
+namespace Brimeto.SCS900.Framework.WorkflowArgs
+{
+	using Brimeto.SCS900.Framework.Data;
+
+	/// <summary>The host's workflow data keys by workflow: those of its file selection, and the style-guide manager's.</summary>
+	public static class WorkflowArgs
+	{
+		/// <summary>The file (or folder) selection's keys: those that SelectFileWorkflow reads and writes.</summary>
+		public static class TASK
+		{
+			public const string WF_SELECT_FILE_PATH = StrConst.IGSmartSiteWorkflow_SelectedFilePath;
+			public const string WF_SELECT_FILE_FOLDER_STR = StrConst.SmartSiteWorkflow_InitialAbsolutePath;
+			public const string WF_SELECT_CAPTION = StrConst.IGSmartSiteWorkflow_FilterDescriptions;
+			public const string WF_SELECT_FILE_FILTER = StrConst.IGSmartSiteWorkflow_FileExtExtractor;
+			public const string WF_SELECT_FILE_TITLE = StrConst.IGSmartSiteWorkflow_PromptOverwriting;
+			public const string WF_REQ_FILE_EXIST = StrConst.IGSmartSiteWorkflow_VerifyExisting;
+		}
+
+		public static class GlobalWorkflowArgs
+		{
+			public static class ImportPointsWorkflowArgs
+			{
+				public static class FileDataArgs
+				{
+					/// <summary>The style-guide manager (the key the style-guide panels take it under).</summary>
+					public const string StyleGuide = Constants.csStyleGuideMangerTag;
+				}
+			}
+		}
+	}
+}

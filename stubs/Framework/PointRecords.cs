@@ -28,12 +28,20 @@ namespace Brimeto.SCS900.Framework.Data
 		public static readonly ShapeAttribute InspectionResultGroup = new ShapeAttribute("InspectionResultGroup", typeof(JOB_INSPECTION_RESULT_GROUP));
 		public static readonly ShapeAttribute CustomFields = new ShapeAttribute("CustomFields", typeof(string[]));
 		public static readonly ShapeAttribute Curve = new ShapeAttribute("Curve", typeof(bool));
+		public static readonly ShapeAttribute DesignStationOffset = new ShapeAttribute("DesignStationOffset", typeof(JOB_STATIONOFFSET));
+		public static readonly ShapeAttribute UtilityLocatorData = new ShapeAttribute("UtilityLocatorData", typeof(JOB_UTILITY_LOCATOR_DATA));
+		public static readonly ShapeAttribute RoadFeature = new ShapeAttribute("RoadFeature", typeof(JOB_ROADWAY_FEATURE));
 	}
 
 	/// <summary>A time as its parts, in local time.</summary>
 	public struct SYSTEMTIME
 	{
 		public ushort wYear, wMonth, wDayOfWeek, wDay, wHour, wMinute, wSecond, wMilliseconds;
+
+		public DateTime ToDateTime()
+		{
+			return new DateTime(wYear, wMonth, wDay, wHour, wMinute, wSecond, wMilliseconds);
+		}
 
 		public SYSTEMTIME(DateTime time)
 		{
@@ -50,7 +58,8 @@ namespace Brimeto.SCS900.Framework.Data
 
 	public enum jobReportTolerance
 	{
-		InTolerance, LowOutOfTolerance, HighOutOfTolerance
+		InTolerance, LowOutOfTolerance, HighOutOfTolerance,
+		OK = InTolerance, LOW = LowOutOfTolerance, HIGH = HighOutOfTolerance, DEFAULT
 	}
 
 	/// <summary>Target kinds of a record, numbered as the host's prism types (PrismTypes): a custom prism is "other".</summary>
@@ -61,7 +70,8 @@ namespace Brimeto.SCS900.Framework.Data
 
 	public enum jobDesignOffsetType
 	{
-		Vertical, Perpendicular
+		Vertical, Perpendicular,
+		VERTICAL = Vertical, RADIAL = Perpendicular
 	}
 
 	public enum jobReferenceLineType
@@ -151,6 +161,31 @@ namespace Brimeto.SCS900.Framework.Data
 	/// <summary>The offset a point was measured with (handed in by the offset measurements).</summary>
 	public struct JOB_OFFSET_INFO
 	{
+		public jobOffsetDir eOffsetDir;
+		public double dHOffset, dVOffset;
+
+		/// <summary>The point the offset was measured from.</summary>
+		public double dSourceNorthing, dSourceEasting, dSourceElevation;
+	}
+
+	public enum jobOffsetDir
+	{
+		LEFT, RIGHT, ABOVE, BELOW
+	}
+
+	/// <summary>What a utility locator measured at a point (handed in by the locator).</summary>
+	public struct JOB_UTILITY_LOCATOR_DATA
+	{
+		public double dDepth, dFaultFindSignal, dLocateCurrent, dPhase, dSignalStrength, dGain, dFrequencyInHz;
+		public int iCurrentDirection, iMode, iFileIndex;
+		public bool bAdjustedElevation;
+	}
+
+	/// <summary>The road feature a point was staked to (handed in by the road stakeout).</summary>
+	public struct JOB_ROADWAY_FEATURE
+	{
+		public string wzFeatureName;
+		public double dFeatureElv, dHorzOffset, dVertOffset;
 	}
 
 	/// <summary>The inspection results a point was checked with (handed in by the inspections).</summary>

@@ -143,7 +143,7 @@ namespace Brimeto.SCS900.Resources
 		public static NLSmartString Filter_PointTextFile { get { return Text(); } }
 		public static NLSmartString Filter_Salesfiles { get { return Text(); } }
 		public static string Filter_Txt_Files { get { return Text().ToString(); } }
-		public static NLSmartString Folder_EltezaUpload { get { return Text(); } }
+		public static string Folder_EltezaUpload { get { return Text().ToString(); } }
 		public static NLSmartString Folder_WorkOrders { get { return Text(); } }
 		public static NLSmartString Info_DesignLineworkExportDXFOnly { get { return Text(); } }
 		public static NLSmartString Info_MaxDataItems { get { return Text(); } }

@@ -1268,6 +1268,8 @@ namespace Brimeto.SCS900.UI
 
 		/// <summary>Raised (with 0) when the user toggles the check box.</summary>
 		event Action<int> ItemHandler;
+
+		bool Enabled { get; set; }
 	}
 
 	/// <summary>
@@ -1287,6 +1289,7 @@ namespace Brimeto.SCS900.UI
 		public bool ShowCheckBox { get; set; }
 		public event Action<int> ItemHandler;
 		private bool m_Checked;
+		public bool Enabled { get; set; } = true;
 
 		public void SetCheckBoxText(NLSmartString text, bool bold)
 		{
@@ -1505,6 +1508,18 @@ namespace Brimeto.SCS900.UI
 		public void EnableButton(int index, bool enable)
 		{
 			m_Buttons[index].Enabled = enable;
+		}
+	}
+}
+
+namespace Brimeto.SCS900.UI
+{
+	/// <summary>The host's call of a handler on the UI thread: the console has one thread, so it is called at once.</summary>
+	public static class SafeInvoker
+	{
+		public static void BeginInvoke(EventHandler handler)
+		{
+			handler(null, EventArgs.Empty);
 		}
 	}
 }

@@ -10,17 +10,19 @@ namespace Brimeto.Notelib.Units
 
 	public enum AngleUnits
 	{
-		DEGREE = 0, GON = 1
+		DEGREE = 0, GON = 1,
+		DMS = DEGREE, Gons = GON
 	}
 
 	public enum TemperatureUnits
 	{
-		FAHRENHEIT = 0
+		FAHRENHEIT = 0, CELCIUS = 1
 	}
 
 	public enum PressureUnits
 	{
-		MBAR = 2, INCH_HG = 3
+		MBAR = 2, INCH_HG = 3,
+		ATMOS = 0, MMHG = 1, HG = INCH_HG
 	}
 
 	/// <summary>Where azimuths are measured from.</summary>

@@ -248,7 +248,7 @@ namespace Brimeto.SCS900.Data.DataManagement
             if (o != null)
             {
               DateTime tmp = (DateTime)o;
-              measuredate = string.Format("{0:d}", tmp);
+              measureDate = string.Format("{0:d}", tmp);
               measureTime = string.Format("{0:t}", tmp);
             }
 
@@ -810,13 +810,13 @@ namespace Brimeto.SCS900.Data.DataManagement
       {
         string projPath = AllSiteSettings.ProjectPath;
         projPath = projPath.Substring( 0, projPath.Length - 1 );
-        int index = projPath.LastIndexOf( '\\' );
-        string tmp = projPath.Substring( 0, index ) + "\\Templates";
+        int index = projPath.LastIndexOf( Path.DirectorySeparatorChar );
+        string tmp = projPath.Substring( 0, index ) + Path.DirectorySeparatorChar + "Templates";
         if ( !Directory.Exists( tmp ) )
         {
           Directory.CreateDirectory( tmp );
         }
-        string path = tmp + "\\GNSSView";
+        string path = tmp + Path.DirectorySeparatorChar + "GNSSView";
         if ( !Directory.Exists( path ) )
         {
           Directory.CreateDirectory( path );
@@ -832,9 +832,9 @@ namespace Brimeto.SCS900.Data.DataManagement
           FileInfo fi = fileInfos[count];
           if ( fi.Extension == ".xml" || fi.Extension == ".xsl" ) //copy
           {
-            if ( !File.Exists( path + "\\" + fi.Name ) )
+            if ( !File.Exists( path + Path.DirectorySeparatorChar + fi.Name ) )
             {
-              File.Copy( fi.FullName, path + "\\" + fi.Name );
+              File.Copy( fi.FullName, path + Path.DirectorySeparatorChar + fi.Name );
             }
           }
           count++;
@@ -849,7 +849,7 @@ namespace Brimeto.SCS900.Data.DataManagement
       get
       {
         string stylesheet = ( (Param)ExportMeasureDataWorkflowArgs.ExportStyleSheet ).Value.ToString() + ".xsl";
-        if ( File.Exists( TemplateDestinationPath + "\\" + stylesheet ) )
+        if ( File.Exists( TemplateDestinationPath + Path.DirectorySeparatorChar + stylesheet ) )
         {
           return stylesheet;
         }

@@ -164,7 +164,7 @@ namespace Brimeto.SCS900.Data.DataManagement
                     m_exportFileNameControl.VisibleInLayout = true;
                     m_exportFileNameControl.Enabled = true;
                     m_exportFileNameControl.ValueText = OpenWOWorkflowArgs.SelectedWorkOrder.StringValue.ToSmartString();
-                    m_exportSelectFileControl.SelectedFilePath = m_workOrderPath + "\\" + SCS900Strings.Value_WorkOrder + OpenWOWorkflowArgs.SelectedWorkOrder.StringValue;
+                    m_exportSelectFileControl.SelectedFilePath = m_workOrderPath + Path.DirectorySeparatorChar + SCS900Strings.Value_WorkOrder + OpenWOWorkflowArgs.SelectedWorkOrder.StringValue;
                     break;
                 case ExportMeasureDataWorkflowArgs.ExportFormat.EltezaDesign:
                     m_exportFileNameControl.VisibleInLayout = true;
@@ -194,7 +194,7 @@ namespace Brimeto.SCS900.Data.DataManagement
                     m_exportFileNameControl.VisibleInLayout = true;
                     m_exportFileNameControl.Enabled = true;
                     m_exportFileNameControl.ValueText = OpenWOWorkflowArgs.SelectedWorkOrder.StringValue.ToSmartString();
-                    m_exportSelectFileControl.SelectedFilePath = m_workOrderPath + "\\" + SCS900Strings.Value_WorkOrder + OpenWOWorkflowArgs.SelectedWorkOrder.StringValue;
+                    m_exportSelectFileControl.SelectedFilePath = m_workOrderPath + Path.DirectorySeparatorChar + SCS900Strings.Value_WorkOrder + OpenWOWorkflowArgs.SelectedWorkOrder.StringValue;
                     break;
                 case ExportMeasureDataWorkflowArgs.ExportFormat.Report:
                     break;
@@ -256,7 +256,7 @@ namespace Brimeto.SCS900.Data.DataManagement
             {
                 string projectPath = AllSiteSettings.ProjectPath;
                 string parentPath = projectPath.Substring(0, projectPath.Length - 1);
-                int index = parentPath.LastIndexOf('\\');
+                int index = parentPath.LastIndexOf(Path.DirectorySeparatorChar);
                 string rootPath = parentPath.Substring(0, index) + StringXorCodec.ApplyXor("", 59089);
                 if (!Directory.Exists(rootPath))
                 {
@@ -343,7 +343,7 @@ namespace Brimeto.SCS900.Data.DataManagement
             m_UIFactory = UIFactory;
             StyleGuideErrors error = StyleGuideErrors.NoError;
             m_tempStyleGuideManager = new StyleGuideManager((CoordinateOrders)OpenWOWorkflowArgs.CoordinateOrder.IntValue);
-            string guid_path = Path.Combine(AllSiteSettings.ProjectPath, SCS900Strings.Folder_WorkOrders);
+            string guid_path = Path.Combine(AllSiteSettings.ProjectPath, Constants.STYLEGUIDEFILENAME);
             m_tempStyleGuideManager.LoadStyleGuidesFromFile(guid_path, out error);
             this.SetData(StyleGuide.STYLE_GUID_MANAGER, m_tempStyleGuideManager);
             m_lastStyleItemIndex = -1;
@@ -665,7 +665,7 @@ namespace Brimeto.SCS900.Data.DataManagement
                     if (m_exportDXFPointsFileNameControl.VisibleInLayout && m_exportDXFPointsFileNameControl.Enabled)
                         if (m_exportDXFPointsSelectFileControl != null)
                         {
-                            m_exportDXFPointsSelectFileControl.SelectedFilePath = m_workOrderPath + "\\" + SCS900Strings.Value_WorkOrder + m_exportDXFPointsFileNameControl.ValueText.ToString();
+                            m_exportDXFPointsSelectFileControl.SelectedFilePath = m_workOrderPath + Path.DirectorySeparatorChar + SCS900Strings.Value_WorkOrder + m_exportDXFPointsFileNameControl.ValueText.ToString();
                         }
                     break;
 
@@ -748,7 +748,7 @@ namespace Brimeto.SCS900.Data.DataManagement
                 case ExportMeasureDataWorkflowArgs.ExportFormat.CsvWithCtrlPts:
                     if (m_userOverwriteYes == true)
                     {
-                        m_exportSelectFileControl.SelectedFilePath = m_pathDevice + "\\" + m_exportFileNameControl.ValueText.ToString();
+                        m_exportSelectFileControl.SelectedFilePath = m_pathDevice + Path.DirectorySeparatorChar + m_exportFileNameControl.ValueText.ToString();
                     }
                     //Determine that file name is valid.
                     if (!DetermineFileNameControl(m_exportFileNameControl.ValueText.ToString(), m_exportSelectFileControl.SelectedFilePath, out errorMsg))
@@ -865,12 +865,12 @@ namespace Brimeto.SCS900.Data.DataManagement
                 {
                     case ExportMeasureDataWorkflowArgs.ExportFormat.CSV:
                         fileName = m_exportSelectFileControl.SelectedFilePath;
-                        fileName = Path.GetDirectoryName(fileName) + "\\" + m_exportFileNameControl.ValueText.ToString();
+                        fileName = Path.GetDirectoryName(fileName) + Path.DirectorySeparatorChar + m_exportFileNameControl.ValueText.ToString();
                         break;
 
                     case ExportMeasureDataWorkflowArgs.ExportFormat.CSVRaw:
                         fileName = m_exportDXFPointsSelectFileControl.SelectedFilePath;
-                        fileName = Path.GetDirectoryName(fileName) + "\\" + m_exportDXFPointsFileNameControl.ValueText.ToString();
+                        fileName = Path.GetDirectoryName(fileName) + Path.DirectorySeparatorChar + m_exportDXFPointsFileNameControl.ValueText.ToString();
                         break;
 
                     case ExportMeasureDataWorkflowArgs.ExportFormat.DXF:
@@ -879,7 +879,7 @@ namespace Brimeto.SCS900.Data.DataManagement
 
                     case ExportMeasureDataWorkflowArgs.ExportFormat.CsvWithCtrlPts:
                         fileName = m_exportSelectFileControl.SelectedFilePath;
-                        fileName = Path.GetDirectoryName(fileName) + "\\" + m_exportFileNameControl.ValueText.ToString();
+                        fileName = Path.GetDirectoryName(fileName) + Path.DirectorySeparatorChar + m_exportFileNameControl.ValueText.ToString();
                         break;
 
                     case ExportMeasureDataWorkflowArgs.ExportFormat.Report:

@@ -137,6 +137,10 @@ namespace Brimeto.SCS900.Data.DataManagement
 
 			// Choosing the site's coordinate system from the database (the new site's button starts it).
 			manager.Register(typeof(SelectFromCsdWorkflow), () => new CoordinateSystemArgs(), WORKFLOW_TYPE.WORKFLOW_CHANGE_CS);
+
+			// The measured-data export; its browse buttons start the host's file and folder selection.
+			manager.Register(typeof(ExportMeasuredDataWorkflow), () => new ExportMeasureDataWorkflowArgs());
+			manager.Register(typeof(SelectFileWorkflow), () => new BaseWorkflowArgs(), WORKFLOW_TYPE.WF_SelectFileDialog, WORKFLOW_TYPE.WF_SelectFolderDialog);
 		}
 
 		/// <summary>

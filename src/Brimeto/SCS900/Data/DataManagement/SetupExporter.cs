@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Xml;
+using Brimeto.Notelib;
 using Brimeto.Notelib.Units;
 using Brimeto.SCS900.Data.JobData;
 using Brimeto.SCS900.Framework.Data;
@@ -14,7 +15,9 @@ namespace Brimeto.SCS900.Data.DataManagement
             internal enum ExportFlag
             {
                 Disabled,
-                Enabled
+                Enabled,
+                None = Disabled,
+                Reversed = Enabled
             }
 
             internal enum ExportStep
@@ -30,7 +33,12 @@ namespace Brimeto.SCS900.Data.DataManagement
                 WriteNotes,
                 WriteFooter,
                 Finish,
-                Done
+                Done,
+                Station,
+                Setup,
+                Observation,
+                Observations,
+                ManualEntry
             }
 
             internal enum ExportMode
@@ -40,12 +48,24 @@ namespace Brimeto.SCS900.Data.DataManagement
                 Arc,
                 Spiral,
                 Curve,
-                Control
+                Control,
+                None = Point,
+                KnownPoint = Line,
+                Resection = Arc,
+                RefLine = Spiral,
+                Azimuth = Curve,
+                HeightOnly = Control
             }
 
             private ulong NextId = 1uL;
 
             private Dictionary<string, XmlNode> NodeCache = new Dictionary<string, XmlNode>();
+
+            private XmlNode can => ActiveNode;
+
+            private XmlNode rootNode => ActiveNode;
+
+            private int cap = -1;
 
             private int currentIndex = -1;
 

@@ -112,6 +112,9 @@ namespace Brimeto.SCS900.Framework.Data
 	/// </summary>
 	public class StyleGuide : INLFormattableSmartString
 	{
+		/// <summary>The workflow data key of the style-guide manager that a panel hands on with its style guides.</summary>
+		public const string STYLE_GUID_MANAGER = Constants.csStyleGuideMangerTag;
+
 		private readonly StyleGuideSettings m_Settings;
 		private readonly List<StyleGuideItem> m_Items;
 
