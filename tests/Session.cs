@@ -77,4 +77,16 @@ internal sealed class Session
 		File.WriteAllLines(path, lines);
 		return path;
 	}
+
+	/// <summary>As Open, with what the host then adds to the open job (its lines, station setups) added before the lines at the prompt.</summary>
+	public Session Open(Action setUp, Action opened, params string[] lines)
+	{
+		return Start(lines, prompt: true, setUp: () =>
+		{
+			if (setUp != null)
+				setUp();
+			ModuleStart.OpenLastWorkOrder(m_Output);
+			opened();
+		});
+	}
 }

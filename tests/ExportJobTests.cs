@@ -1,0 +1,173 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Brimeto.Notelib;
+using Brimeto.SCS900.Data.DataManagement;
+using Brimeto.SCS900.Data.JobData;
+using Brimeto.SCS900.Framework.Data;
+using SCS900DxfUnmanaged;
+using Xunit;
+
+/// <summary>
+/// X3 the measured-data export from the start, on the work order W1 with the measured points Gate and
+/// Post and the job line Kerb: the CSV, the style guide's point file and the records (X3a), the DXF
+/// and the DC of the station setups (X3b), a file on the memory card (X3c); X6 the style-sheet report.
+/// </summary>
+public class ExportJobTests
+{
+	private static SCS900ShapeObjectDB Db { get { return SCS900ShapeObjectDB.Instance; } }
+
+	/// <summary>A station setup of the job: station STN, backsight BS and the foresight Gate, each with its target.</summary>
+	internal static void StationSetup(string station, double north)
+	{
+		TsSetupRecord setup = (TsSetupRecord)Db.CreateTsStationSetupRecord();
+		setup.Points.Add(new JOB_TS_SETUP_POINT { wzPointName = station, ePointRecSubType = jobPointSubType.jobTSP_TS_STA_STATION, dMeasuredN = north, dMeasuredE = 1990, dMeasuredElv = 49, dInstrumentHeight = 1.5 });
+		setup.Points.Add(new JOB_TS_SETUP_POINT { wzPointName = "BS", ePointRecSubType = jobPointSubType.jobTSP_TS_STA_BACKSIGHT, dDesignN = 1100, dDesignE = 1990, dDesignElv = 50, dVA = Math.PI / 2, dSD = 110 });
+		setup.Points.Add(new JOB_TS_SETUP_POINT { wzPointName = "Gate", ePointRecSubType = jobPointSubType.PlainPoint, dDesignN = 1000, dDesignE = 2000, dDesignElv = 50.5, dHA = 1.1, dVA = Math.PI / 2, dSD = 14.1 });
+		for (int i = 0; i < 3; i++)
+			setup.Targets.Add(new JOB_TS_SETUP_POINT_TARGET_INFO { dPrismConstant = -9.99e+27 });
+		setup.Accuracy = new JOB_TOTAL_STATION_ACCURACY { dHorzAngleAccuracy = -9.99e+27, dVertAngleAccuracy = -9.99e+27, dPrismSingleEDMAccuracyMM = 2, dDRSingleEDMAccuracyMM = 3 };
+	}
+
+	/// <summary>
+	/// Starts the program on a new site S1 (north-east grid), opens its new work order W1, adds the job
+	/// line Kerb (and what more is to be added), measures Gate and Post, then types the lines.
+	/// </summary>
+	internal static Session Export(Session session, Action opened, params string[] lines)
+	{
+		session.Open(() => CoordinateSystemJobTests.MakeSite("S1"),
+			() =>
+			{
+				PointJobTests.SaveLine("Kerb", new NLLocation(2000, 1000, 10), new NLLocation(2000, 1100, 10.5));
+				if (opened != null)
+					opened();
+			},
+			new[] { "1 S1", "", "1 W1", "", "" }.Concat(PointJobTests.Measure("1000 2000 50.5", "Gate", "2 TOPO"))
+				.Concat(PointJobTests.Measure("1010.25 2000 51", "Post")).Concat(lines).Concat(new[] { "quit" }).ToArray());
+		return session;
+	}
+
+	internal static string WorkOrderPath(Session session, params string[] names)
+	{
+		return Path.Combine(new[] { CoordinateSystemJobTests.SitePath(session, "S1"), "W1" }.Concat(names).ToArray());
+	}
+
+	/// <summary>The file's lines, without the byte-order mark.</summary>
+	internal static string[] Lines(string path)
+	{
+		return File.ReadAllLines(path).Select(l => l.TrimStart('\uFEFF')).ToArray();
+	}
+
+	[Fact]
+	public void TheCsvTheStyleGuidesPointFileAndTheRecordsHoldTheMeasuredPointsAndTheLinesPoints()
+	{
+		// the CSV with the QA columns; a style guide made on the panel (point, easting, northing,
+		// elevation, comma, .csv) and its point file named P; the records
+		Session session = Export(CoordinateSystemJobTests.NewSession(), null,
+			"ExportMeasuredDataWorkflow", "3 1", "", "ok",
+			"ExportMeasuredDataWorkflow", "1 2", "2 1", "1 EnGuide", "4 csv", "10 Point", "9", "14 Easting", "13", "18 Northing", "17",
+			"22 Elevation", "", "5 P", "", "ok",
+			"ExportMeasuredDataWorkflow", "1 6", "", "ok");
+
+		Assert.Equal(3, session.Output.Split(new[] { "message: Msg_ExportToFileSuccessfully" }, StringSplitOptions.None).Length - 1);
+		string[] csv = Lines(WorkOrderPath(session, "W1.csv"));
+		Assert.StartsWith("Point Name,North(m),East(m),Elevation(m),Description,Operator,", csv[0]);
+		Assert.Equal(70, csv[0].Split(',').Length);
+		Assert.StartsWith("Kerb0,1000,2000,10,Kerb,", csv[1]); // a line's point is described by its line
+		Assert.StartsWith("Gate,1000,2000,50.5,TOPO,", csv[3]);
+		Assert.Equal(5, csv.Length);
+
+		Assert.Contains("[2] combo Lbl_StyleGuide: EnGuide", session.Output);
+		Assert.Equal(new[] { "Point,Easting,Northing,Elevation", "Kerb0,2000,1000,10", "Kerb1,2000,1100,10.5", "Gate,2000,1000,50.5", "Post,2000,1010.25,51" },
+			Lines(WorkOrderPath(session, "P.csv")));
+
+		string[] records = Lines(WorkOrderPath(session, "W1.record"));
+		Assert.Equal(new[] { "Kerb0,2000,1000,10", "Kerb1,2000,1100,10.5", "Gate,2000,1000,50.5", "Post,2000,1010.25,51" },
+			records.Select(r => string.Join(",", r.Split(',').Take(4))));
+	}
+
+	/// <summary>The entities of an ASCII DXF file, each as the first value of each group code (its kind under "0").</summary>
+	internal static List<Dictionary<string, string>> DxfEntities(string path)
+	{
+		string[] lines = File.ReadAllLines(path);
+		List<Dictionary<string, string>> entities = new List<Dictionary<string, string>>();
+		for (int i = 0; i + 1 < lines.Length; i += 2)
+		{
+			string code = lines[i].Trim(), value = lines[i + 1].Trim();
+			if (code == "0")
+				entities.Add(new Dictionary<string, string>());
+			if (entities.Count > 0 && !entities[entities.Count - 1].ContainsKey(code))
+				entities[entities.Count - 1][code] = value;
+		}
+		return entities;
+	}
+
+	/// <summary>The DC file's records of a kind, each as its fields by name.</summary>
+	internal static List<Dictionary<string, string>> DcRecords(string path, string kind)
+	{
+		return File.ReadLines(path).Select(l => l.Split('\t')).Where(f => f[0] == kind)
+			.Select(f => f.Skip(1).Select(p => p.Split(new[] { '=' }, 2)).ToDictionary(p => p[0], p => p[1])).ToList();
+	}
+
+	[Fact]
+	public void TheDxfHoldsTheLineAndThePointsAndTheDcTheStationSetupReadableBack()
+	{
+		Session session = CoordinateSystemJobTests.NewSession();
+		string dxf = Path.Combine(session.DataFolder, "W1.dxf");
+		Export(session, () => StationSetup("STN", 990), "ExportMeasuredDataWorkflow", "1 5", "5 " + dxf, "", "ok",
+			"ExportMeasuredDataWorkflow", "1 4", "2 Setups", "", "ok");
+
+		// the drawing opens as a site map does: Kerb is its line
+		Brimeto.SCS900.Data.DxfData.DxfDocument drawing = new Brimeto.SCS900.Data.DxfData.DxfDocument();
+		Assert.True(drawing.OpenDocument(dxf, true));
+		NativeDxfEntity kerb = drawing.GetDxfLineIterator(2000, 1050, 1, false).Iterate();
+		SCS900Polyline line = SCS900DxfUnmanagedLib.ConvertLine(kerb, 1.0);
+		Assert.Equal(new[] { new NLLocation(2000, 1000, 10), new NLLocation(2000, 1100, 10.5) }, new[] { line.GetPoint(0).Location, line.GetPoint(1).Location });
+		List<Dictionary<string, string>> entities = DxfEntities(dxf);
+		Assert.Equal(4, entities.Count(e => e["0"] == "POINT"));
+		Assert.Contains("Gate 2000 1000 50.5", entities.Where(e => e["0"] == "TEXT").Select(e => e["1"] + " " + e["10"] + " " + e["20"] + " " + e["30"]));
+		Assert.Contains("Post 2000 1010.25 51", entities.Where(e => e["0"] == "TEXT").Select(e => e["1"] + " " + e["10"] + " " + e["20"] + " " + e["30"]));
+
+		// the DC of the station setup, in the work order's output folder
+		string dc = WorkOrderPath(session, "Output", "Setups.dc");
+		Assert.Equal(new[] { "BS 1100 1990 50", "Gate 1000 2000 50.5", "STN 990 1990 49" },
+			DcRecords(dc, "GRID_POSITION").Select(r => r["sPointID"] + " " + r["dNorthing"] + " " + r["dEasting"] + " " + r["dElevation"]));
+		Assert.Equal("STN", DcRecords(dc, "E0STN").Single()["sStationName"]);
+		Assert.Equal(new[] { "BS", "Gate" }, DcRecords(dc, "D9OBSERVATION").Select(r => r["sTargetPoint"]));
+	}
+
+	[Fact]
+	public void TheCsvGoesToTheMemoryCardWhenItIsChosenAsTheLocation()
+	{
+		Session session = CoordinateSystemJobTests.NewSession();
+		Directory.CreateDirectory(session.RemovableFolder = Path.Combine(session.DataFolder, "card"));
+		Export(session, null, "ExportMeasuredDataWorkflow", "6 2", "", "ok");
+
+		Assert.Contains("      2. Item_ExportToMemoryCard (" + session.RemovableFolder + ")", session.Output);
+		Assert.Equal(new[] { "Kerb0,1000,2000,10,Kerb", "Kerb1,1100,2000,10.5,Kerb", "Gate,1000,2000,50.5,TOPO", "Post,1010.25,2000,51,TOPO" },
+			Lines(Path.Combine(session.RemovableFolder, "W1.csv")));
+		Assert.False(File.Exists(WorkOrderPath(session, "W1.csv")));
+	}
+
+	/// <summary>A style sheet that reports the work order of the station-setup XML.</summary>
+	internal const string StyleSheet = "<xsl:stylesheet version=\"1.0\" xmlns:xsl=\"http://www.w3.org/1999/XSL/Transform\"><xsl:output method=\"text\"/>"
+		+ "<xsl:template match=\"/\">Report of <xsl:value-of select=\"/nspJobNotes/@selectedWorkOrderName\"/></xsl:template></xsl:stylesheet>";
+
+	[Fact]
+	public void TheStyleSheetReportEndsWithTheCodesErrorAsTheSetupXmlsElementNamesAreHidden()
+	{
+		// The panel lists the style sheets of its folder (the project's parent, the folder and extension
+		// names hidden); the command takes them from Templates/GNSSView there, as .xsl.
+		Session session = CoordinateSystemJobTests.NewSession();
+		session.WriteFile("Summary", StyleSheet);
+		Directory.CreateDirectory(Path.Combine(session.DataFolder, "Templates", "GNSSView"));
+		session.WriteFile(Path.Combine("Templates", "GNSSView", "Summary.xsl"), StyleSheet);
+		Export(session, null, "ExportMeasuredDataWorkflow", "1 3", "3 Rep", "", "ok");
+
+		Assert.Contains("[2] combo Lbl_StyleSheet: Summary", session.Output);
+		Assert.Contains("message: Err_FailedToExportCustomReport", session.Output);
+		Assert.True(File.Exists(WorkOrderPath(session, "Output", "Rep.cgl"))); // the setup XML's file is begun, so the style sheet was found
+		Assert.False(File.Exists(WorkOrderPath(session, "Output", "Rep.cpl")));
+	}
+}
