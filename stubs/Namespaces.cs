@@ -233,3 +233,4 @@ namespace Brimeto.SCS900.Framework.Settings.Data { }
 namespace SVxConverter.NFF.Generic { }
 namespace SVxConverter.NFF.XML { }
 namespace SVxConverter.NFF.Document { }
+namespace Brimeto.SCS900.ErrorLogging { }

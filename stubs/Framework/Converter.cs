@@ -103,6 +103,9 @@ namespace Brimeto.SCS900.Framework.Converter
 		NLSmartString ToString(double value, bool showUnit, bool rounded, int precision);
 		NLSmartString ToString(double value, bool showUnit);
 		string ToString(double value, bool showUnit, bool rounded, int precision, bool invariant);
+
+		/// <summary>The value rounded to the decimals, as plain text without its unit.</summary>
+		string ToString(double value, int precision);
 	}
 
 	/// <summary>
@@ -180,6 +183,11 @@ namespace Brimeto.SCS900.Framework.Converter
 		public string ToString(double value, bool showUnit, bool rounded, int precision, bool invariant)
 		{
 			return ToString(value, showUnit, rounded, precision).ToString();
+		}
+
+		public string ToString(double value, int precision)
+		{
+			return ToString(value, false, true, precision).ToString();
 		}
 	}
 

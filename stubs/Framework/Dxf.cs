@@ -1,8 +1,9 @@
 // Stand-in for the host's DXF library (SCS900DxfUnmanaged) and DXF documents
 // (Brimeto.SCS900.Data.DxfData): the entities of a drawing held in memory (lines, arcs, circles), the
 // search for the entities near a location, and their conversion to plan polylines. Drawings are read
-// from and written to plain ASCII DXF (LINE, LWPOLYLINE and POLYLINE, ARC, CIRCLE, POINT); the job's
-// lines are written into a drawing.
+// from and written to plain ASCII DXF (LINE, LWPOLYLINE and POLYLINE, ARC, CIRCLE, POINT).
+// The export's drawing of the job (NativeWorkToDXFWriter) is written with its layers, its points'
+// names as TEXT and a surface's triangles as 3DFACE.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -273,6 +274,30 @@ namespace SCS900DxfUnmanaged
 			Entities.Add(entity);
 		}
 
+		internal readonly List<NativeDxfLayer> Layers = new List<NativeDxfLayer>();
+
+		/// <summary>The layer of the name, added when the drawing has none such.</summary>
+		public NativeDxfLayer AddLayer(string name)
+		{
+			NativeDxfLayer layer = Layers.Find(l => l.Name == name);
+			if (layer == null)
+				Layers.Add(layer = new NativeDxfLayer(name));
+			return layer;
+		}
+
+		/// <summary>The TABLES section with the layers (their names and colours); none when the drawing has no layers.</summary>
+		internal List<string> LayerTable()
+		{
+			List<string> lines = new List<string>();
+			if (Layers.Count == 0)
+				return lines;
+			lines.AddRange(new[] { "0", "SECTION", "2", "TABLES", "0", "TABLE", "2", "LAYER", "70", Layers.Count.ToString(CultureInfo.InvariantCulture) });
+			foreach (NativeDxfLayer layer in Layers)
+				lines.AddRange(new[] { "0", "LAYER", "2", layer.Name, "70", "0", "62", layer.Color.ToString(CultureInfo.InvariantCulture), "6", "CONTINUOUS" });
+			lines.AddRange(new[] { "0", "ENDTAB", "0", "ENDSEC" });
+			return lines;
+		}
+
 		/// <summary>The entities are held in memory: there is no native memory to hand over.</summary>
 		public void GiveUpPointerOwnership()
 		{
@@ -431,8 +456,10 @@ namespace SCS900DxfUnmanaged
 		public int WriteToFile()
 		{
 			List<string> lines = new List<string> { "0", "SECTION", "2", "ENTITIES" };
+			lines.InsertRange(0, m_File.LayerTable());
 			foreach (NativeDxfEntity entity in m_File.Entities)
 			{
+				if (entity is NativeDxfDrawnEntity) { lines.AddRange(((NativeDxfDrawnEntity)entity).Codes()); continue; }
 				if (entity.RecType == NativeDxfEntity.NativeDxfEntityRecType.LINE)
 				{
 					lines.AddRange(new[] { "0", "POLYLINE", "66", "1", "70", entity.Closed ? "1" : "0" });
@@ -457,34 +484,177 @@ namespace SCS900DxfUnmanaged
 		{
 		}
 	}
+}
+
+namespace SCS900DxfUnmanaged
+{
+	public struct NativeDxfLocation
+	{
+		public double x, y, z;
+
+		public NativeDxfLocation(double east, double north, double elevation)
+		{
+			x = east;
+			y = north;
+			z = elevation;
+		}
+	}
+}
+
+namespace SCS900DxfUnmanaged
+{
+	using System.Globalization;
+	using Brimeto.Notelib.Units;
+
+	/// <summary>A layer of a drawing: its name and its colour (an AutoCAD colour number).</summary>
+	public class NativeDxfLayer
+	{
+		internal readonly string Name;
+		internal int Color = 7;
+
+		internal NativeDxfLayer(string name)
+		{
+			Name = name;
+		}
+
+		public void SetLayerColor(int color)
+		{
+			Color = color;
+		}
+	}
+
+	/// <summary>An entity that an export draws, which writes its own group codes: on its layer, in its colour (256: the layer's).</summary>
+	public abstract class NativeDxfDrawnEntity : NativeDxfEntity
+	{
+		internal string LayerName = "0";
+		internal int ColorNumber = 256;
+
+		internal static string N(double value)
+		{
+			return value.ToString("R", CultureInfo.InvariantCulture);
+		}
+
+		/// <summary>The entity's lines of the ENTITIES section.</summary>
+		internal abstract IEnumerable<string> Codes();
+
+		protected string[] Head(string kind)
+		{
+			return new[] { "0", kind, "8", LayerName, "62", ColorNumber.ToString(CultureInfo.InvariantCulture) };
+		}
+	}
+
+	/// <summary>A polyline of an export: a line of the drawing, its vertices written as a POLYLINE's.</summary>
+	internal class NativeDxfDrawnPolyline : NativeDxfDrawnEntity
+	{
+		internal NativeDxfDrawnPolyline()
+		{
+			RecType = NativeDxfEntityRecType.LINE;
+		}
+
+		internal override IEnumerable<string> Codes()
+		{
+			List<string> lines = new List<string>(Head("POLYLINE")) { "66", "1", "70", "8" };
+			foreach (NLLocation vertex in Vertices)
+				lines.AddRange(new[] { "0", "VERTEX", "8", LayerName, "10", N(vertex.x), "20", N(vertex.y), "30", N(vertex.z), "70", "32" });
+			lines.AddRange(new[] { "0", "SEQEND", "8", LayerName });
+			return lines;
+		}
+	}
+
+	/// <summary>An arc of an export: its centre, radius and angles (counter-clockwise from the start).</summary>
+	internal class NativeDxfDrawnArc : NativeDxfDrawnEntity
+	{
+		internal NativeDxfDrawnArc()
+		{
+			RecType = NativeDxfEntityRecType.ARC;
+		}
+
+		internal override IEnumerable<string> Codes()
+		{
+			return new List<string>(Head("ARC")) { "10", N(Center.x), "20", N(Center.y), "30", N(Center.z), "40", N(Radius),
+				"50", N(StartAngle * 180 / Math.PI), "51", N(EndAngle * 180 / Math.PI) };
+		}
+	}
+
+	/// <summary>A point of an export: a POINT, and its name and description as TEXT beside it.</summary>
+	internal class NativeDxfDrawnPoint : NativeDxfDrawnEntity
+	{
+		internal string Name, Description;
+
+		internal override IEnumerable<string> Codes()
+		{
+			List<string> lines = new List<string>(Head("POINT")) { "10", N(Center.x), "20", N(Center.y), "30", N(Center.z) };
+			foreach (string text in new[] { Name, Description })
+				if (!string.IsNullOrEmpty(text))
+					lines.AddRange(new List<string>(Head("TEXT")) { "10", N(Center.x), "20", N(Center.y), "30", N(Center.z), "40", "1", "1", text });
+			return lines;
+		}
+	}
+
+	/// <summary>A triangle of a surface, as a 3DFACE (its third corner repeated as its fourth).</summary>
+	public class NativeDxf3dFace : NativeDxfDrawnEntity
+	{
+		public NativeDxfLocation m_loc1, m_loc2, m_loc3;
+
+		public void SetColor(int color)
+		{
+			ColorNumber = color;
+		}
+
+		public void SetLayer(NativeDxfLayer layer)
+		{
+			LayerName = layer.Name;
+		}
+
+		internal override IEnumerable<string> Codes()
+		{
+			List<string> lines = new List<string>(Head("3DFACE"));
+			NativeDxfLocation[] corners = { m_loc1, m_loc2, m_loc3, m_loc3 };
+			for (int i = 0; i < corners.Length; i++)
+				lines.AddRange(new[] { (10 + i).ToString(CultureInfo.InvariantCulture), N(corners[i].x), (20 + i).ToString(CultureInfo.InvariantCulture), N(corners[i].y),
+					(30 + i).ToString(CultureInfo.InvariantCulture), N(corners[i].z) });
+			return lines;
+		}
+	}
 
 	/// <summary>
-	/// Writes the job's lines into a drawing: a polyline record (its vertices) a line, an arc an arc. The
-	/// layers and their colours are taken by name, but the drawing keeps its entities only.
+	/// Draws the job's work (in metres) into a drawing, in the site's survey unit and rounded to the
+	/// precision's decimals: polylines, arcs and points on layers named as the colours they are drawn
+	/// in, each layer given a colour number.
 	/// </summary>
 	public class NativeWorkToDXFWriter : IDisposable
 	{
-		private class WorkEntity : NativeDxfEntity
-		{
-		}
-
 		private NativeDxfFile m_File;
-		private NativeDxfEntity m_Polyline;
+		private double m_MetersPerUnit = 1.0;
+		private int m_Decimals = 3;
+		private NativeDxfDrawnPolyline m_Polyline;
 
-		public void StartConversion(int distanceUnit, int layerType, NativeDxfFile file)
+		public void StartConversion(int units, int precision, NativeDxfFile file)
 		{
 			m_File = file;
-			file.SetDocUnit(distanceUnit);
+			file.SetDocUnit(units);
+			m_MetersPerUnit = NLConvert.UserUnitsToMeters(1.0, (SurveyUnits)units);
+			m_Decimals = precision;
+		}
+
+		private NLLocation At(double x, double y, double z)
+		{
+			return new NLLocation(Math.Round(x / m_MetersPerUnit, m_Decimals), Math.Round(y / m_MetersPerUnit, m_Decimals), Math.Round(z / m_MetersPerUnit, m_Decimals));
+		}
+
+		private string Layer(string layer)
+		{
+			return m_File.AddLayer(string.IsNullOrEmpty(layer) ? "0" : layer).Name;
 		}
 
 		public void StartWritePolylineRecordToDxf(string layer)
 		{
-			m_Polyline = new WorkEntity { RecType = NativeDxfEntity.NativeDxfEntityRecType.LINE };
+			m_Polyline = new NativeDxfDrawnPolyline { LayerName = Layer(layer) };
 		}
 
 		public void WritePolylineVertex(double x, double y, double z)
 		{
-			m_Polyline.Vertices.Add(new NLLocation(x, y, z));
+			m_Polyline.Vertices.Add(At(x, y, z));
 			m_Polyline.Bulges.Add(0);
 		}
 
@@ -494,26 +664,16 @@ namespace SCS900DxfUnmanaged
 			m_Polyline = null;
 		}
 
-		/// <summary>An arc from the first point to the second about the centre, turning left (anticlockwise) or right.</summary>
+		/// <summary>The arc from the first point to the second about the centre, turning left (counter-clockwise) or right.</summary>
 		public void WriteArcToDxf(string name, double x1, double y1, double z1, double x2, double y2, double z2, double cx, double cy, double cz, bool left, string layer)
 		{
-			double start = Math.Atan2(y1 - cy, x1 - cx), end = Math.Atan2(y2 - cy, x2 - cx);
-			m_File.AddEntity(new WorkEntity
+			NLLocation from = At(x1, y1, z1), to = At(x2, y2, z2), center = At(cx, cy, cz);
+			double start = Math.Atan2(from.y - center.y, from.x - center.x), end = Math.Atan2(to.y - center.y, to.x - center.x);
+			m_File.AddEntity(new NativeDxfDrawnArc
 			{
-				RecType = NativeDxfEntity.NativeDxfEntityRecType.ARC,
-				Center = new NLLocation(cx, cy, cz),
-				Radius = Math.Sqrt((x1 - cx) * (x1 - cx) + (y1 - cy) * (y1 - cy)),
-				StartAngle = left ? start : end,
-				EndAngle = left ? end : start
+				LayerName = Layer(layer), Center = center, Radius = Math.Sqrt((from.x - center.x) * (from.x - center.x) + (from.y - center.y) * (from.y - center.y)),
+				StartAngle = left ? start : end, EndAngle = left ? end : start
 			});
-		}
-
-		public void SetLayerColor(int color, string layer)
-		{
-		}
-
-		public void Dispose()
-		{
 		}
 
 		/// <summary>The kind of entity the job's lines are written as (3, as the surface save passes it): polylines.</summary>
@@ -522,9 +682,24 @@ namespace SCS900DxfUnmanaged
 			nLayerTypePolyLine3D = 3
 		}
 
+		/// <summary>Draws the lines as polylines, rounded to the decimals set.</summary>
 		public void StartConversion(int distanceUnit, NativeLayerType layerType, NativeDxfFile file)
 		{
-			StartConversion(distanceUnit, (int)layerType, file);
+			StartConversion(distanceUnit, m_Decimals, file);
+		}
+
+		public void WritePointBlockToDxf(string name, string description, double x, double y, double z, string layer)
+		{
+			m_File.AddEntity(new NativeDxfDrawnPoint { LayerName = Layer(layer), Center = At(x, y, z), Name = name, Description = description });
+		}
+
+		public void SetLayerColor(int color, string layer)
+		{
+			m_File.AddLayer(layer).SetLayerColor(color);
+		}
+
+		public void Dispose()
+		{
 		}
 	}
 }

@@ -147,6 +147,10 @@ namespace Brimeto.SCS900.Data.DataManagement
 
 			// The export to machine control (GCS900, Earthworks) on the memory card.
 			manager.Register(typeof(ExportToGCS900Workflow), () => new BaseWorkflowArgs());
+
+			// The measured-data export; its browse buttons start the host's file and folder selection.
+			manager.Register(typeof(ExportMeasuredDataWorkflow), () => new ExportMeasureDataWorkflowArgs());
+			manager.Register(typeof(SelectFileWorkflow), () => new BaseWorkflowArgs(), WORKFLOW_TYPE.WF_SelectFileDialog, WORKFLOW_TYPE.WF_SelectFolderDialog);
 		}
 
 		/// <summary>
