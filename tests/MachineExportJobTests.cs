@@ -104,7 +104,7 @@ public class MachineExportJobTests
 		ttm.LoadFromFile(Card(session, "SUBTS", "Surf", "Surf.tt5"), null);
 		Assert.Equal(8, ttm.Vertices.Count); // the pad's five points and the breakline's three
 		Assert.Equal(Triangles(ttm.Vertices, ttm.Triangles), SvdTriangles(Card(session, "Surf", "Surf.svd")));
-		Assert.Contains("VERTEX\n10\n5020\n20\n2010\n", File.ReadAllText(Card(session, "SUBTS", "Surf", "Surf.dxf")).Replace("\r", ""));
+		Assert.Contains("VERTEX\n8\n0\n10\n5020\n20\n2010\n", File.ReadAllText(Card(session, "SUBTS", "Surf", "Surf.dxf")).Replace("\r", ""));
 		Assert.Contains("(Log_SaveSurfaceToCard, Log_DesignFolder, " + Card(session, "SUBTS", "Surf") + ", )",
 			File.ReadAllText(Path.Combine(CoordinateSystemJobTests.SitePath(session, "S1"), "W1", "Output", "W1.txt")));
 	}
