@@ -16,16 +16,14 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Text;
-using System.Threading;
 using Newtonsoft.Json.Linq;
 
-public sealed class DocumentService : IDisposable
+public sealed class DocumentService : LocalService
 {
 	private readonly string m_Folder;
 	private readonly string m_User;
 	private readonly string m_Password;
 	private readonly Dictionary<string, DateTime> m_Tokens = new Dictionary<string, DateTime>();
-	private readonly HttpListener m_Listener = new HttpListener();
 
 	public DocumentService(string folder, string user, string password)
 	{
@@ -41,55 +39,10 @@ public sealed class DocumentService : IDisposable
 			Console.Error.WriteLine("usage: DocumentService.exe <port> <folder> <user> <password>");
 			return 2;
 		}
-		using (DocumentService service = new DocumentService(args[1], args[2], args[3]))
-		{
-			service.Start(int.Parse(args[0]));
-			Console.WriteLine("listening on http://127.0.0.1:{0}/ (end of input stops)", args[0]);
-			while (Console.ReadLine() != null)
-			{
-			}
-		}
-		return 0;
+		return Serve(new DocumentService(args[1], args[2], args[3]), args[0]);
 	}
 
-	/// <summary>Starts answering requests on the port.</summary>
-	public void Start(int port)
-	{
-		m_Listener.Prefixes.Add(string.Format("http://127.0.0.1:{0}/", port));
-		m_Listener.Start();
-		new Thread(Listen) { IsBackground = true }.Start();
-	}
-
-	public void Dispose()
-	{
-		m_Listener.Close();
-	}
-
-	private void Listen()
-	{
-		while (true)
-		{
-			HttpListenerContext context;
-			try
-			{
-				context = m_Listener.GetContext();
-			}
-			catch (Exception)
-			{
-				return;
-			}
-			try
-			{
-				Answer(context.Request, context.Response);
-			}
-			catch (Exception e)
-			{
-				Send(context.Response, 500, e.Message);
-			}
-		}
-	}
-
-	private void Answer(HttpListenerRequest request, HttpListenerResponse response)
+	protected override void Answer(HttpListenerRequest request, HttpListenerResponse response)
 	{
 		string[] path = request.Url.AbsolutePath.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries)
 			.Select(Uri.UnescapeDataString).ToArray();

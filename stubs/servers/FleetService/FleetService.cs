@@ -29,7 +29,7 @@ using System.Threading;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
-public sealed class FleetService : IDisposable
+public sealed class FleetService : LocalService
 {
 	private const string SessionCookie = "tamsession";
 	private readonly string m_Folder;
@@ -37,7 +37,6 @@ public sealed class FleetService : IDisposable
 	private readonly string m_User;
 	private readonly string m_Password;
 	private readonly HashSet<string> m_Sessions = new HashSet<string>();
-	private readonly HttpListener m_Listener = new HttpListener();
 	private int m_Packages;
 
 	public FleetService(string folder, string organization, string user, string password)
@@ -55,55 +54,10 @@ public sealed class FleetService : IDisposable
 			Console.Error.WriteLine("usage: FleetService.exe <port> <folder> <organization> <user> <password>");
 			return 2;
 		}
-		using (FleetService service = new FleetService(args[1], args[2], args[3], args[4]))
-		{
-			service.Start(int.Parse(args[0]));
-			Console.WriteLine("listening on http://127.0.0.1:{0}/ (end of input stops)", args[0]);
-			while (Console.ReadLine() != null)
-			{
-			}
-		}
-		return 0;
+		return Serve(new FleetService(args[1], args[2], args[3], args[4]), args[0]);
 	}
 
-	/// <summary>Starts answering requests on the port.</summary>
-	public void Start(int port)
-	{
-		m_Listener.Prefixes.Add(string.Format("http://127.0.0.1:{0}/", port));
-		m_Listener.Start();
-		new Thread(Listen) { IsBackground = true }.Start();
-	}
-
-	public void Dispose()
-	{
-		m_Listener.Close();
-	}
-
-	private void Listen()
-	{
-		while (true)
-		{
-			HttpListenerContext context;
-			try
-			{
-				context = m_Listener.GetContext();
-			}
-			catch (Exception)
-			{
-				return;
-			}
-			try
-			{
-				Answer(context.Request, context.Response);
-			}
-			catch (Exception e)
-			{
-				Send(context.Response, 500, e.Message);
-			}
-		}
-	}
-
-	private void Answer(HttpListenerRequest request, HttpListenerResponse response)
+	protected override void Answer(HttpListenerRequest request, HttpListenerResponse response)
 	{
 		string[] path = request.Url.AbsolutePath.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries).Select(Uri.UnescapeDataString).ToArray();
 		string verb = path.Length > 0 ? path[path.Length - 1] : string.Empty;
