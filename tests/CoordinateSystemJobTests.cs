@@ -139,44 +139,19 @@ public class CoordinateSystemJobTests
 	}
 
 	[Fact]
-	public void TheTraverseIsWrittenToADcForTheReportWhichIsWrittenForQa()
+	public void TheTraverseIsWrittenToADcForTheReport()
 	{
 		Session session = NewSession();
-		string dc = Path.Combine(session.DataFolder, "traverse.dc"), qa = Path.Combine(session.DataFolder, "traverse.txt");
-		bool generated = false, written = false;
-		ReportGroupItem[] groups = null;
-		session.Open(() =>
-			{
-				HostSettings.Set("Application.Options", "DC");
-				MakeSite("S1");
-			},
-			"1 S1", "", "1 W1", "", "", "quit");
+		string dc = Path.Combine(session.DataFolder, "traverse.dc");
+		session.Open(() => MakeSite("S1"), "1 S1", "", "1 W1", "", "", "quit");
 		Traverse("T1", "T0", "T2");
 		TraverseReport report;
-		generated = SCS900ShapeObjectDB.Instance.GenerateTraverseReport(dc, new TraverseAdjustmentSettings(), out report);
-		TraverseReport_Formatted formatted = new TraverseReport_Formatted();
-		formatted.Header.AdjustmentType = TraverseAdjustType.Compass;
-		formatted.Header.AngularDistribution = TraverseErrorDistributionMethod.EqualProportins;
-		formatted.Header.Stations = new[] { "T0", "T1", "T2" };
-		foreach (object section in new object[] { formatted.BeforeAdjustment, formatted.AfterAngularAdjustment, formatted.AfterDistanceAdjustment })
-			foreach (System.Reflection.FieldInfo field in section.GetType().GetFields())
-				field.SetValue(section, Brimeto.Notelib.NLSmartString.FromFixedText(field.Name));
-		written = SCS900ShapeObjectDB.Instance.WriteTraverseReportToFileForQA(formatted, qa, out groups);
 
-		Assert.True(generated);
+		Assert.True(SCS900ShapeObjectDB.Instance.GenerateTraverseReport(dc, new TraverseAdjustmentSettings(), out report));
 		Assert.NotNull(report);
 		string[] records = File.ReadAllLines(dc).Select(l => l.Split(' ', '\t')[0]).ToArray();
 		Assert.Equal(new[] { "HDR", "JOB", "COGOSETTINGS", "NOTE", "LOCAL_ELLIPSOID", "PROJECTION", "COORDINATE_SYSTEM",
 			"GRID_POSITION", "GRID_POSITION", "GRID_POSITION", "E0STN", "E1BKB", "TARGET", "D9OBSERVATION", "TARGET", "D9OBSERVATION" }, records);
 		Assert.Contains("sJobIdentifier=W1", File.ReadAllText(dc));
-		Assert.True(written);
-		string[] lines = File.ReadAllLines(qa);
-		Assert.Equal("Lbl_Traverse", lines[0]);
-		Assert.Contains("Txt_AdjustmentType:Txt_Compass", lines);
-		Assert.Contains("Txt_AngularDistribution:Txt_EqualProportions", lines);
-		Assert.Contains("Txt_AdjustedPoints:T0,T1,T2", lines);
-		Assert.Contains("Txt_HorizontalPrecision:Txt_PrecisionFormat(HorizontalPrecisionMid)", lines);
-		Assert.Contains("Txt_VerticalMisclosure:VerticalMisclosureFinal", lines);
-		Assert.Equal(4, groups.Length);
 	}
 }

@@ -203,24 +203,11 @@ public class SiteRulesTests
 	}
 
 	[Fact]
-	public void ANewSiteIsDownloadedFromTheSiteList()
+	public void TheSiteListOffersNoDownloadWithoutItsOption()
 	{
-		string served = Path.Combine(Path.GetTempPath(), "dm-served-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(Path.Combine(served, "Dam"));
-		File.WriteAllText(Path.Combine(served, "Dam", "dam.ndwg"), "plan");
-		File.WriteAllText(Path.Combine(served, "Dam", "details.json"), "{ \"SurveyUnitSystem\": 1, \"GridCoordinateSetting\": 1 }");
-		int port = FreePort();
-		Session session = new Session();
-		using (DocumentService service = new DocumentService(served, "ann", "s3cret"))
-		{
-			service.Start(port);
-			session.Open(() => HostSettings.Set("Application.Options", "EndToEnd"),
-				"cancel", "OpenWOWorkflow", "1 Item_DownloadNewSite", "", "1 http://127.0.0.1:" + port, "2 ann", "3 s3cret", "",
-				"4 Dam", "", "", "cancel", "quit");
-		}
+		Session session = new Session().Open(() => HostSettings.Set("Application.Options", "EndToEnd"), "cancel", "OpenWOWorkflow", "cancel", "quit");
 
-		Assert.Equal("plan", File.ReadAllText(Path.Combine(session.DataFolder, "Dam", "Dam.ndwg")));
-		Assert.Contains("== Workflow_OpenSite / ValueLabelWithValueFormat(Lbl_SiteName, Dam)", session.Output);
-		Assert.Contains("== Workflow_OpenSite / ValueLabelWithValueFormat(Lbl_WorkOrderName, )", session.Output);
+		Assert.Contains("Item_NewSite", session.Output);
+		Assert.DoesNotContain("Item_DownloadNewSite", session.Output);
 	}
 }

@@ -1,6 +1,7 @@
 // Stand-in for the host application (Brimeto.SCS900.Framework.Application): one display language,
-// the optional installs that host.settings names (Application.Options, comma-separated; none by
-// default), and no licence: VerifyLicensedForModule always answers unlicensed.
+// the optional installs (OptionalInstallItems) that host.settings names (Application.Options,
+// comma-separated; none by default), no purchased option (option numbers, contract options) and no
+// licence: VerifyLicensedForModule always answers unlicensed.
 // Its services are registered by type; its loggers keep their lines in the data folder.
 using System;
 using System.Collections.Generic;
@@ -103,10 +104,14 @@ namespace Brimeto.SCS900.Framework.Application
 			return false;
 		}
 
-		/// <summary>True for an install that host.settings names (Application.Options).</summary>
+		/// <summary>
+		/// True for an optional install (the build's kind, VCL support) that host.settings names
+		/// (Application.Options); a purchased option is never installed.
+		/// </summary>
 		public bool IsOptionInstalled(string option)
 		{
-			return Array.IndexOf(Brimeto.SCS900.Framework.Settings.HostSettings.Get("Application.Options", string.Empty).Split(','), option) >= 0;
+			return (option == OptionalInstallItems.BNA || option == OptionalInstallItems.VCL)
+				&& Array.IndexOf(Brimeto.SCS900.Framework.Settings.HostSettings.Get("Application.Options", string.Empty).Split(','), option) >= 0;
 		}
 
 		/// <summary>The installs carry no values.</summary>
