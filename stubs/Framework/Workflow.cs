@@ -573,7 +573,41 @@ namespace Brimeto.SCS900.Framework.Workflow
 		}
 	}
 
-	public abstract class WorkflowPanelTask
+	/// <summary>What the tasks, workflows and commands share: setting the params the host keeps.</summary>
+	public abstract class ParamSetter
+	{
+		protected void ResetParamValue(Param param)
+		{
+			param.ResetValue();
+		}
+
+		protected void SetParamValue(Param param, NLSmartString text)
+		{
+			param.SetValue(text);
+		}
+
+		protected void SetDoubleParamValue(Param param, double value)
+		{
+			param.SetDoubleValue(value);
+		}
+
+		protected void SetIntParamValue(Param param, int value)
+		{
+			param.SetIntValue(value);
+		}
+
+		protected void SetBoolParamValue(Param param, bool value)
+		{
+			param.SetBoolValue(value);
+		}
+
+		protected void SetParamBoolValue(Param param, bool value)
+		{
+			param.SetBoolValue(value);
+		}
+	}
+
+	public abstract class WorkflowPanelTask : ParamSetter
 	{
 		private ConsolePanel m_Panel;
 		private bool m_OkButtonShown = true;
@@ -679,11 +713,6 @@ namespace Brimeto.SCS900.Framework.Workflow
 				OnDestroyPanel();
 		}
 
-		protected void ResetParamValue(Param param)
-		{
-			param.ResetValue();
-		}
-
 		protected void ShowOkButton(bool show)
 		{
 			m_OkButtonShown = show;
@@ -749,31 +778,6 @@ namespace Brimeto.SCS900.Framework.Workflow
 		protected NLSmartString GetDefaultSettingTaskName(NLSmartString label, Param param)
 		{
 			return SCS900Strings.ValueLabelWithValueFormat(label, param.ValueWithUnit);
-		}
-
-		protected void SetParamValue(Param param, NLSmartString text)
-		{
-			param.SetValue(text);
-		}
-
-		protected void SetDoubleParamValue(Param param, double value)
-		{
-			param.SetDoubleValue(value);
-		}
-
-		protected void SetIntParamValue(Param param, int value)
-		{
-			param.SetIntValue(value);
-		}
-
-		protected void SetBoolParamValue(Param param, bool value)
-		{
-			param.SetBoolValue(value);
-		}
-
-		protected void SetParamBoolValue(Param param, bool value)
-		{
-			param.SetBoolValue(value);
 		}
 
 		/// <summary>Shows the panel's controls again, with the values they hold now (once it is shown).</summary>
@@ -902,7 +906,7 @@ namespace Brimeto.SCS900.Framework.Workflow
 		}
 	}
 
-	public abstract class PanelBasedWorkflow : IWorkflow
+	public abstract class PanelBasedWorkflow : ParamSetter, IWorkflow
 	{
 		private class TaskLink
 		{
@@ -1106,26 +1110,6 @@ namespace Brimeto.SCS900.Framework.Workflow
 			return () => flag.BoolValue;
 		}
 
-		protected void ResetParamValue(Param param)
-		{
-			param.ResetValue();
-		}
-
-		protected void SetParamValue(Param param, NLSmartString text)
-		{
-			param.SetValue(text);
-		}
-
-		protected void SetBoolParamValue(Param param, bool value)
-		{
-			param.SetBoolValue(value);
-		}
-
-		protected void SetDoubleParamValue(Param param, double value)
-		{
-			param.SetDoubleValue(value);
-		}
-
 		private bool Run()
 		{
 			ConsoleUIFactory ui = WorkflowManager.Instance.UIFactory;
@@ -1212,7 +1196,7 @@ namespace Brimeto.SCS900.Framework.Workflow
 		}
 	}
 
-	public abstract class WorkflowCommand
+	public abstract class WorkflowCommand : ParamSetter
 	{
 		protected WorkflowCommand(WorkflowPanelTask task)
 		{
@@ -1321,11 +1305,6 @@ namespace Brimeto.SCS900.Framework.Workflow
 		public bool IsCancelled
 		{
 			get { return false; }
-		}
-
-		protected void SetBoolParamValue(Param param, bool value)
-		{
-			param.SetBoolValue(value);
 		}
 	}
 
