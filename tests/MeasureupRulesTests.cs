@@ -103,6 +103,17 @@ public class MeasureupRulesTests
 	}
 
 	[Fact]
+	public void AHalfMeasuredSecondLinkageRoundIsSkippedAndLeftOutOfTheReviewsAndTheSettings()
+	{
+		Session session = MeasureupJobTests.NewSession();
+		string output = Run(session, MeasureupJobTests.Excavator("R2", "", "").Concat(MeasureupJobTests.Shots("0", "1001 2003 12", "3", "1001 2002 10"))
+			.Concat(new[] { "", "", "", "", "", "quit" }));
+
+		Assert.DoesNotContain("_R2", output);
+		Assert.DoesNotContain("<pl_", File.ReadAllText(Path.Combine(session.RemovableFolder, "R2_Excavator_Settings.xml")));
+	}
+
+	[Fact]
 	public void AnOcbPointOffThePansPlaneIsOutOfToleranceByItsDistance()
 	{
 		Session session = new Session();

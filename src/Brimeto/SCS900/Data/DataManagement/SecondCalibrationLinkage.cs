@@ -11,7 +11,8 @@ namespace Brimeto.SCS900.Data.DataManagement
 {
     /// <summary>
     /// Measures the second round of linkage (StoredPoint16 to StoredPoint23, StoredPoint18 on a VA
-    /// boom only). The round may be skipped: the reviews then leave its values out (IsWeakSignalEnabled).
+    /// boom only). The round may be skipped, or measured in part: its points are then cleared and the
+    /// reviews leave its values out (IsWeakSignalEnabled).
     /// </summary>
     class SecondCalibrationLinkage : PointMeasureTask
     {
@@ -59,6 +60,10 @@ namespace Brimeto.SCS900.Data.DataManagement
         {
             IsWeakSignalEnabled = StoredPoint16 == null || StoredPoint17 == null || StoredPoint19 == null || StoredPoint20 == null ||
                 StoredPoint21 == null || StoredPoint22 == null || StoredPoint23 == null;
+            if (IsWeakSignalEnabled)
+            {
+                StoredPoint16 = StoredPoint17 = StoredPoint18 = StoredPoint19 = StoredPoint20 = StoredPoint21 = StoredPoint22 = StoredPoint23 = null;
+            }
             errorMsg = IsWeakSignalEnabled ? SCS900Strings.Err_Skipping_Bucket_Measurement_Excavator : null;
 
             SetIntParamValue(MeasureupSettings.DR_AVG_Indicator, 0);
