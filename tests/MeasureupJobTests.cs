@@ -106,7 +106,7 @@ public class MeasureupJobTests
 
 		string[] panels = session.Output.Replace("\r", "").Split('\n').Where(l => l.StartsWith("== ")).Select(l => l.Substring(l.IndexOf('/') + 2)).ToArray();
 		Assert.Equal(new[] { "Lbl_Title_Excavator_Best_Practice", "AveragingModeSettingsTask", "Task_MeasureupPan", "Task_Excavator_bucket_measurement",
-			"Lbl_Excavator_Review", "SecondCalibrationLinkage", "Lbl_Excavator_Review", "Lbl_Excavator_Measure_Linkage_for_Third_Calibration",
+			"Lbl_Excavator_Review", "Lbl_Excavator_Measure_Linkage_for_Second_Calibration", "Lbl_Excavator_Review", "Lbl_Excavator_Measure_Linkage_for_Third_Calibration",
 			"Lbl_Excavator_Review", "Task_MeasureupUSB" }, panels);
 		Assert.Contains("[3] text: Lbl_Excavator_Review_ab_Sd\n[4] text: 2.236", session.Output.Replace("\r", ""));
 		XDocument settings = XDocument.Load(CardFile(session, "EX1_Excavator_Settings.xml"));

@@ -276,6 +276,7 @@ namespace Brimeto.SCS900.Resources
 		public static NLSmartString Lbl_Excavator_Automation { get { return Text(); } }
 		public static NLSmartString Lbl_Excavator_COR { get { return Text(); } }
 		public static NLSmartString Lbl_Excavator_Laser_Catcher { get { return Text(); } }
+		public static NLSmartString Lbl_Excavator_Measure_Linkage_for_Second_Calibration { get { return Text(); } }
 		public static NLSmartString Lbl_Excavator_Measure_Linkage_for_Third_Calibration { get { return Text(); } }
 		public static NLSmartString Lbl_Excavator_Quick_Cuppler { get { return Text(); } }
 		public static NLSmartString Lbl_Excavator_Review { get { return Text(); } }

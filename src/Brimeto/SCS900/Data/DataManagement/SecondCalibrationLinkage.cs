@@ -18,6 +18,11 @@ namespace Brimeto.SCS900.Data.DataManagement
     {
         private IGCClickableBitmapControl bitmapControl;
 
+        public override NLSmartString TaskName
+        {
+            get { return SCS900Strings.Lbl_Excavator_Measure_Linkage_for_Second_Calibration; }
+        }
+
         public SecondCalibrationLinkage(IWorkflowArgs args) : base(args)
         {
         }
