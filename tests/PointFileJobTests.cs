@@ -94,6 +94,19 @@ public class PointFileJobTests
 	}
 
 	[Fact]
+	public void ADuplicateRenamedWithYesLeavesTheEarlierControlPointsInTheSitesFileAfterARestart()
+	{
+		Session session = new Session();
+		string control = SiteJobTests.ControlFile(session), map = SiteJobTests.SiteMap(session);
+		string first = session.WriteFile("a.txt", "NP1;1100;2100;55", "NP2;1110;2110;56"), moved = session.WriteFile("b.txt", "NP1;1300;2300;70");
+		session.Open(SiteJobTests.CreateAll(control, map).Concat(new[] { "ImportPointsWorkflow", "3 " + first, "", "ok", "quit" }).ToArray());
+		session.Open("no", "ImportPointsWorkflow", "3 " + moved, "", "yes", "ok", "quit");
+
+		Assert.Equal(new[] { "NP1,1100,2100,,,55", "NP2,1110,2110,,,56", "R1NP1,1300,2300,,,70" },
+			File.ReadAllLines(Path.Combine(session.DataFolder, "Bridge", "SetManager.sm2")));
+	}
+
+	[Fact]
 	public void StakeoutPointsGoIntoTheDesignsStakeoutFile()
 	{
 		Session session = new Session();

@@ -467,6 +467,11 @@ namespace Brimeto.SCS900.Data.DataManagement
                 return null;
             }
 
+            // The control document already open on the file takes the point, so that it owns all of the file's points
+            CsvDocument openDoc = documents.Find(doc => doc is CsvDocument && ((CsvDocument)doc).m_IsControlFile && sSMFile.Equals(((CsvDocument)doc).m_sFileName)) as CsvDocument;
+            if (openDoc != null)
+                return openDoc.AppendPoint(loc, name, desc, ObjectStore);
+
             // There should be only one control point file in the project ... Control must be a csv file
             CsvDocument csvDoc = GCDocumentManager.Instance.CreateDocument(GCDocumentType.GCDocumentType_CSV) as CsvDocument;
 
