@@ -118,6 +118,7 @@ namespace Brimeto.SCS900.Data.DataManagement
 				return args;
 			});
 			manager.Register(typeof(SiteSettingsReviewWorkflow), () => new BaseWorkflowArgs());
+			manager.Register(typeof(CreateDesignWorkflow), () => new OpenWOWorkflowArgs(), WORKFLOW_TYPE.WF_CREATE_DESIGN_FILE);
 			manager.Register(typeof(SelectFileWorkflow), () => new BaseWorkflowArgs(), WORKFLOW_TYPE.WF_SELECT_FILE, WORKFLOW_TYPE.WORKFLOW_FILE_SELECT,
 				WORKFLOW_TYPE.WORKFLOW_TYPE_SELECT_OPEN_OR_SAVE_FILE);
 
@@ -233,6 +234,17 @@ namespace Brimeto.SCS900.Data.DataManagement
 			events.UpdateOSConfiguration(new EventOSInfo { OSName = Environment.OSVersion.Platform.ToString(), OSVersion = Environment.OSVersion.Version.ToString() });
 			events.UpdateSoftwareConfiguration(new EventSoftwareInfo { Name = application.ApplicationFullname, Version = application.ProgramVersion.ToString() });
 			events.Start();
+		}
+
+		/// <summary>
+		/// WORKFLOW_TYPE.WF_CREATE_DESIGN_FILE (the import of stakeout points with no design starts it): the
+		/// new-design panel of opening a work order on its own; it makes the design and selects it.
+		/// </summary>
+		private class CreateDesignWorkflow : SingleTaskWorkflow
+		{
+			public CreateDesignWorkflow(IWorkflowArgs args) : base(args, new CreateDesignTask(args))
+			{
+			}
 		}
 
 		/// <summary>Stops the device heartbeat and the projection library, as the host does when the program ends.</summary>
