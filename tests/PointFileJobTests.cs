@@ -94,6 +94,19 @@ public class PointFileJobTests
 	}
 
 	[Fact]
+	public void ADuplicateRenamedWithYesLeavesTheEarlierControlPointsInTheSitesFileAfterARestart()
+	{
+		Session session = new Session();
+		string control = SiteJobTests.ControlFile(session), map = SiteJobTests.SiteMap(session);
+		string first = session.WriteFile("a.txt", "NP1;1100;2100;55", "NP2;1110;2110;56"), moved = session.WriteFile("b.txt", "NP1;1300;2300;70");
+		session.Open(SiteJobTests.CreateAll(control, map).Concat(new[] { "ImportPointsWorkflow", "3 " + first, "", "ok", "quit" }).ToArray());
+		session.Open("no", "ImportPointsWorkflow", "3 " + moved, "", "yes", "ok", "quit");
+
+		Assert.Equal(new[] { "NP1,1100,2100,,,55", "NP2,1110,2110,,,56", "R1NP1,1300,2300,,,70" },
+			File.ReadAllLines(Path.Combine(session.DataFolder, "Bridge", "SetManager.sm2")));
+	}
+
+	[Fact]
 	public void StakeoutPointsGoIntoTheDesignsStakeoutFile()
 	{
 		Session session = new Session();
@@ -111,6 +124,26 @@ public class PointFileJobTests
 		string stakeout = Path.Combine(SCS900Project.GetProject(session.DataFolder).GetDesignPath("S1", "D1"), StrConst.SCS900Settings_StakeFile);
 		Assert.Equal(new[] { "S1,100,200,,,5", "S2,110,210,,,6" }, File.ReadAllLines(stakeout));
 		Assert.True(Db.GetPointByName("S2").IsStakeoutPoint());
+	}
+
+	[Fact]
+	public void StakeoutPointsWithNoDesignGoIntoTheDesignMadeAtTheImport()
+	{
+		Session session = new Session();
+		string file = Path.Combine(session.DataFolder, "stake.txt"), map = Path.Combine(session.DataFolder, "map.dxf");
+		session.Run(() =>
+			{
+				SCS900Project.GetProject(AllSiteSettings.ProjectPath).CreateSite("S1");
+				OpenWOWorkflowArgs.SelectedSite.SetValue("S1");
+				OpenWOWorkflowArgs.SelectedDesign.SetValue("");
+				session.WriteFile("stake.txt", "S1;100;200;5", "S2;110;210;6");
+				SiteJobTests.SiteMap(session);
+			},
+			"ImportPointsWorkflow", "1 2", "3 " + file, "", "1 D2", "3 " + map, "", "ok", "quit");
+
+		Assert.Contains("[1] edit Lbl_NewDesignName1: D2", session.Output);
+		string stakeout = Path.Combine(SCS900Project.GetProject(session.DataFolder).GetDesignPath("S1", "D2"), StrConst.SCS900Settings_StakeFile);
+		Assert.Equal(new[] { "S1,100,200,,,5", "S2,110,210,,,6" }, File.ReadAllLines(stakeout));
 	}
 
 	[Fact]
