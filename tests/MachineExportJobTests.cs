@@ -152,16 +152,21 @@ public class MachineExportJobTests
 	}
 
 	[Fact]
-	public void MeasuredLineworkStopsAtItsHiddenFileNameWhichNamesAFolderNoneMakes()
+	public void MeasuredLineworkLandsOnTheCardForEarthworksAndForTheCb430WithTheSitesConfiguration()
 	{
-		// The lines go to "<card>/<name>/<name>" and the hidden name ("/design.3dl" as written): a folder
-		// that nothing makes, so the copy fails with the code's message; the configuration is written first.
-		Session session = Export("ExportToGCS900Workflow", "1 Item_MeasuredLineworkForGSC900", "", "ok", "cancel");
+		// The lines go to "<card>/<name>/<name>" and the hidden name ("/design.3dl" as written), for Earthworks
+		// under the hidden surface folder's name ("gcsurface.dat" as written) run on by the name. Earthworks
+		// goes first, before the site is calibrated (its DC's copy fails, see above); the CB430 gets the
+		// configuration too.
+		Session session = Export(false, "ExportToGCS900Workflow", "1 Item_MeasuredLineworkForGSC900", "2 Earthworks", "", "ok",
+			"SelectFromCsdWorkflow", "1 Germany", "", "ExportToGCS900Workflow", "1 Item_MeasuredLineworkForGSC900", "", "ok");
 
 		Assert.Contains("[3] edit Lbl_FileName: W1", session.Output);
-		Assert.Contains("message: Err_FailCopyFileToCardFormat(Memory/AuxillaryMCF)", session.Output);
+		Assert.Equal(2, session.Output.Split(new[] { "message: Msg_SuccessLineworkExportToGCS900" }, StringSplitOptions.None).Length - 1);
+		string[] breakline = { "polyline 0 1 3", "5005 2005 100.05" }; // the job's breakline, from its first point
+		Assert.Equal(breakline, File.ReadAllLines(Card(session, "W1", "W1", "design.3dl")).SkipWhile(l => !l.StartsWith("polyline")).Take(2));
 		Assert.Contains("wzZoneName=Gauss-Krueger 3", File.ReadAllLines(Card(session, "W1", "S1")));
-		Assert.False(Directory.Exists(Card(session, "W1", "W1")));
+		Assert.Equal(breakline, File.ReadAllLines(Card(session, "SURVEYS", "S1", "gcsurface.datW1", "design.3dl")).SkipWhile(l => !l.StartsWith("polyline")).Take(2));
 	}
 
 	[Fact]

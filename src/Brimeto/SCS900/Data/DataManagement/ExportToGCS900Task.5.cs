@@ -303,6 +303,7 @@ namespace Brimeto.SCS900.Data.DataManagement
                         this.ExportFileStream.Dispose(); this.ExportFileStream = null;
                     }
 
+                    Directory.CreateDirectory(Path.GetDirectoryName(checkRename ? CCFTexport : file));
                     if (checkRename)
                     {
                         File.Copy(templineworkFilename, CCFTexport);
