@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Brimeto.Notelib;
@@ -103,6 +104,11 @@ public class ExportJobTests
 		return entities;
 	}
 
+	private static double Number(string text)
+	{
+		return double.Parse(text, CultureInfo.InvariantCulture);
+	}
+
 	/// <summary>The DC file's records of a kind, each as its fields by name.</summary>
 	internal static List<Dictionary<string, string>> DcRecords(string path, string kind)
 	{
@@ -135,6 +141,23 @@ public class ExportJobTests
 			DcRecords(dc, "GRID_POSITION").Select(r => r["sPointID"] + " " + r["dNorthing"] + " " + r["dEasting"] + " " + r["dElevation"]));
 		Assert.Equal("STN", DcRecords(dc, "E0STN").Single()["sStationName"]);
 		Assert.Equal(new[] { "BS", "Gate" }, DcRecords(dc, "D9OBSERVATION").Select(r => r["sTargetPoint"]));
+	}
+
+	[Fact]
+	public void TheDxfSurfaceHoldsTheTrianglesOfTheMeasuredPointsAs3dFaces()
+	{
+		// the pad's five measured points, four corners and one inside: four triangles, each on a side of the pad
+		Session session = new Session();
+		string dxf = Path.Combine(session.DataFolder, "Pad.dxf");
+		session.Open(WorkOrder.Create.Concat(WorkOrder.MeasurePad())
+			.Concat(new[] { "ExportMeasuredDataWorkflow", "1 5", "2 Item_DXFSurface", "5 " + dxf, "", "ok", "quit" }).ToArray());
+
+		Func<double, double, double, string> vertex = (x, y, z) => string.Format(CultureInfo.InvariantCulture, "{0} {1} {2}", x, y, z);
+		IEnumerable<string> triangles = Enumerable.Range(0, 4).Select(i => new[] { Surfaces.Pad[4], Surfaces.Pad[i], Surfaces.Pad[(i + 1) % 4] })
+			.Select(t => string.Join(", ", t.Select(p => vertex(Surfaces.East + p[0], Surfaces.North + p[1], Math.Round(Surfaces.Plane(p[0], p[1]), 3))).OrderBy(v => v)));
+		IEnumerable<string> faces = DxfEntities(dxf).Where(e => e["0"] == "3DFACE" && e["8"] == "surface")
+			.Select(e => string.Join(", ", new[] { "0", "1", "2" }.Select(k => vertex(Number(e["1" + k]), Number(e["2" + k]), Number(e["3" + k]))).OrderBy(v => v)));
+		Assert.Equal(triangles.OrderBy(t => t), faces.OrderBy(t => t));
 	}
 
 	[Fact]

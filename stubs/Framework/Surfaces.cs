@@ -2,9 +2,13 @@
 // the plane designs' interface (IPlane, PLANETYPE), the coverage map's interface, Notelib's rotation in
 // plan (C3DMatrix), and the VCL engine's merge surface layers (VclMergeSurfaceLayers, VclIpcAPI). The
 // VCL engine is not rebuilt: its layers keep the vertices, break lines and boundary they are given, and
-// triangulate nothing. The names of the data that the host's boundary commands hand on.
+// triangulate nothing, but for the merge layer that the handheld reaches (VclIpcAPI), which hands them
+// on to the surface library's stand-in (ConstMapUnmanagedLib) for its triangles. The names of the data
+// that the host's boundary commands hand on.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Runtime.InteropServices;
 using Brimeto.Notelib;
 using Brimeto.SCS900.Framework.Data;
 
@@ -195,10 +199,42 @@ namespace Brimeto.SCS900.Data.VclData
 		}
 	}
 
-	/// <summary>The VCL engine's merge layer as the handheld reaches it (by calls to the engine's process).</summary>
+	/// <summary>
+	/// The VCL engine's merge layer as the handheld reaches it (by calls to the engine's process): when
+	/// it is populated, the surface library's TIN is built of its vertices and break lines (a boundary
+	/// comes as break lines), as SCS900TMSurfaceLayer builds one, and its triangles are the TIN's.
+	/// </summary>
 	public static class VclIpcAPI
 	{
 		private static VclSurfaceLayer s_Layer;
+		private static List<double[]> s_Triangles = new List<double[]>();
+
+		[DllImport("ConstMapUnmanagedLib")]
+		private static extern IntPtr CSharp_new_NativeTMSurfaceTP([MarshalAs(UnmanagedType.LPWStr)] string name, int colorLine, int colorPoint, ushort view);
+		[DllImport("ConstMapUnmanagedLib")]
+		private static extern void CSharp_delete_NativeTMSurfaceTP(IntPtr surface);
+		[DllImport("ConstMapUnmanagedLib")]
+		private static extern bool CSharp_NativeTMSurfaceTP_AddVertex(IntPtr surface, double x, double y, double z);
+		[DllImport("ConstMapUnmanagedLib")]
+		private static extern bool CSharp_NativeTMSurfaceTP_AddBreakLine(IntPtr surface, double x1, double y1, double z1, double x2, double y2, double z2);
+		[DllImport("ConstMapUnmanagedLib")]
+		private static extern bool CSharp_NativeTMSurfaceTP_TriangulateSurface(IntPtr surface, bool useBoundary);
+		[DllImport("ConstMapUnmanagedLib")]
+		private static extern bool CSharp_NativeTMSurfaceTP_ExportToTTM(IntPtr surface, [MarshalAs(UnmanagedType.LPWStr)] string fileName);
+		[DllImport("ConstMapUnmanagedLib")]
+		private static extern IntPtr CSharp_new_NativeTinFile();
+		[DllImport("ConstMapUnmanagedLib")]
+		private static extern void CSharp_delete_NativeTinFile(IntPtr tin);
+		[DllImport("ConstMapUnmanagedLib")]
+		private static extern bool CSharp_NativeTinFile_Open(IntPtr tin, [MarshalAs(UnmanagedType.LPWStr)] string fileName, bool xIsNorthing, bool readOnly);
+		[DllImport("ConstMapUnmanagedLib")]
+		private static extern void CSharp_NativeTinFile_GetHeaderInfo(IntPtr tin, out double eastOffset, out double northOffset, out double eastMin, out double eastMax, out double northMin, out double northMax, out uint vertexCount, out uint seedCount, out uint edgeCount);
+		[DllImport("ConstMapUnmanagedLib")]
+		private static extern uint CSharp_NativeTinFile_GetTriangleCount(IntPtr tin);
+		[DllImport("ConstMapUnmanagedLib")]
+		private static extern bool CSharp_NativeTinFile_GetTriangle(IntPtr tin, uint index, out uint vertex1, out uint vertex2, out uint vertex3, out uint neighbour1, out uint neighbour2, out uint neighbour3);
+		[DllImport("ConstMapUnmanagedLib")]
+		private static extern bool CSharp_NativeTinFile_GetVertex(IntPtr tin, uint index, out double north, out double east, out double elevation);
 
 		public static void MergeSurfaceLayersCreate()
 		{
@@ -212,6 +248,47 @@ namespace Brimeto.SCS900.Data.VclData
 
 		public static void MergeSurfaceLayersFinishPopulate()
 		{
+			s_Triangles = s_Layer == null ? new List<double[]>() : Triangulate(s_Layer);
+		}
+
+		/// <summary>The layer's TIN, each triangle as its three vertices' x, y and z (none for fewer than three points not on a line).</summary>
+		private static List<double[]> Triangulate(VclSurfaceLayer layer)
+		{
+			List<double[]> triangles = new List<double[]>();
+			string file = Path.GetTempFileName();
+			IntPtr surface = CSharp_new_NativeTMSurfaceTP("", 0, 0, 0), tin = CSharp_new_NativeTinFile();
+			try
+			{
+				foreach (NLLocation v in layer.Vertices)
+					CSharp_NativeTMSurfaceTP_AddVertex(surface, v.x, v.y, v.z);
+				foreach (NLLocation[] line in layer.BreakLines)
+					CSharp_NativeTMSurfaceTP_AddBreakLine(surface, line[0].x, line[0].y, line[0].z, line[1].x, line[1].y, line[1].z);
+				if (!CSharp_NativeTMSurfaceTP_TriangulateSurface(surface, false) || !CSharp_NativeTMSurfaceTP_ExportToTTM(surface, file) || !CSharp_NativeTinFile_Open(tin, file, false, true))
+					return triangles;
+				double eastOffset, northOffset, eastMin, eastMax, northMin, northMax;
+				uint vertexCount, seedCount, edgeCount;
+				CSharp_NativeTinFile_GetHeaderInfo(tin, out eastOffset, out northOffset, out eastMin, out eastMax, out northMin, out northMax, out vertexCount, out seedCount, out edgeCount);
+				for (uint t = 1; t <= CSharp_NativeTinFile_GetTriangleCount(tin); t++)
+				{
+					uint[] v = new uint[6];
+					CSharp_NativeTinFile_GetTriangle(tin, t, out v[0], out v[1], out v[2], out v[3], out v[4], out v[5]);
+					double[] values = new double[9];
+					for (int i = 0; i < 3; i++)
+					{
+						CSharp_NativeTinFile_GetVertex(tin, v[i], out values[3 * i + 1], out values[3 * i], out values[3 * i + 2]);
+						values[3 * i] += eastOffset;
+						values[3 * i + 1] += northOffset;
+					}
+					triangles.Add(values);
+				}
+				return triangles;
+			}
+			finally
+			{
+				CSharp_delete_NativeTinFile(tin);
+				CSharp_delete_NativeTMSurfaceTP(surface);
+				File.Delete(file);
+			}
 		}
 
 		public static bool MergeSurfaceLayerAddVertex(double x, double y, double z)
@@ -226,19 +303,21 @@ namespace Brimeto.SCS900.Data.VclData
 
 		public static void MergeSurfaceLayersGetTriangleCount(out int count)
 		{
-			count = 0;
+			count = s_Triangles.Count;
 		}
 
-		/// <summary>A triangle as its three vertices' x, y and z: there is none.</summary>
+		/// <summary>A triangle as its three vertices' x, y and z.</summary>
 		public static bool MergeSurfaceLayersGetTriangle(int index, out double[] values)
 		{
-			values = new double[0];
-			return false;
+			bool has = index >= 0 && index < s_Triangles.Count;
+			values = has ? s_Triangles[index] : new double[0];
+			return has;
 		}
 
 		public static void MergeSurfaceLayersClose()
 		{
 			s_Layer = null;
+			s_Triangles = new List<double[]>();
 		}
 	}
 }
