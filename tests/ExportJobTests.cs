@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using Brimeto.Notelib;
 using Brimeto.SCS900.Data.DataManagement;
-using Brimeto.SCS900.Data.JobData;
 using Brimeto.SCS900.Framework.Data;
 using SCS900DxfUnmanaged;
 using Xunit;
@@ -17,18 +16,13 @@ using Xunit;
 /// </summary>
 public class ExportJobTests
 {
-	private static SCS900ShapeObjectDB Db { get { return SCS900ShapeObjectDB.Instance; } }
-
-	/// <summary>A station setup of the job: station STN, backsight BS and the foresight Gate, each with its target.</summary>
-	internal static void StationSetup(string station, double north)
+	/// <summary>
+	/// The typed lines of a station setup: the station at (north, 1990, 49), instrument height 1.5, and
+	/// the backsight BS at (1100, 1990, 50), target height 1.8, measured where it is.
+	/// </summary>
+	internal static string[] StationSetup(string station, string north)
 	{
-		TsSetupRecord setup = (TsSetupRecord)Db.CreateTsStationSetupRecord();
-		setup.Points.Add(new JOB_TS_SETUP_POINT { wzPointName = station, ePointRecSubType = jobPointSubType.jobTSP_TS_STA_STATION, dMeasuredN = north, dMeasuredE = 1990, dMeasuredElv = 49, dInstrumentHeight = 1.5 });
-		setup.Points.Add(new JOB_TS_SETUP_POINT { wzPointName = "BS", ePointRecSubType = jobPointSubType.jobTSP_TS_STA_BACKSIGHT, dDesignN = 1100, dDesignE = 1990, dDesignElv = 50, dVA = Math.PI / 2, dSD = 110 });
-		setup.Points.Add(new JOB_TS_SETUP_POINT { wzPointName = "Gate", ePointRecSubType = jobPointSubType.PlainPoint, dDesignN = 1000, dDesignE = 2000, dDesignElv = 50.5, dHA = 1.1, dVA = Math.PI / 2, dSD = 14.1 });
-		for (int i = 0; i < 3; i++)
-			setup.Targets.Add(new JOB_TS_SETUP_POINT_TARGET_INFO { dPrismConstant = -9.99e+27 });
-		setup.Accuracy = new JOB_TOTAL_STATION_ACCURACY { dHorzAngleAccuracy = -9.99e+27, dVertAngleAccuracy = -9.99e+27, dPrismSingleEDMAccuracyMM = 2, dDRSingleEDMAccuracyMM = 3 };
+		return new[] { "StationSetupWorkflow", station + " " + north + " 1990 49", "1.5", "BS 1100 1990 50", "1.8", "1100 1990 50" };
 	}
 
 	/// <summary>
@@ -121,8 +115,8 @@ public class ExportJobTests
 	{
 		Session session = CoordinateSystemJobTests.NewSession();
 		string dxf = Path.Combine(session.DataFolder, "W1.dxf");
-		Export(session, () => StationSetup("STN", 990), "ExportMeasuredDataWorkflow", "1 5", "5 " + dxf, "", "ok",
-			"ExportMeasuredDataWorkflow", "1 4", "2 Setups", "", "ok");
+		Export(session, null, StationSetup("STN", "990").Concat(new[] { "ExportMeasuredDataWorkflow", "1 5", "5 " + dxf, "", "ok",
+			"ExportMeasuredDataWorkflow", "1 4", "2 Setups", "", "ok" }).ToArray());
 
 		// the drawing opens as a site map does: Kerb is its line
 		Brimeto.SCS900.Data.DxfData.DxfDocument drawing = new Brimeto.SCS900.Data.DxfData.DxfDocument();
@@ -135,12 +129,18 @@ public class ExportJobTests
 		Assert.Contains("Gate 2000 1000 50.5", entities.Where(e => e["0"] == "TEXT").Select(e => e["1"] + " " + e["10"] + " " + e["20"] + " " + e["30"]));
 		Assert.Contains("Post 2000 1010.25 51", entities.Where(e => e["0"] == "TEXT").Select(e => e["1"] + " " + e["10"] + " " + e["20"] + " " + e["30"]));
 
-		// the DC of the station setup, in the work order's output folder
+		// the DC of the typed station setup, in the work order's output folder: the backsight measured
+		// from 1.3 below its target (due north, 110 away)
 		string dc = WorkOrderPath(session, "Output", "Setups.dc");
-		Assert.Equal(new[] { "BS 1100 1990 50", "Gate 1000 2000 50.5", "STN 990 1990 49" },
+		Assert.Equal(new[] { "BS 1100 1990 50", "STN 990 1990 49" },
 			DcRecords(dc, "GRID_POSITION").Select(r => r["sPointID"] + " " + r["dNorthing"] + " " + r["dEasting"] + " " + r["dElevation"]));
-		Assert.Equal("STN", DcRecords(dc, "E0STN").Single()["sStationName"]);
-		Assert.Equal(new[] { "BS", "Gate" }, DcRecords(dc, "D9OBSERVATION").Select(r => r["sTargetPoint"]));
+		Assert.Equal("STN 1.5", DcRecords(dc, "E0STN").Select(r => r["sStationName"] + " " + r["dStationHeight"]).Single());
+		Assert.Equal("STN BS", DcRecords(dc, "E1BKB").Select(r => r["sStationName"] + " " + r["sBacksightName"]).Single());
+		Assert.Equal("1.8", DcRecords(dc, "TARGET").Single()["dTargetHeight"]);
+		Dictionary<string, string> observation = DcRecords(dc, "D9OBSERVATION").Single();
+		Assert.Equal("STN BS 0", observation["sStationPoint"] + " " + observation["sTargetPoint"] + " " + observation["dHAngle"]);
+		Assert.Equal(Math.Sqrt(110 * 110 + 1.3 * 1.3), Number(observation["dSlopeDistance"]), 9);
+		Assert.Equal(Math.Atan2(110, 1.3) * 180 / Math.PI, Number(observation["dZenith"]), 9);
 	}
 
 	[Fact]

@@ -37,9 +37,11 @@ public class ExportRulesTests
 	public void TheDcHoldsTheLastStationSetupOrAllWhenAsked()
 	{
 		Session session = CoordinateSystemJobTests.NewSession();
-		ExportJobTests.Export(session, () => { ExportJobTests.StationSetup("STN1", 990); ExportJobTests.StationSetup("STN2", 980); },
-			"ExportMeasuredDataWorkflow", "1 4", "2 Last", "", "ok",
-			"ExportMeasuredDataWorkflow", "2 All", "3", "", "ok");
+		ExportJobTests.Export(session, null, ExportJobTests.StationSetup("STN1", "990").Concat(ExportJobTests.StationSetup("STN2", "980")).Concat(new[]
+			{
+				"ExportMeasuredDataWorkflow", "1 4", "2 Last", "", "ok",
+				"ExportMeasuredDataWorkflow", "2 All", "3", "", "ok"
+			}).ToArray());
 
 		string output = ExportJobTests.WorkOrderPath(session, "Output");
 		Assert.Equal(new[] { "STN2" }, ExportJobTests.DcRecords(Path.Combine(output, "Last.dc"), "E0STN").Select(r => r["sStationName"]));

@@ -85,6 +85,7 @@ namespace Brimeto.SCS900.Data.DataManagement
 			// The host's workflows that start the module's, or that the module starts (stand-ins).
 			manager.Register(typeof(MeasurePointWorkflow), () => new BaseWorkflowArgs());
 			manager.Register(typeof(MarkIssueWorkflow), () => new BaseWorkflowArgs());
+			manager.Register(typeof(StationSetupWorkflow), () => new BaseWorkflowArgs());
 			manager.Register(typeof(MapScreenWorkflow), () => new BaseWorkflowArgs());
 			manager.Register(typeof(ManagePointWorkflow), () => new BaseWorkflowArgs(), WORKFLOW_TYPE.GCmanagePoint);
 			manager.Register(typeof(GeneralReportWorkflow), () => new GeneralReportArgs(), WORKFLOW_TYPE.GeneralReport);
