@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Brimeto.Notelib;
 using Brimeto.SCS900.Data.DataManagement;
-using Brimeto.SCS900.Data.JobData;
 using Brimeto.SCS900.Framework.Data;
 using SCS900DxfUnmanaged;
 using Xunit;
@@ -16,18 +16,13 @@ using Xunit;
 /// </summary>
 public class ExportJobTests
 {
-	private static SCS900ShapeObjectDB Db { get { return SCS900ShapeObjectDB.Instance; } }
-
-	/// <summary>A station setup of the job: station STN, backsight BS and the foresight Gate, each with its target.</summary>
-	internal static void StationSetup(string station, double north)
+	/// <summary>
+	/// The typed lines of a station setup: the station at (north, 1990, 49), instrument height 1.5, and
+	/// the backsight BS at (1100, 1990, 50), target height 1.8, measured where it is.
+	/// </summary>
+	internal static string[] StationSetup(string station, string north)
 	{
-		TsSetupRecord setup = (TsSetupRecord)Db.CreateTsStationSetupRecord();
-		setup.Points.Add(new JOB_TS_SETUP_POINT { wzPointName = station, ePointRecSubType = jobPointSubType.jobTSP_TS_STA_STATION, dMeasuredN = north, dMeasuredE = 1990, dMeasuredElv = 49, dInstrumentHeight = 1.5 });
-		setup.Points.Add(new JOB_TS_SETUP_POINT { wzPointName = "BS", ePointRecSubType = jobPointSubType.jobTSP_TS_STA_BACKSIGHT, dDesignN = 1100, dDesignE = 1990, dDesignElv = 50, dVA = Math.PI / 2, dSD = 110 });
-		setup.Points.Add(new JOB_TS_SETUP_POINT { wzPointName = "Gate", ePointRecSubType = jobPointSubType.PlainPoint, dDesignN = 1000, dDesignE = 2000, dDesignElv = 50.5, dHA = 1.1, dVA = Math.PI / 2, dSD = 14.1 });
-		for (int i = 0; i < 3; i++)
-			setup.Targets.Add(new JOB_TS_SETUP_POINT_TARGET_INFO { dPrismConstant = -9.99e+27 });
-		setup.Accuracy = new JOB_TOTAL_STATION_ACCURACY { dHorzAngleAccuracy = -9.99e+27, dVertAngleAccuracy = -9.99e+27, dPrismSingleEDMAccuracyMM = 2, dDRSingleEDMAccuracyMM = 3 };
+		return new[] { "StationSetupWorkflow", station + " " + north + " 1990 49", "1.5", "BS 1100 1990 50", "1.8", "1100 1990 50" };
 	}
 
 	/// <summary>
@@ -103,6 +98,11 @@ public class ExportJobTests
 		return entities;
 	}
 
+	private static double Number(string text)
+	{
+		return double.Parse(text, CultureInfo.InvariantCulture);
+	}
+
 	/// <summary>The DC file's records of a kind, each as its fields by name.</summary>
 	internal static List<Dictionary<string, string>> DcRecords(string path, string kind)
 	{
@@ -115,8 +115,8 @@ public class ExportJobTests
 	{
 		Session session = CoordinateSystemJobTests.NewSession();
 		string dxf = Path.Combine(session.DataFolder, "W1.dxf");
-		Export(session, () => StationSetup("STN", 990), "ExportMeasuredDataWorkflow", "1 5", "5 " + dxf, "", "ok",
-			"ExportMeasuredDataWorkflow", "1 4", "2 Setups", "", "ok");
+		Export(session, null, StationSetup("STN", "990").Concat(new[] { "ExportMeasuredDataWorkflow", "1 5", "5 " + dxf, "", "ok",
+			"ExportMeasuredDataWorkflow", "1 4", "2 Setups", "", "ok" }).ToArray());
 
 		// the drawing opens as a site map does: Kerb is its line
 		Brimeto.SCS900.Data.DxfData.DxfDocument drawing = new Brimeto.SCS900.Data.DxfData.DxfDocument();
@@ -129,12 +129,35 @@ public class ExportJobTests
 		Assert.Contains("Gate 2000 1000 50.5", entities.Where(e => e["0"] == "TEXT").Select(e => e["1"] + " " + e["10"] + " " + e["20"] + " " + e["30"]));
 		Assert.Contains("Post 2000 1010.25 51", entities.Where(e => e["0"] == "TEXT").Select(e => e["1"] + " " + e["10"] + " " + e["20"] + " " + e["30"]));
 
-		// the DC of the station setup, in the work order's output folder
+		// the DC of the typed station setup, in the work order's output folder: the backsight measured
+		// from 1.3 below its target (due north, 110 away)
 		string dc = WorkOrderPath(session, "Output", "Setups.dc");
-		Assert.Equal(new[] { "BS 1100 1990 50", "Gate 1000 2000 50.5", "STN 990 1990 49" },
+		Assert.Equal(new[] { "BS 1100 1990 50", "STN 990 1990 49" },
 			DcRecords(dc, "GRID_POSITION").Select(r => r["sPointID"] + " " + r["dNorthing"] + " " + r["dEasting"] + " " + r["dElevation"]));
-		Assert.Equal("STN", DcRecords(dc, "E0STN").Single()["sStationName"]);
-		Assert.Equal(new[] { "BS", "Gate" }, DcRecords(dc, "D9OBSERVATION").Select(r => r["sTargetPoint"]));
+		Assert.Equal("STN 1.5", DcRecords(dc, "E0STN").Select(r => r["sStationName"] + " " + r["dStationHeight"]).Single());
+		Assert.Equal("STN BS", DcRecords(dc, "E1BKB").Select(r => r["sStationName"] + " " + r["sBacksightName"]).Single());
+		Assert.Equal("1.8", DcRecords(dc, "TARGET").Single()["dTargetHeight"]);
+		Dictionary<string, string> observation = DcRecords(dc, "D9OBSERVATION").Single();
+		Assert.Equal("STN BS 0", observation["sStationPoint"] + " " + observation["sTargetPoint"] + " " + observation["dHAngle"]);
+		Assert.Equal(Math.Sqrt(110 * 110 + 1.3 * 1.3), Number(observation["dSlopeDistance"]), 9);
+		Assert.Equal(Math.Atan2(110, 1.3) * 180 / Math.PI, Number(observation["dZenith"]), 9);
+	}
+
+	[Fact]
+	public void TheDxfSurfaceHoldsTheTrianglesOfTheMeasuredPointsAs3dFaces()
+	{
+		// the pad's five measured points, four corners and one inside: four triangles, each on a side of the pad
+		Session session = new Session();
+		string dxf = Path.Combine(session.DataFolder, "Pad.dxf");
+		session.Open(WorkOrder.Create.Concat(WorkOrder.MeasurePad())
+			.Concat(new[] { "ExportMeasuredDataWorkflow", "1 5", "2 Item_DXFSurface", "5 " + dxf, "", "ok", "quit" }).ToArray());
+
+		Func<double, double, double, string> vertex = (x, y, z) => string.Format(CultureInfo.InvariantCulture, "{0} {1} {2}", x, y, z);
+		IEnumerable<string> triangles = Enumerable.Range(0, 4).Select(i => new[] { Surfaces.Pad[4], Surfaces.Pad[i], Surfaces.Pad[(i + 1) % 4] })
+			.Select(t => string.Join(", ", t.Select(p => vertex(Surfaces.East + p[0], Surfaces.North + p[1], Math.Round(Surfaces.Plane(p[0], p[1]), 3))).OrderBy(v => v)));
+		IEnumerable<string> faces = DxfEntities(dxf).Where(e => e["0"] == "3DFACE" && e["8"] == "surface")
+			.Select(e => string.Join(", ", new[] { "0", "1", "2" }.Select(k => vertex(Number(e["1" + k]), Number(e["2" + k]), Number(e["3" + k]))).OrderBy(v => v)));
+		Assert.Equal(triangles.OrderBy(t => t), faces.OrderBy(t => t));
 	}
 
 	[Fact]
