@@ -4,11 +4,12 @@ using Brimeto.Notelib;
 using Brimeto.SCS900.Data.DataManagement;
 using Brimeto.SCS900.Data.DataManagement.Workflows;
 using Brimeto.SCS900.Framework.Data;
+using Brimeto.SCS900.Framework.Settings;
 using Brimeto.SCS900.Framework.Workflow;
 using Brimeto.SCS900.Framework.WorkflowArgs;
 using Xunit;
 
-/// <summary>P1 save a measured point, P3 edit point data, P7 map tap-and-hold, P8 the working alignment.</summary>
+/// <summary>P1 save a measured point, P3 edit point data, P6 edit a control point, P7 map tap-and-hold, P8 the working alignment.</summary>
 public class PointJobTests
 {
 	private static SCS900ShapeObjectDB Db { get { return SCS900ShapeObjectDB.Instance; } }
@@ -92,6 +93,26 @@ public class PointJobTests
 		IGCPoint point = Db.GetPointByName("Fence");
 		Assert.Equal(new NLLocation(2000, 1010, 49.5), point.Location);
 		Assert.Equal(1.5, ((JOB_TS_RAW_DATA)point[PointAttributes.TsRawData]).dTargetHeight);
+	}
+
+	[Fact]
+	public void EditDataOfAControlPointRenamesItAndSetsItsElevationInTheJobAndItsFile()
+	{
+		Session session = new Session();
+		string file = Path.Combine(session.DataFolder, "S1", "Control.cl2");
+		session.Run(() =>
+			{
+				OpenJob(session);
+				SiteSettings.Instance.SetSiteName("S1");
+				File.WriteAllLines(file, new[] { "CP1,1000,2000,CP,,50", "CP2,1010,2020,BM,,51" });
+				JobDatabaseTests.LoadControlPoints(file);
+			},
+			"MapScreenWorkflow", "hold 2000 1000", "Lbl_EditData1", "1 CP9", "5 48.5", "", "next", "quit");
+
+		Assert.Contains("== ManagePointWorkflow / Lbl_EditData1", session.Output);
+		Assert.Null(Db.GetPointByName("CP1"));
+		Assert.Equal(new NLLocation(2000, 1000, 48.5), Db.GetPointByName("CP9").Location);
+		Assert.Equal(new[] { "CP2,1010,2020,BM,,51", "CP9,1000,2000,CP,,48.5" }, File.ReadAllLines(file));
 	}
 
 	[Fact]

@@ -61,5 +61,6 @@ namespace Brimeto.SCS900.Framework.Data
 		void UpdateSortedPointList();
 		void Init();
 		IPointItem GetCurrentPoint();
+		bool SavePoint(EditedPoint point);
 	}
 }
