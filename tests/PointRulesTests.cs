@@ -60,6 +60,19 @@ public class PointRulesTests
 	}
 
 	[Fact]
+	public void ATargetHeightChangeIsAppliedOnceThoughATakenNameWasRefusedFirst()
+	{
+		Session session = new Session();
+		session.Run(() => PointJobTests.OpenJob(session),
+			Lines(PointJobTests.Measure("100 200 100", "Gate"), PointJobTests.Measure("150 200 50", "Post"),
+				"MapScreenWorkflow", "hold 200 100", "Lbl_EditData", "1 Post", "3 1.35", "", "", "next", "quit"));
+
+		Assert.Contains("Error: Err_PtNameExistsNextIsFormat(Post1)", session.Output);
+		Assert.Equal(new NLLocation(200, 100, 98.65), Db.GetPointByName("Post1").Location);
+		Assert.Equal(1.35, ((JOB_TS_RAW_DATA)Db.GetPointByName("Post1")[PointAttributes.TsRawData]).dTargetHeight);
+	}
+
+	[Fact]
 	public void AFreeTapShowsItsReportAndStakingHandsThePointOnAndLeavesTheMap()
 	{
 		Session session = new Session();

@@ -218,6 +218,8 @@ namespace Brimeto.SCS900.FeatureSet
                         rawData.dAntennaHeight = dZOffset + m_dOriginalHeight;
                         attributeMap[PointAttributes.GpsRawData] = rawData;
                     }
+                    // the new height is the point's now: a refused name and a second accept apply nothing more
+                    m_dOriginalHeight += dZOffset;
                 }
 
                 SCS900ShapeObjectDB.Instance.SetAttributeValues(m_Point, attributeMap);
