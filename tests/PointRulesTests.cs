@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using Brimeto.Notelib;
 using Brimeto.SCS900.Data.DataManagement;
@@ -96,6 +97,18 @@ public class PointRulesTests
 		Assert.Contains("      1. Lbl_PointWithElevationFormat(Kerb1, 10.000)\n      2. Kerb", session.Output.Replace("\r", ""));
 		Assert.Contains("message: Warning_DeletePointOnLineFormat(Kerb1)", session.Output);
 		Assert.NotNull(Db.GetPointByName("Kerb1"));
+	}
+
+	[Fact]
+	public void AReferenceLineChosenOnTheMapIsWrittenToBothTaskLogs()
+	{
+		Session session = new Session();
+		session.Run(() => { PointJobTests.OpenJob(session); PointJobTests.SaveLine("Kerb", new NLLocation(2000, 1000, 10), new NLLocation(2000, 1100, 10)); },
+			"MapScreenWorkflow", "hold 2000.5 1050", "Lbl_SelectAsReferenceLine", "next", "quit");
+
+		string site = Path.Combine(session.DataFolder, "S1");
+		foreach (string log in new[] { Path.Combine(site, "S1.txt"), Path.Combine(site, "W1", "Output", "W1.txt") })
+			Assert.Contains("(Lbl_SelectRefLine, Column_LineName, Kerb", File.ReadAllText(log));
 	}
 
 	private static SCS900PolyAlignment Kerb(double offset, double startStation)

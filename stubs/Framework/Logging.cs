@@ -7,11 +7,11 @@ using Brimeto.Notelib;
 
 namespace Brimeto.SCS900.Framework.Data
 {
-	/// <summary>Where a section is written: Site and WO are the two task logs (LOG_FILE both); REPORT marks a report section.</summary>
+	/// <summary>Where a section is written: Site and WO are the two task logs (LOG_FILE both, as no flags, None); REPORT marks a report section.</summary>
 	[Flags]
 	public enum LoggerFlags
 	{
-		None = 0,
+		None = Site | WO,
 		Site = 1,
 		WO = 2,
 		noTimings = Site | WO | 4,
