@@ -1,9 +1,11 @@
 using System.IO;
 using System.Linq;
 using Brimeto.Notelib;
+using Brimeto.Notelib.Units;
 using Brimeto.SCS900.Data.DataManagement;
 using Brimeto.SCS900.Data.DataManagement.Workflows;
 using Brimeto.SCS900.Framework.Data;
+using Brimeto.SCS900.Framework.WorkflowArgs;
 using Xunit;
 
 /// <summary>The rules that saving, editing and tapping points and the working alignment rest on.</summary>
@@ -109,6 +111,23 @@ public class PointRulesTests
 		string site = Path.Combine(session.DataFolder, "S1");
 		foreach (string log in new[] { Path.Combine(site, "S1.txt"), Path.Combine(site, "W1", "Output", "W1.txt") })
 			Assert.Contains("(Lbl_SelectRefLine, Column_LineName, Kerb", File.ReadAllText(log));
+	}
+
+	[Fact]
+	public void InAFeetSiteTheMapTakesFeet()
+	{
+		// Gate lies at east 2000 ft, north 1000 ft; the tap-and-hold reaches 1.5 ft.
+		Session session = new Session();
+		session.Run(() =>
+			{
+				PointJobTests.OpenJob(session);
+				OpenWOWorkflowArgs.SurveyUnit.SetIntValue((int)SurveyUnits.InternationalFeet);
+				Assert.True(Db.SetAttributeValue(Db.CreateJobPoint(new NLLocation(609.6, 304.8, 10), "Gate"), PointAttributes.DataGroup, jobDataGroup.GPS));
+			},
+			"MapScreenWorkflow", "hold 2001 1000", "cancel", "hold 2002 1000", "cancel", "quit");
+
+		Assert.Contains("choose: Gate", session.Output);
+		Assert.Contains("== GeneralReportWorkflow", session.Output);
 	}
 
 	private static SCS900PolyAlignment Kerb(double offset, double startStation)

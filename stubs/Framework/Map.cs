@@ -499,7 +499,7 @@ namespace Brimeto.SCS900.UI
 
 		public double DeviceDistanceToView(int pixels)
 		{
-			return pixels * UnitsPerPixel;
+			return Brimeto.SCS900.Framework.Converter.Formatters.FormatX.UserUnitsToMeters(pixels * UnitsPerPixel);
 		}
 	}
 }
@@ -509,6 +509,7 @@ namespace Brimeto.SCS900.Framework.Map
 	using System;
 	using Brimeto.Notelib;
 	using Brimeto.SCS900.FeatureSet;
+	using Brimeto.SCS900.Framework.Converter;
 	using Brimeto.SCS900.Framework.Workflow;
 	using Brimeto.SCS900.UI;
 
@@ -572,7 +573,7 @@ namespace Brimeto.SCS900.Framework.Map
 			{
 				MapPolyline line = shown as MapPolyline;
 				if (line != null)
-					WorkflowManager.Instance.UIFactory.WriteLine("map: " + line.Color.Name + " line " + string.Join(", ", line.Locations.ConvertAll(l => l.x.ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + l.y.ToString(System.Globalization.CultureInfo.InvariantCulture))));
+					WorkflowManager.Instance.UIFactory.WriteLine("map: " + line.Color.Name + " line " + string.Join(", ", line.Locations.ConvertAll(l => Formatters.FormatX.MetersToUserUnits(l.x).ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + Formatters.FormatX.MetersToUserUnits(l.y).ToString(System.Globalization.CultureInfo.InvariantCulture))));
 			}
 		}
 
@@ -587,6 +588,7 @@ namespace Brimeto.SCS900.Framework.Map
 				return (hold, location) =>
 				{
 					bool handled = false;
+					location = new NLLocation(Formatters.FormatX.UserUnitsToMeters(location.x), Formatters.FormatX.UserUnitsToMeters(location.y));
 					if (hold)
 						OnTapAndHold(location);
 					else
