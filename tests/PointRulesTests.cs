@@ -1,8 +1,11 @@
+using System.IO;
 using System.Linq;
 using Brimeto.Notelib;
+using Brimeto.Notelib.Units;
 using Brimeto.SCS900.Data.DataManagement;
 using Brimeto.SCS900.Data.DataManagement.Workflows;
 using Brimeto.SCS900.Framework.Data;
+using Brimeto.SCS900.Framework.WorkflowArgs;
 using Xunit;
 
 /// <summary>The rules that saving, editing and tapping points and the working alignment rest on.</summary>
@@ -60,6 +63,19 @@ public class PointRulesTests
 	}
 
 	[Fact]
+	public void ATargetHeightChangeIsAppliedOnceThoughATakenNameWasRefusedFirst()
+	{
+		Session session = new Session();
+		session.Run(() => PointJobTests.OpenJob(session),
+			Lines(PointJobTests.Measure("100 200 100", "Gate"), PointJobTests.Measure("150 200 50", "Post"),
+				"MapScreenWorkflow", "hold 200 100", "Lbl_EditData", "1 Post", "3 1.35", "", "", "next", "quit"));
+
+		Assert.Contains("Error: Err_PtNameExistsNextIsFormat(Post1)", session.Output);
+		Assert.Equal(new NLLocation(200, 100, 98.65), Db.GetPointByName("Post1").Location);
+		Assert.Equal(1.35, ((JOB_TS_RAW_DATA)Db.GetPointByName("Post1")[PointAttributes.TsRawData]).dTargetHeight);
+	}
+
+	[Fact]
 	public void AFreeTapShowsItsReportAndStakingHandsThePointOnAndLeavesTheMap()
 	{
 		Session session = new Session();
@@ -83,6 +99,35 @@ public class PointRulesTests
 		Assert.Contains("      1. Lbl_PointWithElevationFormat(Kerb1, 10.000)\n      2. Kerb", session.Output.Replace("\r", ""));
 		Assert.Contains("message: Warning_DeletePointOnLineFormat(Kerb1)", session.Output);
 		Assert.NotNull(Db.GetPointByName("Kerb1"));
+	}
+
+	[Fact]
+	public void AReferenceLineChosenOnTheMapIsWrittenToBothTaskLogs()
+	{
+		Session session = new Session();
+		session.Run(() => { PointJobTests.OpenJob(session); PointJobTests.SaveLine("Kerb", new NLLocation(2000, 1000, 10), new NLLocation(2000, 1100, 10)); },
+			"MapScreenWorkflow", "hold 2000.5 1050", "Lbl_SelectAsReferenceLine", "next", "quit");
+
+		string site = Path.Combine(session.DataFolder, "S1");
+		foreach (string log in new[] { Path.Combine(site, "S1.txt"), Path.Combine(site, "W1", "Output", "W1.txt") })
+			Assert.Contains("(Lbl_SelectRefLine, Column_LineName, Kerb", File.ReadAllText(log));
+	}
+
+	[Fact]
+	public void InAFeetSiteTheMapTakesFeet()
+	{
+		// Gate lies at east 2000 ft, north 1000 ft; the tap-and-hold reaches 1.5 ft.
+		Session session = new Session();
+		session.Run(() =>
+			{
+				PointJobTests.OpenJob(session);
+				OpenWOWorkflowArgs.SurveyUnit.SetIntValue((int)SurveyUnits.InternationalFeet);
+				Assert.True(Db.SetAttributeValue(Db.CreateJobPoint(new NLLocation(609.6, 304.8, 10), "Gate"), PointAttributes.DataGroup, jobDataGroup.GPS));
+			},
+			"MapScreenWorkflow", "hold 2001 1000", "cancel", "hold 2002 1000", "cancel", "quit");
+
+		Assert.Contains("choose: Gate", session.Output);
+		Assert.Contains("== GeneralReportWorkflow", session.Output);
 	}
 
 	private static SCS900PolyAlignment Kerb(double offset, double startStation)
