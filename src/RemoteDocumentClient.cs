@@ -32,14 +32,14 @@ using Brimeto.SCS900.Data.DataManagement;
                 webRequest.Method = "POST";
                 webRequest.ContentType = "application/x-www-form-urlencoded";
 
-                using (MemoryStream payloadStream = new MemoryStream(Encoding.UTF8.GetBytes(request)))
-                {
-                    webRequest.ContentLength = payloadStream.Length;
-                    CopyStream(payloadStream, webRequest.GetRequestStream());
-                }
-
                 try
                 {
+                    using (MemoryStream payloadStream = new MemoryStream(Encoding.UTF8.GetBytes(request)))
+                    {
+                        webRequest.ContentLength = payloadStream.Length;
+                        CopyStream(payloadStream, webRequest.GetRequestStream());
+                    }
+
                     WebResponse webResponse = webRequest.GetResponse();
 
                     //// parse the response into an object using JSON.NET

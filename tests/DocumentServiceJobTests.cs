@@ -88,6 +88,17 @@ public class DocumentServiceJobTests
 	}
 
 	[Fact]
+	public void WithTheServiceDownTheDownloadGivesTheCodesError()
+	{
+		string url;
+		StartService("s3cret", out url).Dispose();
+		Session session = new Session().Run(Login(url, "s3cret").Concat(new[] { "VerityWorkflow", "", "cancel", "quit" }).ToArray());
+
+		Assert.Contains("Error: You must select a site", session.Output);
+		Assert.DoesNotContain("Error: Connection refused", session.Output);
+	}
+
+	[Fact]
 	public void DownloadBringsTheModelTheIfcTheEntriesAndTheSitesUnits()
 	{
 		Serve("Dam/dam.rvt", "model");
