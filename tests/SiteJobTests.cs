@@ -76,6 +76,19 @@ public class SiteJobTests
 	}
 
 	[Fact]
+	public void AWorkOrderOpenedWithNoDesignReopensUnseenAtTheNextStart()
+	{
+		Session session = new Session();
+		session.Open("1 Bridge", "", "", "", "", "1 WO1", "", "", "1 Value_NoDesignNeeded", "", "quit");
+		int firstStart = session.Output.Length;
+		session.Open("no", "quit");
+
+		string restart = session.Output.Substring(firstStart);
+		Assert.Contains("wait: Wait_OpenLastUsedWOFormat(WO1)", restart);
+		Assert.DoesNotContain("== ", restart);
+	}
+
+	[Fact]
 	public void TheSiteSettingsReviewShowsTheUnitsChosenForTheSite()
 	{
 		Session session = new Session();

@@ -163,9 +163,13 @@ namespace Brimeto.SCS900.Framework.Settings
 			return s_Values.TryGetValue(key, out value) ? value : defaultValue;
 		}
 
+		/// <summary>Keeps the value; a null value drops the setting.</summary>
 		public static void Set(string key, string value)
 		{
-			s_Values[key] = value;
+			if (value == null)
+				s_Values.Remove(key);
+			else
+				s_Values[key] = value;
 			if (s_File != null)
 				File.WriteAllLines(s_File, s_Values.Select(p => p.Key + "=" + p.Value));
 		}

@@ -1,8 +1,8 @@
 // Stand-in for the host's workflow engine (Brimeto.SCS900.Framework.Workflow): workflows of panel
 // tasks joined by links, shown through the console UI. A task is validated, then its action runs; the
 // final task's command and the workflow's accept end the workflow; a cancelled workflow does nothing.
-// A Param is a setting the host keeps (in host.settings): set by the tasks, read by name; what a
-// cancelled workflow changed is set back.
+// A Param is a setting the host keeps (in host.settings): set by the tasks (valid from then on, even when
+// set empty, until reset), read by name; what a cancelled workflow changed is set back.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -129,10 +129,10 @@ namespace Brimeto.SCS900.Framework.Workflow
 			get { return m_Held ?? HostSettings.Get(m_Name, m_Default); }
 		}
 
-		/// <summary>True when the setting holds a value.</summary>
+		/// <summary>True when the setting was set (even to an empty text) and not reset since.</summary>
 		public bool IsValid
 		{
-			get { return !string.IsNullOrEmpty(StringValue); }
+			get { return m_Held != null || HostSettings.Get(m_Name, null) != null; }
 		}
 
 		public double DoubleValue
@@ -178,10 +178,10 @@ namespace Brimeto.SCS900.Framework.Workflow
 				Keep(text.ToString().Trim());
 		}
 
-		/// <summary>Back to the value the setting starts with.</summary>
+		/// <summary>Back to the value the setting starts with: the host keeps none (no longer valid).</summary>
 		public void ResetValue()
 		{
-			Keep(m_Default);
+			Keep(null);
 		}
 
 		public void SetDoubleValue(double value)
@@ -198,11 +198,11 @@ namespace Brimeto.SCS900.Framework.Workflow
 		{
 			if (m_Held != null)
 			{
-				m_Held = text;
+				m_Held = text ?? m_Default;
 				return;
 			}
 			if (s_Changes.Count > 0 && !s_Changes.Peek().ContainsKey(this))
-				s_Changes.Peek()[this] = Value.ToString();
+				s_Changes.Peek()[this] = HostSettings.Get(m_Name, null);
 			HostSettings.Set(m_Name, text);
 		}
 
