@@ -5,6 +5,7 @@ using Brimeto.SCS900.Data.DataManagement;
 using Brimeto.SCS900.Framework.Data;
 using Brimeto.SCS900.Framework.Settings;
 using Brimeto.SCS900.Framework.WorkflowArgs;
+using ConstProjectionNS;
 using Xunit;
 
 /// <summary>
@@ -79,13 +80,36 @@ public class SiteJobTests
 	public void AWorkOrderOpenedWithNoDesignReopensUnseenAtTheNextStart()
 	{
 		Session session = new Session();
-		session.Open("1 Bridge", "", "", "", "", "1 WO1", "", "", "1 Value_NoDesignNeeded", "", "quit");
+		session.Open("1 Pier", "", "", "", "", "1 P1", "", "", "1 Value_NoDesignNeeded", "", "quit");
 		int firstStart = session.Output.Length;
 		session.Open("no", "quit");
 
 		string restart = session.Output.Substring(firstStart);
-		Assert.Contains("wait: Wait_OpenLastUsedWOFormat(WO1)", restart);
+		Assert.Contains("wait: Wait_OpenLastUsedWOFormat(P1)", restart);
 		Assert.DoesNotContain("== ", restart);
+	}
+
+	[Fact]
+	public void TheCalFileBesideTheCalibrationDcIsCopiedIntoTheNewSiteAndLoadedOnOpening()
+	{
+		Session session = CoordinateSystemJobTests.NewSession();
+		string dc = Path.Combine(session.DataFolder, "Job.dc"), cal = Path.ChangeExtension(dc, ".cal");
+		session.Open(() =>
+			{
+				SCS900ShapeObjectDB.Instance.ReleaseProjectionEngine();
+				NorlavexProjectionDllApp.GetApp().InitializeNorlavexProjectionDll(false, "");
+				NorlavexProjectionDllEngine engine = NorlavexProjectionDllApp.GetApp().CreateProjectionEngine(new TDSPROJECTION_COORDSYSTEM_STRUCT());
+				engine.SelectZoneRecord("UTM North", "Zone 32 North", "", "");
+				CDcFile file = new CDcFile();
+				file.Create(new CStringWrapper { Text = cal });
+				engine.WriteProjectionRecordsToDCFile(file, 0, 0, 1, "", false);
+				file.Close();
+				File.Copy(cal, dc);
+			},
+			"1 Dam", "", "2 " + dc, "", "", "", "1 D1", "", "", "", "quit");
+
+		Assert.True(File.Exists(Path.Combine(CoordinateSystemJobTests.SitePath(session, "Dam"), "Job.cal")));
+		Assert.True(((SCS900ProjectionEngine)SCS900ShapeObjectDB.Instance.GetProjectionEngine()).IsCalibrated());
 	}
 
 	[Fact]

@@ -1,5 +1,6 @@
-// Stand-in for the host's string and bitmap resources. A string is the name of its member; a format
-// method gives the name with its arguments, e.g. "ValueLabelFormat(x)". Bitmaps are blank.
+// Stand-in for the host's string and bitmap resources. A string is the name of its member (but the
+// file patterns that the module searches with, which are plain); a format method gives the name with
+// its arguments, e.g. "ValueLabelFormat(x)". Bitmaps are blank.
 using System.Collections.Generic;
 using System.Drawing;
 using System.Runtime.CompilerServices;
@@ -132,17 +133,19 @@ namespace Brimeto.SCS900.Resources
 		public static NLSmartString Error_RegionalSeparatorError { get { return Text(); } }
 		public static NLSmartString Error_StyleGuideEmpty { get { return Text(); } }
 		public static NLSmartString Error_StyleGuideImportColumnMissing { get { return Text(); } }
-		public static string Filter_AllData_Files { get { return Text().ToString(); } }
+		/// <summary>The file patterns (Filter_*Files, Filter_Dc_File) are plain: the module searches folders and selects files with them.</summary>
+		public static string Filter_AllData_Files { get { return "*.*"; } }
 		public static NLSmartString Filter_All_Files { get { return Text(); } }
-		public static string Filter_Calib_Files { get { return Text().ToString(); } }
-		public static string Filter_Csv_Files { get { return Text().ToString(); } }
+		public static string Filter_Calib_Files { get { return "*.cal"; } }
+		public static string Filter_Csv_Files { get { return "*.csv"; } }
 		public static NLSmartString Filter_DXFFile { get { return Text(); } }
-		public static string Filter_Dc_File { get { return Text().ToString(); } }
-		public static string Filter_Dxf_Files { get { return Text().ToString(); } }
-		public static string Filter_Ini_Files { get { return Text().ToString(); } }
+		public static string Filter_Dc_File { get { return "*.dc"; } }
+		public static string Filter_Dxf_Files { get { return "*.dxf"; } }
+		public static string Filter_Ini_Files { get { return "*.ini"; } }
 		public static NLSmartString Filter_PointTextFile { get { return Text(); } }
-		public static NLSmartString Filter_Salesfiles { get { return Text(); } }
-		public static string Filter_Txt_Files { get { return Text().ToString(); } }
+		/// <summary>The pattern that a file extension is put after.</summary>
+		public static NLSmartString Filter_Salesfiles { get { return NLSmartString.FromFixedText("*."); } }
+		public static string Filter_Txt_Files { get { return "*.txt"; } }
 		public static string Folder_EltezaUpload { get { return Text().ToString(); } }
 		public static NLSmartString Folder_WorkOrders { get { return Text(); } }
 		public static NLSmartString Info_DesignLineworkExportDXFOnly { get { return Text(); } }
