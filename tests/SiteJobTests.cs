@@ -39,7 +39,7 @@ public class SiteJobTests
 		return new[] { "1 Bridge" }.Concat(units).Concat(new[]
 		{
 			"", "1 " + map, "3", "5 " + control, "", "ok", "yes", // the site's files; the import's warnings
-			"", "", "1 WO1", "2 Pour the slab", "", "",           // the site; a new work order, then it
+			"", "", "1 WO1", "2 Pour the slab", "", "", "",       // the site; a new work order, then it and its instructions
 			"1 1", "", "1 D1", "3 " + map, "", "",                // a new design, then it
 			"no"                                                  // the site's task log is no control file
 		}).ToArray();
@@ -65,7 +65,7 @@ public class SiteJobTests
 		Assert.NotNull(SCS900ShapeObjectDB.Instance.GetPointByName("CP1"));
 
 		string site = Path.Combine(session.DataFolder, "Bridge");
-		Assert.Equal("Pour the slab", File.ReadAllText(Path.Combine(site, "WO1PlainText_PathSeparatorWO1PlainText_FileNameForWOTaskLog")).Trim('\uFEFF', '\r', '\n'));
+		Assert.Equal("Pour the slab", File.ReadAllText(Path.Combine(site, "WO1", "WO1.txt")).Trim('\uFEFF', '\r', '\n'));
 		Assert.True(File.Exists(Path.Combine(site, "D1", "map.dxf")));
 		foreach (string log in new[] { Path.Combine(site, "Bridge.txt"), Path.Combine(site, "WO1", "Output", "WO1.txt") })
 		{
@@ -110,6 +110,16 @@ public class SiteJobTests
 
 		Assert.True(File.Exists(Path.Combine(CoordinateSystemJobTests.SitePath(session, "Dam"), "Job.cal")));
 		Assert.True(((SCS900ProjectionEngine)SCS900ShapeObjectDB.Instance.GetProjectionEngine()).IsCalibrated());
+	}
+
+	[Fact]
+	public void AWorkOrdersInstructionsAreShownOnItsInstructionsPanelAtTheNextOpening()
+	{
+		Session session = new Session();
+		session.Open("1 Quay", "", "", "", "", "1 Q1", "2 Pour the slab", "", "", "", "", "OpenWOWorkflow", "", "", "cancel", "quit");
+
+		string reopened = session.Output.Substring(session.Output.IndexOf("workflow> "));
+		Assert.Contains("[1] edit Lbl_Instructions: Pour the slab", reopened);
 	}
 
 	[Fact]

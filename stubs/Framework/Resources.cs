@@ -1,8 +1,10 @@
 // Stand-in for the host's string and bitmap resources. A string is the name of its member (but the
-// file patterns that the module searches with, which are plain); a format method gives the name with
-// its arguments, e.g. "ValueLabelFormat(x)". Bitmaps are blank.
+// file patterns that the module searches with and the parts of a work order's instructions file's
+// name, which are plain); a format method gives the name with its arguments, e.g.
+// "ValueLabelFormat(x)". Bitmaps are blank.
 using System.Collections.Generic;
 using System.Drawing;
+using System.IO;
 using System.Runtime.CompilerServices;
 using Brimeto.Notelib;
 
@@ -156,7 +158,8 @@ namespace Brimeto.SCS900.Resources
 		public static string Instruct_AcqMachineLocation { get { return Text().ToString(); } }
 		public static string Instruct_AcqStickPoint { get { return Text().ToString(); } }
 		public static NLSmartString Instruct_ExcavatorSensor { get { return Text(); } }
-		public static string ItemWord_Instructions { get { return Text().ToString(); } }
+		/// <summary>The word a work order's instructions file is known by (in a lower-cased name).</summary>
+		public static string ItemWord_Instructions { get { return "instructions"; } }
 		public static NLSmartString Item_ApplyForAllPoints { get { return Text(); } }
 		public static NLSmartString Item_ApplyForThisPoint { get { return Text(); } }
 		public static NLSmartString Item_AutoAdvance_ToNextStation { get { return Text(); } }
@@ -576,9 +579,10 @@ namespace Brimeto.SCS900.Resources
 		public static NLSmartString Msg_UnableToOffsetSegments { get { return Text(); } }
 		/// <summary>A format for string.Format, so a plain string.</summary>
 		public static string NoteRecordInfo { get { return Text().ToString(); } }
-		public static string PlainText_FileExtensionWithDot { get { return Text().ToString(); } }
-		public static NLSmartString PlainText_FileNameForWOTaskLog { get { return Text(); } }
-		public static NLSmartString PlainText_PathSeparator { get { return Text(); } }
+		/// <summary>A work order's instructions file: in its folder, named as the work order, a text file.</summary>
+		public static string PlainText_FileExtensionWithDot { get { return ".txt"; } }
+		public static NLSmartString PlainText_FileNameForWOTaskLog { get { return NLSmartString.FromFixedText(".txt"); } }
+		public static NLSmartString PlainText_PathSeparator { get { return NLSmartString.FromFixedText(Path.DirectorySeparatorChar.ToString()); } }
 		public static NLSmartString Query_Retry { get { return Text(); } }
 		public static NLSmartString RecSubType_Area { get { return Text(); } }
 		public static NLSmartString RecSubType_TunnelProfile { get { return Text(); } }
@@ -657,7 +661,7 @@ namespace Brimeto.SCS900.Resources
 		public static NLSmartString Task_StyleGuideImport { get { return Text(); } }
 		public static NLSmartString Task_TapMergeBoundaries { get { return Text(); } }
 		public static NLSmartString Task_TestDataGrid { get { return Text(); } }
-		public static string TextExtensionName { get { return Text().ToString(); } }
+		public static string TextExtensionName { get { return ".txt"; } }
 		public static string Text_LeftPoint { get { return Text().ToString(); } }
 		public static string Text_RightPoint { get { return Text().ToString(); } }
 		public static NLSmartString Title_AvoidanceZoneSettings { get { return Text(); } }
