@@ -5,6 +5,7 @@ using Brimeto.SCS900.Data.DataManagement;
 using Brimeto.SCS900.Framework.Data;
 using Brimeto.SCS900.Framework.Settings;
 using Brimeto.SCS900.Framework.WorkflowArgs;
+using ConstProjectionNS;
 using Xunit;
 
 /// <summary>
@@ -38,7 +39,7 @@ public class SiteJobTests
 		return new[] { "1 Bridge" }.Concat(units).Concat(new[]
 		{
 			"", "1 " + map, "3", "5 " + control, "", "ok", "yes", // the site's files; the import's warnings
-			"", "", "1 WO1", "2 Pour the slab", "", "",           // the site; a new work order, then it
+			"", "", "1 WO1", "2 Pour the slab", "", "", "",       // the site; a new work order, then it and its instructions
 			"1 1", "", "1 D1", "3 " + map, "", "",                // a new design, then it
 			"no"                                                  // the site's task log is no control file
 		}).ToArray();
@@ -64,7 +65,7 @@ public class SiteJobTests
 		Assert.NotNull(SCS900ShapeObjectDB.Instance.GetPointByName("CP1"));
 
 		string site = Path.Combine(session.DataFolder, "Bridge");
-		Assert.Equal("Pour the slab", File.ReadAllText(Path.Combine(site, "WO1PlainText_PathSeparatorWO1PlainText_FileNameForWOTaskLog")).Trim('\uFEFF', '\r', '\n'));
+		Assert.Equal("Pour the slab", File.ReadAllText(Path.Combine(site, "WO1", "WO1.txt")).Trim('\uFEFF', '\r', '\n'));
 		Assert.True(File.Exists(Path.Combine(site, "D1", "map.dxf")));
 		foreach (string log in new[] { Path.Combine(site, "Bridge.txt"), Path.Combine(site, "WO1", "Output", "WO1.txt") })
 		{
@@ -73,6 +74,52 @@ public class SiteJobTests
 			Assert.Contains("(Log_CreateDesign, Log_LineworkFile, " + SiteMap(session) + ", )", text);
 			Assert.Equal(2, Regex.Matches(text, Regex.Escape("(Log_OpenWOSection, Lbl_WorkOrderName, WO1, )")).Count);
 		}
+	}
+
+	[Fact]
+	public void AWorkOrderOpenedWithNoDesignReopensUnseenAtTheNextStart()
+	{
+		Session session = new Session();
+		session.Open("1 Pier", "", "", "", "", "1 P1", "", "", "1 Value_NoDesignNeeded", "", "quit");
+		int firstStart = session.Output.Length;
+		session.Open("no", "quit");
+
+		string restart = session.Output.Substring(firstStart);
+		Assert.Contains("wait: Wait_OpenLastUsedWOFormat(P1)", restart);
+		Assert.DoesNotContain("== ", restart);
+	}
+
+	[Fact]
+	public void TheCalFileBesideTheCalibrationDcIsCopiedIntoTheNewSiteAndLoadedOnOpening()
+	{
+		Session session = CoordinateSystemJobTests.NewSession();
+		string dc = Path.Combine(session.DataFolder, "Job.dc"), cal = Path.ChangeExtension(dc, ".cal");
+		session.Open(() =>
+			{
+				SCS900ShapeObjectDB.Instance.ReleaseProjectionEngine();
+				NorlavexProjectionDllApp.GetApp().InitializeNorlavexProjectionDll(false, "");
+				NorlavexProjectionDllEngine engine = NorlavexProjectionDllApp.GetApp().CreateProjectionEngine(new TDSPROJECTION_COORDSYSTEM_STRUCT());
+				engine.SelectZoneRecord("UTM North", "Zone 32 North", "", "");
+				CDcFile file = new CDcFile();
+				file.Create(new CStringWrapper { Text = cal });
+				engine.WriteProjectionRecordsToDCFile(file, 0, 0, 1, "", false);
+				file.Close();
+				File.Copy(cal, dc);
+			},
+			"1 Dam", "", "2 " + dc, "", "", "", "1 D1", "", "", "", "quit");
+
+		Assert.True(File.Exists(Path.Combine(CoordinateSystemJobTests.SitePath(session, "Dam"), "Job.cal")));
+		Assert.True(((SCS900ProjectionEngine)SCS900ShapeObjectDB.Instance.GetProjectionEngine()).IsCalibrated());
+	}
+
+	[Fact]
+	public void AWorkOrdersInstructionsAreShownOnItsInstructionsPanelAtTheNextOpening()
+	{
+		Session session = new Session();
+		session.Open("1 Quay", "", "", "", "", "1 Q1", "2 Pour the slab", "", "", "", "", "OpenWOWorkflow", "", "", "cancel", "quit");
+
+		string reopened = session.Output.Substring(session.Output.IndexOf("workflow> "));
+		Assert.Contains("[1] edit Lbl_Instructions: Pour the slab", reopened);
 	}
 
 	[Fact]
