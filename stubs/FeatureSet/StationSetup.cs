@@ -4,7 +4,6 @@
 // job as the host's setup hands it in (a station setup record of the job). The host's features build
 // this against the module, so it is compiled with it.
 using System;
-using System.Globalization;
 using Brimeto.Notelib;
 using Brimeto.SCS900.Data.DataManagement;
 using Brimeto.SCS900.Data.JobData;
@@ -31,35 +30,15 @@ namespace Brimeto.SCS900.FeatureSet
 
 		public IWorkflowArgs Args { get; private set; }
 
-		/// <summary>Asks for a line of words, then numbers: its parts (the numbers also in values); null when the input ends.</summary>
-		private static string[] Ask(string prompt, int words, int numbers, out double[] values)
-		{
-			ConsoleUIFactory ui = WorkflowManager.Instance.UIFactory;
-			while (true)
-			{
-				ui.WriteLine(prompt);
-				string line = ui.ReadLine();
-				values = new double[numbers];
-				if (line == null)
-					return null;
-				string[] parts = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-				bool valid = parts.Length == words + numbers;
-				for (int i = 0; valid && i < numbers; i++)
-					valid = double.TryParse(parts[words + i], NumberStyles.Float, CultureInfo.InvariantCulture, out values[i]);
-				if (valid)
-					return parts;
-				ui.WriteLine("?");
-			}
-		}
-
 		public bool Execute()
 		{
+			ConsoleUIFactory ui = WorkflowManager.Instance.UIFactory;
 			double[] station, instrumentHeight, backsight, targetHeight;
-			string[] stationName = Ask("station (name north east elevation):", 1, 3, out station);
-			if (stationName == null || Ask("instrument height:", 0, 1, out instrumentHeight) == null)
+			string[] stationName = ui.ReadValues("station (name north east elevation):", 1, 3, out station);
+			if (stationName == null || ui.ReadValues("instrument height:", 0, 1, out instrumentHeight) == null)
 				return false;
-			string[] backsightName = Ask("backsight (name north east elevation):", 1, 3, out backsight);
-			if (backsightName == null || Ask("target height:", 0, 1, out targetHeight) == null)
+			string[] backsightName = ui.ReadValues("backsight (name north east elevation):", 1, 3, out backsight);
+			if (backsightName == null || ui.ReadValues("target height:", 0, 1, out targetHeight) == null)
 				return false;
 			TSShotData shot;
 			NLLocation measured = InstrumentsInterface.TheInstruments.MeasurePoint(out shot);

@@ -100,28 +100,16 @@ namespace Brimeto.SCS900.Driver.Instrument
 		public NLLocation MeasurePoint(out TSShotData shotData)
 		{
 			shotData = new TSShotData();
-			ConsoleUIFactory ui = WorkflowManager.Instance.UIFactory;
-			while (true)
-			{
-				ui.WriteLine("shot (north east elevation):");
-				string line = ui.ReadLine();
-				if (line == null)
-					return null;
-				string[] parts = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-				double north, east, elevation;
-				if (parts.Length == 3 && double.TryParse(parts[0], NumberStyles.Float, CultureInfo.InvariantCulture, out north)
-					&& double.TryParse(parts[1], NumberStyles.Float, CultureInfo.InvariantCulture, out east)
-					&& double.TryParse(parts[2], NumberStyles.Float, CultureInfo.InvariantCulture, out elevation))
-				{
-					double horizontal = Math.Sqrt(north * north + east * east), rise = elevation + HR;
-					shotData.m_dRawAngleRight = NLMath.Mod2PI(Math.Atan2(east, north));
-					shotData.m_dRawZenithAngle = Math.Atan2(horizontal, rise);
-					shotData.m_dRawSlopeDistance = Math.Sqrt(horizontal * horizontal + rise * rise);
-					shotData.m_shotTimeInUTC = DateTime.UtcNow;
-					return new NLLocation(east, north, elevation);
-				}
-				ui.WriteLine("?");
-			}
+			double[] values;
+			if (WorkflowManager.Instance.UIFactory.ReadValues("shot (north east elevation):", 0, 3, out values) == null)
+				return null;
+			double north = values[0], east = values[1], elevation = values[2];
+			double horizontal = Math.Sqrt(north * north + east * east), rise = elevation + HR;
+			shotData.m_dRawAngleRight = NLMath.Mod2PI(Math.Atan2(east, north));
+			shotData.m_dRawZenithAngle = Math.Atan2(horizontal, rise);
+			shotData.m_dRawSlopeDistance = Math.Sqrt(horizontal * horizontal + rise * rise);
+			shotData.m_shotTimeInUTC = DateTime.UtcNow;
+			return new NLLocation(east, north, elevation);
 		}
 	}
 

@@ -7,6 +7,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Brimeto.Notelib;
@@ -1042,6 +1043,26 @@ namespace Brimeto.SCS900.UI
 		public string ReadLine()
 		{
 			return m_In.ReadLine();
+		}
+
+		/// <summary>Asks for a line of words, then numbers, until one is typed: its parts (the numbers also in values); null when the input ends.</summary>
+		public string[] ReadValues(string prompt, int words, int numbers, out double[] values)
+		{
+			while (true)
+			{
+				WriteLine(prompt);
+				string line = ReadLine();
+				values = new double[numbers];
+				if (line == null)
+					return null;
+				string[] parts = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+				bool valid = parts.Length == words + numbers;
+				for (int i = 0; valid && i < numbers; i++)
+					valid = double.TryParse(parts[words + i], NumberStyles.Float, CultureInfo.InvariantCulture, out values[i]);
+				if (valid)
+					return parts;
+				WriteLine("?");
+			}
 		}
 
 		public void WriteLine(string text)
