@@ -58,6 +58,8 @@ public class DocumentServiceJobTests
 	[Fact]
 	public void DownloadPutsTheSitesFilesIntoTheSiteFolder()
 	{
+		Serve("Anchorage/drawing.pdf", "%PDF anchorage");
+		Serve("Bank/drawing.pdf", "%PDF bank");
 		Serve("Bridge/drawing.ndwg", "plan");
 		Serve("Bridge/drawing.pdf", "%PDF plan");
 		string url;
@@ -69,6 +71,7 @@ public class DocumentServiceJobTests
 			Assert.Equal("plan", File.ReadAllText(Path.Combine(site, "Bridge.ndwg")));
 			Assert.Equal("%PDF plan", File.ReadAllText(Path.Combine(site, "Bridge.pdf")));
 			Assert.Equal(2, Directory.GetFiles(site).Length);
+			Assert.False(Directory.Exists(Path.Combine(session.DataFolder, "Bank")));
 		}
 	}
 

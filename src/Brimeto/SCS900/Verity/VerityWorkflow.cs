@@ -149,11 +149,10 @@ internal partial class SiteDownloadTask : WorkflowPanelTask
 	{
 		switch (this.m_Site_unit.SelectedIndex)
 		{
-			default:
+			case -1:
 				errorMsg = NLSmartString.FromFixedText("You must select a site");
 				return false;
-			case 0:
-			case 1:
+			default:
 				errorMsg = NLSmartString.Empty;
 				return true;
 		}
