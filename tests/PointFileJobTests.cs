@@ -127,23 +127,20 @@ public class PointFileJobTests
 	}
 
 	[Fact]
-	public void StakeoutPointsWithNoDesignGoIntoTheDesignMadeAtTheImport()
+	public void StakeoutPointsWithNoDesignGoIntoTheDesignMadeAtTheImportAndComeBackAtTheNextOpening()
 	{
 		Session session = new Session();
-		string file = Path.Combine(session.DataFolder, "stake.txt"), map = Path.Combine(session.DataFolder, "map.dxf");
-		session.Run(() =>
-			{
-				SCS900Project.GetProject(AllSiteSettings.ProjectPath).CreateSite("S1");
-				OpenWOWorkflowArgs.SelectedSite.SetValue("S1");
-				OpenWOWorkflowArgs.SelectedDesign.SetValue("");
-				session.WriteFile("stake.txt", "S1;100;200;5", "S2;110;210;6");
-				SiteJobTests.SiteMap(session);
-			},
+		Directory.CreateDirectory(session.DataFolder);
+		string file = session.WriteFile("stake.txt", "S1;100;200;5", "S2;110;210;6"), map = SiteJobTests.SiteMap(session);
+		session.Open("1 Pier", "", "", "", "", "1 P1", "", "", "1 Value_NoDesignNeeded", "",
 			"ImportPointsWorkflow", "1 2", "3 " + file, "", "1 D2", "3 " + map, "", "ok", "quit");
 
 		Assert.Contains("[1] edit Lbl_NewDesignName1: D2", session.Output);
-		string stakeout = Path.Combine(SCS900Project.GetProject(session.DataFolder).GetDesignPath("S1", "D2"), StrConst.SCS900Settings_StakeFile);
+		string stakeout = Path.Combine(SCS900Project.GetProject(session.DataFolder).GetDesignPath("Pier", "D2"), StrConst.SCS900Settings_StakeFile);
 		Assert.Equal(new[] { "S1,100,200,,,5", "S2,110,210,,,6" }, File.ReadAllLines(stakeout));
+		SCS900ShapeObjectDB.Instance.RemoveAllDocuments();
+		session.Open("no", "quit");
+		Assert.True(Db.GetPointByName("S2").IsStakeoutPoint());
 	}
 
 	[Fact]

@@ -71,8 +71,8 @@ namespace Brimeto.SCS900.Framework.Data
 		public const string IGSmartSiteWorkflow_StyleGuideManagerDataKey = Constants.csStyleGuideMangerTag;
 		public const string CreateDesignFileWorkflow_CreateReason = "CreateReason";
 
-		/// <summary>The stakeout points of a design, in its folder.</summary>
-		public const string SCS900Settings_StakeFile = "Stakeout.csv";
+		/// <summary>The stakeout points of a design, in its folder: the file that opening the design loads.</summary>
+		public const string SCS900Settings_StakeFile = "VertDesign.vce";
 		public const string Symbol_Asterisk = "*";
 		public const string Filter_AllFiles = "*.*";
 	}
