@@ -259,7 +259,7 @@ namespace Brimeto.SCS900.Framework.Converter
 			DoubleFormatTypes.EastingCoordinate, DoubleFormatTypes.Elevation, DoubleFormatTypes.ElevationCoordinate,
 			DoubleFormatTypes.EnglishElevationFormat, DoubleFormatTypes.EnglishLocationFormat, DoubleFormatTypes.HorizontalDistance,
 			DoubleFormatTypes.NEZ, DoubleFormatTypes.North, DoubleFormatTypes.Northing, DoubleFormatTypes.NorthingCoordinate,
-			DoubleFormatTypes.Station, DoubleFormatTypes.StationWithPlus, DoubleFormatTypes.VerticalDistance
+			DoubleFormatTypes.Position, DoubleFormatTypes.Station, DoubleFormatTypes.StationWithPlus, DoubleFormatTypes.VerticalDistance
 		};
 
 		private class DateTimeFormatter : IDateTimeFormatter
