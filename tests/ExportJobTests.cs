@@ -80,6 +80,8 @@ public class ExportJobTests
 		string[] records = Lines(WorkOrderPath(session, "W1.record"));
 		Assert.Equal(new[] { "Kerb0,2000,1000,10", "Kerb1,2000,1100,10.5", "Gate,2000,1000,50.5", "Post,2000,1010.25,51" },
 			records.Select(r => string.Join(",", r.Split(',').Take(4))));
+		Assert.Contains("Description=TOPO", records[2].Split(','));
+		Assert.DoesNotContain("Brimeto.", records[2]);
 	}
 
 	/// <summary>The entities of an ASCII DXF file, each as the first value of each group code (its kind under "0").</summary>

@@ -856,7 +856,7 @@ namespace Brimeto.SCS900.Data.JobData
 			return true;
 		}
 
-		/// <summary>Writes the job's points, one a line: name, x, y, z and the other attributes.</summary>
+		/// <summary>Writes the job's points, one a line: name, x, y, z and the other attributes (their values as the job file writes them).</summary>
 		public bool SaveRecordsToFile(string fileName)
 		{
 			List<string> lines = new List<string>();
@@ -865,7 +865,11 @@ namespace Brimeto.SCS900.Data.JobData
 				List<string> fields = new List<string> { point.Name, point.Location.x.ToString(CultureInfo.InvariantCulture), point.Location.y.ToString(CultureInfo.InvariantCulture), point.Location.z.ToString(CultureInfo.InvariantCulture) };
 				foreach (KeyValuePair<ShapeAttribute, object> value in point.Attributes.Values)
 					if (value.Key != PointAttributes.Name)
-						fields.Add(value.Key + "=" + value.Value);
+					{
+						List<string> tokens = new List<string>();
+						JobFile.Encode(value.Value, value.Value == null ? typeof(object) : value.Value.GetType(), tokens);
+						fields.Add(value.Key + "=" + string.Join(" ", tokens));
+					}
 				lines.Add(string.Join(",", fields));
 			}
 			File.WriteAllLines(fileName, lines);
@@ -946,7 +950,7 @@ namespace Brimeto.SCS900.Data.JobData
 			return type.GetFields(BindingFlags.Public | BindingFlags.Instance).OrderBy(f => f.MetadataToken).ToArray();
 		}
 
-		private static void Encode(object value, Type type, List<string> tokens)
+		internal static void Encode(object value, Type type, List<string> tokens)
 		{
 			if (value == null || type == typeof(object) || type.IsInterface)
 				tokens.Add("~");
