@@ -111,11 +111,11 @@ namespace Brimeto.SCS900.Data.DataManagement
                 double gSlope = Math.Atan2(gVertical, gHorizontal);
                 double angleBetween = 0.0;
                 // Which formula gives the angle between the B-to-laser line and the B-to-G line
-                // depends on which side of B the laser lies in plan x.
-                if (PointMeasureTask.CheckPointSeventeen.x - PointMeasureTask.StoredPoint09.x < 0.0)
+                // depends on which side of B the laser lies along the machine axis.
+                if (stationB - stationL < 0.0)
                     angleBetween = Math.Abs(lSlope - gSlope);
                 else
-                    angleBetween = 0.017453292519943295 - Math.Abs(lSlope + gSlope);
+                    angleBetween = Math.PI - Math.Abs(lSlope + gSlope);
                 double lToB = this.SlopeDistance(stationL, stationB, PointMeasureTask.StoredPoint09.z, PointMeasureTask.CheckPointSeventeen.z);
                 // The offset of the laser from line B-G is the B-to-laser distance times the sine
                 // of the angle between the two lines. Example: with a distance of 2.000 and an
@@ -156,10 +156,10 @@ namespace Brimeto.SCS900.Data.DataManagement
                 double gVertical = this.VerticalDifference(PointMeasureTask.CheckPointSeventeen.z, PointMeasureTask.CheckPointTwentyOne.z);
                 double gSlope = Math.Atan2(gVertical, gHorizontal);
                 double stickAngleBetween = 0.0;
-                if (PointMeasureTask.CheckPointSeventeen.x - PointMeasureTask.StoredPoint06.x < 0.0)
+                if (stationB - stationStick < 0.0)
                     stickAngleBetween = Math.Abs(stickSlope - gSlope);
                 else
-                    stickAngleBetween = 0.017453292519943295 - Math.Abs(stickSlope + gSlope);
+                    stickAngleBetween = Math.PI - Math.Abs(stickSlope + gSlope);
                 double stickToB = this.SlopeDistance(stationStick, stationB, PointMeasureTask.StoredPoint06.z, PointMeasureTask.CheckPointSeventeen.z);
                 // The offset of the stick sensor from line B-G is computed the same way as the
                 // laser-catcher offset.
