@@ -189,18 +189,17 @@ namespace Brimeto.SCS900.Data.DataManagement
 
                 double Bucket_delta_angle = 0.0;
 
-                // The branch compares raw x coordinates, not distances along the heading, so which
-                // formula runs depends on the survey frame as well as the machine's pose.
-                if (PointMeasureTask.CheckPointSeventeen.x - PointMeasureTask.StoredPoint09.x < 0)
+                // The branch compares the distances along the heading of the stick point and the
+                // catcher.
+                if (dist_A_Sd - dist_LaserCatcher < 0)
                 {
                     Bucket_delta_angle = Math.Abs(Catcher_angle - Stick_angle);
                 }
                 else
                 {
-                    // When the stick point lies ahead of the catcher in x, this branch uses the
-                    // fixed term of one degree in radians minus the sum of the two angles, instead
-                    // of their difference.
-                    Bucket_delta_angle = 0.017453292519943295 - (Math.Abs(Catcher_angle + Stick_angle));
+                    // When the stick point lies ahead of the catcher, this branch uses pi
+                    // minus the sum of the two angles, instead of their difference.
+                    Bucket_delta_angle = Math.PI - (Math.Abs(Catcher_angle + Stick_angle));
                 }
 
                 double length_B_to_Catcher = ComputeDistance(dist_LaserCatcher, dist_A_Sd, PointMeasureTask.StoredPoint09.z, PointMeasureTask.CheckPointSeventeen.z);
@@ -208,7 +207,7 @@ namespace Brimeto.SCS900.Data.DataManagement
                 // length into the offset across the stick line. For example, a length of 2.0 and a
                 // delta of 0.5 rad give about 0.959.
                 perpendicular_bg_to_LaserCatcher = length_B_to_Catcher * Math.Sin(Bucket_delta_angle);
-                // The one-degree branch can make the angle negative, and then Sin is negative too.
+                // Should the angle be negative, Sin is negative too.
                 // Only the size of the offset is kept.
                 if (perpendicular_bg_to_LaserCatcher < 0) perpendicular_bg_to_LaserCatcher = perpendicular_bg_to_LaserCatcher * (-1);
 
@@ -239,21 +238,21 @@ namespace Brimeto.SCS900.Data.DataManagement
                 double Stick_angle = Math.Atan2(vertical_B_to_G, horizontal_B_to_G);
 
                 double delta_angle = 0.0;
-                // As on the catcher branch, the sign of a raw x difference picks the formula.
-                if (PointMeasureTask.CheckPointSeventeen.x - PointMeasureTask.StoredPoint06.x < 0)
+                // As on the catcher branch, the difference along the heading picks the formula.
+                if (dist_A_Sd - dist_Boom_B < 0)
                 {
                     delta_angle = Math.Abs(BoomSensor_angle - Stick_angle);
                 }
                 else
                 {
-                    // This is the same one-degree form as the catcher branch, applied to the boom
+                    // This is the same pi-minus-sum form as the catcher branch, applied to the boom
                     // sensor B angle and the stick angle.
-                    delta_angle = 0.017453292519943295 - (Math.Abs(BoomSensor_angle + Stick_angle));
+                    delta_angle = Math.PI - (Math.Abs(BoomSensor_angle + Stick_angle));
                 }
 
                 double length_B_to_BoomB = ComputeDistance(dist_Boom_B, dist_A_Sd, PointMeasureTask.StoredPoint06.z, PointMeasureTask.CheckPointSeventeen.z);
                 perpendicular_bg_to_StickSensor = length_B_to_BoomB * Math.Sin(delta_angle);
-                // The result of the one-degree branch can be negative, so only its size is kept.
+                // Only the size of the result is kept.
                 if (perpendicular_bg_to_StickSensor < 0) perpendicular_bg_to_StickSensor = perpendicular_bg_to_StickSensor * (-1);
 
                 boomSensor_A_Length = ComputeDistance(dist_Boom_A, dist_A_Boom, PointMeasureTask.StoredPoint05.z, PointMeasureTask.CheckPointSixteen.z);
