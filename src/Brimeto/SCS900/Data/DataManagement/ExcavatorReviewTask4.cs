@@ -103,19 +103,17 @@ namespace Brimeto.SCS900.Data.DataManagement
                 double verticalGB = GetVerticalDifference(PointMeasureTask.CheckPointSeventeen.z, PointMeasureTask.CheckPointTwentyOne.z);
                 double angleGB = Math.Atan2(verticalGB, horizontalGB);
                 double angleBetween = 0;
-                // The branch depends on whether CheckPointSeventeen lies at a lower x than
-                // StoredPoint09. It compares raw x coordinates, not positions along the machine
-                // axis.
-                if (PointMeasureTask.CheckPointSeventeen.x - PointMeasureTask.StoredPoint09.x < 0)
+                // The branch depends on whether CheckPointSeventeen lies at a lower position
+                // along the machine axis than StoredPoint09.
+                if (horizontalB - horizontalL < 0)
                 {
                     angleBetween = Math.Abs(angleLB - angleGB);
                 }
                 else
                 {
-                    // 0.017453292519943295 is pi/180, one degree in radians. This branch subtracts
-                    // the summed line angles from that constant instead of taking their
-                    // difference.
-                    angleBetween = 0.017453292519943295 - Math.Abs(angleLB + angleGB);
+                    // This branch subtracts the summed line angles from pi, a half turn,
+                    // instead of taking their difference.
+                    angleBetween = Math.PI - Math.Abs(angleLB + angleGB);
                 }
                 double lengthLB = GetSlopeDistance(horizontalL, horizontalB, PointMeasureTask.StoredPoint09.z, PointMeasureTask.CheckPointSeventeen.z);
                 // The offset of L from line B–G is the L–B length times the sine of the angle
@@ -163,15 +161,15 @@ namespace Brimeto.SCS900.Data.DataManagement
                 double verticalGB = GetVerticalDifference(PointMeasureTask.CheckPointSeventeen.z, PointMeasureTask.CheckPointTwentyOne.z);
                 double angleGB = Math.Atan2(verticalGB, horizontalGB);
                 double angleBetween = 0;
-                // The branch choice again compares raw x coordinates of CheckPointSeventeen and
-                // the stick sensor.
-                if (PointMeasureTask.CheckPointSeventeen.x - PointMeasureTask.StoredPoint06.x < 0)
+                // The branch choice again compares the positions along the machine axis of
+                // CheckPointSeventeen and the stick sensor.
+                if (horizontalB - horizontalStickSensor < 0)
                 {
                     angleBetween = Math.Abs(angleStickB - angleGB);
                 }
                 else
                 {
-                    angleBetween = 0.017453292519943295 - Math.Abs(angleStickB + angleGB);
+                    angleBetween = Math.PI - Math.Abs(angleStickB + angleGB);
                 }
                 // stickSensorLength equals stickSensorToB computed below. One feeds the
                 // perpendicular offset and the other the displayed length.
