@@ -171,7 +171,7 @@ namespace Brimeto.SCS900.Data.DataManagement
                 if (pline as GCJobPolyline == null)
                     continue;
 
-                var dataGroup = (jobDataGroup)pline[PolylineAttributes.DataGroup];
+                var dataGroup = pline[PolylineAttributes.DataGroup] as jobDataGroup?;
 
                 if (dataGroup == jobDataGroup.Design)
                     continue;
