@@ -103,6 +103,7 @@ namespace Brimeto.SCS900.Data.DataManagement
 
       if (!m_TinFile.OpenTTMFile(strFile, false))
         return false;
+      m_IsLocaleFile = true;
 
       // Order matters: findStartingTriangle reads the seeds that processSeedpoints loads.
       // processTTMFile sets EdgeCount, which the boundary walk needs.
@@ -112,7 +113,6 @@ namespace Brimeto.SCS900.Data.DataManagement
         return false;
       }
 
-      m_IsLocaleFile = true;
       m_bInitialized = true;
       return true;
     }
@@ -130,6 +130,8 @@ namespace Brimeto.SCS900.Data.DataManagement
         return false;
 
       m_TinFile = tinFile;
+      // The passed-in file belongs to the caller, so Close must not close it.
+      m_IsLocaleFile = false;
       if (!processSeedpoints() || !processTTMFile() || !findStartingTriangle())
       {
         Close();
@@ -137,8 +139,6 @@ namespace Brimeto.SCS900.Data.DataManagement
       }
 
       m_bInitialized = true;
-      // The passed-in file belongs to the caller, so Close must not close it.
-      m_IsLocaleFile = false;
       return true;
     }
 
@@ -359,7 +359,7 @@ namespace Brimeto.SCS900.Data.DataManagement
           double farthest = 0;
           // Every boundary edge the line crosses is counted. The crossing farthest along the line
           // picks the triangle where the walk re-enters the surface.
-          for (ushort edge = 0; edge < wb.EdgeCount; edge++)
+          for (uint edge = 0; edge < wb.EdgeCount; edge++)
           {
             if (!GetNextBoundaryEdge(edge == 0, ref edgeLine, ref edgeTriangle))
               return false;
