@@ -115,7 +115,7 @@ namespace Brimeto.SCS900.Data.DataManagement {
                             if (VclDocument.GetPlaneIntersectionLine(nlMiddlePointMainSlope, nlEndPointMainSlope, vertical, nlMiddlePointCrossSlope, nlEndPointCrossSlope, c, ref p1, ref p2)) {
                                 // The offset is already built into these points, so the new plane
                                 // carries offset 0 with type none to avoid applying it twice.
-                                crossSlopeCalcPlane = new SlopingPlane(p1, p2, vertical, c, 0.0, SurfaceOffsetType.SURFACE_OFFSET_NONE);
+                                crossSlopeCalcPlane = new SlopingPlane(p1, p2, c, vertical, 0.0, SurfaceOffsetType.SURFACE_OFFSET_NONE);
                             }
                         }
                     }
