@@ -358,6 +358,7 @@ namespace Brimeto.SCS900.Data.DataManagement
             }
             // bAlwaysDisable wins over the callback; the callback is only asked when the item is
             // not forced off. EnableChoice is still called with ids that were never added.
+            bool bAllowed = !bAlwaysDisable;
             if (bAlwaysDisable == true)
             {
                 dialog.EnableChoice(id, false);
@@ -366,6 +367,7 @@ namespace Brimeto.SCS900.Data.DataManagement
             {
                 if (enableTapHoldOperation(id, obj) == false)
                 {
+                    bAllowed = false;
                     dialog.EnableChoice(id, false);
                 }
             }
@@ -382,8 +384,8 @@ namespace Brimeto.SCS900.Data.DataManagement
             }
             else
             {
-                // Edit Attributes is re-evaluated here and its result overrides bAlwaysDisable and
-                // the callback: it is enabled exactly when the object's feature code is found in
+                // Edit Attributes is re-evaluated here: it is enabled only when bAlwaysDisable and
+                // the callback allow it and the object's feature code is found in
                 // the file and has at least one supported attribute. Utility objects skip this
                 // step and keep the earlier state.
                 if ((id == constEditAttributes) && !(obj is IGCUtilityObject))
@@ -421,7 +423,7 @@ namespace Brimeto.SCS900.Data.DataManagement
                         else
                         {
                             FxlCodeAttribute fxlAttr = new FxlCodeAttribute(fxlCode);
-                            if (fxlAttr.GetSupportedAttributeCount() > 0)
+                            if (bAllowed && fxlAttr.GetSupportedAttributeCount() > 0)
                             {
                                 dialog.EnableChoice(id, true);
                             }
