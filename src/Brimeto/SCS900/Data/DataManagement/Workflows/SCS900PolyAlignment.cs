@@ -1363,11 +1363,12 @@ namespace Brimeto.SCS900.Data.DataManagement.Workflows
 			{ return; }
 
 			// Interval points start one interval past the origin and stop at or before the end.
-			// The origin and the corners are added afterwards by ComputeNodePoints. With an unset
-			// or non-positive interval this loop would not advance toward the end.
+			// The origin and the corners are added afterwards by ComputeNodePoints. An unset or
+			// non-positive interval adds no interval points.
 			double dCurrStation = m_PLine.StationOrigin + m_dStationInterval;
 
-			while (dCurrStation <= m_PLine.GetStationEnd())
+			while ((m_dStationInterval > 0.0) && !NLMath.IsZeroDistance(m_dStationInterval) &&
+				(dCurrStation <= m_PLine.GetStationEnd()))
 			{
 				NLLocation loc = GetOffsetLocToOriginal(dCurrStation, 0.0);
 
@@ -2848,8 +2849,11 @@ namespace Brimeto.SCS900.Data.DataManagement.Workflows
 			StationPoint sp1;
 			StationPoint sp2;
 
-			GetStationOffsetOfPoint(startLoc, out sp1, out dummy, false);
-			GetStationOffsetOfPoint(endLoc, out sp2, out dummy, false);
+			if (!GetStationOffsetOfPoint(startLoc, out sp1, out dummy, false) ||
+				!GetStationOffsetOfPoint(endLoc, out sp2, out dummy, false))
+			{
+				return false;
+			}
 
 			// A start at or after the end is accepted only when the end projects to station zero.
 			// That case is taken to mean trimming to the alignment's end. Any other reversed pair
