@@ -310,6 +310,14 @@ internal class NativeMethods2
     private static ExceptionRegistry exceptionRegistry = new ExceptionRegistry();
 
     /// <summary>
+    /// An explicit static constructor makes initialisation run before the first call to any
+    /// member, extern methods included.
+    /// </summary>
+    static NativeMethods2()
+    {
+    }
+
+    /// <summary>
     /// Lets native code report errors by calling back into managed code, which turns each one into
     /// a managed exception.
     /// </summary>
