@@ -122,6 +122,11 @@ class OperatorNameTask : WorkflowPanelTask
         // Refresh from the control so later IsNewOperatorSelected calls reflect what the user
         // actually chose.
         _selectedIndex = _lstControl.SelectedIndex;
+        if (_indexNoOperator == _selectedIndex)
+        {
+            SetParamValue(WorkflowArgs.OpenWOWorkflowArgs.CurrentOperatorName, NLSmartString.Empty);
+            return true;
+        }
         if (_indexNewOperator != _selectedIndex)
         {
             List<NLSmartString> operatorList = new List<NLSmartString>();
