@@ -168,4 +168,36 @@ public class MeasureupRulesTests
 		Assert.Equal(4, value("dz_cnp_coq"), 9);
 		Assert.Null(PointMeasureTask.CheckPointSixteen);
 	}
+
+	[Fact]
+	public void TheLaserCatchersSideOffsetIsItsDistanceFromLineBGWhicheverWayTheMachineFaces()
+	{
+		Session session = MeasureupJobTests.NewSession();
+		session.Run(() =>
+		{
+			MeasureupJobTests.SetUp(session);
+			MeasureupSettings.Machine.SetIntValue(2);
+			MeasureupSettings.Excavator_VAboom_indicator.SetIntValue(1);
+			MeasureupSettings.Excavator_Laser_Catcher_indicator.SetIntValue(0);
+			MeasureupSettings.Current_or_NextGen_system.SetIntValue(0);
+			// the axis toward -x; the catcher 2 m behind B and 1 m below it, G 3 m ahead and 2 m below
+			PointMeasureTask.StoredPoint02 = new NLLocation(10, 0, 0);
+			PointMeasureTask.StoredPoint03 = new NLLocation(0, 0, 0);
+			PointMeasureTask.CheckPointSixteen = new NLLocation(9, 0, 5);
+			PointMeasureTask.CheckPointSeventeen = new NLLocation(7, 0, 4);
+			PointMeasureTask.StoredPoint09 = new NLLocation(9, 0, 3);
+			PointMeasureTask.CheckPointNineteen = new NLLocation(5, 0, 3);
+			PointMeasureTask.CheckPointTwenty = new NLLocation(6, -1, 3.5);
+			PointMeasureTask.CheckPointTwentyOne = new NLLocation(4, 0, 2);
+			PointMeasureTask.CheckPointTwentyTwo = new NLLocation(3, 0, 1);
+			PointMeasureTask.CheckPointTwentyThree = new NLLocation(2, 0, 1);
+			PointMeasureTask.StoredPoint15 = new NLLocation(8, 0, 1);
+			PointMeasureTask.IsAutoRecordEnabled = true;
+			Assert.True(new SettingsExportCommand(new MeasureUsbPanelTask(new MeasureupSettings())).Run());
+		});
+
+		XElement settings = XDocument.Load(Path.Combine(session.RemovableFolder, "_Excavator_Settings.xml")).Root;
+		// 2.236 m from B, at atan(1/2) + atan(2/3) to line B-G
+		Assert.Equal(2.236 * 7 / System.Math.Sqrt(65), double.Parse(settings.Element("Lateral_Catcher_Offset").Value, CultureInfo.InvariantCulture), 6);
+	}
 }

@@ -168,13 +168,13 @@ namespace Brimeto.SCS900.Data.DataManagement
                             double catcherAngle = Math.Atan2(DeltaZ(PointMeasureTask.CheckPointSeventeen.z, PointMeasureTask.StoredPoint09.z), DeltaX(offset17, offsetS09));
                             double bucketAngle = Math.Atan2(DeltaZ(PointMeasureTask.CheckPointSeventeen.z, PointMeasureTask.CheckPointTwentyOne.z), DeltaX(offset17, offset21));
                             double angleBetween;
-                            if (PointMeasureTask.CheckPointSeventeen.x - PointMeasureTask.StoredPoint09.x < 0)
+                            if (offset17 - offsetS09 < 0)
                             {
                                 angleBetween = Math.Abs(catcherAngle - bucketAngle);
                             }
                             else
                             {
-                                angleBetween = 0.017453292519943295 - Math.Abs(catcherAngle + bucketAngle);
+                                angleBetween = Math.PI - Math.Abs(catcherAngle + bucketAngle);
                             }
                             catcherDistance = Distance(offsetS09, offset17, PointMeasureTask.StoredPoint09.z, PointMeasureTask.CheckPointSeventeen.z);
                             catcherLateralOffset = catcherDistance * Math.Sin(angleBetween);
