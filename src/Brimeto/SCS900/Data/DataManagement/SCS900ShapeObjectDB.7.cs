@@ -277,7 +277,7 @@ namespace Brimeto.SCS900.Data.DataManagement
 
                     // Only a job polyline in the Temporary data group becomes the current
                     // JobPolyline; others are just listed in JobPolylineList.
-                    if ((jobDataGroup)jobPolyline[PolylineAttributes.DataGroup] == jobDataGroup.Temporary)
+                    if ((jobPolyline[PolylineAttributes.DataGroup] as jobDataGroup?) == jobDataGroup.Temporary)
                     {
                         JobPolyline = jobPolyline;
                     }
