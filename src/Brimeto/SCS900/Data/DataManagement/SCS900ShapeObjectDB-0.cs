@@ -445,7 +445,7 @@ namespace Brimeto.SCS900.Data.DataManagement
             {
                 if (this.store.JobPolyline == null)
                 {
-                    if (((jobDataGroup)gcLineObj[PolylineAttributes.DataGroup]) == jobDataGroup.StakedLines)
+                    if ((gcLineObj[PolylineAttributes.DataGroup] as jobDataGroup?) == jobDataGroup.StakedLines)
                         this.store.JobPolyline = gcLineObj;
                 }
             }
