@@ -1,341 +1,308 @@
-using System.Collections.Generic;
+using System;
+using System.IO;
 using System.Xml;
-using Brimeto.Notelib;
-using Brimeto.Notelib.Units;
-using Brimeto.SCS900.Data.JobData;
-using Brimeto.SCS900.Framework.Data;
-using Brimeto.SCS900.Framework.WorkflowArgs;
 
-namespace Brimeto.SCS900.Data.DataManagement
-{
-    internal partial class SetupExporter
-    {
-        private partial class PointXmlWriter
-        {
-            internal enum ExportFlag
-            {
-                Disabled,
-                Enabled,
-                None = Disabled,
-                Reversed = Enabled
-            }
+namespace Brimeto.SCS900.Data.DataManagement {
+partial class SetupExporter {
+	public static bool SaveXmlFile(string c, string d) {
+		string l = null;
+		string s = null;
+		XmlTextWriter t = null;
+		StreamWriter z = null;
 
-            internal enum ExportStep
-            {
-                Start,
-                WriteHeader,
-                WritePoint,
-                WriteAttributes,
-                WriteLocation,
-                WriteDesign,
-                WriteSettings,
-                WriteUnits,
-                WriteNotes,
-                WriteFooter,
-                Finish,
-                Done,
-                Station,
-                Setup,
-                Observation,
-                Observations,
-                ManualEntry
-            }
+		if ( !System.IO.File.Exists(d) ) {
+			return false;
+		}
 
-            internal enum ExportMode
-            {
-                Point,
-                Line,
-                Arc,
-                Spiral,
-                Curve,
-                Control,
-                None = Point,
-                KnownPoint = Line,
-                Resection = Arc,
-                RefLine = Spiral,
-                Azimuth = Curve,
-                HeightOnly = Control
-            }
+		String i = null;
+		try {
+			i = System.IO.Path.GetTempFileName();
 
-            private ulong NextId = 1uL;
+			System.IO.File.Copy(d, i, true);
 
-            private Dictionary<string, XmlNode> NodeCache = new Dictionary<string, XmlNode>();
+			string xq = System.IO.Path.ChangeExtension(c, ".cgl");
 
-            private XmlNode can => ActiveNode;
+			l = xq;
 
-            private XmlNode rootNode => ActiveNode;
+			s = System.IO.Path.ChangeExtension(c, ".cpl");
 
-            private int cap = -1;
+			t = new XmlTextWriter(l, null);
 
-            private int currentIndex = -1;
+			t.Formatting = System.Xml.Formatting.Indented;
 
-            private JOB_TS_SETUP_POINT currentPoint = default(JOB_TS_SETUP_POINT);
+			XmlDocument j = new PointXmlWriter().Build();
 
-            private ExportMode mode = ExportMode.Line;
+			XmlTextWriter xmlWriter = t;
 
-            private double cachedEasting = -9.99E+27;
+			j.Save(xmlWriter);
 
-            private double cachedNorthing = -9.99E+27;
+			t.Close();
 
-            private XmlNode BuildAttributesNode(IGCPoint point)
-            {
-                bool firstRecord = true;
-                FxlJobFileHandler fxlJobFileHandler = SCS900ShapeObjectDB.Instance.GetJobFxlHandler() as FxlJobFileHandler;
-                FxlCodeAttribute fxlCodeAttribute = fxlJobFileHandler.ReadAttributeFromPointRecord((GCJobPoint)point, ref firstRecord, SCS900ShapeObjectDB.Instance.GetFxlFile());
-                if ((object)fxlCodeAttribute == null || fxlCodeAttribute.GetSupportedAttributeCount() <= 0)
-                {
-                    return null;
-                }
-                XmlNode xmlNode = document.CreateElement(StringXorCodec.ApplyXor("", 59140));
-                XmlNode codeNode = document.CreateElement(StringXorCodec.ApplyXor("", 58264));
-                AddAttribute(codeNode, StringXorCodec.ApplyXor("", 61890), fxlCodeAttribute.GetCodeName());
-                for (int index = 0; index < fxlCodeAttribute.GetAttributeCount(); index++)
-                {
-                    FXLAttribute attribute = null;
-                    fxlCodeAttribute.GetAttribute(index, out attribute);
-                    if (attribute != null)
-                    {
-                        codeNode.AppendChild(BuildAttributeNode(attribute));
-                    }
-                }
-                xmlNode.AppendChild(codeNode);
-                return xmlNode;
-            }
+			if ( !System.IO.File.Exists(l) ) {
+				return false;
+			}
 
-            private XmlNode BuildPointNode(IGCPoint point)
-            {
-                JOB_POINT_RECORD_TYPE recordType = ((IGCShapeObject)point)[PointAttributes.RecordType] as JOB_POINT_RECORD_TYPE;
-                if (recordType == null)
-                {
-                    return null;
-                }
-                XmlNode xmlNode = document.CreateElement(StringXorCodec.ApplyXor("", 62593));
-                xmlNode.AppendChild(CreateTextElement(StringXorCodec.ApplyXor("", 61890), point.Name));
-                xmlNode.AppendChild(CreateTextElement(StringXorCodec.ApplyXor("", 59824), ((IGCShapeObject)point)[PointAttributes.Description] as string));
-                xmlNode.AppendChild(CreateTextElement(StringXorCodec.ApplyXor("", 58476), StringXorCodec.ApplyXor("", 62518)));
-                xmlNode.AppendChild(CreateTextElement(StringXorCodec.ApplyXor("", 63136), StringXorCodec.ApplyXor("", 59920)));
-                xmlNode.AppendChild(CreateTextElement(StringXorCodec.ApplyXor("", 62888), GetPointKindName(ToPointKind(recordType))));
-                xmlNode.AppendChild(CreateTextElement(StringXorCodec.ApplyXor("", 62311), StringXorCodec.ApplyXor("", 62103)));
-                if (recordType.ePointRecType == jobPointRecType.jobPointRecControl || recordType.ePointRecType == jobPointRecType.jobPointRecASCIIControlPoint)
-                {
-                    object designPoint = ((IGCShapeObject)point)[PointAttributes.DesignPoint];
-                    if (designPoint != null)
-                    {
-                        IGCPoint pointByName = SCS900ShapeObjectDB.Instance.GetPointByName(((JOB_DESIGN_POINT)designPoint).wzDesignPointName);
-                        if (recordType.ePointRecType == jobPointRecType.jobPointRecASCIIControlPoint)
-                        {
-                            xmlNode.AppendChild(AppendNodes(BuildStationOffsetNodes(point), BuildDeltaNode(point, pointByName)));
-                        }
-                        else if (recordType.ePointRecSubType == jobPointSubType.jobPointSubMeasured)
-                        {
-                            xmlNode.AppendChild(AppendNodes(BuildPointNodes(pointByName), BuildDeltaNode(point, pointByName)));
-                        }
-                        else if (recordType.ePointRecSubType == jobPointSubType.jobPointSubCalculated || recordType.ePointRecSubType == jobPointSubType.jobPointSubStored)
-                        {
-                            xmlNode.AppendChild(AppendNodes(BuildReferenceLineNodes(point, pointByName), BuildDeltaNode(point, pointByName)));
-                        }
-                        else if (recordType.ePointRecSubType == jobPointSubType.jobPointSubInputed)
-                        {
-                            xmlNode.AppendChild(AppendNodes(BuildDesignSurfaceNodes(point), BuildDeltaNode(point, pointByName)));
-                        }
-                    }
-                }
-                xmlNode.AppendChild(BuildGpsRawDataNode(point));
-                XmlNode attributesNode = BuildAttributesNode(point);
-                if (attributesNode != null)
-                {
-                    xmlNode.AppendChild(attributesNode);
-                }
-                xmlNode.AppendChild(CreateTextElement(StringXorCodec.ApplyXor("", 59141), FormatNumber(((INLPointLocation)point).Location.y)));
-                xmlNode.AppendChild(CreateTextElement(StringXorCodec.ApplyXor("", 59450), FormatNumber(((INLPointLocation)point).Location.x)));
-                xmlNode.AppendChild(CreateTextElement(StringXorCodec.ApplyXor("", 59036), FormatNumber(((INLPointLocation)point).Location.z)));
-                can.AppendChild(AddNodeWithId(xmlNode));
-                RegisterPoint(point, LastRecordNumber);
-                return xmlNode;
-            }
+			MSXML.IXMLDOMDocument xmldoc = new MSXML.DOMDocumentClass();
+			object obj = new MSXML.DOMDocumentClass();
 
-            private XmlNode GeneralSettingsNode
-            {
-                get
-                {
-                    XmlNode xmlNode = AddNodeWithId(document.CreateElement(StringXorCodec.ApplyXor("", 57378)));
-                    xmlNode.AppendChild(EnvironmentNode2);
-                    xmlNode.AppendChild(StationNode);
-                    xmlNode.AppendChild(EmptyNode);
-                    xmlNode.AppendChild(ValueNode);
-                    xmlNode.AppendChild(CoordinateOrderNode);
-                    xmlNode.AppendChild(TemperatureUnitNode);
-                    xmlNode.AppendChild(PressureUnitNode);
-                    xmlNode.AppendChild(ContainerNode);
-                    xmlNode.AppendChild(TerminatorNode);
-                    xmlNode.AppendChild(StationFormatNode);
-                    return xmlNode;
-                }
-            }
+			if (xmldoc == null || obj == null) {
+				return false;
+			}
 
-            private XmlNode UnitSettingsNode
-            {
-                get
-                {
-                    XmlNode xmlNode = AddNodeWithId(document.CreateElement(StringXorCodec.ApplyXor("", 58850)));
-                    xmlNode.AppendChild(AzimuthFormatNode);
-                    xmlNode.AppendChild(GridCoordNode);
-                    xmlNode.AppendChild(SeparatorNode);
-                    xmlNode.AppendChild(UnitsNode);
-                    xmlNode.AppendChild(FormatNode);
-                    xmlNode.AppendChild(FooterNode);
-                    return xmlNode;
-                }
-            }
+			if (!xmldoc.load(l)) {
+				return false;
+			}
+			if (!((MSXML.IXMLDOMDocument)obj).load(i)) {
+				if(((MSXML.IXMLDOMDocument) obj).parseError.errorCode != 0) {
+					String str = String.Format("Error code: {0}" + Environment.NewLine + "Error byte pos: {1}" + Environment.NewLine +"Error line number: {2}" + Environment.NewLine + "Line position: {3}" + Environment.NewLine + "Reason: {4}" + Environment.NewLine + "Source: {5}" + Environment.NewLine + "URI: {6}",
+						((MSXML.IXMLDOMDocument)obj).parseError.errorCode,
+						((MSXML.IXMLDOMDocument)obj).parseError.filepos,
+						((MSXML.IXMLDOMDocument)obj).parseError.line,
+						((MSXML.IXMLDOMDocument)obj).parseError.linepos,
+						((MSXML.IXMLDOMDocument)obj).parseError.reason,
+						((MSXML.IXMLDOMDocument)obj).parseError.srcText,
+						((MSXML.IXMLDOMDocument)obj).parseError.url);
+					
+				}
+				return false;
+			}
 
-            private string GridCoordText
-            {
-                get
-                {
-                    switch ((GridCoordinate)OpenWOWorkflowArgs.GridCoord.IntValue)
-                    {
-                        case GridCoordinate.CALIBRATED:
-                            return StringXorCodec.ApplyXor("", 60515);
-                        case GridCoordinate.GRID:
-                            return StringXorCodec.ApplyXor("", 62069);
-                        case GridCoordinate.GROUND:
-                            return StringXorCodec.ApplyXor("", 60274);
-                        case GridCoordinate.LOCALGRID:
-                            return StringXorCodec.ApplyXor("", 63217);
-                        default:
-                            return "";
-                    }
-                }
-            }
+			String xmlOutput = xmldoc.transformNode((MSXML.IXMLDOMNode)obj);
 
-            private string TemperatureUnitText
-            {
-                get
-                {
-                    switch ((TemperatureUnits)AtmosphericCorrectionsArgs.TemperatureUnit.IntValue)
-                    {
-                        case TemperatureUnits.FAHRENHEIT:
-                            return StringXorCodec.ApplyXor("", 61478);
-                        case TemperatureUnits.CELCIUS:
-                            return StringXorCodec.ApplyXor("", 59943);
-                        default:
-                            return "";
-                    }
-                }
-            }
+			z = File.CreateText(s);
+			z.Write(xmlOutput);
+			z.Close();
+		} catch (OutOfMemoryException ) {
+			throw;
+		} catch (System.Exception) {
+			return false;
+		} finally {
+			if (i != null && System.IO.File.Exists(i)) {
+				File.Delete(i); 
+			}
+		}
 
-            private string StationFormatText
-            {
-                get
-                {
-                    switch ((StationFormats)OpenWOWorkflowArgs.StationFormat.IntValue)
-                    {
-                        case StationFormats.Metres:
-                            return StringXorCodec.ApplyXor("", 59806);
-                        case StationFormats.Feet:
-                            return StringXorCodec.ApplyXor("", 57696);
-                        case StationFormats.FeetAndInchesFraction:
-                            return StringXorCodec.ApplyXor("", 60134);
-                        default:
-                            return "";
-                    }
-                }
-            }
+		return true;
+	}
+	private partial class PointXmlWriter {
+		private const string JobNameKey = "jobName";
+		private const string VersionKey = "version";
+		private const string ProductKey = "product";
+		private const string ProductVersionKey = "productVersion";
+		private const string ProductDbVersionKey = "productDBVersion";
+		private const string IdKey = "ID";
+		private const string TimeStampKey = "TimeStamp";
+		private const string JobFileKey = "JOBFile";
+		private const string FieldBookKey = "FieldBook";
+		private const string ReductionsKey = "Reductions";
+		private const string EnvironmentKey = "Environment";
 
-            private string PressureUnitText
-            {
-                get
-                {
-                    switch ((PressureUnits)AtmosphericCorrectionsArgs.PressureUnit.IntValue)
-                    {
-                        case PressureUnits.MMHG:
-                            return StringXorCodec.ApplyXor("", 57441);
-                        case PressureUnits.HG:
-                            return StringXorCodec.ApplyXor("", 59117);
-                        case PressureUnits.ATMOS:
-                            return StringXorCodec.ApplyXor("", 58961);
-                        default:
-                            return "";
-                    }
-                }
-            }
+		XmlDocument document;
 
-            private string CoordinateOrderText
-            {
-                get
-                {
-                    switch ((CoordinateOrders)OpenWOWorkflowArgs.CoordinateOrder.IntValue)
-                    {
-                        case CoordinateOrders.NORTH_EAST:
-                            return StringXorCodec.ApplyXor("", 63290);
-                        case CoordinateOrders.EAST_NORTH:
-                            return StringXorCodec.ApplyXor("", 61363);
-                        default:
-                            return "";
-                    }
-                }
-            }
+		XmlNode ActiveNode;
 
-            private string FormatYesNo(bool value)
-            {
-                return (!value) ? StringXorCodec.ApplyXor("", 62103) : StringXorCodec.ApplyXor("", 59025);
-            }
+		int Sequence;
 
-            private string AzimuthFormatText => FormatYesNo(OpenWOWorkflowArgs.AzimuthFormat.IntValue == 1);
+		System.Collections.ArrayList ReductionList;
 
-            private XmlNode CreateTextElement(string name, string value)
-            {
-                XmlElement element = document.CreateElement(name);
-                element.InnerText = value;
-                return element;
-            }
+		System.Collections.ArrayList FieldBookList;
 
-            private XmlNode EnvironmentNode2 => CreateTextElement(StringXorCodec.ApplyXor("", 59773), SurveyUnitName);
+		UInt64 ReductionTotal;
 
-            private XmlNode StationNode => CreateTextElement(StringXorCodec.ApplyXor("", 57503), AngleUnitName);
+		UInt64 FieldBookTotal;
 
-            private XmlNode EmptyNode => document.CreateElement(StringXorCodec.ApplyXor("", 60326));
+		UInt64 JobFileCount;
 
-            private XmlNode ValueNode => CreateTextElement(StringXorCodec.ApplyXor("", 58764), StringXorCodec.ApplyXor("", 61381));
+		UInt64 EnvironmentCount;
 
-            private XmlNode CoordinateOrderNode => CreateTextElement(StringXorCodec.ApplyXor("", 60427), CoordinateOrderText);
+		public XmlDocument Build() {
+			XmlNode c = null;
 
-            private XmlNode TemperatureUnitNode => CreateTextElement(StringXorCodec.ApplyXor("", 60897), TemperatureUnitText);
+			document = new XmlDocument();
+			NodeCache.Clear();
+			c = document.CreateXmlDeclaration("1.0", "utf-8", null);
 
-            private XmlNode PressureUnitNode => CreateTextElement(StringXorCodec.ApplyXor("", 63125), PressureUnitText);
 
-            private XmlNode ContainerNode => document.CreateElement(StringXorCodec.ApplyXor("", 61140));
+			document.AppendChild(c);
+			document.AppendChild(RootNode);
 
-            private XmlNode TerminatorNode => document.CreateElement(StringXorCodec.ApplyXor("", 61249));
+			return document;
+		}
 
-            private XmlNode StationFormatNode => CreateTextElement(StringXorCodec.ApplyXor("", 62944), StationFormatText);
+		private XmlNode AddNodeWithId(XmlNode c) {
+			XmlNode d = c;
 
-            private XmlNode AzimuthFormatNode => CreateTextElement(StringXorCodec.ApplyXor("", 63278), AzimuthFormatText);
+			return AddIdAttribute(d, NextId++);
+		}
 
-            private XmlNode GridCoordNode => CreateTextElement(StringXorCodec.ApplyXor("", 59795), GridCoordText);
+		private XmlNode AddIdAttribute(XmlNode c, UInt64 d) {
+			XmlAttribute xa = document.CreateAttribute("id");
+			xa.Value = d.ToString(StringXorCodec.ApplyXor("", 62645));
+			c.Attributes.Append(xa);
+			AddTimeStamp(c);
+			return c;
+		}
 
-            private XmlNode SeparatorNode => document.CreateElement(StringXorCodec.ApplyXor("", 58149));
+		private String FormatId(UInt64 c) {
+			return c.ToString(StringXorCodec.ApplyXor("", 62645));
+		}
 
-            private XmlNode UnitsNode => CreateTextElement(StringXorCodec.ApplyXor("", 61489), StringXorCodec.ApplyXor("", 63211));
+		private void AddTimeStamp(XmlNode c) {
+			XmlAttribute d;
+			d = document.CreateAttribute("TimeStamp");
+			d.Value = System.DateTime.Now.ToString("yyyy.MMdd-HH.mm.ss");
+			c.Attributes.Append(d);
+		}
 
-            private XmlNode DecimalNode => CreateTextElement(StringXorCodec.ApplyXor("", 58834), StringXorCodec.ApplyXor("", 62103));
 
-            private XmlNode HeaderNode3 => document.CreateElement(StringXorCodec.ApplyXor("", 63474));
+		private void AddAttribute(XmlNode c, string d, string i) {
+			XmlAttribute l;
 
-            private XmlNode NotesNode => CreateTextElement(StringXorCodec.ApplyXor("", 61015), StringXorCodec.ApplyXor("", 57598));
+			l = document.CreateAttribute(d);
+			l.Value = i;
+			c.Attributes.Append(l);
+		}
 
-            private XmlNode FooterNode => document.CreateElement(StringXorCodec.ApplyXor("", 58765));
+		private XmlNode RootNode {
+			get {
+				XmlNode c;
+				c = document.CreateElement("nspJobNotes");
+				AddAttribute(c, "selectedWorkOrderName", Brimeto.SCS900.Framework.WorkflowArgs.OpenWOWorkflowArgs.SelectedWorkOrder.StringValue);
+				AddAttribute(c, "ObjectType", "");
+				AddAttribute(c, "product", "Survey Pro");
+				AddAttribute(c, "TimeStamp", System.DateTime.Now.ToString("yyyy.MMdd-HH.mm.ss"));
+				AddAttribute(c, "databaseVersionNumber", Brimeto.SCS900.Data.DataManagement.GCDocumentManager.Instance.Application.ProgramVersion.ToString());
+				AddAttribute(c, "version", "");
+				ActiveNode = document.CreateElement(StringXorCodec.ApplyXor("", 60859));
+				c.AppendChild(SetupsNode);
+				c.AppendChild(ReductionsNode);
+				c.AppendChild(HeaderNode);
 
-            private XmlNode FormatNode
-            {
-                get
-                {
-                    XmlNode xmlNode = document.CreateElement(StringXorCodec.ApplyXor("", 58814));
-                    xmlNode.AppendChild(DecimalNode);
-                    xmlNode.AppendChild(HeaderNode3);
-                    return xmlNode;
-                }
-            }
-        }
-    }
+				return c;
+			}
+		}
+		private XmlNode HeaderNode {
+			get {
+				XmlNode nd = document.CreateElement("pointList");
+				nd.AppendChild(ReductionNode);
+				nd.AppendChild(FieldBookNode);
+				nd.AppendChild(EnvironmentNode);
+				nd.AppendChild(SettingsNode);
+				return nd;
+			}
+		}
+
+		private XmlNode ProductNode {
+			get {
+				XmlElement xe = document.CreateElement("rcMap");
+				xe.AppendChild(CreateTextElement("key", "1.01"));
+				return xe;
+			}
+		}
+
+		private XmlNode ProductVersionNode {
+			get {
+				XmlElement xe = document.CreateElement("rcMapBC");
+				xe.AppendChild(CreateTextElement("key", "1.01"));
+				return xe;
+			}
+		}
+
+		private XmlNode ProductDbVersionNode {
+			get {
+				XmlElement xe = document.CreateElement("codeMap");
+				xe.AppendChild(CreateTextElement("key", "1.01"));
+				return xe;
+			}
+		}
+
+		private XmlNode IdentityNode {
+			get {
+				XmlNode node;
+				XmlNode node2;
+
+				node = document.CreateElement("suffixMap1");
+				node2 = document.CreateElement("sufValues1");
+				node2.AppendChild(CreateTextElement(StringXorCodec.ApplyXor("", 57944), ""));
+				node2.AppendChild(CreateTextElement(StringXorCodec.ApplyXor("", 58634), ""));
+				node2.AppendChild(CreateTextElement(StringXorCodec.ApplyXor("", 58098), ""));
+				node.AppendChild(node2);
+
+				node.AppendChild(document.CreateElement(StringXorCodec.ApplyXor("", 57741)));
+				return node;
+			}
+		}
+
+		private XmlNode FieldBookNode {
+			get {
+				XmlNode node;
+				XmlNode node2;
+
+				node = document.CreateElement("dbData");
+				node.AppendChild(document.CreateElement("dbVersion"));
+				node.AppendChild(document.CreateElement("versionNumber"));
+				node.AppendChild(document.CreateElement("camMap"));
+
+				node2 = document.CreateElement("mapInfo");
+				node2.AppendChild(document.CreateElement("rfMap"));
+				node2.AppendChild(document.CreateElement("dpgMap"));
+				node.AppendChild(node2);
+
+				node.AppendChild(ScaleFactorNode);
+				node.AppendChild(SurveyUnitsNode);
+				node.AppendChild(ProductDbVersionNode);
+				node.AppendChild(ProductNode);
+				node.AppendChild(ProductVersionNode);
+				node.AppendChild(IdentityNode);
+				return node;
+			}
+		}
+		private XmlNode EnvironmentNode {
+			get {
+				XmlElement node = document.CreateElement("point");
+				node.AppendChild(FormatNode);
+				return node;
+			}
+		}
+		private XmlNode SettingsNode {
+			get {
+				XmlNode node = document.CreateElement("unmeasDelta");
+				node.AppendChild(document.CreateElement("versionNumber"));
+				node.AppendChild(document.CreateElement("vDelta"));
+				return node;
+			}
+		}
+		private XmlNode ReductionNode {
+			get {
+				XmlNode node = document.CreateElement("deltaMap");
+				node.AppendChild(EnvironmentNode2);
+				node.AppendChild(StationNode);
+				node.AppendChild(EmptyNode);
+				node.AppendChild(ValueNode);
+				node.AppendChild(CoordinateOrderNode);
+				node.AppendChild(TemperatureUnitNode);
+				node.AppendChild(PressureUnitNode);
+				node.AppendChild(ContainerNode);
+				node.AppendChild(TerminatorNode);
+				node.AppendChild(StationFormatNode);
+				return node;
+			}
+		}
+		private XmlNode ReductionsNode {
+			get {
+				XmlElement xe = document.CreateElement("MAIN");
+				AddAttribute(xe, "unitsLinear", "");
+
+				XmlNode xn;
+				foreach (XmlNode node in NodeCache.Values) {
+					xn = node;
+					if (xn != null) {
+						xe.AppendChild(xn);
+					}
+				}
+				return xe;
+			}
+		}
+	}
+}
 }
