@@ -13,8 +13,8 @@ using ProjNet.CoordinateSystems.Transformations;
 using Xunit;
 
 /// <summary>
-/// Coordinate systems from the start: C1 a zone chosen for a new site, C2 the site's system loaded on
-/// reopening its work order, C3 the site's DC read back and converted to CFG, P10 the traverse report.
+/// Coordinate systems from the start: a zone chosen for a new site, the site's system loaded on
+/// reopening its work order, the site's DC read back and converted to CFG, the traverse report.
 /// </summary>
 public class CoordinateSystemJobTests
 {

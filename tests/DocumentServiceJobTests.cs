@@ -6,7 +6,7 @@ using System.Net.Sockets;
 using Xunit;
 
 /// <summary>
-/// The document service's jobs (W6 download a site, W7 its login settings) against the stand-in
+/// The document service's jobs (download a site, its login settings) against the stand-in
 /// service, started on a free port with a user of its own (the client keeps a user's token).
 /// </summary>
 public class DocumentServiceJobTests

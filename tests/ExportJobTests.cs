@@ -10,9 +10,9 @@ using SCS900DxfUnmanaged;
 using Xunit;
 
 /// <summary>
-/// X3 the measured-data export from the start, on the work order W1 with the measured points Gate and
-/// Post and the job line Kerb: the CSV, the style guide's point file and the records (X3a), the DXF
-/// and the DC of the station setups (X3b), a file on the memory card (X3c); X6 the style-sheet report.
+/// The measured-data export from the start, on the work order W1 with the measured points Gate and
+/// Post and the job line Kerb: the CSV, the style guide's point file and the records, the DXF
+/// and the DC of the station setups, a file on the memory card; the style-sheet report.
 /// </summary>
 public class ExportJobTests
 {

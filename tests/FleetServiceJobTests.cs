@@ -15,8 +15,8 @@ using Newtonsoft.Json.Linq;
 using Xunit;
 
 /// <summary>
-/// The fleet service's jobs (T1 the device heartbeat that the start starts, T2 check-report issues with
-/// their photos, T3 the REST client) against the stand-in service, started on a free port; then the
+/// The fleet service's jobs (the device heartbeat that the start starts, check-report issues with
+/// their photos, the REST client) against the stand-in service, started on a free port; then the
 /// rules and error paths of the client and the heartbeat.
 /// </summary>
 public class FleetServiceJobTests

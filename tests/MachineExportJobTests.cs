@@ -13,7 +13,7 @@ using SVxConverter.NFF.TTM;
 using Xunit;
 
 /// <summary>
-/// The export to machine control (issue 13) from the start: X4 the measured surface, the design, the
+/// The export to machine control from the start: the measured surface, the design, the
 /// calibration and the measured linework on the memory card for the CB430/CD700, CB450/CB460 and
 /// Earthworks; then the rules the export rests on.
 /// </summary>

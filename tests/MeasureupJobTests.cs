@@ -8,7 +8,7 @@ using Brimeto.SCS900.Data.DataManagement;
 using Brimeto.SCS900.Framework.Workflow;
 using Xunit;
 
-/// <summary>M1 the machine measure-up (dozer, excavator, paver with its coplanar check (M2), placer, curb and gutter), M4 the receiver reset.</summary>
+/// <summary>The machine measure-up (dozer, excavator, paver with its coplanar check, placer, curb and gutter), the receiver reset.</summary>
 public class MeasureupJobTests
 {
 	/// <summary>A start with the measure-up's settings as a new program has them, the job open and (unless not) a memory card.</summary>

@@ -9,7 +9,7 @@ using Brimeto.SCS900.Framework.Workflow;
 using Brimeto.SCS900.Framework.WorkflowArgs;
 using Xunit;
 
-/// <summary>P1 save a measured point, P3 edit point data, P6 edit a control point, P7 map tap-and-hold, P8 the working alignment.</summary>
+/// <summary>Save a measured point, edit point data, edit a control point, map tap-and-hold, the working alignment.</summary>
 public class PointJobTests
 {
 	private static SCS900ShapeObjectDB Db { get { return SCS900ShapeObjectDB.Instance; } }

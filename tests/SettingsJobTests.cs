@@ -9,8 +9,8 @@ using Brimeto.SCS900.Framework.WorkflowArgs;
 using Xunit;
 
 /// <summary>
-/// The settings workflows from the start, with the work order open: S1 measurement, S2 moving measurement,
-/// S3 stakeout, S4 surface offset, S5 plane offset, S6 avoidance zone, S7 stakeout line, S8 check line.
+/// The settings workflows from the start, with the work order open: measurement, moving measurement,
+/// stakeout, surface offset, plane offset, avoidance zone, stakeout line, check line.
 /// </summary>
 public class SettingsJobTests
 {

@@ -10,7 +10,7 @@ using Xunit;
 
 /// <summary>
 /// Sites, work orders and designs from the start, as the program opens them first (OpenWOWorkflow):
-/// W1 open, W2 create a site, W3 a work order, W4 a design, W5 the operator, W8 the site's settings.
+/// open, create a site, a work order, a design, the operator, the site's settings.
 /// </summary>
 public class SiteJobTests
 {

@@ -78,7 +78,7 @@ internal static class Surfaces
 	}
 }
 
-// Surfaces and designs (issue 12): the design surface and its cut/fill, contours, planes, the coverage
+// Surfaces and designs: the design surface and its cut/fill, contours, planes, the coverage
 // map, the earthwork volumes and the surface layers, through the module's own classes.
 public class SurfaceJobTests
 {

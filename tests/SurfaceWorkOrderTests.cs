@@ -88,8 +88,8 @@ internal static class WorkOrder
 	}
 }
 
-// Surfaces on the open work order (issue 12): D1 the measured surface saved as a new design, D2 the
-// second surface, D3 one boundary chosen on the map, D4 the boundaries to merge within, from the start.
+// Surfaces on the open work order: the measured surface saved as a new design, the
+// second surface, one boundary chosen on the map, the boundaries to merge within, from the start.
 public class SurfaceWorkOrderTests
 {
 	private static SCS900ShapeObjectDB Db { get { return SCS900ShapeObjectDB.Instance; } }
