@@ -313,9 +313,9 @@ internal class SaveSurfaceOptionsTask : WorkflowPanelTask
 			var willmergeSurafceIntoNewDesgin = WorkflowArgs.SaveSurfaceWorkflowArgs.LastMergeSurface.BoolValue;
 			if (willmergeSurafceIntoNewDesgin) 
 			{
-				int diLinecount = SCS900ShapeObjectDB.Instance.GetPolylines(new NLExtents(), 1u).Count();
-				int colorLinecount = SCS900ShapeObjectDB.Instance.GetPolylines(new NLExtents(), 2u).Count();
-				if (diLinecount + colorLinecount > 1)
+				int outerBoundaryLineCount = SCS900ShapeObjectDB.Instance.GetPolylines(new NLExtents(), 1u).Count();
+				int volumeBoundaryLineCount = SCS900ShapeObjectDB.Instance.GetPolylines(new NLExtents(), 2u).Count();
+				if (outerBoundaryLineCount + volumeBoundaryLineCount > 1)
 				{
 					var wf = WorkflowManager.Instance.CreateWorkflow(WORKFLOW_TYPE.WF_SET_CHOOSE_DIRECTION_WORKFLOW);
 					wf.Args.SetData(StringXorCodec.ApplyXor("", 57458), null);

@@ -32,13 +32,13 @@ namespace Brimeto.SCS900.Data.DataManagement
             double prct = (dMaxElev - dMinElev) / MAX_CONTOUR_INTERVAL_COUNT;
             double interval = prct;
             eUnits = (SurveyUnits)OpenWOWorkflowArgs.SurveyUnit.IntValue;
-            double intervalbom = eUnits == SurveyUnits.Meters ? CONTOUR_INTERVAL_METER_BASE : 
+            double baseInterval = eUnits == SurveyUnits.Meters ? CONTOUR_INTERVAL_METER_BASE : 
                                                                 CONTOUR_INTERVAL_FEET_BASE;
-            interval = NLConvert.UserUnitsToMeters(Round4(NLConvert.MetersToUserUnits(interval, eUnits), intervalbom), eUnits);
+            interval = NLConvert.UserUnitsToMeters(Round4(NLConvert.MetersToUserUnits(interval, eUnits), baseInterval), eUnits);
 
             if (interval == 0.0)
             {
-                interval = NLConvert.UserUnitsToMeters(intervalbom, eUnits);
+                interval = NLConvert.UserUnitsToMeters(baseInterval, eUnits);
             }
             return interval;
         }

@@ -134,12 +134,12 @@ namespace Brimeto.SCS900.Data.DataManagement
         /// </summary>
         public override bool IsSelected(double x, double y, double srchRadius)
         {
-            NLMath.ISCIRCLEONLINE isLineOnLine = NLMath.IsCircleOnLine(Location1, Location2, x, y, srchRadius);
+            NLMath.ISCIRCLEONLINE circleOnLine = NLMath.IsCircleOnLine(Location1, Location2, x, y, srchRadius);
 
-            if (isLineOnLine == NLMath.ISCIRCLEONLINE.ISCIRCLEONLINE_INSIDE ||
-                isLineOnLine == NLMath.ISCIRCLEONLINE.ISCIRCLEONLINE_TOUCHING ||
-                isLineOnLine == NLMath.ISCIRCLEONLINE.ISCIRCLEONLINE_OVERLAPED ||
-                isLineOnLine == NLMath.ISCIRCLEONLINE.ISCIRCLEONLINE_INSIDE_BUT_FAR)
+            if (circleOnLine == NLMath.ISCIRCLEONLINE.ISCIRCLEONLINE_INSIDE ||
+                circleOnLine == NLMath.ISCIRCLEONLINE.ISCIRCLEONLINE_TOUCHING ||
+                circleOnLine == NLMath.ISCIRCLEONLINE.ISCIRCLEONLINE_OVERLAPED ||
+                circleOnLine == NLMath.ISCIRCLEONLINE.ISCIRCLEONLINE_INSIDE_BUT_FAR)
             {
                 return true;
             }

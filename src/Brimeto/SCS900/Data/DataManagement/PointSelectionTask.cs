@@ -91,11 +91,11 @@ namespace Brimeto.SCS900.Data.DataManagement
             IGCPoint pt = allPoints[count];
 
             NLSmartString descString = NLSmartString.FromFixedText((String)pt[PointAttributes.Description]);
-            NLSmartString northingString = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.Easting).ToString(pt.Location.x);
-            NLSmartString easingString = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.Northing).ToString(pt.Location.y);
+            NLSmartString eastingString = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.Easting).ToString(pt.Location.x);
+            NLSmartString northingString = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.Northing).ToString(pt.Location.y);
             NLSmartString elevString = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.Elevation).ToString(pt.Location.z);
 
-            ListBox.AddRow(pt, descString,flip?easingString:northingString, flip ? northingString : easingString, elevString);
+            ListBox.AddRow(pt, descString,flip?northingString:eastingString, flip ? eastingString : northingString, elevString);
 
             if (selectedPoint != null)
             {

@@ -52,7 +52,7 @@ namespace Brimeto.SCS900.Data.DataManagement
         /// contour is left unchanged on false. Edges are tried in order 0-1, 1-2, then 0-2, and a
         /// flat edge lying on c is returned whole at once.
         /// </summary>
-        public bool AddContourPts(ref ContourLine contour, ref double c, bool nBold)
+        public bool AddContourPts(ref ContourLine contour, ref double c, bool bold)
         {
             double lMinZ = _dMinZ, lMaxZ = _dMaxZ;
             // The bounds are widened by XY_TOL so a triangle whose lowest or highest vertex sits
@@ -65,7 +65,7 @@ namespace Brimeto.SCS900.Data.DataManagement
                 return false;
 
             ContourLine res = new ContourLine();
-            res.m_bContourBold = nBold;
+            res.m_bContourBold = bold;
             int i = 0;
 
             if (!IsZero(vtx[0].z - vtx[1].z))

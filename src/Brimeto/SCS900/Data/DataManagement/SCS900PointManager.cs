@@ -390,13 +390,13 @@ namespace Brimeto.SCS900.Data.DataManagement
                             NLLocation loc)
         {
 
-            IGCShapeCsvDocument list = SCS900ShapeObjectDB.Instance.GetControlDoc();
+            IGCShapeCsvDocument pointDocument = SCS900ShapeObjectDB.Instance.GetControlDoc();
             IGCPoint shapePoint = null;
 
             if (filter == PointTypeFilter.StakeoutPoints)
             {
-                list = SCS900ShapeObjectDB.Instance.GetStakeoutDoc();
-                if (list == null)
+                pointDocument = SCS900ShapeObjectDB.Instance.GetStakeoutDoc();
+                if (pointDocument == null)
                 {
                     //Create a new document of csv
                     CsvDocument doc = GCDocumentManager.Instance.CreateDocument(GCDocumentType.AttributeCsv) as CsvDocument;
@@ -411,21 +411,21 @@ namespace Brimeto.SCS900.Data.DataManagement
                     //Add the document to PointStoreDocuments
                     SCS900ShapeObjectDB.Instance.AddDocument(doc, null);
 
-                    list = doc;
+                    pointDocument = doc;
                 }
 
-                shapePoint = new StakeoutShapePoint((IGCShapeObjectDocument)list, loc, Name, Code);
+                shapePoint = new StakeoutShapePoint((IGCShapeObjectDocument)pointDocument, loc, Name, Code);
 
                 //Call the method which appends a point
-                IGCPoint tempPoint = list.AppendPoint(loc, Name, Code, SCS900ShapeObjectDB.Instance.ObjectStore);
+                IGCPoint tempPoint = pointDocument.AppendPoint(loc, Name, Code, SCS900ShapeObjectDB.Instance.ObjectStore);
                 if (tempPoint == null)
                     return null;
             }
             //Check if the point being added is a control point
             else if (filter == PointTypeFilter.ControlPoints)
             {
-                list = SCS900ShapeObjectDB.Instance.GetControlDoc();
-                if (list == null)
+                pointDocument = SCS900ShapeObjectDB.Instance.GetControlDoc();
+                if (pointDocument == null)
                 {
                     //Path of the site folder in the project folder
                     string projFolder = AllSiteSettings.ProjectPath;
@@ -596,7 +596,7 @@ namespace Brimeto.SCS900.Data.DataManagement
             //else - means a measured point
 
             //Offset = location + Antenna Height
-            double strVertOffset = MissingValue;
+            double vertOffset = MissingValue;
             double dAntTargetHeight = point.originalPoint.AntTargetHeight;
 
             if (dAntTargetHeight == MissingValue)
@@ -616,8 +616,8 @@ namespace Brimeto.SCS900.Data.DataManagement
             if (point.changedFields.ContainsKey(ColumnType.AntTargetHeight))
             {
                 double dNewTargetHeight = (double)(point.changedFields[ColumnType.AntTargetHeight]);
-                strVertOffset = dNewTargetHeight - dAntTargetHeight;
-                ptLocation.Location = new NLLocation(ptLocation.Location.x, ptLocation.Location.y, ptLocation.Location.z - strVertOffset);
+                vertOffset = dNewTargetHeight - dAntTargetHeight;
+                ptLocation.Location = new NLLocation(ptLocation.Location.x, ptLocation.Location.y, ptLocation.Location.z - vertOffset);
                 bGntrecType5 = true;
             }
             //A changed elevation is stored directly
@@ -626,7 +626,7 @@ namespace Brimeto.SCS900.Data.DataManagement
                 double dElevation = (double)(point.changedFields[ColumnType.Elevation]);
                 if (!NLConstants.IsMissingValue(ptLocation.Location.z))
                 {
-                    strVertOffset = ptLocation.Location.z - dElevation;
+                    vertOffset = ptLocation.Location.z - dElevation;
                 }
                 ptLocation.Location = new NLLocation(ptLocation.Location.x, ptLocation.Location.y, dElevation);
             }
@@ -659,16 +659,16 @@ namespace Brimeto.SCS900.Data.DataManagement
             }
             ptObj.OwnerDocument.SavePoint(ptObj);
 
-            if (!NLConstants.IsMissingValue(strVertOffset) || bAdhoc)
+            if (!NLConstants.IsMissingValue(vertOffset) || bAdhoc)
             {
                 IShapeAttributeMap testShapeAttributeMap = SCS900ShapeObjectDB.Instance.CreateAttributeMap(ptObj);
-                if (!NLConstants.IsMissingValue(strVertOffset))
+                if (!NLConstants.IsMissingValue(vertOffset))
                 {
                     var CurrentCutfill = ptObj[PointAttributes.CutFill];
                     if (CurrentCutfill != null)
                     {
                         JOB_CUTFILL cutData = (JOB_CUTFILL)CurrentCutfill;
-                        cutData.dCutFill = cutData.dCutFill - strVertOffset;
+                        cutData.dCutFill = cutData.dCutFill - vertOffset;
                         testShapeAttributeMap[PointAttributes.CutFill] = cutData;
                     }
 
@@ -678,7 +678,7 @@ namespace Brimeto.SCS900.Data.DataManagement
                         if (TSRawDataValue != null)
                         {
                             JOB_TS_RAW_DATA TSData = (JOB_TS_RAW_DATA)TSRawDataValue;
-                            TSData.dTargetHeight = (strVertOffset + dAntTargetHeight);
+                            TSData.dTargetHeight = (vertOffset + dAntTargetHeight);
                             testShapeAttributeMap[PointAttributes.TsRawData] = TSData;
                         }
 
@@ -686,7 +686,7 @@ namespace Brimeto.SCS900.Data.DataManagement
                         if (TSRawDataValue != null)
                         {
                             JOB_GPS_RAW_DATA GPSData = (JOB_GPS_RAW_DATA)TSRawDataValue;
-                            GPSData.dAntennaHeight = (strVertOffset + dAntTargetHeight);
+                            GPSData.dAntennaHeight = (vertOffset + dAntTargetHeight);
                             testShapeAttributeMap[PointAttributes.GpsRawData] = GPSData;
                         }
                     }

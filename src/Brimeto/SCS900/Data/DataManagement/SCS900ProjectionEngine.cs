@@ -856,29 +856,29 @@ namespace Brimeto.SCS900.Data.DataManagement
 
             file.WriteLocEllipsoidRecord(localEllipsoid);
 
-            tDC_PROJECTIONRecord pjtn = new tDC_PROJECTIONRecord();
+            tDC_PROJECTIONRecord projectionRecord = new tDC_PROJECTIONRecord();
 
-            pjtn.eProjType = eDcProjectionType.pjScaleOnly;
+            projectionRecord.eProjType = eDcProjectionType.pjScaleOnly;
 
-            pjtn.dScaleFactor = scaleFactor;
+            projectionRecord.dScaleFactor = scaleFactor;
 
-            pjtn.dLat = MISSING_VALUE;
+            projectionRecord.dLat = MISSING_VALUE;
 
-            pjtn.dLong = MISSING_VALUE;
+            projectionRecord.dLong = MISSING_VALUE;
 
-            pjtn.dOrientation1 = MISSING_VALUE;
+            projectionRecord.dOrientation1 = MISSING_VALUE;
 
-            pjtn.dOrientation2 = MISSING_VALUE;
+            projectionRecord.dOrientation2 = MISSING_VALUE;
 
-            pjtn.dOriginEast = MISSING_VALUE;
+            projectionRecord.dOriginEast = MISSING_VALUE;
 
-            pjtn.dOriginElevation = MISSING_VALUE;
+            projectionRecord.dOriginElevation = MISSING_VALUE;
 
-            pjtn.dOriginHeight = MISSING_VALUE;
+            projectionRecord.dOriginHeight = MISSING_VALUE;
 
-            pjtn.dOriginNorth = MISSING_VALUE;
+            projectionRecord.dOriginNorth = MISSING_VALUE;
 
-            file.WriteProjectionRecord(pjtn);
+            file.WriteProjectionRecord(projectionRecord);
 
             tDC_COORDINATE_SYSTEMRecord coordsys = new tDC_COORDINATE_SYSTEMRecord();
 

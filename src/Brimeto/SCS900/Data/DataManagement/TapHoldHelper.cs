@@ -83,15 +83,15 @@ namespace Brimeto.SCS900.Data.DataManagement
         /// </summary>
         public static void FindLinesAndRoads(double x, double y, double searchRadius, IGCMapFrame mapFrame, List<IGCShapeObject> objects, bool bSearchLine, bool bSearchRoad)
         {
-            IGCAlignmentBasedMap iNonGCMap = mapFrame.Map as IGCAlignmentBasedMap;
+            IGCAlignmentBasedMap alignmentMap = mapFrame.Map as IGCAlignmentBasedMap;
             IEnumerator<IGCPolyline> iPolyline;
-            if (iNonGCMap == null)
+            if (alignmentMap == null)
             {
                 iPolyline = SCS900ShapeObjectDB.Instance.SelectPolylines(x, y, searchRadius, uint.MaxValue).GetEnumerator();
             }
             else
             {
-                iPolyline = iNonGCMap.SelectLinesOnMap(x, y, searchRadius).GetEnumerator();
+                iPolyline = alignmentMap.SelectLinesOnMap(x, y, searchRadius).GetEnumerator();
             }
             while (iPolyline.MoveNext())
             {

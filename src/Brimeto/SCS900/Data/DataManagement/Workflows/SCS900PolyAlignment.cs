@@ -885,14 +885,14 @@ namespace Brimeto.SCS900.Data.DataManagement.Workflows
 
 		protected bool IsCorner(double station, out CornerType eCornerType)
 		{
-			NLLocation dLoc1, dLoc2;
-			return IsCorner(station, false, out dLoc1, out dLoc2, out eCornerType);
+			NLLocation loc1, loc2;
+			return IsCorner(station, false, out loc1, out loc2, out eCornerType);
 		}
 
 		public bool IsCorner(StationPoint station, out CornerType eCornerType)
 		{
-			NLLocation dLoc1, dLoc2;
-			return IsCorner(station.Station, false, out dLoc1, out dLoc2, out eCornerType);
+			NLLocation loc1, loc2;
+			return IsCorner(station.Station, false, out loc1, out loc2, out eCornerType);
 		}
 
 		public bool IsCorner(double dStation, bool bCreateOffsetPoints, out NLLocation loc1, out NLLocation loc2,
@@ -905,24 +905,24 @@ namespace Brimeto.SCS900.Data.DataManagement.Workflows
 		public bool IsCorner(double dStation, double dHorzOffset, bool bCreateOffsetPoints, out double dAzimuth1,
 			out double dAzimuth2, out CornerType eCornerType)
 		{
-			NLLocation dLoc1, dLoc2;
-			return IsCorner(dStation, bCreateOffsetPoints, true, dHorzOffset, out dAzimuth1, out dAzimuth2, out dLoc1, out dLoc2, out eCornerType);
+			NLLocation loc1, loc2;
+			return IsCorner(dStation, bCreateOffsetPoints, true, dHorzOffset, out dAzimuth1, out dAzimuth2, out loc1, out loc2, out eCornerType);
 		}
 
 		public bool IsCorner(double dStation, out double dAzimuth1,
 			out double dAzimuth2, out CornerType eCornerType)
 		{
-			NLLocation dLoc1, dLoc2;
-			return IsCorner(dStation, false, true, -9.99e+27, out dAzimuth1, out dAzimuth2, out dLoc1, out dLoc2, out eCornerType);
+			NLLocation loc1, loc2;
+			return IsCorner(dStation, false, true, -9.99e+27, out dAzimuth1, out dAzimuth2, out loc1, out loc2, out eCornerType);
 		}
 
 		protected bool IsCorner(double dStation, out double dAzimuth1,
 			out double dAzimuth2, out double dBisectorAzimuth, out CornerType eCornerType)
 		{
-			NLLocation dLoc1, dLoc2;
+			NLLocation loc1, loc2;
 			dBisectorAzimuth = -9.99e+27;
 
-			bool bRet = IsCorner(dStation, false, true, -9.99e+27, out dAzimuth1, out dAzimuth2, out dLoc1, out dLoc2, out eCornerType);
+			bool bRet = IsCorner(dStation, false, true, -9.99e+27, out dAzimuth1, out dAzimuth2, out loc1, out loc2, out eCornerType);
 
 			if (bRet)
 			{
@@ -1172,16 +1172,16 @@ namespace Brimeto.SCS900.Data.DataManagement.Workflows
 		/// <summary>
 		/// Determines if the given station is one of the tangent point station
 		/// </summary>
-		/// <param name="dStation">The station to check if it is a tangent point station</param>
+		/// <param name="stationPoint">The station to check if it is a tangent point station</param>
 		/// <returns>true if it is the tangent station</returns>
-		public bool IsTangentPointStation(StationPoint dStation)
+		public bool IsTangentPointStation(StationPoint stationPoint)
 		{
-			if (dStation.Station == -9.99e+27)
+			if (stationPoint.Station == -9.99e+27)
 			{ return false; }
 
 			foreach (StationPoint sp in m_TangentStationsTable.Keys)
 			{
-				if (NLMath.IsZeroDistance(sp.Station - dStation.Station))
+				if (NLMath.IsZeroDistance(sp.Station - stationPoint.Station))
 				{ return true; }
 			}
 
@@ -1388,7 +1388,7 @@ namespace Brimeto.SCS900.Data.DataManagement.Workflows
 		/// </summary>
 		public void ComputeNodePoints(List<NLLocation> points)
 		{
-			NLLocation dLoc1, dLoc2;
+			NLLocation loc1, loc2;
 			CornerType cornerType;
 
 			if (m_PLine == null)
@@ -1407,10 +1407,10 @@ namespace Brimeto.SCS900.Data.DataManagement.Workflows
 
 				// The two offset corner points are added only when there is a horizontal offset,
 				// because otherwise both coincide with the vertex.
-				if (IsCorner(tpList[i].Station, true, out dLoc1, out dLoc2, out cornerType) && (m_dHorzOffset != 0.0))
+				if (IsCorner(tpList[i].Station, true, out loc1, out loc2, out cornerType) && (m_dHorzOffset != 0.0))
 				{
-					points.Add(dLoc1);
-					points.Add(dLoc2);
+					points.Add(loc1);
+					points.Add(loc2);
 				}
 			}
 		}
