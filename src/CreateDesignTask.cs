@@ -313,7 +313,7 @@ internal class CreateDesignTask : WorkflowStep
 			base.ResetParamValue(ImportPointsWorkflowArgs.IsEditingStyleGuideDesign);
 		}
 		string designFolder = SCS900Project.GetProject(Project).CreateDesign(OpenWOWorkflowArgs.SelectedSite.StringValue, OpenWOWorkflowArgs.NewDesign.StringValue);
-		if (((Param)OpenWOWorkflowArgs.DesignStakeoutPtFile).IsValid)
+		if (OpenWOWorkflowArgs.DesignStakeoutPtFile.IsValid)
 		{
 			if (this.stakeoutLines != null && this.stakeoutLines.Count > 0)
 			{
@@ -323,12 +323,12 @@ internal class CreateDesignTask : WorkflowStep
 				}
 			}
 		}
-		base.SetParamValue(OpenWOWorkflowArgs.SelectedDesign, ((Param)OpenWOWorkflowArgs.NewDesign).Value);
-		if (((Param)OpenWOWorkflowArgs.DesignFile).IsValid)
+		base.SetParamValue(OpenWOWorkflowArgs.SelectedDesign, OpenWOWorkflowArgs.NewDesign.Value);
+		if (OpenWOWorkflowArgs.DesignFile.IsValid)
 		{
 			File.Copy(OpenWOWorkflowArgs.DesignFile.StringValue, Path.Combine(designFolder, Path.GetFileName(OpenWOWorkflowArgs.DesignFile.StringValue)));
 		}
-		if (((Param)OpenWOWorkflowArgs.DesignMapFile).IsValid)
+		if (OpenWOWorkflowArgs.DesignMapFile.IsValid)
 		{
 			File.Copy(OpenWOWorkflowArgs.DesignMapFile.StringValue, Path.Combine(designFolder, Path.GetFileName(OpenWOWorkflowArgs.DesignMapFile.StringValue)));
 		}
@@ -341,10 +341,10 @@ internal class CreateDesignTask : WorkflowStep
 		if (taskLogger != null)
 		{
 			IGCTaskSection section = taskLogger.StartSection(SCS900Strings.Log_CreateDesign, LoggerFlags.LOGGERFLAGS_INDENT_OR_OUTDENT);
-			section.AddText(SCS900Strings.Log_DesignName, ((Param)OpenWOWorkflowArgs.NewDesign).Value);
-			section.AddText(SCS900Strings.Log_SurfaceFile, ((Param)OpenWOWorkflowArgs.DesignFile).Value);
-			section.AddText(SCS900Strings.Log_LineworkFile, ((Param)OpenWOWorkflowArgs.DesignMapFile).Value);
-			section.AddText(SCS900Strings.Log_StakeoutPointFile, ((Param)OpenWOWorkflowArgs.DesignStakeoutPtFile).Value);
+			section.AddText(SCS900Strings.Log_DesignName, OpenWOWorkflowArgs.NewDesign.Value);
+			section.AddText(SCS900Strings.Log_SurfaceFile, OpenWOWorkflowArgs.DesignFile.Value);
+			section.AddText(SCS900Strings.Log_LineworkFile, OpenWOWorkflowArgs.DesignMapFile.Value);
+			section.AddText(SCS900Strings.Log_StakeoutPointFile, OpenWOWorkflowArgs.DesignStakeoutPtFile.Value);
 			section.Save();
 			GCDocumentManager.Instance.DestroyTempTaskLogger(taskLogger);
 		}

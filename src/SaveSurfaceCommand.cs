@@ -29,8 +29,8 @@ internal class SaveSurfaceCommand : SynchronousCommand
 
   protected override bool OnExecute()
   {
-    string sourceDirName = SCS900Project.GetProject(AllSiteSettings.ProjectPath).GetDesignPath(((Param) WorkflowArgs.OpenWOWorkflowArgs.SelectedSite).StringValue, ((Param) WorkflowArgs.OpenWOWorkflowArgs.SelectedDesign).StringValue);
-    string savingPath = SCS900Project.GetProject(AllSiteSettings.ProjectPath).GetDesignPath(((Param) WorkflowArgs.OpenWOWorkflowArgs.SelectedSite).StringValue, ((Param) WorkflowArgs.SaveSurfaceWorkflowArgs.LastDesignName).StringValue);
+    string sourceDirName = SCS900Project.GetProject(AllSiteSettings.ProjectPath).GetDesignPath(WorkflowArgs.OpenWOWorkflowArgs.SelectedSite.StringValue, WorkflowArgs.OpenWOWorkflowArgs.SelectedDesign.StringValue);
+    string savingPath = SCS900Project.GetProject(AllSiteSettings.ProjectPath).GetDesignPath(WorkflowArgs.OpenWOWorkflowArgs.SelectedSite.StringValue, WorkflowArgs.SaveSurfaceWorkflowArgs.LastDesignName.StringValue);
     bool failed = false;
     bool directoryExists = System.IO.Directory.Exists(savingPath);
     if (!directoryExists)
@@ -213,7 +213,7 @@ internal class SaveSurfaceCommand : SynchronousCommand
                 failed = true;
                 return false;
               }
-              finalSurfaceFilePath = Path.Combine(savingPath, ((Param) WorkflowArgs.SaveSurfaceWorkflowArgs.LastDesignName).Value + ".ttm");
+              finalSurfaceFilePath = Path.Combine(savingPath, WorkflowArgs.SaveSurfaceWorkflowArgs.LastDesignName.Value + ".ttm");
               try
               {
                 System.IO.File.Move(path2, finalSurfaceFilePath);
@@ -297,7 +297,7 @@ internal class SaveSurfaceCommand : SynchronousCommand
                 this._importError = SCS900Strings.Err_FailedToSaveToFile;
                 return false;
               }
-              finalSurfaceFilePath = Path.Combine(savingPath, ((Param) WorkflowArgs.SaveSurfaceWorkflowArgs.LastDesignName).Value + ".ttm");
+              finalSurfaceFilePath = Path.Combine(savingPath, WorkflowArgs.SaveSurfaceWorkflowArgs.LastDesignName.Value + ".ttm");
               try
               {
                 System.IO.File.Move(path, finalSurfaceFilePath);
@@ -460,7 +460,7 @@ internal class SaveSurfaceCommand : SynchronousCommand
             System.IO.File.Delete(str1);
             return false;
           }
-          finalSurfaceFilePath = Path.Combine(savingPath, ((Param) WorkflowArgs.SaveSurfaceWorkflowArgs.LastDesignName).Value + ".m");
+          finalSurfaceFilePath = Path.Combine(savingPath, WorkflowArgs.SaveSurfaceWorkflowArgs.LastDesignName.Value + ".m");
           try
           {
             System.IO.File.Move(str1, finalSurfaceFilePath);

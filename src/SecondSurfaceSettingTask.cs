@@ -145,7 +145,7 @@ internal class SecondSurfaceSettingTask : WorkflowPanelTask
 
     protected override bool OnAction()
     {
-        if (((Param)MeasurementSettingWorkflowArgs.SecondSurfaceDesign).Value.IsEmpty())
+        if (MeasurementSettingWorkflowArgs.SecondSurfaceDesign.Value.IsEmpty())
         {
             SCS900ShapeObjectDB.Instance.CloseSecondaryDesignSurface();
         }

@@ -372,7 +372,7 @@ namespace Brimeto.SCS900.Data.DataManagement
         {
             JOB_DESIGN_SURFACE_INFO designInfo = new JOB_DESIGN_SURFACE_INFO();
 
-            IDesignSurface designSurface = (IDesignSurface)SCS900ShapeObjectDB.Instance.GetDesignSurface();
+            IDesignSurface designSurface = SCS900ShapeObjectDB.Instance.GetDesignSurface();
             if (SCS900ShapeObjectDB.Instance.GetSecondDesignSurface().IsLoaded())
                 designSurface = SCS900ShapeObjectDB.Instance.GetSecondDesignSurface();
 

@@ -192,8 +192,8 @@ namespace Brimeto.SCS900.Data.DataManagement
                     ISCS900ContourGen rcg = new SCS900NativeTTMContourGen();
                     rcg.OpenTTM(m_designSurface.TinFile());
                     rcg.GenerateContoursByDistance(MapOptionArgs.IntervalDesignContours.DoubleValue, 3);
-                    rcg.GetEdgeLines((List<IMapPolyLine>)contours);
-                    rcg.GetContours((List<IMapPolyLine>)contours);
+                    rcg.GetEdgeLines(contours);
+                    rcg.GetContours(contours);
                     rcg.Reset();
                 }
             }
