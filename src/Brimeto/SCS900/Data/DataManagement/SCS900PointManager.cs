@@ -1034,9 +1034,7 @@ namespace Brimeto.SCS900.Data.DataManagement
         {
             if (rowIndex >= SortedPointList.Count)
                 return null;
-            var bindingList = SortedPointList[rowIndex];
-
-            return bindingList;
+            return SortedPointList[rowIndex];
         }
 
         /// <summary>

@@ -11,8 +11,7 @@ namespace Brimeto.SCS900.Data.DataManagement
 
         protected override WorkflowCommand OnCreateFinalCommand(WorkflowPanelTask task)
         {
-            SaveSurfaceCommand command = new SaveSurfaceCommand(task);
-            return command;
+            return new SaveSurfaceCommand(task);
         }
 
         public SaveSurfaceWorkflow(IWorkflowArgs args)

@@ -40,8 +40,7 @@ namespace Brimeto.SCS900.Data.DataManagement {
         public double ComputeCutFill(NLLocation location) {
             // queryLocation.z minus the design elevation, so a positive value means cut and a
             // negative value means fill.
-            double d =  ThreePointPlane.ComputeElevationErrorUsingThreePointPlane(location, originPoint, secondaryPoint, thirdPoint, surfaceOffsetType, surfaceOffsetValue);
-            return d;
+            return ThreePointPlane.ComputeElevationErrorUsingThreePointPlane(location, originPoint, secondaryPoint, thirdPoint, surfaceOffsetType, surfaceOffsetValue);
         }
 
         /// <summary>
@@ -50,8 +49,7 @@ namespace Brimeto.SCS900.Data.DataManagement {
         /// <param name="location">Location of query point.</param>
         /// <returns>Design elevation.</returns>
         public double GetDesignElevation(NLLocation location) {
-            double d = ThreePointPlane.ComputeElevationUsingThreePointPlane(location, originPoint, secondaryPoint, thirdPoint, surfaceOffsetType, surfaceOffsetValue);
-            return d;
+            return ThreePointPlane.ComputeElevationUsingThreePointPlane(location, originPoint, secondaryPoint, thirdPoint, surfaceOffsetType, surfaceOffsetValue);
         }
 
         /// <summary>
@@ -96,8 +94,7 @@ namespace Brimeto.SCS900.Data.DataManagement {
         /// <param name="offsetValue">Surface off set value.</param>
         /// <returns>Elavation.</returns>
         public static double ComputeElevationUsingThreePointPlane(NLLocation queryLocation, NLLocation defPoint1, NLLocation defPoint2, NLLocation defPoint3, SurfaceOffsetType offsetType, double offsetValue) {
-            double d = ThreePointPlane.ComputeElevationWithOffset(queryLocation, defPoint1, defPoint2, defPoint3, offsetType, offsetValue);
-            return d;
+            return ThreePointPlane.ComputeElevationWithOffset(queryLocation, defPoint1, defPoint2, defPoint3, offsetType, offsetValue);
         }
 
         /// <summary>

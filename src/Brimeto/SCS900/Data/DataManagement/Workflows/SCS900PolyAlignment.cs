@@ -315,9 +315,7 @@ namespace Brimeto.SCS900.Data.DataManagement.Workflows
 		{
 			get
 			{
-				StationPoint startStationPt = new StationPoint(GetOffsetLocToOriginal(m_PLine.StationOrigin, 0.0), m_PLine.StationOrigin);
-
-				return startStationPt;
+				return new StationPoint(GetOffsetLocToOriginal(m_PLine.StationOrigin, 0.0), m_PLine.StationOrigin);
 			}
 
 			set
@@ -333,9 +331,7 @@ namespace Brimeto.SCS900.Data.DataManagement.Workflows
 		{
 			get
 			{
-				StationPoint endStationPt = new StationPoint(GetOffsetLocToOriginal(m_PLine.GetStationEnd(), 0.0), m_PLine.GetStationEnd());
-
-				return endStationPt;
+				return new StationPoint(GetOffsetLocToOriginal(m_PLine.GetStationEnd(), 0.0), m_PLine.GetStationEnd());
 			}
 		}
 
