@@ -117,7 +117,7 @@ internal class SecondSurfaceSettingTask : WorkflowPanelTask
             errorMsg = SCS900Strings.Err_TheValueCanNotBeNegative;
             return false;
         }
-        if (offset != -9.99e+27)
+        if (offset != NLConstants.MissingDoubleValue)
         {
             if (OffsetDirectionCombo.SelectedIndex != 0)
             {

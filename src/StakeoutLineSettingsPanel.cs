@@ -295,7 +295,7 @@ internal class StakeoutLineSettingsPanel : WorkflowPanelTask
 		if (lineElevationText != null)
 		{
 			SetParamValue(UserEnteredLineElev, lineElevationText.ValueText);
-			if (Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.Elevation).FromString(lineElevationText.ValueText.ToString()) == -9.99e+27)
+			if (Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.Elevation).FromString(lineElevationText.ValueText.ToString()) == NLConstants.MissingDoubleValue)
 			{
 				errorMsg = SCS900Strings.EnterLineElevation;
 				return false;
@@ -304,7 +304,7 @@ internal class StakeoutLineSettingsPanel : WorkflowPanelTask
 		if (StakeLineElevation.IntValue == 1 || StakeLineElevation.IntValue == 2)
 		{
 			double surfaceOffset = MeasurementSettingBaseArgs.m_dbleFormatter.FromString(surfaceOffsetText.ValueText.ToString());
-			if (surfaceOffset != -9.99e+27 && surfaceOffsetSideCombo.SelectedIndex != 0)
+			if (surfaceOffset != NLConstants.MissingDoubleValue && surfaceOffsetSideCombo.SelectedIndex != 0)
 			{
 				surfaceOffset *= -1.0;
 			}

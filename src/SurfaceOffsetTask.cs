@@ -174,7 +174,7 @@ class SurfaceOffsetTask : WorkflowPanelTask
         }
 
         // Check if the surface offset is below the surface
-        if (dbleSurfaceOffset != -9.99e+27 && m_ctrlApplySurfOffset.SelectedIndex != 0)
+        if (dbleSurfaceOffset != NLConstants.MissingDoubleValue && m_ctrlApplySurfOffset.SelectedIndex != 0)
         {
             dbleSurfaceOffset *= -1;
         }

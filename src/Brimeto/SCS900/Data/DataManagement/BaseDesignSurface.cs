@@ -112,8 +112,8 @@ namespace Brimeto.SCS900.Data.DataManagement
 
         public virtual bool GetMinMaxElev(out double dMinElev, out double dMaxElev)
         {
-            dMinElev = -9.99e+27;
-            dMaxElev = -9.99e+27;
+            dMinElev = NLConstants.MissingDoubleValue;
+            dMaxElev = NLConstants.MissingDoubleValue;
             return false;
         }
     }

@@ -1306,7 +1306,7 @@ get { return (((this.machineTypeCombo.SelectedIndex == 2) ? Brimeto.SCS900.Resou
 		protected override bool OnValidateData(out NLSmartString errorMsg)
 		{
 			errorMsg = null;
-			double doubleValue = -9.99E+27;
+			double doubleValue = NLConstants.MissingDoubleValue;
 			IDoubleFormatter formatter = Brimeto.SCS900.Framework.Converter.Formatters.Instance.GetDoubleFormatter(Brimeto.SCS900.Framework.Converter.DoubleFormatTypes.AbsoluteHorizontalDistance);
 			if ((Brimeto.SCS900.Framework.WorkflowArgs.ChangeTargetArgs.ChangeTargetType.IntValue == 14)) {
 				doubleValue = NLHelper.GetMinSlopeHeight();

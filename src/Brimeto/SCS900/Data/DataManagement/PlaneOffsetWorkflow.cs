@@ -119,7 +119,7 @@ namespace Brimeto.SCS900.Data.DataManagement
 
                 // The -9.99E+27 result is saved as is, without the Above/Below sign being applied,
                 // so a negated copy of it is never stored.
-                if (dOffsetValue != -9.99E+27)
+                if (dOffsetValue != NLConstants.MissingDoubleValue)
                 {
                     int selectedIndex = m_PosRelToDesignCombo.SelectedIndex;
 

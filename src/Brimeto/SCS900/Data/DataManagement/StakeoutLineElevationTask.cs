@@ -275,7 +275,7 @@ namespace Brimeto.SCS900
 					{
 						base.SetParamValue(CheckSettingArgs.UserEnteredLineElev, this.lineElevationText.ValueText);
 						IDoubleFormatter elevationFormatter = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.VerticalDistance);
-						if (elevationFormatter.FromString(this.lineElevationText.ValueText.ToString()) == -9.99E+27)
+						if (elevationFormatter.FromString(this.lineElevationText.ValueText.ToString()) == NLConstants.MissingDoubleValue)
 						{
 							errorMsg = SCS900Strings.EnterLineElevation;
 							return false;
@@ -284,7 +284,7 @@ namespace Brimeto.SCS900
 					if (CheckSettingArgs.CheckLineElevation.IntValue == 1 || CheckSettingArgs.CheckLineElevation.IntValue == 2)
 					{
 						double num6 = MeasurementSettingBaseArgs.m_dbleFormatter.FromString(this.surfaceOffsetText.ValueText.ToString());
-						if (num6 != -9.99E+27)
+						if (num6 != NLConstants.MissingDoubleValue)
 						{
 							if (this.surfaceOffsetDirectionCombo.SelectedIndex != 0)
 							{

@@ -90,7 +90,7 @@ namespace Brimeto.SCS900.Data.DataManagement
 				// -9.99E+27 is the value compared against before signing, so it is stored
 				// unchanged and never negated.
 				double num2 = MeasurementSettingBaseArgs.m_dbleFormatter.FromString(offsetControl.ValueText.ToString());
-				if (num2 != -9.99E+27)
+				if (num2 != NLConstants.MissingDoubleValue)
 				{
 					int selectedIndex = posRelToDesignCombo.SelectedIndex;
 					// Any index other than 0 (Above) is treated as Below and flips the sign, e.g.

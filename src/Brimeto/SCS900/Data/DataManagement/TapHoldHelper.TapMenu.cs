@@ -65,7 +65,7 @@ namespace Brimeto.SCS900.Data.DataManagement
             if ((preFilteredPoints.Count == 0 && preFilteredLines.Count == 0)
                 || (currentPositionTempPoint != null && preFilteredPoints.Count == 1))
             {
-                double gradeAtTap = -9.99e+27;
+                double gradeAtTap = NLConstants.MissingDoubleValue;
                 IGCSimpleChoiceDialog freeTapDlg = uiFactory.CreateSimpleChoiceDialog(true);
                 int freeTapChoiceCounter = 1;
                 if (currentPositionTempPoint != null)

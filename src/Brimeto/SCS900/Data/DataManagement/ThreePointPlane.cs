@@ -110,8 +110,8 @@ namespace Brimeto.SCS900.Data.DataManagement {
             double result = location.z;
             // This value is treated as "no elevation" and returned unchanged, so it never turns
             // into a cut or fill figure.
-            if (result == -9.99E+27) {
-                return -9.99E+27;
+            if (result == NLConstants.MissingDoubleValue) {
+                return NLConstants.MissingDoubleValue;
             }
 
             NLLocation point1 = defPoint1;

@@ -70,7 +70,7 @@ namespace Brimeto.SCS900.Data.DataManagement
 
         public override double GetMinimumContourInterval()
         {
-            return -9.99e+27;
+            return NLConstants.MissingDoubleValue;
         }
     }
 
@@ -145,11 +145,11 @@ namespace Brimeto.SCS900.Data.DataManagement
                     result = m_designSurface.GetCutFillByOffsetType(v, out grade, type, 0);
                     if (!result)
                     {
-                        grade = -9.99e+27;
+                        grade = NLConstants.MissingDoubleValue;
                     }
                     return result;
                 }
-                grade = -9.99e+27;
+                grade = NLConstants.MissingDoubleValue;
             }
             return false;
         }
@@ -174,7 +174,7 @@ namespace Brimeto.SCS900.Data.DataManagement
                 }
                 else
                 {
-                    grade = -9.99e+27;
+                    grade = NLConstants.MissingDoubleValue;
                 }
                 return result;
             }
@@ -282,8 +282,8 @@ namespace Brimeto.SCS900.Data.DataManagement
 
         public override bool GetMinMaxElev(out double dMinElev, out double dMaxElev)
         {
-            dMinElev = -9.99e+27;
-            dMaxElev = -9.99e+27;
+            dMinElev = NLConstants.MissingDoubleValue;
+            dMaxElev = NLConstants.MissingDoubleValue;
             if (m_designSurface != null)
             {
                 m_designSurface.GetMinMaxElev(ref dMinElev, ref dMaxElev);

@@ -26,7 +26,7 @@ namespace Brimeto.SCS900.Data.DataManagement.Workflows
 		private bool m_bGenerateTangetPts = true;
 		private bool m_bOptimizedForCalc;
 		private bool m_bNeedsRecompute = true;
-		private double m_dStationInterval = -9.99e+27;
+		private double m_dStationInterval = NLConstants.MissingDoubleValue;
 		private bool m_bShowRoadXSections;
 		private PolylineType m_ePolylineType;
 		/// <summary>
@@ -367,7 +367,7 @@ namespace Brimeto.SCS900.Data.DataManagement.Workflows
 		{
 			// The interval is "unset" only while it holds the exact sentinel assigned in the field
 			// initializer.
-			get { return m_dStationInterval != -9.99e+27; }
+			get { return m_dStationInterval != NLConstants.MissingDoubleValue; }
 		}
 
 		#endregion
@@ -468,8 +468,8 @@ namespace Brimeto.SCS900.Data.DataManagement.Workflows
 		public StationPoint GetNextStation(StationPoint currentStationPt, bool bUseOffsetPointForInCorner)
 		{
 			// If the interval is 0.0, then the increments are infinite.
-			if ((m_dStationInterval == -9.99e+27) || NLMath.IsZeroDistance(m_dStationInterval))
-			{ return new StationPoint(NLLocation.GetInvalidLoc(), -9.99e+27); }
+			if ((m_dStationInterval == NLConstants.MissingDoubleValue) || NLMath.IsZeroDistance(m_dStationInterval))
+			{ return new StationPoint(NLLocation.GetInvalidLoc(), NLConstants.MissingDoubleValue); }
 
 			// Get the next of the special stations.
 			StationPoint specialUpStation = GetNextSpecialStation(currentStationPt, true, true, bUseOffsetPointForInCorner, true);
@@ -482,7 +482,7 @@ namespace Brimeto.SCS900.Data.DataManagement.Workflows
 			// The special station wins when it is not beyond the interval station, or is equal to
 			// it within tolerance. A tangent point and an interval station at the same place are
 			// therefore reported once, as the special one.
-			if ((specialUpStation != null) && (specialUpStation.Station != -9.99e+27) &&
+			if ((specialUpStation != null) && (specialUpStation.Station != NLConstants.MissingDoubleValue) &&
 				(!(specialUpStation.Station > intervalUpStation.Station) ||
 				NLMath.IsZeroDistance(specialUpStation.Station - intervalUpStation.Station)))
 			{ returnStation = specialUpStation; }
@@ -698,7 +698,7 @@ namespace Brimeto.SCS900.Data.DataManagement.Workflows
 		public StationPoint GetPreviousStation(StationPoint currentStationPt, bool bUseOffsetPointForInCorner)
 		{
 			// If the interval is 0.0, then the increments are infinite.
-			if ((m_dStationInterval == -9.99e+27) || NLMath.IsZeroDistance(m_dStationInterval))
+			if ((m_dStationInterval == NLConstants.MissingDoubleValue) || NLMath.IsZeroDistance(m_dStationInterval))
 			{ return null; }
 
 			// Get the previous of the special stations.
@@ -709,7 +709,7 @@ namespace Brimeto.SCS900.Data.DataManagement.Workflows
 
 			StationPoint returnStation;
 
-			if ((specialDownStationPoint != null) && (specialDownStationPoint.Station != -9.99e+27) &&
+			if ((specialDownStationPoint != null) && (specialDownStationPoint.Station != NLConstants.MissingDoubleValue) &&
 				(!(specialDownStationPoint.Station < intervalDownStationPoint.Station) ||
 				NLMath.IsZeroDistance(specialDownStationPoint.Station - intervalDownStationPoint.Station)))
 			{
@@ -780,7 +780,7 @@ namespace Brimeto.SCS900.Data.DataManagement.Workflows
 		public double GetSurfaceGradeFromXSection(NLLocation loc, double dSubgrade,
 												   ShapeOffsetType subgradeType)
 		{
-			return -9.99e+27;
+			return NLConstants.MissingDoubleValue;
 		}
 
 		#region Station Equation functions
@@ -838,7 +838,7 @@ namespace Brimeto.SCS900.Data.DataManagement.Workflows
 		/// <returns>the station, in SCS900 internal units</returns>
 		public double FromCustomString(string from, object formatUnit)
 		{
-			return -9.99e+27;
+			return NLConstants.MissingDoubleValue;
 		}
 
 		/// <summary>
@@ -895,7 +895,7 @@ namespace Brimeto.SCS900.Data.DataManagement.Workflows
 			out CornerType eCornerType)
 		{
 			double dAz1, dAz2;
-			return IsCorner(dStation, bCreateOffsetPoints, true, -9.99e+27, out dAz1, out dAz2, out loc1, out loc2, out eCornerType);
+			return IsCorner(dStation, bCreateOffsetPoints, true, NLConstants.MissingDoubleValue, out dAz1, out dAz2, out loc1, out loc2, out eCornerType);
 		}
 
 		public bool IsCorner(double dStation, double dHorzOffset, bool bCreateOffsetPoints, out double dAzimuth1,
@@ -909,16 +909,16 @@ namespace Brimeto.SCS900.Data.DataManagement.Workflows
 			out double dAzimuth2, out CornerType eCornerType)
 		{
 			NLLocation loc1, loc2;
-			return IsCorner(dStation, false, true, -9.99e+27, out dAzimuth1, out dAzimuth2, out loc1, out loc2, out eCornerType);
+			return IsCorner(dStation, false, true, NLConstants.MissingDoubleValue, out dAzimuth1, out dAzimuth2, out loc1, out loc2, out eCornerType);
 		}
 
 		protected bool IsCorner(double dStation, out double dAzimuth1,
 			out double dAzimuth2, out double dBisectorAzimuth, out CornerType eCornerType)
 		{
 			NLLocation loc1, loc2;
-			dBisectorAzimuth = -9.99e+27;
+			dBisectorAzimuth = NLConstants.MissingDoubleValue;
 
-			bool bRet = IsCorner(dStation, false, true, -9.99e+27, out dAzimuth1, out dAzimuth2, out loc1, out loc2, out eCornerType);
+			bool bRet = IsCorner(dStation, false, true, NLConstants.MissingDoubleValue, out dAzimuth1, out dAzimuth2, out loc1, out loc2, out eCornerType);
 
 			if (bRet)
 			{
@@ -1031,18 +1031,18 @@ namespace Brimeto.SCS900.Data.DataManagement.Workflows
 			double dAdditionalHorzOffset, out double dAzimuth1, out double dAzimuth2, out NLLocation loc1, out NLLocation loc2,
 			out CornerType eCornerType)
 		{
-			dAzimuth1 = dAzimuth2 = -9.99e+27;
+			dAzimuth1 = dAzimuth2 = NLConstants.MissingDoubleValue;
 			loc2 = loc1 = null;
 			eCornerType = CornerType.Unknown;
 
-			if (dAdditionalHorzOffset == -9.99e+27)
+			if (dAdditionalHorzOffset == NLConstants.MissingDoubleValue)
 			{
 				dAdditionalHorzOffset = 0.0;
 			}
 
 			// A corner needs at least two segments, which means three tangent points. A single
 			// segment, or a table cleared by ClearAlignment, never reports a corner.
-			if (dStation == -9.99e+27 || m_TangentStationsTable.Count < 3)
+			if (dStation == NLConstants.MissingDoubleValue || m_TangentStationsTable.Count < 3)
 			{
 				return false;
 			}
@@ -1172,7 +1172,7 @@ namespace Brimeto.SCS900.Data.DataManagement.Workflows
 		/// <returns>true if it is the tangent station</returns>
 		public bool IsTangentPointStation(StationPoint stationPoint)
 		{
-			if (stationPoint.Station == -9.99e+27)
+			if (stationPoint.Station == NLConstants.MissingDoubleValue)
 			{ return false; }
 
 			foreach (StationPoint sp in m_TangentStationsTable.Keys)
@@ -1419,7 +1419,7 @@ namespace Brimeto.SCS900.Data.DataManagement.Workflows
 		/// <returns></returns>
 		public bool GetStationAzimuth(double dStation, out double dXSectionAngle)
 		{
-			dXSectionAngle = -9.99e+27;
+			dXSectionAngle = NLConstants.MissingDoubleValue;
 
 			GetOffsetLocToOriginal(dStation, 0.0, out dXSectionAngle);
 
@@ -1455,7 +1455,7 @@ namespace Brimeto.SCS900.Data.DataManagement.Workflows
 		/// <returns></returns>
 		public bool GetStationOffsetOfPoint(NLLocation loc, out StationPoint stationPt, out double dOffset, bool bAllowPastLineEnds)
 		{
-			dOffset = -9.99e+27;
+			dOffset = NLConstants.MissingDoubleValue;
 			stationPt = null;
 
 			if (loc == null || !loc.IsValid())
@@ -1484,7 +1484,7 @@ namespace Brimeto.SCS900.Data.DataManagement.Workflows
 				// rejected and the offset set back to the sentinel.
 				if ((dStation < StartStationPoint.Station) || (dStation > EndStationPoint.Station))
 				{
-					dOffset = -9.99e+27; // Signals a problem.
+					dOffset = NLConstants.MissingDoubleValue; // Signals a problem.
 					return false;
 				}
 			}
@@ -1512,7 +1512,7 @@ namespace Brimeto.SCS900.Data.DataManagement.Workflows
 			out double dOffset, bool bAllowPastLineEnds)
 		{
 			projection = null;
-			dStation = dOffset = -9.99e+27;
+			dStation = dOffset = NLConstants.MissingDoubleValue;
 
 			SCS900Polyline pline = m_PLine;
 
@@ -1613,11 +1613,11 @@ namespace Brimeto.SCS900.Data.DataManagement.Workflows
 			out double dOffset)
 		{
 			double tempOffset = 0.0;
-			double tempStation = -9.99e+27;
+			double tempStation = NLConstants.MissingDoubleValue;
 			NLLocation tempProjection = NLLocation.GetInvalidLoc();
 			projection = NLLocation.GetInvalidLoc();
 			dOffset = 0.0;
-			dStation = -9.99e+27;
+			dStation = NLConstants.MissingDoubleValue;
 
 			SCS900PLineSegment segmentUsedForCurrentClosestTP = null;
 			NLMath.SideType sidePreviousPointOnSegment = NLMath.SideType.Invalid;
@@ -1708,7 +1708,7 @@ namespace Brimeto.SCS900.Data.DataManagement.Workflows
 		/// <returns></returns>
 		protected bool OffsetAlignmentStationToOriginalAlignmentStation(double dOffsetAlignmentStation, out double dAlignmentStation)
 		{
-			dAlignmentStation = -9.99e+27;
+			dAlignmentStation = NLConstants.MissingDoubleValue;
 			double dStation;
 			double dOffset;
 			NLLocation projection;
@@ -1756,7 +1756,7 @@ namespace Brimeto.SCS900.Data.DataManagement.Workflows
 			stationLoc = NLLocation.GetInvalidLoc();
 			offsetLoc = NLLocation.GetInvalidLoc();
 
-			if ((dStation == -9.99e+27) || (dOffset == -9.99e+27))
+			if ((dStation == NLConstants.MissingDoubleValue) || (dOffset == NLConstants.MissingDoubleValue))
 			{
 				return false;
 			}
@@ -1815,7 +1815,7 @@ namespace Brimeto.SCS900.Data.DataManagement.Workflows
 			bearing = lastSeg.FinalAzimuth;
 			// The final azimuth can hold the sentinel. The initial azimuth of the same segment is
 			// used instead.
-			if (bearing == -9.99e+27)
+			if (bearing == NLConstants.MissingDoubleValue)
 			{
 				bearing = lastSeg.InitialAzimuth;
 			}
@@ -1904,7 +1904,7 @@ namespace Brimeto.SCS900.Data.DataManagement.Workflows
 		/// <returns></returns>
 		protected NLLocation GetOffsetLocToOriginal(double dStation, double dOffset, out double pdXSectionAngle)
 		{
-			pdXSectionAngle = -9.99e+27;
+			pdXSectionAngle = NLConstants.MissingDoubleValue;
 			SCS900Polyline originalPolyline = m_PLine;
 
 			if (originalPolyline == null)
@@ -1981,7 +1981,7 @@ namespace Brimeto.SCS900.Data.DataManagement.Workflows
 			out double dOffset, bool bAllowPastLineEnds)
 		{
 			projection = null;
-			dStation = dOffset = -9.99e+27;
+			dStation = dOffset = NLConstants.MissingDoubleValue;
 
 			SCS900Polyline originalPolyline = m_PLine;
 
@@ -1996,8 +1996,8 @@ namespace Brimeto.SCS900.Data.DataManagement.Workflows
 			double dPerpOffset;
 			double dTangentStation;
 			double dTangentOffset;
-			double dPerpElevation = -9.99e+27;
-			double dTangentElevation = -9.99e+27;
+			double dPerpElevation = NLConstants.MissingDoubleValue;
+			double dTangentElevation = NLConstants.MissingDoubleValue;
 			bool bUsePerp = false;
 			bool bUseTangent = false;
 
@@ -2041,7 +2041,7 @@ namespace Brimeto.SCS900.Data.DataManagement.Workflows
 				bool bOffsetUsePerp = false;
 				bool bOffsetUseTangent = false;
 				double dOffsetStation;
-				double dOriginalStation = -9.99e+27;
+				double dOriginalStation = NLConstants.MissingDoubleValue;
 
 				bOnProject = m_pOffsetPolyline.LocateClosestPerpendicularPoint(loc, out perpProjection, out dOffsetStation, out dPerpOffset, bAllowPastLineEnds);
 
@@ -2086,7 +2086,7 @@ namespace Brimeto.SCS900.Data.DataManagement.Workflows
 
 					// If the perpendicular offset station could not be mapped back to an original
 					// station, the original vertex station and elevation are used instead.
-					if (dOriginalStation == -9.99e+27)
+					if (dOriginalStation == NLConstants.MissingDoubleValue)
 					{
 						dPerpStation = dTangentStation;
 						dPerpElevation = dTangentElevation;
@@ -2109,7 +2109,7 @@ namespace Brimeto.SCS900.Data.DataManagement.Workflows
 
 			// The vertical offset is added only when an elevation exists. The sentinel elevation
 			// is kept as is.
-			if (projection.z != -9.99e+27)
+			if (projection.z != NLConstants.MissingDoubleValue)
 			{
 				projection = new NLLocation(projection.x, projection.y, projection.z + m_dVertOffset);
 			}
@@ -2130,7 +2130,7 @@ namespace Brimeto.SCS900.Data.DataManagement.Workflows
 			double dOffset;
 			NLLocation projectionLocation;
 
-			dXSectionAngle = -9.99e+27;
+			dXSectionAngle = NLConstants.MissingDoubleValue;
 
 			if (m_dHorzOffset == 0.0)
 			{
@@ -2259,7 +2259,7 @@ namespace Brimeto.SCS900.Data.DataManagement.Workflows
 			NLLocation loc1, loc2;
 			CornerType eCornerType;
 
-			if (!IsCorner(dCornerStation, false, true, -9.99e+27, out dAzimuth1, out dAzimuth2, out loc1, out loc2, out eCornerType) ||
+			if (!IsCorner(dCornerStation, false, true, NLConstants.MissingDoubleValue, out dAzimuth1, out dAzimuth2, out loc1, out loc2, out eCornerType) ||
 				(eCornerType != CornerType.Outcorner))
 			{
 				return false;
@@ -2371,7 +2371,7 @@ namespace Brimeto.SCS900.Data.DataManagement.Workflows
 			NLLocation loc1, loc2;
 			CornerType eCornerType;
 
-			if (!IsCorner(dCornerStation, false, true, -9.99e+27, out dAzimuth1, out dAzimuth2, out loc1, out loc2, out eCornerType) ||
+			if (!IsCorner(dCornerStation, false, true, NLConstants.MissingDoubleValue, out dAzimuth1, out dAzimuth2, out loc1, out loc2, out eCornerType) ||
 				(eCornerType != CornerType.Outcorner))
 			{
 				return false;
@@ -2476,7 +2476,7 @@ namespace Brimeto.SCS900.Data.DataManagement.Workflows
 			NLLocation loc1, loc2;
 			CornerType eCornerType;
 
-			if (!IsCorner(dCornerStation, true, true, -9.99e+27, out dAzimuth1, out dAzimuth2, out loc1, out loc2, out eCornerType) ||
+			if (!IsCorner(dCornerStation, true, true, NLConstants.MissingDoubleValue, out dAzimuth1, out dAzimuth2, out loc1, out loc2, out eCornerType) ||
 				(eCornerType != CornerType.InCorner))
 			{
 				return false;
@@ -2599,7 +2599,7 @@ namespace Brimeto.SCS900.Data.DataManagement.Workflows
 			NLLocation loc1, loc2;
 			CornerType eCornerType;
 
-			if (!IsCorner(dCornerStation, true, true, -9.99e+27, out dAzimuth1, out dAzimuth2, out loc1, out loc2, out eCornerType) ||
+			if (!IsCorner(dCornerStation, true, true, NLConstants.MissingDoubleValue, out dAzimuth1, out dAzimuth2, out loc1, out loc2, out eCornerType) ||
 				(eCornerType != CornerType.InCorner))
 			{
 				return false;
@@ -2744,7 +2744,7 @@ namespace Brimeto.SCS900.Data.DataManagement.Workflows
 
 				// The loop index is passed as a hint, so IsCorner can start at this tangent point
 				// instead of searching from the beginning.
-				if (IsCorner(stationPoint.Station, k, true, false, -9.99e+27, out dAzimuth1, out dAzimuth2, out loc1, out loc2, out cornerType) &&
+				if (IsCorner(stationPoint.Station, k, true, false, NLConstants.MissingDoubleValue, out dAzimuth1, out dAzimuth2, out loc1, out loc2, out cornerType) &&
 					NLMath.IsSharpCornerAngle(dAzimuth1, dAzimuth2))
 				{
 					table.Add(
