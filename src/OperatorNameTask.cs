@@ -134,15 +134,15 @@ class OperatorNameTask : WorkflowPanelTask
             {
                 if (!string.IsNullOrEmpty(_lstControl.SelectedItem.ToString()))
                 {
-                    char tempStr;
+                    char ch;
                     bool isValidName = true;
                     string strName = _lstControl.SelectedItem.ToString();
-                    for (int punchIndex = 0; punchIndex < strName.Length; punchIndex++)
+                    for (int charIndex = 0; charIndex < strName.Length; charIndex++)
                     {
-                        tempStr = strName[punchIndex];
+                        ch = strName[charIndex];
                         // Only letters, digits, whitespace, '_' and '-' are accepted; "A.B" fails
                         // at the '.'.
-                        if (tempStr == '_' || tempStr == '-' || char.IsLetterOrDigit(tempStr) || char.IsWhiteSpace(tempStr))
+                        if (ch == '_' || ch == '-' || char.IsLetterOrDigit(ch) || char.IsWhiteSpace(ch))
                             continue;
                         isValidName = false;
                         break;

@@ -57,16 +57,16 @@ namespace Brimeto.SCS900.Data.DataManagement
                 tempValue = _txtName.ValueText;
                 List<NLSmartString> operatorList = new List<NLSmartString>();
 
-                char tempStr;
+                char ch;
                 bool isValidName = true;
 
                 string strName = _txtName.ValueText.ToString();
-                for (int punchIndex = 0; punchIndex < strName.Length; punchIndex++)
+                for (int charIndex = 0; charIndex < strName.Length; charIndex++)
                 {
-                    tempStr = strName[punchIndex];
+                    ch = strName[charIndex];
                     // The allowed characters are the same as in the OperatorNameTask check:
                     // letters, digits, whitespace, '_' and '-'.
-                    if (tempStr == '_' || tempStr == '-' || char.IsLetterOrDigit(tempStr) || char.IsWhiteSpace(tempStr))
+                    if (ch == '_' || ch == '-' || char.IsLetterOrDigit(ch) || char.IsWhiteSpace(ch))
                         continue;
                     isValidName = false;
                     break;
