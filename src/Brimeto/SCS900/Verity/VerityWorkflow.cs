@@ -138,7 +138,7 @@ internal partial class SiteDownloadTask : WorkflowPanelTask
 		return true;
 	}
 
-	private void on_Row2_DetailBtn_click(Object sanda, EventArgs args)
+	private void on_Row2_DetailBtn_click(Object sender, EventArgs args)
 	{
 		IWorkflow workflow = (IWorkflow)WorkflowManager.Instance.CreateWorkflow(WORKFLOW_TYPE.WT_VERITY); base.ExecuteWorkflow(workflow);
 	}
