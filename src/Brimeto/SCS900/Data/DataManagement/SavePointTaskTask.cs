@@ -42,7 +42,7 @@ namespace Brimeto.SCS900.Data.DataManagement
 		private IGCEditableTextControl m_pointCodeControl;
 		private IGCEditableTextControl m_nameControl;
 		private IGCEditableTextControl m_valueTextControl;
-		private IGCComboBoxControl m_foredOptions;
+		private IGCComboBoxControl m_showEveryTimeCombo;
 
 		private AddPointToDBWorkflow m_addPointToDBWorkflow;
 		#endregion
@@ -113,13 +113,13 @@ namespace Brimeto.SCS900.Data.DataManagement
             compoundControl.AddRightControl(m_valueTextControl);
             panel.AddControl(compoundControl);
 
-            m_foredOptions = UIFactory.CreateComboBoxControl();
-            m_foredOptions.LabelText = SCS900Strings.Lbl_ShowEveryTime;
-            m_foredOptions.AddItem(new YesNoNameFormatter(true));
-            m_foredOptions.AddItem(new YesNoNameFormatter(false));
-            m_foredOptions.SelectedIndex = WorkflowArgs.SaveObjectWorkflowArgs.ShowEveryTimePoint.BoolValue ? 0 : 1;
-            m_foredOptions.WidthType = UIControlWidthType.MEDIUM;
-            panel.AddControl(m_foredOptions);
+            m_showEveryTimeCombo = UIFactory.CreateComboBoxControl();
+            m_showEveryTimeCombo.LabelText = SCS900Strings.Lbl_ShowEveryTime;
+            m_showEveryTimeCombo.AddItem(new YesNoNameFormatter(true));
+            m_showEveryTimeCombo.AddItem(new YesNoNameFormatter(false));
+            m_showEveryTimeCombo.SelectedIndex = WorkflowArgs.SaveObjectWorkflowArgs.ShowEveryTimePoint.BoolValue ? 0 : 1;
+            m_showEveryTimeCombo.WidthType = UIControlWidthType.MEDIUM;
+            panel.AddControl(m_showEveryTimeCombo);
             
             return true;
 		}
@@ -151,7 +151,7 @@ namespace Brimeto.SCS900.Data.DataManagement
 				SetParamValue(WorkflowArgs.SaveObjectWorkflowArgs.LastPointName, pointname);
 
 			bool showEveryTime = false;
-			if (m_foredOptions.SelectedItem.ToSmartString() == SCS900Strings.Value_Yes)
+			if (m_showEveryTimeCombo.SelectedItem.ToSmartString() == SCS900Strings.Value_Yes)
 				showEveryTime = true;
 			SetBoolParamValue(WorkflowArgs.SaveObjectWorkflowArgs.ShowEveryTimePoint, showEveryTime);
 
