@@ -50,10 +50,10 @@ namespace Brimeto.SCS900.Data.DataManagement
 		/// </summary>
 		internal class StakeoutPanelTask : WorkflowPanelTask
 		{
-			private IGCEditableTextControl m_stakemarkingStationControl;
+			private IGCEditableTextControl m_horizontalToleranceControl;
 			private IGCComboBoxControl m_stakeMarkingMethodControl;
-			private IGCBitmapButtonControl m_showAlsocBitmapButtonControl1;
-			private IGCBitmapButtonControl m_showAlsocBitmapButtonControl2;
+			private IGCBitmapButtonControl m_showStakeMarkingDiagramButton;
+			private IGCBitmapButtonControl m_showStakeMarkingParametersButton;
 			private IGCEditableTextControl m_workingStakeLengthControl;
 			private IGCEditableTextControl m_cutFillIntervalControl;
 			private IGCEditableTextControl m_minBottomOfStakeSpacingControl;
@@ -106,12 +106,12 @@ namespace Brimeto.SCS900.Data.DataManagement
 
 			protected override bool OnCreatePanel(IGCExpandablePanel panel, IGCUIFactory UIFactory)
 			{
-				m_stakemarkingStationControl = UIFactory.CreateEditableTextControl(true);
-				panel.AddControl(m_stakemarkingStationControl);
+				m_horizontalToleranceControl = UIFactory.CreateEditableTextControl(true);
+				panel.AddControl(m_horizontalToleranceControl);
 
-				m_stakemarkingStationControl.LabelText = SCS900Strings.Lbl_HorizontalTolerance;
+				m_horizontalToleranceControl.LabelText = SCS900Strings.Lbl_HorizontalTolerance;
 
-				m_stakemarkingStationControl.ValueText = StakeoutSettingArgs.HorizontalTolerance.ValueWithUnit;
+				m_horizontalToleranceControl.ValueText = StakeoutSettingArgs.HorizontalTolerance.ValueWithUnit;
 
 				// The combo below holds exactly three items, indexed 0 to 2 in enum order. A
 				// stored value above MeasuredPoint is reset before it is used as SelectedIndex.
@@ -136,9 +136,9 @@ namespace Brimeto.SCS900.Data.DataManagement
 
 				// The preview button on the method combo opens the marking diagram for the method
 				// currently selected.
-				m_showAlsocBitmapButtonControl1 = UIFactory.CreateBitmapButtonControl(Brimeto.SCS900.UI.UIBitmapButton.PreviewPicture, false);
-				m_showAlsocBitmapButtonControl1.Click += new EventHandler(ShowAlsocButtonControl1_Click);
-				m_stakeMarkingMethodControl.AddBitmapButton(m_showAlsocBitmapButtonControl1);
+				m_showStakeMarkingDiagramButton = UIFactory.CreateBitmapButtonControl(Brimeto.SCS900.UI.UIBitmapButton.PreviewPicture, false);
+				m_showStakeMarkingDiagramButton.Click += new EventHandler(ShowStakeMarkingDiagram_Click);
+				m_stakeMarkingMethodControl.AddBitmapButton(m_showStakeMarkingDiagramButton);
 
 				panel.AddControl(m_stakeMarkingMethodControl);
 
@@ -149,9 +149,9 @@ namespace Brimeto.SCS900.Data.DataManagement
 
 				// The preview button on working stake length opens the stake marking parameters
 				// picture.
-				m_showAlsocBitmapButtonControl2 = UIFactory.CreateBitmapButtonControl(Brimeto.SCS900.UI.UIBitmapButton.PreviewPicture, false);
-				m_showAlsocBitmapButtonControl2.Click += new EventHandler(ShowAlsocButtonControl2_Click);
-				m_workingStakeLengthControl.AddBitmapButton(m_showAlsocBitmapButtonControl2);
+				m_showStakeMarkingParametersButton = UIFactory.CreateBitmapButtonControl(Brimeto.SCS900.UI.UIBitmapButton.PreviewPicture, false);
+				m_showStakeMarkingParametersButton.Click += new EventHandler(ShowStakeMarkingParameters_Click);
+				m_workingStakeLengthControl.AddBitmapButton(m_showStakeMarkingParametersButton);
 
 				panel.AddControl(m_workingStakeLengthControl);
 
@@ -193,28 +193,28 @@ namespace Brimeto.SCS900.Data.DataManagement
 
 			protected void OpenParametersWorkflow()
 			{
-				IWorkflow showAlsoWF = WorkflowManager.Instance.CreateWorkflow(
+				IWorkflow parametersWorkflow = WorkflowManager.Instance.CreateWorkflow(
 					WORKFLOW_TYPE.WF_SETTING_STAKE_MARKING_PARAMETERS);
 				// The cast assumes the parameters workflow uses ShowDiagramWorkflowArgs. Any other
 				// args type throws InvalidCastException.
 				ShowDiagramWorkflowArgs settingDiagram =
-					(ShowDiagramWorkflowArgs)showAlsoWF.Args;
+					(ShowDiagramWorkflowArgs)parametersWorkflow.Args;
 				settingDiagram.WorkflowTitle = SCS900Strings.Workflow_StakeMarkingParameters;
 				settingDiagram.WorkflowBitmap = SCS900Bitmaps.stakemarking_parameters;
-				ExecuteWorkflow(showAlsoWF);
+				ExecuteWorkflow(parametersWorkflow);
 			}
 
 			protected void OpenDiagramWorkflow()
 			{
-				IWorkflow showAlsoWF = null;;
+				IWorkflow diagramWorkflow = null;;
 
 				// The index is stored before the diagram workflow is created and run, so that
 				// workflow can read which method to draw. The value is the combo index, not a
 				// previously saved setting.
 				SetIntParamValue(StakeoutSettingArgs.ShowStakeMarkingDiagramIndex, m_stakeMarkingMethodControl.SelectedIndex);
-				showAlsoWF = WorkflowManager.Instance.CreateWorkflow(WORKFLOW_TYPE.WF_SHOW_STAKE_MARKING_DIAGRAM);
+				diagramWorkflow = WorkflowManager.Instance.CreateWorkflow(WORKFLOW_TYPE.WF_SHOW_STAKE_MARKING_DIAGRAM);
 				
-				ExecuteWorkflow(showAlsoWF);
+				ExecuteWorkflow(diagramWorkflow);
 			}
 
 			/// <summary>
@@ -224,7 +224,7 @@ namespace Brimeto.SCS900.Data.DataManagement
 			protected override bool OnValidateData(out NLSmartString errorMsg)
 			{
 				errorMsg = null;
-				if (m_stakemarkingStationControl.ValueText.IsEmpty())
+				if (m_horizontalToleranceControl.ValueText.IsEmpty())
 				{
 					NLSmartString tmp = SCS900Strings.Err_NotAValidValue;
 					errorMsg = tmp;
@@ -242,7 +242,7 @@ namespace Brimeto.SCS900.Data.DataManagement
 
 				// Tolerance and the two spacings are stored as text, while stake length and
 				// interval are stored as parsed doubles.
-				SetParamValue(StakeoutSettingArgs.HorizontalTolerance, m_stakemarkingStationControl.ValueText);
+				SetParamValue(StakeoutSettingArgs.HorizontalTolerance, m_horizontalToleranceControl.ValueText);
 				SetIntParamValue(StakeoutSettingArgs.StakePlacement, m_stakeMarkingMethodControl.SelectedIndex);
 				SetDoubleParamValue(StakeoutSettingArgs.WorkingStakeLength, workingStakeLength);
 				SetDoubleParamValue(StakeoutSettingArgs.CutFillInterval, cutFillInterval);
@@ -252,7 +252,7 @@ namespace Brimeto.SCS900.Data.DataManagement
 				// Each accepted save writes a new main log section with the label/value pairs as
 				// shown on screen.
 				IGCTaskSection section = GCDocumentManager.Instance.TaskLogger.StartSection(SCS900Strings.Log_StakeoutSettings, LoggerFlags.CreateMainSection);
-				section.AddText(m_stakemarkingStationControl.LabelText, m_stakemarkingStationControl.ValueText);
+				section.AddText(m_horizontalToleranceControl.LabelText, m_horizontalToleranceControl.ValueText);
 				section.AddText(m_workingStakeLengthControl.LabelText,m_workingStakeLengthControl.ValueText);
 				section.AddText(m_cutFillIntervalControl.LabelText, m_cutFillIntervalControl.ValueText);
 				section.AddText(m_minBottomOfStakeSpacingControl.LabelText, m_minBottomOfStakeSpacingControl.ValueText);
@@ -263,12 +263,12 @@ namespace Brimeto.SCS900.Data.DataManagement
 				return true;
 			}
 
-			private void ShowAlsocButtonControl1_Click(object sender, EventArgs e)
+			private void ShowStakeMarkingDiagram_Click(object sender, EventArgs e)
 			{
 				OpenDiagramWorkflow();
 			}
 
-			private void ShowAlsocButtonControl2_Click(object sender, EventArgs e)
+			private void ShowStakeMarkingParameters_Click(object sender, EventArgs e)
 			{
 				OpenParametersWorkflow();
 			}
