@@ -199,8 +199,8 @@ namespace Brimeto.SCS900.Data.DataManagement
                 {
                     string attachmentFileName = Path.GetFileName(issueAttachment.filename);
                     string tmp = issueAttachment.id;
-                    Guid issueId1 = new Guid(tmp);
-                    attachmentFileInfoList.Add(new AttachmentFileInfo(issueId1, attachmentFileName, issueAttachment.size));
+                    Guid attachmentId = new Guid(tmp);
+                    attachmentFileInfoList.Add(new AttachmentFileInfo(attachmentId, attachmentFileName, issueAttachment.size));
                 }
             }
 
