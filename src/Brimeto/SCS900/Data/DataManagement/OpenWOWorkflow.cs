@@ -122,7 +122,7 @@ namespace Brimeto.SCS900.Data.DataManagement
             OperatorNameTask operatorName = new OperatorNameTask(Args);
             AddNewDeviceOperatorNameTask opName = new AddNewDeviceOperatorNameTask(Args);
 
-            StyleGuideDefinitionTask step4 = new StyleGuideDefinitionTask(Args);
+            StyleGuideDefinitionTask styleGuideTask = new StyleGuideDefinitionTask(Args);
             InstructionsTask instructions = new InstructionsTask(Args);
 
             SiteDownloadTask siteDownload = new SiteDownloadTask(Args);
@@ -132,8 +132,8 @@ namespace Brimeto.SCS900.Data.DataManagement
             AddTaskLink(siteStep, new ConditionChecker(siteStep.ShouldDownloadNewSite), siteDownload);
             AddTaskLink(siteStep, new ConditionChecker(siteStep.AreSiteUnitsMissing), siteSetup);
             AddTaskLink(siteSetup, new ConditionChecker(siteSetup.IsNewSitePending), importPoints);
-            AddTaskLink(importPoints, new ConditionChecker(importPoints.IsEditingStyleGuideSet), step4);
-            AddTaskLink(step4, new ConditionChecker(siteStep.ShouldCreateNewSite), importPoints);
+            AddTaskLink(importPoints, new ConditionChecker(importPoints.IsEditingStyleGuideSet), styleGuideTask);
+            AddTaskLink(styleGuideTask, new ConditionChecker(siteStep.ShouldCreateNewSite), importPoints);
             AddTaskLink(siteSetup, new ConditionChecker(siteSetup.IsExistingSitePending), siteStep);
             AddTaskLink(importPoints, siteStep);
             AddTaskLink(siteDownload, new ConditionChecker(siteDownload.IsDownloadAllowed), siteStep);
@@ -143,8 +143,8 @@ namespace Brimeto.SCS900.Data.DataManagement
             AddTaskLink(woSelection, new ConditionChecker(woSelection.IsNewItemSelected), newWO);
             AddTaskLink(newWO, woSelection);
             AddTaskLink(designSelection, new ConditionChecker(designSelection.IsNewDesignSelected), createDesign);
-            AddTaskLink(createDesign, new ConditionChecker(createDesign.IsEditingStyleGuide), step4);
-            AddTaskLink(step4, new ConditionChecker(siteStep.ShouldOpenExistingSite), createDesign);
+            AddTaskLink(createDesign, new ConditionChecker(createDesign.IsEditingStyleGuide), styleGuideTask);
+            AddTaskLink(styleGuideTask, new ConditionChecker(siteStep.ShouldOpenExistingSite), createDesign);
             AddTaskLink(createDesign, designSelection);
             if (GCDocumentManager.Instance.IsBNABuild)
             {
@@ -172,7 +172,7 @@ namespace Brimeto.SCS900.Data.DataManagement
 
             // Task for StyleGuide definition wizard
             key = SCS900Strings.Task_StyleGuideDefinition;
-            AddWizard(key, step4);
+            AddWizard(key, styleGuideTask);
 
             // Task for Operator wizard
             if (GCDocumentManager.Instance.IsBNABuild)
