@@ -78,13 +78,13 @@ internal partial class SetupExporter
       return eFace == ExportFlag.None ? "TRUE" : "FALSE";
     }
 
-    private XmlNode CreateDirectionElement(double dHA, double dVA, double dSD, ExportFlag bFace)
+    private XmlNode CreateDirectionElement(double dHA, double dVA, double dSD, ExportFlag eFace)
     {
       XmlNode node = this.document.CreateElement("BASE_STATION_TOTAL_STATION");
       node.AppendChild(this.CreateTextElement("HORIZONTAL_CIRCLE_VALUE", this.FormatAngle(dHA)));
       node.AppendChild(this.CreateTextElement("VERTICAL_CIRCLE_VALUE", this.FormatAngle(dVA)));
       node.AppendChild(this.CreateTextElement("SLOPE_DISTANCE", this.FormatNumber(dSD)));
-      node.AppendChild(this.CreateTextElement("FACE", this.GetFaceName(bFace)));
+      node.AppendChild(this.CreateTextElement("FACE", this.GetFaceName(eFace)));
       node.AppendChild(this.document.CreateElement("BASE_STATION_TRANSIT_DIRECTION_STATION"));
       return node;
     }
