@@ -715,7 +715,7 @@ class ImportPointsPanel : WorkflowStep
         #region create the new site
         string sitePath = SCS900Project.GetProject(Project).CreateSite(OpenWOWorkflowArgs.NewSite.StringValue);
 
-        SetParamValue(OpenWOWorkflowArgs.SelectedSite, ((Param)OpenWOWorkflowArgs.NewSite).Value);
+        SetParamValue(OpenWOWorkflowArgs.SelectedSite, OpenWOWorkflowArgs.NewSite.Value);
 
         SiteSettings.SaveSiteSettings(OpenWOWorkflowArgs.NewSite.StringValue, new Param[]
         {
@@ -729,7 +729,7 @@ class ImportPointsPanel : WorkflowStep
         #endregion
 
         #region copy the selected files to the new site
-        if (((Param)OpenWOWorkflowArgs.SiteMapFile).IsValid)
+        if (OpenWOWorkflowArgs.SiteMapFile.IsValid)
         {
             File.Copy(OpenWOWorkflowArgs.SiteMapFile.StringValue, Path.Combine(sitePath, Path.GetFileName(OpenWOWorkflowArgs.SiteMapFile.StringValue)));
         }
@@ -738,14 +738,14 @@ class ImportPointsPanel : WorkflowStep
         IEnumerable<KeyValuePair<string, object>> calibrationSection = null;
         bool calibrationSettingsRead = false;
 
-        if (((Param)OpenWOWorkflowArgs.SiteCalibrationFile).IsValid)
+        if (OpenWOWorkflowArgs.SiteCalibrationFile.IsValid)
         {
             File.Copy(OpenWOWorkflowArgs.SiteCalibrationFile.StringValue, Path.Combine(sitePath, Path.GetFileName(OpenWOWorkflowArgs.SiteCalibrationFile.StringValue)));
 
-            if (((Param)OpenWOWorkflowArgs.SiteCalFile).IsValid)
+            if (OpenWOWorkflowArgs.SiteCalFile.IsValid)
                 File.Copy(OpenWOWorkflowArgs.SiteCalFile.StringValue, Path.Combine(sitePath, Path.GetFileName(OpenWOWorkflowArgs.SiteCalFile.StringValue)));
 
-            if (((Param)OpenWOWorkflowArgs.SiteIniFile).IsValid)
+            if (OpenWOWorkflowArgs.SiteIniFile.IsValid)
                 File.Copy(OpenWOWorkflowArgs.SiteIniFile.StringValue, Path.Combine(sitePath, Path.GetFileName(OpenWOWorkflowArgs.SiteIniFile.StringValue)));
 
             String strDir = Path.GetDirectoryName(OpenWOWorkflowArgs.SiteCalibrationFile.StringValue);
@@ -763,13 +763,13 @@ class ImportPointsPanel : WorkflowStep
         }
 
         //Only if the user has selected a control point file we assign the list of points to import.
-        if (((Param)OpenWOWorkflowArgs.SiteControlPtFile).IsValid)
+        if (OpenWOWorkflowArgs.SiteControlPtFile.IsValid)
         {
             if (m_NewControlPointList != null && m_NewControlPointList.Count > 0)
                 AddCSVCtrl(sitePath, OpenWOWorkflowArgs.SiteControlPtFile.StringValue, m_NewControlPointList);  //this function will copy it to the destination
         }
 
-        if (((Param)OpenWOWorkflowArgs.SiteFxlFile).IsValid)
+        if (OpenWOWorkflowArgs.SiteFxlFile.IsValid)
         {
             File.Copy(OpenWOWorkflowArgs.SiteFxlFile.StringValue, Path.Combine(sitePath, Path.GetFileName(OpenWOWorkflowArgs.SiteFxlFile.StringValue)));
         }
@@ -792,7 +792,7 @@ class ImportPointsPanel : WorkflowStep
 
         if ((m_CoordSysControl.IsChecked(0)) == true)
         {
-            string csName = string.Concat(((Param)OpenWOWorkflowArgs.SelectedSite).Value, StringXorCodec.ApplyXor("", 59238));
+            string csName = string.Concat(OpenWOWorkflowArgs.SelectedSite.Value, StringXorCodec.ApplyXor("", 59238));
             string filename = Path.Combine(SiteSettings.Instance.FilePath, csName);
             SCS900ShapeObjectDB.Instance.GetProjectionEngine().WriteCalibrationToDC(filename);
         }

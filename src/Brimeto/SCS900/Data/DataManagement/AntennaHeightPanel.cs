@@ -36,7 +36,7 @@ internal class AntennaHeightPanel : WorkflowPanelTask
 
   public override NLSmartString TaskName
   {
-    get => this.GetDefaultSettingTaskName(SCS900Strings.Lbl_MeasurementDensity, (Brimeto.SCS900.Framework.Workflow.Param) WorkflowArgs.MovingMeasurementSettingArgs.Density);
+    get => this.GetDefaultSettingTaskName(SCS900Strings.Lbl_MeasurementDensity, WorkflowArgs.MovingMeasurementSettingArgs.Density);
   }
 
   protected override bool OnCreatePanel(IGCExpandablePanel panel, IGCUIFactory UIFactory)
@@ -87,7 +87,7 @@ internal class AntennaHeightPanel : WorkflowPanelTask
       this.targetTypeControl.LabelText = SCS900Strings.Lbl_TargetType;
       this.targetTypeControl.ValueWidthType = UIControlWidthType.Full;
       if (WorkflowArgs.ChangeTargetArgs.GetChangeTargetType == PrismTypes.CUSTOMPRISM)
-        this.targetTypeControl.ValueText = ((Brimeto.SCS900.Framework.Workflow.Param) WorkflowArgs.ChangeTargetArgs.CustomTargetName).Value;
+        this.targetTypeControl.ValueText = WorkflowArgs.ChangeTargetArgs.CustomTargetName.Value;
       else
         this.targetTypeControl.ValueText = InstrumentsInterface.TheInstruments.GetPrismName(WorkflowArgs.ChangeTargetArgs.GetChangeTargetType);
       panel.AddControl((IGCUIControl) this.targetTypeControl);
@@ -107,7 +107,7 @@ internal class AntennaHeightPanel : WorkflowPanelTask
     this.recordModeComboBox.AddItem((INLFormattableSmartString) SCS900Strings.Item_FixedDistance);
     this.recordModeComboBox.AddItem((INLFormattableSmartString) SCS900Strings.Item_FixedTime);
     this.timeIntervalControl = UIFactory.CreateEditableTextControl(true);
-    this.timeIntervalControl.ValueText = ((Brimeto.SCS900.Framework.Workflow.Param) WorkflowArgs.MovingMeasurementSettingArgs.Time).Value;
+    this.timeIntervalControl.ValueText = WorkflowArgs.MovingMeasurementSettingArgs.Time.Value;
     this.timeIntervalControl.ValueWidthType = UIControlWidthType.Full;
     this.timeIntervalControl.LabelText = SCS900Strings.Lbl_TimeInterval;
     this.timeIntervalControl.RefreshDisplay();
@@ -171,13 +171,13 @@ internal class AntennaHeightPanel : WorkflowPanelTask
     }
     if (this.recordModeComboBox.SelectedIndex == 0)
     {
-      this.SetParamValue((Brimeto.SCS900.Framework.Workflow.Param) WorkflowArgs.MovingMeasurementSettingArgs.Density, this.horizontalIntervalControl.ValueText);
+      this.SetParamValue(WorkflowArgs.MovingMeasurementSettingArgs.Density, this.horizontalIntervalControl.ValueText);
       if (!NLMath.IsZeroDistance(WorkflowArgs.MovingMeasurementSettingArgs.Density.DoubleValue) && WorkflowArgs.MovingMeasurementSettingArgs.Density.DoubleValue < 0.0)
       {
         errorMsg = SCS900Strings.Err_TheValueCanNotBeNegative;
         return false;
       }
-      this.SetParamValue((Brimeto.SCS900.Framework.Workflow.Param) WorkflowArgs.MovingMeasurementSettingArgs.ElevationChange, this.verticalIntervalControl.ValueText);
+      this.SetParamValue(WorkflowArgs.MovingMeasurementSettingArgs.ElevationChange, this.verticalIntervalControl.ValueText);
       if (!NLMath.IsZeroDistance(WorkflowArgs.MovingMeasurementSettingArgs.ElevationChange.DoubleValue) && WorkflowArgs.MovingMeasurementSettingArgs.ElevationChange.DoubleValue < 0.0)
       {
         errorMsg = SCS900Strings.Err_TheValueCanNotBeNegative;
@@ -257,7 +257,7 @@ internal class AntennaHeightPanel : WorkflowPanelTask
     if (!this.ExecuteWorkflow(workflow))
       return;
     if (WorkflowArgs.ChangeTargetArgs.GetChangeTargetType == PrismTypes.CUSTOMPRISM)
-      this.targetTypeControl.ValueText = ((Brimeto.SCS900.Framework.Workflow.Param) WorkflowArgs.ChangeTargetArgs.CustomTargetName).Value;
+      this.targetTypeControl.ValueText = WorkflowArgs.ChangeTargetArgs.CustomTargetName.Value;
     else
       this.targetTypeControl.ValueText = InstrumentsInterface.TheInstruments.GetPrismName(WorkflowArgs.ChangeTargetArgs.GetChangeTargetType);
     this.UpdateHeightLabel();

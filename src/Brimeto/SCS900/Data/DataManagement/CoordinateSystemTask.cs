@@ -385,7 +385,7 @@ namespace Brimeto.SCS900.Data.DataManagement
 					errorMessage = errMsgID;
 					return false;
 				}
-				string fileName = string.Concat(((Param)WorkflowArgs.OpenWOWorkflowArgs.SelectedSite).Value, ".dc");
+				string fileName = string.Concat(WorkflowArgs.OpenWOWorkflowArgs.SelectedSite.Value, ".dc");
 				string filePath = Path.Combine(SiteSettings.Instance.FilePath, fileName);
 				SCS900ShapeObjectDB.Instance.GetProjectionEngine().WriteCalibrationToDC(filePath);
 				SCS900ShapeObjectDB.Instance.GetProjectionEngine().LogDcFileInfo();

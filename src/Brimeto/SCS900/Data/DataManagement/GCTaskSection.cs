@@ -134,7 +134,7 @@ namespace Brimeto.SCS900.Data.DataManagement
 		{
 			// Horizontal distances use the count formatter, vertical ones the weight formatter, so
 			// the flag decides both units and precision.
-			IDoubleFormatter doubleFormatter = (bIsHorzDistance ? ((IDoubleFormatter)Logger.CountDoubleFormatter) : ((IDoubleFormatter)Logger.WeightDoubleFormatter));
+			IDoubleFormatter doubleFormatter = (bIsHorzDistance ? Logger.CountDoubleFormatter : Logger.WeightDoubleFormatter);
 			// A missing-value sentinel prints a placeholder instead of a formatted number.
 			if (NLConstants.IsMissingValue(distance))
 			{
@@ -148,7 +148,7 @@ namespace Brimeto.SCS900.Data.DataManagement
 
 		public void AddDoubleDistance(NLSmartString caption, double distance1, double distance2, bool bIsHorzDistance)
 		{
-			IDoubleFormatter doubleFormatter = (bIsHorzDistance ? ((IDoubleFormatter)Logger.CountDoubleFormatter) : ((IDoubleFormatter)Logger.WeightDoubleFormatter));
+			IDoubleFormatter doubleFormatter = (bIsHorzDistance ? Logger.CountDoubleFormatter : Logger.WeightDoubleFormatter);
 			NLSmartString value = ((!NLConstants.IsMissingValue(distance1)) ? doubleFormatter.ToString(distance1, false, true) : SCS900Strings.Value_NoDistance_Parens);
 			NLSmartString value2 = ((!NLConstants.IsMissingValue(distance2)) ? doubleFormatter.ToString(distance2, false, true) : SCS900Strings.Value_NoDistance_Parens);
 			AddText(caption, value, value2);

@@ -188,7 +188,7 @@ internal class WritePointsCommand : AsynchronousCommand
         {
             if (iterDCPoint != null)
             {
-                if ((Boolean)true != m_IgnoreDuplicatePoints)
+                if (true != m_IgnoreDuplicatePoints)
                 {
                     m_CsvDocument.WritePoint(((INLPointLocation)iterDCPoint).Location,
                         (String)((IGCShapeObject)iterDCPoint)[PointAttributes.Name],
@@ -205,7 +205,7 @@ internal class WritePointsCommand : AsynchronousCommand
         m_CsvDocument.EndWritingPoints(true);
 
         //create a message output for the number of points created
-        if ((Boolean)true != m_IgnoreDuplicatePoints)
+        if (true != m_IgnoreDuplicatePoints)
         {
             int numIgnoredPoints = SCS900ShapeObjectDB.Instance.GetIgnoredPointCount();
 
