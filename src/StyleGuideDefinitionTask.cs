@@ -450,14 +450,12 @@ class StyleGuideDefinitionTask : WorkflowPanelTask
 		{
 			get
 			{
-				StyleGuideItem styleGuideItem = new StyleGuideItem(
+				return new StyleGuideItem(
 							(m_StyleProperty.SelectedItem as StyleGuideDataType).Type,
 							Formatters.Instance.GetIntFormatter(IntFormatTypes.ColumnIndex).FromString(m_ColumnReference.ValueText.ToString()),
 							m_prefixEditTextCtrl.ValueText.ToString(),
 							m_suffixEditTextCtrl.ValueText.ToString()
 							);
-
-				return styleGuideItem;
 			}
 		}
 		public int ColumnIndex

@@ -290,8 +290,7 @@ internal class TamApiClient : RestClient2
         RequestParameters fdata = new RequestParameters();
         string sJSON = GetJsonWithParameters(verb.ToString() + "/" + id, fdata);
         logger.Log(LoggingLevels.Info, sJSON);
-        T0 result = Deserialize<T0>(sJSON);
-        return result;
+        return Deserialize<T0>(sJSON);
     }
 
     internal T0 GetWithParameters<T0>(VerbSelection verb, RequestParameters parameters)

@@ -11,14 +11,10 @@ namespace Brimeto.SCS900.Data.DataManagement
         
         public bool SaveJobPolyline(IGCPolyline polyline, bool bSaveHeaderOnly)
         {
-            bool retBool = false;
-
             if (jobDocument == null)
                 return false;
 
-            retBool = jobDocument.SavePolyline(polyline, bSaveHeaderOnly);
-            
-            return retBool;
+            return jobDocument.SavePolyline(polyline, bSaveHeaderOnly);
         }
         
         public bool AddJobPolyline(IGCPolyline polyline)

@@ -384,9 +384,7 @@ namespace Brimeto.SCS900.Data.DataManagement
             if (jobDoc == null)
                 return null;
 
-            IGCPoint pointRet = CreatePoint(location, jobDocument, name);
-
-            return pointRet;
+            return CreatePoint(location, jobDocument, name);
         }
 
         public IGCPoint CreateJobControlPoint(NLLocation location, string name)
@@ -396,9 +394,7 @@ namespace Brimeto.SCS900.Data.DataManagement
             if (jobDoc == null)
                 return null;
 
-            IGCPoint pointRet = CreatePointOnly(location, jobDocument, name);
-
-            return pointRet;
+            return CreatePointOnly(location, jobDocument, name);
         }
 
         public IGCPoint AppendControlPoint(NLLocation loc, string name, string desc)
@@ -456,8 +452,7 @@ namespace Brimeto.SCS900.Data.DataManagement
                                     if (realDoc.m_sFileName.Equals(sControlFileName))  // search the matched csv
                                     {
 
-                                        IGCPoint rtnPoint = csvdoc.AppendPoint(loc, name, desc, ObjectStore);
-                                        return rtnPoint;
+                                        return csvdoc.AppendPoint(loc, name, desc, ObjectStore);
                                     }
                                 }
                             }

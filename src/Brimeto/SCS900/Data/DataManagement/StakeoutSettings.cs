@@ -226,8 +226,7 @@ namespace Brimeto.SCS900.Data.DataManagement
 				errorMsg = null;
 				if (m_horizontalToleranceControl.ValueText.IsEmpty())
 				{
-					NLSmartString tmp = SCS900Strings.Err_NotAValidValue;
-					errorMsg = tmp;
+					errorMsg = SCS900Strings.Err_NotAValidValue;
 					return false;
 				}
 

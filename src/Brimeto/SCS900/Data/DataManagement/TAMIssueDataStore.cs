@@ -175,12 +175,10 @@ namespace Brimeto.SCS900.Data.DataManagement
                 return Guid.Empty;
             }
 
-            string tmp = response.rows[0].id;
             DateTime updatedTime = response.rows[0].updateDate;
             lastUpatedTime = updatedTime.ToLocalTime();
-            Guid issueId = new Guid(tmp);
 
-            return issueId;
+            return new Guid(response.rows[0].id);
         }
 
         /// <summary>
@@ -198,8 +196,7 @@ namespace Brimeto.SCS900.Data.DataManagement
                 foreach (AttachmentResponseRow issueAttachment in response.rows)
                 {
                     string attachmentFileName = Path.GetFileName(issueAttachment.filename);
-                    string tmp = issueAttachment.id;
-                    Guid attachmentId = new Guid(tmp);
+                    Guid attachmentId = new Guid(issueAttachment.id);
                     attachmentFileInfoList.Add(new AttachmentFileInfo(attachmentId, attachmentFileName, issueAttachment.size));
                 }
             }
