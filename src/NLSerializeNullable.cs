@@ -26,13 +26,13 @@ internal class NonFiniteFloatConverter : JsonConverter
 
         if (token == JsonToken.Null)
         {
-            return -9.99e+27;
+            return NLConstants.MissingDoubleValue;
         }
 
         var s = serializer.Deserialize<string>(reader);
         if (s == JsonConvert.NaN)
         {
-            return -9.99e+27;
+            return NLConstants.MissingDoubleValue;
         }
         
         if (objectType == typeof(double))

@@ -506,7 +506,7 @@ namespace Brimeto.SCS900.Data.JobData
 		}
 
 		public string Model = string.Empty, Serial = string.Empty, Firmware = string.Empty;
-		public double Pressure = -9.99e+27, Temperature = -9.99e+27, PPM = -9.99e+27;
+		public double Pressure = NLConstants.MissingDoubleValue, Temperature = NLConstants.MissingDoubleValue, PPM = NLConstants.MissingDoubleValue;
 
 		public string TempTsStationModel { get { return Model; } }
 		public string TempTsStationSerial { get { return Serial; } }

@@ -517,7 +517,7 @@ namespace Brimeto.SCS900.Data.DataManagement
                           case FXLAttribute.AttributeType.DOUBLE:
                           {
                             FXLDoubleAttribute dblAttr = (FXLDoubleAttribute)attr;
-                            if( !dblAttr.IsUserValueEmpty() && dblAttr.GetUserValue() != -9.99e+27 )
+                            if( !dblAttr.IsUserValueEmpty() && dblAttr.GetUserValue() != NLConstants.MissingDoubleValue )
                               line += "," + FormatDouble( dblAttr.GetUserValue(), false, false, dblAttr.m_nPrecision );
                             else
                               line += ",";

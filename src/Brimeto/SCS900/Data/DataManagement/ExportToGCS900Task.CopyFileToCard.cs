@@ -70,7 +70,7 @@ namespace Brimeto.SCS900.Data.DataManagement
                         {
                             IGCArcSegment arcSegment = polyline.GetSegment(0) as IGCArcSegment;
                             TNFFLineworkCircleEntity circle = TNFFLineworkCircleEntity.Create(polyline.GetColorIndex(), arcSegment.RadiusPoint.x, arcSegment.RadiusPoint.y, arcSegment.RadiusPoint.z, arcSegment.Radius) as TNFFLineworkCircleEntity;
-                            circle.Is3D = (arcSegment.RadiusPoint.z != -9.99E+27);
+                            circle.Is3D = (arcSegment.RadiusPoint.z != NLConstants.MissingDoubleValue);
                             circle.Colour = polyline.GetColorIndex();
                             circle.SuppressAssertions = true;
                             entities.Add(circle);
@@ -82,7 +82,7 @@ namespace Brimeto.SCS900.Data.DataManagement
                             {
                                 IGCArcSegment arcSegment = segment as IGCArcSegment;
                                 TNFFLineworkArcEntity arc = TNFFLineworkArcEntity.Create(polyline.GetColorIndex(), arcSegment.Point1.Location.x, arcSegment.Point1.Location.y, arcSegment.Point1.Location.z, arcSegment.Point2.Location.x, arcSegment.Point2.Location.y, arcSegment.Point2.Location.z, arcSegment.RadiusPoint.x, arcSegment.RadiusPoint.y, arcSegment.RadiusPoint.z, !arcSegment.Left, true) as TNFFLineworkArcEntity;
-                                arc.Is3D = (arcSegment.RadiusPoint.z != -9.99E+27);
+                                arc.Is3D = (arcSegment.RadiusPoint.z != NLConstants.MissingDoubleValue);
                                 arc.Colour = polyline.GetColorIndex();
                                 arc.SuppressAssertions = true;
                                 entities.Add(arc);
@@ -90,7 +90,7 @@ namespace Brimeto.SCS900.Data.DataManagement
                             }
                             TNFFLineworkLineEntity lineEntity = TNFFLineworkLineEntity.Create(polyline.GetColorIndex(), segment.Point1.Location.x, segment.Point1.Location.y, segment.Point1.Location.z, segment.Point2.Location.x, segment.Point2.Location.y, segment.Point2.Location.z);
                             lineEntity.Colour = polyline.GetColorIndex();
-                            lineEntity.Is3D = (segment.Point1.Location.z != -9.99E+27);
+                            lineEntity.Is3D = (segment.Point1.Location.z != NLConstants.MissingDoubleValue);
                             entities.Add(lineEntity);
                         }
                         continue;
@@ -101,13 +101,13 @@ namespace Brimeto.SCS900.Data.DataManagement
                     {
                         TNFFLineworkLineEntity twoPointLine = TNFFLineworkLineEntity.Create(polyline.GetColorIndex(), polyline.GetPoint(0).Location.x, polyline.GetPoint(0).Location.y, polyline.GetPoint(0).Location.z, polyline.GetPoint(1).Location.x, polyline.GetPoint(1).Location.y, polyline.GetPoint(1).Location.z);
                         ((NFFEntity)twoPointLine).Colour = polyline.GetColorIndex();
-                        ((NFFEntity)twoPointLine).Is3D = (polyline.GetPoint(0).Location.z != -9.99E+27);
+                        ((NFFEntity)twoPointLine).Is3D = (polyline.GetPoint(0).Location.z != NLConstants.MissingDoubleValue);
                         entities.Add(twoPointLine);
                         continue;
                     }
                     TNFFLineworkPolyLineEntity polylineEntity = TNFFLineworkPolyLineEntity.Create();
                     ((NFFEntity)polylineEntity).Colour = polyline.GetColorIndex();
-                    ((NFFEntity)polylineEntity).Is3D = (polyline.GetPoint(0).Location.z != -9.99E+27);
+                    ((NFFEntity)polylineEntity).Is3D = (polyline.GetPoint(0).Location.z != NLConstants.MissingDoubleValue);
                     ((NFFEntity)polylineEntity).SuppressAssertions = true;
                     for (int index = 0; index < polyline.PointCount; index++)
                     {

@@ -372,7 +372,7 @@ namespace Brimeto.SCS900.Data.DataManagement
       }
       else
       {
-        return -9.99e+27;
+        return NLConstants.MissingDoubleValue;
       }
     }
   }

@@ -1,4 +1,5 @@
 using System.Xml;
+using Brimeto.Notelib;
 using Brimeto.SCS900.Framework.Data;
 using Brimeto.SCS900.Data.JobData;
 
@@ -31,7 +32,7 @@ internal partial class SetupExporter
             featureNode.AppendChild(CreateTextElement(StringXorCodec.ApplyXor("", 59036), FormatNumber(roadFeature.dFeatureElv)));
             featureNode.AppendChild(CreateTextElement(StringXorCodec.ApplyXor("", 60562), FormatNumber(roadFeature.dHorzOffset)));
             featureNode.AppendChild(CreateTextElement(StringXorCodec.ApplyXor("", 59735), FormatNumber(roadFeature.dVertOffset)));
-            if (stationOffset.dOffset != -9.99e+27)
+            if (stationOffset.dOffset != NLConstants.MissingDoubleValue)
             {
                 featureNode.AppendChild(CreateTextElement(StringXorCodec.ApplyXor("", 60879), FormatNumber(stationOffset.dOffset)));
             }
@@ -102,8 +103,8 @@ internal partial class SetupExporter
         private XmlNode BuildGpsRawDataNode(IGCPoint c)
         {
             object rawDataValue = c[PointAttributes.GpsRawData];
-            double horzPrecision = -9.99e+27;
-            double vertPrecision = -9.99e+27;
+            double horzPrecision = NLConstants.MissingDoubleValue;
+            double vertPrecision = NLConstants.MissingDoubleValue;
             if (rawDataValue != null)
             {
                 JOB_GPS_RAW_DATA rawData = (JOB_GPS_RAW_DATA)rawDataValue;
@@ -131,7 +132,7 @@ internal partial class SetupExporter
                     {
                         typeName = StringXorCodec.ApplyXor("", 62577);
                         FXLDoubleAttribute doubleAttribute = (FXLDoubleAttribute)c;
-                        if ((!doubleAttribute.IsUserValueEmpty()) && (doubleAttribute.GetUserValue() != -9.99e+27))
+                        if ((!doubleAttribute.IsUserValueEmpty()) && (doubleAttribute.GetUserValue() != NLConstants.MissingDoubleValue))
                         {
                             value = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.XMLFormat).ToString(doubleAttribute.GetUserValue(), doubleAttribute.m_nPrecision);
                         }

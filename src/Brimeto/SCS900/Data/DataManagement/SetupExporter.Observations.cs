@@ -1,4 +1,5 @@
 using System.Xml;
+using Brimeto.Notelib;
 using Brimeto.SCS900.Driver.Instrument;
 using Brimeto.SCS900.Framework.Data;
 
@@ -52,7 +53,7 @@ internal partial class SetupExporter
       element.AppendChild(this.CreateTextElement("POINT_DESCRIPTION", tsSetupPoint.wzPointDescription));
       if (eStep == ExportStep.Station)
         element.AppendChild(this.CreateTextElement("POINT_STATUS", "BASE STATION"));
-      else if (tsSetupPoint.dMeasuredN != -9.99E+27 || tsSetupPoint.dMeasuredE != -9.99E+27)
+      else if (tsSetupPoint.dMeasuredN != NLConstants.MissingDoubleValue || tsSetupPoint.dMeasuredE != NLConstants.MissingDoubleValue)
         element.AppendChild(this.CreateTextElement("POINT_STATUS", "CONTROL"));
       else
         element.AppendChild(this.CreateTextElement("POINT_STATUS", "BASE STATION BACKSIGHT"));

@@ -73,9 +73,9 @@ namespace Brimeto.SCS900.Data.DataManagement
 
             private ExportMode mode = ExportMode.Line;
 
-            private double cachedEasting = -9.99E+27;
+            private double cachedEasting = NLConstants.MissingDoubleValue;
 
-            private double cachedNorthing = -9.99E+27;
+            private double cachedNorthing = NLConstants.MissingDoubleValue;
 
             private XmlNode BuildAttributesNode(IGCPoint point)
             {

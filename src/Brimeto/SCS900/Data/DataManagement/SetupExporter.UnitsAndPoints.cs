@@ -212,7 +212,7 @@ internal partial class SetupExporter
                 for (int j = 0; j < shotCount; ++j)
                 {
                     JOB_REPETITION_SHOT repetitionShot = record.TempTsStationGetRepetitionShot((int)ReductionList[i], j);
-                    if (-9.99e+27 == repetitionShot.dSD)
+                    if (NLConstants.MissingDoubleValue == repetitionShot.dSD)
                     {
                         continue;
                     }
@@ -271,7 +271,7 @@ internal partial class SetupExporter
             double y = notManuallyEntered ? tsSetup.dDesignN : tsSetup.dMeasuredN;
             double x = notManuallyEntered ? tsSetup.dDesignE : tsSetup.dMeasuredE;
             double Elevation = notManuallyEntered ? tsSetup.dDesignElv : tsSetup.dMeasuredElv;
-            if (y == -9.99e+27 || x == -9.99e+27 || Elevation == -9.99e+27)
+            if (y == NLConstants.MissingDoubleValue || x == NLConstants.MissingDoubleValue || Elevation == NLConstants.MissingDoubleValue)
             {
                 return null;
             }

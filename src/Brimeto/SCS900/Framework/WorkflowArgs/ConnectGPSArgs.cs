@@ -1,3 +1,4 @@
+using Brimeto.Notelib;
 using Brimeto.SCS900.Framework.Workflow;
 
 namespace Brimeto.SCS900.Framework.WorkflowArgs
@@ -11,7 +12,7 @@ namespace Brimeto.SCS900.Framework.WorkflowArgs
 		private const string Name = nameof(ConnectGPSArgs) + ".";
 
 		public static readonly Param LastAntennaHeight = new Param(Name + nameof(LastAntennaHeight), 2.0, m_dbleFormatter);
-		public static readonly Param LastStaticAntennaHeight = new Param(Name + nameof(LastStaticAntennaHeight), -9.99e27, m_dbleFormatter);
+		public static readonly Param LastStaticAntennaHeight = new Param(Name + nameof(LastStaticAntennaHeight), NLConstants.MissingDoubleValue, m_dbleFormatter);
 		public static readonly Param LastWalkingAntennaHeight = new Param(Name + nameof(LastWalkingAntennaHeight), 2.0, m_dbleFormatter);
 		public static readonly Param LastDrivingAntennaHeight = new Param(Name + nameof(LastDrivingAntennaHeight), 2.0, m_dbleFormatter);
 		public static readonly Param LastUseQuickRelease = new Param(Name + nameof(LastUseQuickRelease), 0);
