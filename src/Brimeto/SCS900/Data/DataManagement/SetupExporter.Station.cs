@@ -1,4 +1,5 @@
 using System.Xml;
+using Brimeto.Notelib;
 using Brimeto.SCS900.Framework.Data;
 
 namespace Brimeto.SCS900.Data.DataManagement {
@@ -93,12 +94,10 @@ internal partial class SetupExporter
 
         private void WriteEnvironment(ITsSetupRecord tsSetupRecord)
         {
-            const double undefinedValue = -9.99e+27;
-
             double tempPressure = tsSetupRecord.TempTsStationPressure;
             double tempTemperature = tsSetupRecord.TempTsStationTemperature;
 
-            if ((tempPressure == undefinedValue) || (tempTemperature == undefinedValue))
+            if ((tempPressure == NLConstants.MissingDoubleValue) || (tempTemperature == NLConstants.MissingDoubleValue))
                 return;
 
             XmlNode totalStation = document.CreateElement(StringXorCodec.ApplyXor("", 58293));
