@@ -169,7 +169,7 @@ namespace Brimeto.SCS900.Data.DataManagement
         /// <returns>True = Valid, false = Invalid</returns>
         public bool IsValidRoadName(string name)
         {
-            return HasValidNameCharacters(name, 16, invalidRoadChars);
+            return HasValidNameCharacters(name, ROAD_NAME_LENGTH, invalidRoadChars);
         }
 
         /// <summary>
