@@ -123,7 +123,7 @@ namespace Brimeto.SCS900.Data.DataManagement
             stepX = (int)(extents.Width / gridSize) + 1;
             stepY = (int)(extents.Height / gridSize) + 1;
 
-            //fix the bug#22890, extend coverage extents a little bit, so that the coverage cann't cover these 
+            //Extend coverage extents a little bit, so that the coverage cann't cover these 
             //point that are not in surface, then these points will display in grid opaque color 
             if (OpenWOWorkflowArgs.SurveyUnit.IntValue == 0)
             {
