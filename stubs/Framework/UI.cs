@@ -1,4 +1,4 @@
-// Stand-in for the host's Brimeto.SCS900.UI panels and controls: the console UI of DESIGN.md.
+// Stand-in for the host's Brimeto.SCS900.UI panels and controls: the console UI.
 // A panel prints "== <workflow> / <panel>" and one line a control: "[n] <kind> <caption>: <value>".
 // Typed lines: "n text" sets a field or picks a choice, "n" clicks, toggles or empties a text field,
 // "" or "next" accepts,
