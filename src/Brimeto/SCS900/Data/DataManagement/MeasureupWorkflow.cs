@@ -58,7 +58,7 @@ namespace Brimeto.SCS900.Data.DataManagement
 			ExcavatorReviewTask excavatorReviewTask = new ExcavatorReviewTask(base.Args);
 			ExcavatorReviewTask3 excavatorReviewTask3 = new ExcavatorReviewTask3(base.Args);
 			ExcavatorReviewTask4 excavatorReviewTask4 = new ExcavatorReviewTask4(base.Args);
-			ExcavatorReviewTask2 excavatorReviewTask2 = new ExcavatorReviewTask2(base.Args);
+			DozerReviewTask dozerReviewTask = new DozerReviewTask(base.Args);
 			CurbTargetWorkflow curbTargetWorkflow = new CurbTargetWorkflow(base.Args);
 			new CurbMoldMeasurementPage(base.Args);
 			MeasureupCurbGutterWorkflow measureupCurbGutterWorkflow = new MeasureupCurbGutterWorkflow(base.Args);
@@ -236,8 +236,8 @@ namespace Brimeto.SCS900.Data.DataManagement
 			// A dozer goes from the pan workflow straight to its own review task and then to the
 			// final panel. It never enters the excavator calibration steps.
 			base.AddTaskLink(averagingModeSettingsTask, new ConditionChecker(measureupPanelTask.IsDozerSelected), measureupPanWorkflow);
-			base.AddTaskLink(measureupPanWorkflow, new ConditionChecker(measureupPanelTask.IsDozerSelected), excavatorReviewTask2);
-			base.AddTaskLink(excavatorReviewTask2, new ConditionChecker(measureupPanelTask.IsDozerSelected), measureUsbPanelTask);
+			base.AddTaskLink(measureupPanWorkflow, new ConditionChecker(measureupPanelTask.IsDozerSelected), dozerReviewTask);
+			base.AddTaskLink(dozerReviewTask, new ConditionChecker(measureupPanelTask.IsDozerSelected), measureUsbPanelTask);
 			// The placer spreader and concrete paver choices share the same two links. Both reach
 			// the concrete paver workflow, which then goes to the final panel through the link
 			// with no condition.
@@ -258,7 +258,7 @@ namespace Brimeto.SCS900.Data.DataManagement
 
 			// This is the dozer route. After the pan workflow it runs only one review task, and it
 			// has no bucket, sensor or calibration steps.
-			base.AddWizard(SCS900Strings.Task_Measureup, measureupPanelTask, machineTargetPanel, averagingModeSettingsTask, measureupPanWorkflow, excavatorReviewTask2, measureUsbPanelTask);
+			base.AddWizard(SCS900Strings.Task_Measureup, measureupPanelTask, machineTargetPanel, averagingModeSettingsTask, measureupPanWorkflow, dozerReviewTask, measureUsbPanelTask);
 			// This paver route includes the point capture step, matching the links guarded by the
 			// pan workflow's paver check.
 			base.AddWizard(SCS900Strings.Task_Measureup, measureupPanelTask, machineTargetPanel, averagingModeSettingsTask, measureupPanWorkflow, pointCaptureStep, concretePaverWorkflow, measureUsbPanelTask);

@@ -6,10 +6,10 @@ using Brimeto.SCS900.UI;
 using Brimeto.SCS900.Framework.Workflow;
 
 /// <summary>
-/// Represents the Excavator review workflow panel task.
+/// Represents the dozer review workflow panel task.
 
 /// </summary>
-internal class ExcavatorReviewTask2 : WorkflowPanelTask
+internal class DozerReviewTask : WorkflowPanelTask
 {
     /// <summary>
     /// Gets the task name.
@@ -22,11 +22,11 @@ internal class ExcavatorReviewTask2 : WorkflowPanelTask
     }
 
     /// <summary>
-    /// Initializes a new instance of the <see cref="ExcavatorReviewTask2"/> class
+    /// Initializes a new instance of the <see cref="DozerReviewTask"/> class
 
     /// </summary>
     /// <param name="args">The workflow arguments.</param>
-    public ExcavatorReviewTask2(IWorkflowArgs args)
+    public DozerReviewTask(IWorkflowArgs args)
         : base(args)
     {
     }
@@ -48,8 +48,8 @@ internal class ExcavatorReviewTask2 : WorkflowPanelTask
         IGCStaticTextControl caFieldX = UIFactory.CreateStaticTextControl();
         IGCStaticTextControl caFieldY = UIFactory.CreateStaticTextControl();
         IGCStaticTextControl caFieldZ = UIFactory.CreateStaticTextControl();
-        // The label comes from a shared string resource, and the resource names use the Dozer
-        // prefix even though this is the excavator review.
+        // The label comes from a shared string resource. The task name above still uses the
+        // excavator review string.
         caField.StaticTextLabel = SCS900Strings.Lbl_Label_Dozer_AR_x_y_z;
         caField.IsMultiLine = true;
 
