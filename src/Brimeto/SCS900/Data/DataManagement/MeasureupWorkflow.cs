@@ -56,8 +56,8 @@ namespace Brimeto.SCS900.Data.DataManagement
 			PointCaptureStep pointCaptureStep = new PointCaptureStep(base.Args);
 			MeasureUsbPanelTask measureUsbPanelTask = new MeasureUsbPanelTask(base.Args);
 			ExcavatorReviewTask excavatorReviewTask = new ExcavatorReviewTask(base.Args);
-			ExcavatorReviewTask3 excavatorReviewTask3 = new ExcavatorReviewTask3(base.Args);
-			ExcavatorReviewTask4 excavatorReviewTask4 = new ExcavatorReviewTask4(base.Args);
+			ExcavatorFirstReviewTask excavatorFirstReviewTask = new ExcavatorFirstReviewTask(base.Args);
+			ExcavatorSecondReviewTask excavatorSecondReviewTask = new ExcavatorSecondReviewTask(base.Args);
 			DozerReviewTask dozerReviewTask = new DozerReviewTask(base.Args);
 			CurbTargetWorkflow curbTargetWorkflow = new CurbTargetWorkflow(base.Args);
 			new CurbMoldMeasurementPage(base.Args);
@@ -91,10 +91,10 @@ namespace Brimeto.SCS900.Data.DataManagement
 			base.AddTaskLink(averagingModeSettingsTask, new ConditionChecker(measureupPanelTask.IsExcavatorLaserCatcherOn), measureupPanWorkflow);
 			base.AddTaskLink(measureupPanWorkflow, new ConditionChecker(measureupPanelTask.IsExcavatorLaserCatcherOn), excavatorBucketMeasurement);
 			base.AddTaskLink(excavatorBucketMeasurement, new ConditionChecker(measureupPanelTask.IsExcavatorLaserCatcherOn), excavatorSensorPanel);
-			base.AddTaskLink(excavatorSensorPanel, new ConditionChecker(measureupPanelTask.IsExcavatorLaserCatcherOn), excavatorReviewTask3);
-			base.AddTaskLink(excavatorReviewTask3, new ConditionChecker(measureupPanelTask.IsExcavatorLaserCatcherOn), secondCalibrationLinkage);
-			base.AddTaskLink(secondCalibrationLinkage, new ConditionChecker(measureupPanelTask.IsExcavatorLaserCatcherOn), excavatorReviewTask4);
-			base.AddTaskLink(excavatorReviewTask4, new ConditionChecker(measureupPanelTask.IsExcavatorLaserCatcherOn), excavatorThirdCalibrationWorkflow);
+			base.AddTaskLink(excavatorSensorPanel, new ConditionChecker(measureupPanelTask.IsExcavatorLaserCatcherOn), excavatorFirstReviewTask);
+			base.AddTaskLink(excavatorFirstReviewTask, new ConditionChecker(measureupPanelTask.IsExcavatorLaserCatcherOn), secondCalibrationLinkage);
+			base.AddTaskLink(secondCalibrationLinkage, new ConditionChecker(measureupPanelTask.IsExcavatorLaserCatcherOn), excavatorSecondReviewTask);
+			base.AddTaskLink(excavatorSecondReviewTask, new ConditionChecker(measureupPanelTask.IsExcavatorLaserCatcherOn), excavatorThirdCalibrationWorkflow);
 			base.AddTaskLink(excavatorThirdCalibrationWorkflow, new ConditionChecker(measureupPanelTask.IsExcavatorLaserCatcherOn), excavatorReviewTask);
 			base.AddTaskLink(excavatorReviewTask, new ConditionChecker(measureupPanelTask.IsExcavatorLaserCatcherOn), measureUsbPanelTask);
 
@@ -107,20 +107,20 @@ namespace Brimeto.SCS900.Data.DataManagement
 			// first review. In the "on" chains the sensor panel goes straight to that review. Both
 			// kinds still pass through the same three review and calibration pairs afterwards.
 			base.AddTaskLink(excavatorSensorPanel, new ConditionChecker(measureupPanelTask.IsExcavatorLaserCatcherOff), laserCatcherWorkflow);
-			base.AddTaskLink(laserCatcherWorkflow, new ConditionChecker(measureupPanelTask.IsExcavatorLaserCatcherOff), excavatorReviewTask3);
-			base.AddTaskLink(excavatorReviewTask3, new ConditionChecker(measureupPanelTask.IsExcavatorLaserCatcherOff), secondCalibrationLinkage);
-			base.AddTaskLink(secondCalibrationLinkage, new ConditionChecker(measureupPanelTask.IsExcavatorLaserCatcherOff), excavatorReviewTask4);
-			base.AddTaskLink(excavatorReviewTask4, new ConditionChecker(measureupPanelTask.IsExcavatorLaserCatcherOff), excavatorThirdCalibrationWorkflow);
+			base.AddTaskLink(laserCatcherWorkflow, new ConditionChecker(measureupPanelTask.IsExcavatorLaserCatcherOff), excavatorFirstReviewTask);
+			base.AddTaskLink(excavatorFirstReviewTask, new ConditionChecker(measureupPanelTask.IsExcavatorLaserCatcherOff), secondCalibrationLinkage);
+			base.AddTaskLink(secondCalibrationLinkage, new ConditionChecker(measureupPanelTask.IsExcavatorLaserCatcherOff), excavatorSecondReviewTask);
+			base.AddTaskLink(excavatorSecondReviewTask, new ConditionChecker(measureupPanelTask.IsExcavatorLaserCatcherOff), excavatorThirdCalibrationWorkflow);
 			base.AddTaskLink(excavatorThirdCalibrationWorkflow, new ConditionChecker(measureupPanelTask.IsExcavatorLaserCatcherOff), excavatorReviewTask);
 			base.AddTaskLink(excavatorReviewTask, new ConditionChecker(measureupPanelTask.IsExcavatorLaserCatcherOff), measureUsbPanelTask);
 
 			base.AddTaskLink(averagingModeSettingsTask, new ConditionChecker(measureupPanelTask.IsExcavatorNextGenLaserOn), measureupPanWorkflow);
 			base.AddTaskLink(measureupPanWorkflow, new ConditionChecker(measureupPanelTask.IsExcavatorNextGenLaserOn), excavatorBucketMeasurement);
 			base.AddTaskLink(excavatorBucketMeasurement, new ConditionChecker(measureupPanelTask.IsExcavatorNextGenLaserOn), excavatorSensorPanel);
-			base.AddTaskLink(excavatorSensorPanel, new ConditionChecker(measureupPanelTask.IsExcavatorNextGenLaserOn), excavatorReviewTask3);
-			base.AddTaskLink(excavatorReviewTask3, new ConditionChecker(measureupPanelTask.IsExcavatorNextGenLaserOn), secondCalibrationLinkage);
-			base.AddTaskLink(secondCalibrationLinkage, new ConditionChecker(measureupPanelTask.IsExcavatorNextGenLaserOn), excavatorReviewTask4);
-			base.AddTaskLink(excavatorReviewTask4, new ConditionChecker(measureupPanelTask.IsExcavatorNextGenLaserOn), excavatorThirdCalibrationWorkflow);
+			base.AddTaskLink(excavatorSensorPanel, new ConditionChecker(measureupPanelTask.IsExcavatorNextGenLaserOn), excavatorFirstReviewTask);
+			base.AddTaskLink(excavatorFirstReviewTask, new ConditionChecker(measureupPanelTask.IsExcavatorNextGenLaserOn), secondCalibrationLinkage);
+			base.AddTaskLink(secondCalibrationLinkage, new ConditionChecker(measureupPanelTask.IsExcavatorNextGenLaserOn), excavatorSecondReviewTask);
+			base.AddTaskLink(excavatorSecondReviewTask, new ConditionChecker(measureupPanelTask.IsExcavatorNextGenLaserOn), excavatorThirdCalibrationWorkflow);
 			base.AddTaskLink(excavatorThirdCalibrationWorkflow, new ConditionChecker(measureupPanelTask.IsExcavatorNextGenLaserOn), excavatorReviewTask);
 			base.AddTaskLink(excavatorReviewTask, new ConditionChecker(measureupPanelTask.IsExcavatorNextGenLaserOn), measureUsbPanelTask);
 
@@ -128,10 +128,10 @@ namespace Brimeto.SCS900.Data.DataManagement
 			base.AddTaskLink(measureupPanWorkflow, new ConditionChecker(measureupPanelTask.IsExcavatorNextGenLaserOff), excavatorBucketMeasurement);
 			base.AddTaskLink(excavatorBucketMeasurement, new ConditionChecker(measureupPanelTask.IsExcavatorNextGenLaserOff), excavatorSensorPanel);
 			base.AddTaskLink(excavatorSensorPanel, new ConditionChecker(measureupPanelTask.IsExcavatorNextGenLaserOff), laserCatcherWorkflow);
-			base.AddTaskLink(laserCatcherWorkflow, new ConditionChecker(measureupPanelTask.IsExcavatorNextGenLaserOff), excavatorReviewTask3);
-			base.AddTaskLink(excavatorReviewTask3, new ConditionChecker(measureupPanelTask.IsExcavatorNextGenLaserOff), secondCalibrationLinkage);
-			base.AddTaskLink(secondCalibrationLinkage, new ConditionChecker(measureupPanelTask.IsExcavatorNextGenLaserOff), excavatorReviewTask4);
-			base.AddTaskLink(excavatorReviewTask4, new ConditionChecker(measureupPanelTask.IsExcavatorNextGenLaserOff), excavatorThirdCalibrationWorkflow);
+			base.AddTaskLink(laserCatcherWorkflow, new ConditionChecker(measureupPanelTask.IsExcavatorNextGenLaserOff), excavatorFirstReviewTask);
+			base.AddTaskLink(excavatorFirstReviewTask, new ConditionChecker(measureupPanelTask.IsExcavatorNextGenLaserOff), secondCalibrationLinkage);
+			base.AddTaskLink(secondCalibrationLinkage, new ConditionChecker(measureupPanelTask.IsExcavatorNextGenLaserOff), excavatorSecondReviewTask);
+			base.AddTaskLink(excavatorSecondReviewTask, new ConditionChecker(measureupPanelTask.IsExcavatorNextGenLaserOff), excavatorThirdCalibrationWorkflow);
 			base.AddTaskLink(excavatorThirdCalibrationWorkflow, new ConditionChecker(measureupPanelTask.IsExcavatorNextGenLaserOff), excavatorReviewTask);
 			base.AddTaskLink(excavatorReviewTask, new ConditionChecker(measureupPanelTask.IsExcavatorNextGenLaserOff), measureUsbPanelTask);
 
@@ -144,10 +144,10 @@ namespace Brimeto.SCS900.Data.DataManagement
 			// For this setup the automatics workflow takes the place of the laser catcher workflow
 			// right after the sensor panel.
 			base.AddTaskLink(excavatorSensorPanel, new ConditionChecker(measureupPanelTask.IsMachineTwoAutomationOn), excavatorAutomaticsWorkflow);
-			base.AddTaskLink(excavatorAutomaticsWorkflow, new ConditionChecker(measureupPanelTask.IsMachineTwoAutomationOn), excavatorReviewTask3);
-			base.AddTaskLink(excavatorReviewTask3, new ConditionChecker(measureupPanelTask.IsMachineTwoAutomationOn), secondCalibrationLinkage);
-			base.AddTaskLink(secondCalibrationLinkage, new ConditionChecker(measureupPanelTask.IsMachineTwoAutomationOn), excavatorReviewTask4);
-			base.AddTaskLink(excavatorReviewTask4, new ConditionChecker(measureupPanelTask.IsMachineTwoAutomationOn), excavatorThirdCalibrationWorkflow);
+			base.AddTaskLink(excavatorAutomaticsWorkflow, new ConditionChecker(measureupPanelTask.IsMachineTwoAutomationOn), excavatorFirstReviewTask);
+			base.AddTaskLink(excavatorFirstReviewTask, new ConditionChecker(measureupPanelTask.IsMachineTwoAutomationOn), secondCalibrationLinkage);
+			base.AddTaskLink(secondCalibrationLinkage, new ConditionChecker(measureupPanelTask.IsMachineTwoAutomationOn), excavatorSecondReviewTask);
+			base.AddTaskLink(excavatorSecondReviewTask, new ConditionChecker(measureupPanelTask.IsMachineTwoAutomationOn), excavatorThirdCalibrationWorkflow);
 			base.AddTaskLink(excavatorThirdCalibrationWorkflow, new ConditionChecker(measureupPanelTask.IsMachineTwoAutomationOn), excavatorReviewTask);
 			base.AddTaskLink(excavatorReviewTask, new ConditionChecker(measureupPanelTask.IsMachineTwoAutomationOn), measureUsbPanelTask);
 
@@ -159,10 +159,10 @@ namespace Brimeto.SCS900.Data.DataManagement
 			// automation off, the laser catcher workflow runs first and then the automatics
 			// workflow, so both steps come before the first review.
 			base.AddTaskLink(laserCatcherWorkflow, new ConditionChecker(measureupPanelTask.IsMachineTwoAutomationOff), excavatorAutomaticsWorkflow);
-			base.AddTaskLink(excavatorAutomaticsWorkflow, new ConditionChecker(measureupPanelTask.IsMachineTwoAutomationOff), excavatorReviewTask3);
-			base.AddTaskLink(excavatorReviewTask3, new ConditionChecker(measureupPanelTask.IsMachineTwoAutomationOff), secondCalibrationLinkage);
-			base.AddTaskLink(secondCalibrationLinkage, new ConditionChecker(measureupPanelTask.IsMachineTwoAutomationOff), excavatorReviewTask4);
-			base.AddTaskLink(excavatorReviewTask4, new ConditionChecker(measureupPanelTask.IsMachineTwoAutomationOff), excavatorThirdCalibrationWorkflow);
+			base.AddTaskLink(excavatorAutomaticsWorkflow, new ConditionChecker(measureupPanelTask.IsMachineTwoAutomationOff), excavatorFirstReviewTask);
+			base.AddTaskLink(excavatorFirstReviewTask, new ConditionChecker(measureupPanelTask.IsMachineTwoAutomationOff), secondCalibrationLinkage);
+			base.AddTaskLink(secondCalibrationLinkage, new ConditionChecker(measureupPanelTask.IsMachineTwoAutomationOff), excavatorSecondReviewTask);
+			base.AddTaskLink(excavatorSecondReviewTask, new ConditionChecker(measureupPanelTask.IsMachineTwoAutomationOff), excavatorThirdCalibrationWorkflow);
 			base.AddTaskLink(excavatorThirdCalibrationWorkflow, new ConditionChecker(measureupPanelTask.IsMachineTwoAutomationOff), excavatorReviewTask);
 			base.AddTaskLink(excavatorReviewTask, new ConditionChecker(measureupPanelTask.IsMachineTwoAutomationOff), measureUsbPanelTask);
 
@@ -170,10 +170,10 @@ namespace Brimeto.SCS900.Data.DataManagement
 			base.AddTaskLink(measureupPanWorkflow, new ConditionChecker(measureupPanelTask.IsMachineTwoVAboomLaserOn), excavatorBucketMeasurement);
 			base.AddTaskLink(excavatorBucketMeasurement, new ConditionChecker(measureupPanelTask.IsMachineTwoVAboomLaserOn), excavatorSensorPanel);
 			base.AddTaskLink(excavatorSensorPanel, new ConditionChecker(measureupPanelTask.IsMachineTwoVAboomLaserOn), excavatorAutomaticsWorkflow);
-			base.AddTaskLink(excavatorAutomaticsWorkflow, new ConditionChecker(measureupPanelTask.IsMachineTwoVAboomLaserOn), excavatorReviewTask3);
-			base.AddTaskLink(excavatorReviewTask3, new ConditionChecker(measureupPanelTask.IsMachineTwoVAboomLaserOn), secondCalibrationLinkage);
-			base.AddTaskLink(secondCalibrationLinkage, new ConditionChecker(measureupPanelTask.IsMachineTwoVAboomLaserOn), excavatorReviewTask4);
-			base.AddTaskLink(excavatorReviewTask4, new ConditionChecker(measureupPanelTask.IsMachineTwoVAboomLaserOn), excavatorThirdCalibrationWorkflow);
+			base.AddTaskLink(excavatorAutomaticsWorkflow, new ConditionChecker(measureupPanelTask.IsMachineTwoVAboomLaserOn), excavatorFirstReviewTask);
+			base.AddTaskLink(excavatorFirstReviewTask, new ConditionChecker(measureupPanelTask.IsMachineTwoVAboomLaserOn), secondCalibrationLinkage);
+			base.AddTaskLink(secondCalibrationLinkage, new ConditionChecker(measureupPanelTask.IsMachineTwoVAboomLaserOn), excavatorSecondReviewTask);
+			base.AddTaskLink(excavatorSecondReviewTask, new ConditionChecker(measureupPanelTask.IsMachineTwoVAboomLaserOn), excavatorThirdCalibrationWorkflow);
 			base.AddTaskLink(excavatorThirdCalibrationWorkflow, new ConditionChecker(measureupPanelTask.IsMachineTwoVAboomLaserOn), excavatorReviewTask);
 			base.AddTaskLink(excavatorReviewTask, new ConditionChecker(measureupPanelTask.IsMachineTwoVAboomLaserOn), measureUsbPanelTask);
 			base.AddTaskLink(averagingModeSettingsTask, new ConditionChecker(measureupPanelTask.IsMachineTwoVAboomLaserOff), measureupPanWorkflow);
@@ -181,10 +181,10 @@ namespace Brimeto.SCS900.Data.DataManagement
 			base.AddTaskLink(excavatorBucketMeasurement, new ConditionChecker(measureupPanelTask.IsMachineTwoVAboomLaserOff), laserCatcherWorkflow);
 			base.AddTaskLink(laserCatcherWorkflow, new ConditionChecker(measureupPanelTask.IsMachineTwoVAboomLaserOff), excavatorSensorPanel);
 			base.AddTaskLink(excavatorSensorPanel, new ConditionChecker(measureupPanelTask.IsMachineTwoVAboomLaserOff), excavatorAutomaticsWorkflow);
-			base.AddTaskLink(excavatorAutomaticsWorkflow, new ConditionChecker(measureupPanelTask.IsMachineTwoVAboomLaserOff), excavatorReviewTask3);
-			base.AddTaskLink(excavatorReviewTask3, new ConditionChecker(measureupPanelTask.IsMachineTwoVAboomLaserOff), secondCalibrationLinkage);
-			base.AddTaskLink(secondCalibrationLinkage, new ConditionChecker(measureupPanelTask.IsMachineTwoVAboomLaserOff), excavatorReviewTask4);
-			base.AddTaskLink(excavatorReviewTask4, new ConditionChecker(measureupPanelTask.IsMachineTwoVAboomLaserOff), excavatorThirdCalibrationWorkflow);
+			base.AddTaskLink(excavatorAutomaticsWorkflow, new ConditionChecker(measureupPanelTask.IsMachineTwoVAboomLaserOff), excavatorFirstReviewTask);
+			base.AddTaskLink(excavatorFirstReviewTask, new ConditionChecker(measureupPanelTask.IsMachineTwoVAboomLaserOff), secondCalibrationLinkage);
+			base.AddTaskLink(secondCalibrationLinkage, new ConditionChecker(measureupPanelTask.IsMachineTwoVAboomLaserOff), excavatorSecondReviewTask);
+			base.AddTaskLink(excavatorSecondReviewTask, new ConditionChecker(measureupPanelTask.IsMachineTwoVAboomLaserOff), excavatorThirdCalibrationWorkflow);
 			base.AddTaskLink(excavatorThirdCalibrationWorkflow, new ConditionChecker(measureupPanelTask.IsMachineTwoVAboomLaserOff), excavatorReviewTask);
 			base.AddTaskLink(excavatorReviewTask, new ConditionChecker(measureupPanelTask.IsMachineTwoVAboomLaserOff), measureUsbPanelTask);
 
@@ -195,10 +195,10 @@ namespace Brimeto.SCS900.Data.DataManagement
 			// In the chains guarded by the laser catcher state, the bucket measurement skips the
 			// sensor panel. It goes straight to the first review, or to the laser catcher workflow
 			// in the inactive and "off" cases.
-			base.AddTaskLink(excavatorBucketMeasurement, new ConditionChecker(measureupPanelTask.IsLaserCatcherActive), excavatorReviewTask3);
-			base.AddTaskLink(excavatorReviewTask3, new ConditionChecker(measureupPanelTask.IsLaserCatcherActive), secondCalibrationLinkage);
-			base.AddTaskLink(secondCalibrationLinkage, new ConditionChecker(measureupPanelTask.IsLaserCatcherActive), excavatorReviewTask4);
-			base.AddTaskLink(excavatorReviewTask4, new ConditionChecker(measureupPanelTask.IsLaserCatcherActive), excavatorThirdCalibrationWorkflow);
+			base.AddTaskLink(excavatorBucketMeasurement, new ConditionChecker(measureupPanelTask.IsLaserCatcherActive), excavatorFirstReviewTask);
+			base.AddTaskLink(excavatorFirstReviewTask, new ConditionChecker(measureupPanelTask.IsLaserCatcherActive), secondCalibrationLinkage);
+			base.AddTaskLink(secondCalibrationLinkage, new ConditionChecker(measureupPanelTask.IsLaserCatcherActive), excavatorSecondReviewTask);
+			base.AddTaskLink(excavatorSecondReviewTask, new ConditionChecker(measureupPanelTask.IsLaserCatcherActive), excavatorThirdCalibrationWorkflow);
 			base.AddTaskLink(excavatorThirdCalibrationWorkflow, new ConditionChecker(measureupPanelTask.IsLaserCatcherActive), excavatorReviewTask);
 			base.AddTaskLink(excavatorReviewTask, new ConditionChecker(measureupPanelTask.IsLaserCatcherActive), measureUsbPanelTask);
 
@@ -207,29 +207,29 @@ namespace Brimeto.SCS900.Data.DataManagement
 			// When the laser catcher is inactive, its workflow is run right after the bucket
 			// measurement, before the reviews.
 			base.AddTaskLink(excavatorBucketMeasurement, new ConditionChecker(measureupPanelTask.IsLaserCatcherInactive), laserCatcherWorkflow);
-			base.AddTaskLink(laserCatcherWorkflow, new ConditionChecker(measureupPanelTask.IsLaserCatcherInactive), excavatorReviewTask3);
-			base.AddTaskLink(excavatorReviewTask3, new ConditionChecker(measureupPanelTask.IsLaserCatcherInactive), secondCalibrationLinkage);
-			base.AddTaskLink(secondCalibrationLinkage, new ConditionChecker(measureupPanelTask.IsLaserCatcherInactive), excavatorReviewTask4);
-			base.AddTaskLink(excavatorReviewTask4, new ConditionChecker(measureupPanelTask.IsLaserCatcherInactive), excavatorThirdCalibrationWorkflow);
+			base.AddTaskLink(laserCatcherWorkflow, new ConditionChecker(measureupPanelTask.IsLaserCatcherInactive), excavatorFirstReviewTask);
+			base.AddTaskLink(excavatorFirstReviewTask, new ConditionChecker(measureupPanelTask.IsLaserCatcherInactive), secondCalibrationLinkage);
+			base.AddTaskLink(secondCalibrationLinkage, new ConditionChecker(measureupPanelTask.IsLaserCatcherInactive), excavatorSecondReviewTask);
+			base.AddTaskLink(excavatorSecondReviewTask, new ConditionChecker(measureupPanelTask.IsLaserCatcherInactive), excavatorThirdCalibrationWorkflow);
 			base.AddTaskLink(excavatorThirdCalibrationWorkflow, new ConditionChecker(measureupPanelTask.IsLaserCatcherInactive), excavatorReviewTask);
 			base.AddTaskLink(excavatorReviewTask, new ConditionChecker(measureupPanelTask.IsLaserCatcherInactive), measureUsbPanelTask);
 
 			base.AddTaskLink(averagingModeSettingsTask, new ConditionChecker(measureupPanelTask.IsAutomationLaserCatcherOn), measureupPanWorkflow);
 			base.AddTaskLink(measureupPanWorkflow, new ConditionChecker(measureupPanelTask.IsAutomationLaserCatcherOn), excavatorBucketMeasurement);
-			base.AddTaskLink(excavatorBucketMeasurement, new ConditionChecker(measureupPanelTask.IsAutomationLaserCatcherOn), excavatorReviewTask3);
-			base.AddTaskLink(excavatorReviewTask3, new ConditionChecker(measureupPanelTask.IsAutomationLaserCatcherOn), secondCalibrationLinkage);
-			base.AddTaskLink(secondCalibrationLinkage, new ConditionChecker(measureupPanelTask.IsAutomationLaserCatcherOn), excavatorReviewTask4);
-			base.AddTaskLink(excavatorReviewTask4, new ConditionChecker(measureupPanelTask.IsAutomationLaserCatcherOn), excavatorThirdCalibrationWorkflow);
+			base.AddTaskLink(excavatorBucketMeasurement, new ConditionChecker(measureupPanelTask.IsAutomationLaserCatcherOn), excavatorFirstReviewTask);
+			base.AddTaskLink(excavatorFirstReviewTask, new ConditionChecker(measureupPanelTask.IsAutomationLaserCatcherOn), secondCalibrationLinkage);
+			base.AddTaskLink(secondCalibrationLinkage, new ConditionChecker(measureupPanelTask.IsAutomationLaserCatcherOn), excavatorSecondReviewTask);
+			base.AddTaskLink(excavatorSecondReviewTask, new ConditionChecker(measureupPanelTask.IsAutomationLaserCatcherOn), excavatorThirdCalibrationWorkflow);
 			base.AddTaskLink(excavatorThirdCalibrationWorkflow, new ConditionChecker(measureupPanelTask.IsAutomationLaserCatcherOn), excavatorReviewTask);
 			base.AddTaskLink(excavatorReviewTask, new ConditionChecker(measureupPanelTask.IsAutomationLaserCatcherOn), measureUsbPanelTask);
 
 			base.AddTaskLink(averagingModeSettingsTask, new ConditionChecker(measureupPanelTask.IsAutomationLaserCatcherOff), measureupPanWorkflow);
 			base.AddTaskLink(measureupPanWorkflow, new ConditionChecker(measureupPanelTask.IsAutomationLaserCatcherOff), excavatorBucketMeasurement);
 			base.AddTaskLink(excavatorBucketMeasurement, new ConditionChecker(measureupPanelTask.IsAutomationLaserCatcherOff), laserCatcherWorkflow);
-			base.AddTaskLink(laserCatcherWorkflow, new ConditionChecker(measureupPanelTask.IsAutomationLaserCatcherOff), excavatorReviewTask3);
-			base.AddTaskLink(excavatorReviewTask3, new ConditionChecker(measureupPanelTask.IsAutomationLaserCatcherOff), secondCalibrationLinkage);
-			base.AddTaskLink(secondCalibrationLinkage, new ConditionChecker(measureupPanelTask.IsAutomationLaserCatcherOff), excavatorReviewTask4);
-			base.AddTaskLink(excavatorReviewTask4, new ConditionChecker(measureupPanelTask.IsAutomationLaserCatcherOff), excavatorThirdCalibrationWorkflow);
+			base.AddTaskLink(laserCatcherWorkflow, new ConditionChecker(measureupPanelTask.IsAutomationLaserCatcherOff), excavatorFirstReviewTask);
+			base.AddTaskLink(excavatorFirstReviewTask, new ConditionChecker(measureupPanelTask.IsAutomationLaserCatcherOff), secondCalibrationLinkage);
+			base.AddTaskLink(secondCalibrationLinkage, new ConditionChecker(measureupPanelTask.IsAutomationLaserCatcherOff), excavatorSecondReviewTask);
+			base.AddTaskLink(excavatorSecondReviewTask, new ConditionChecker(measureupPanelTask.IsAutomationLaserCatcherOff), excavatorThirdCalibrationWorkflow);
 			base.AddTaskLink(excavatorThirdCalibrationWorkflow, new ConditionChecker(measureupPanelTask.IsAutomationLaserCatcherOff), excavatorReviewTask);
 			base.AddTaskLink(excavatorReviewTask, new ConditionChecker(measureupPanelTask.IsAutomationLaserCatcherOff), measureUsbPanelTask);
 
@@ -270,12 +270,12 @@ namespace Brimeto.SCS900.Data.DataManagement
 			// the final panel. Each route matches one chain of links above. When a chain changes,
 			// the matching wizard list has to change with it, or the two will describe different
 			// step orders.
-			base.AddWizard(SCS900Strings.Task_Measureup, measureupPanelTask, machineTargetPanel, averagingModeSettingsTask, measureupPanWorkflow, excavatorBucketMeasurement, excavatorSensorPanel, excavatorReviewTask3, secondCalibrationLinkage, excavatorReviewTask4, excavatorThirdCalibrationWorkflow, excavatorReviewTask, measureUsbPanelTask);
-			base.AddWizard(SCS900Strings.Task_Measureup, measureupPanelTask, machineTargetPanel, averagingModeSettingsTask, measureupPanWorkflow, excavatorBucketMeasurement, excavatorSensorPanel, laserCatcherWorkflow, excavatorReviewTask3, secondCalibrationLinkage, excavatorReviewTask4, excavatorThirdCalibrationWorkflow, excavatorReviewTask, measureUsbPanelTask);
-			base.AddWizard(SCS900Strings.Task_Measureup, measureupPanelTask, machineTargetPanel, averagingModeSettingsTask, measureupPanWorkflow, excavatorBucketMeasurement, excavatorSensorPanel, excavatorAutomaticsWorkflow, excavatorReviewTask3, secondCalibrationLinkage, excavatorReviewTask4, excavatorThirdCalibrationWorkflow, excavatorReviewTask, measureUsbPanelTask);
-			base.AddWizard(SCS900Strings.Task_Measureup, measureupPanelTask, machineTargetPanel, averagingModeSettingsTask, measureupPanWorkflow, excavatorBucketMeasurement, laserCatcherWorkflow, excavatorSensorPanel, excavatorAutomaticsWorkflow, excavatorReviewTask3, secondCalibrationLinkage, excavatorReviewTask4, excavatorThirdCalibrationWorkflow, excavatorReviewTask, measureUsbPanelTask);
-			base.AddWizard(SCS900Strings.Task_Measureup, measureupPanelTask, machineTargetPanel, averagingModeSettingsTask, measureupPanWorkflow, excavatorBucketMeasurement, excavatorReviewTask3, secondCalibrationLinkage, excavatorReviewTask4, excavatorThirdCalibrationWorkflow, excavatorReviewTask, measureUsbPanelTask);
-			base.AddWizard(SCS900Strings.Task_Measureup, measureupPanelTask, machineTargetPanel, averagingModeSettingsTask, measureupPanWorkflow, excavatorBucketMeasurement, laserCatcherWorkflow, excavatorReviewTask3, secondCalibrationLinkage, excavatorReviewTask4, excavatorThirdCalibrationWorkflow, excavatorReviewTask, measureUsbPanelTask);
+			base.AddWizard(SCS900Strings.Task_Measureup, measureupPanelTask, machineTargetPanel, averagingModeSettingsTask, measureupPanWorkflow, excavatorBucketMeasurement, excavatorSensorPanel, excavatorFirstReviewTask, secondCalibrationLinkage, excavatorSecondReviewTask, excavatorThirdCalibrationWorkflow, excavatorReviewTask, measureUsbPanelTask);
+			base.AddWizard(SCS900Strings.Task_Measureup, measureupPanelTask, machineTargetPanel, averagingModeSettingsTask, measureupPanWorkflow, excavatorBucketMeasurement, excavatorSensorPanel, laserCatcherWorkflow, excavatorFirstReviewTask, secondCalibrationLinkage, excavatorSecondReviewTask, excavatorThirdCalibrationWorkflow, excavatorReviewTask, measureUsbPanelTask);
+			base.AddWizard(SCS900Strings.Task_Measureup, measureupPanelTask, machineTargetPanel, averagingModeSettingsTask, measureupPanWorkflow, excavatorBucketMeasurement, excavatorSensorPanel, excavatorAutomaticsWorkflow, excavatorFirstReviewTask, secondCalibrationLinkage, excavatorSecondReviewTask, excavatorThirdCalibrationWorkflow, excavatorReviewTask, measureUsbPanelTask);
+			base.AddWizard(SCS900Strings.Task_Measureup, measureupPanelTask, machineTargetPanel, averagingModeSettingsTask, measureupPanWorkflow, excavatorBucketMeasurement, laserCatcherWorkflow, excavatorSensorPanel, excavatorAutomaticsWorkflow, excavatorFirstReviewTask, secondCalibrationLinkage, excavatorSecondReviewTask, excavatorThirdCalibrationWorkflow, excavatorReviewTask, measureUsbPanelTask);
+			base.AddWizard(SCS900Strings.Task_Measureup, measureupPanelTask, machineTargetPanel, averagingModeSettingsTask, measureupPanWorkflow, excavatorBucketMeasurement, excavatorFirstReviewTask, secondCalibrationLinkage, excavatorSecondReviewTask, excavatorThirdCalibrationWorkflow, excavatorReviewTask, measureUsbPanelTask);
+			base.AddWizard(SCS900Strings.Task_Measureup, measureupPanelTask, machineTargetPanel, averagingModeSettingsTask, measureupPanWorkflow, excavatorBucketMeasurement, laserCatcherWorkflow, excavatorFirstReviewTask, secondCalibrationLinkage, excavatorSecondReviewTask, excavatorThirdCalibrationWorkflow, excavatorReviewTask, measureUsbPanelTask);
 		}
 
 		/// <summary>

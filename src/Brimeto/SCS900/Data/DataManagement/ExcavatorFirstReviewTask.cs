@@ -14,7 +14,7 @@ namespace Brimeto.SCS900.Data.DataManagement
     /// This is a review step. It builds a read-only panel of distances from the stored points, and
     /// its action does nothing but succeed.
     /// </summary>
-    internal class ExcavatorReviewTask3 : WorkflowPanelTask
+    internal class ExcavatorFirstReviewTask : WorkflowPanelTask
     {
         #region Private Methods
 
@@ -100,7 +100,7 @@ namespace Brimeto.SCS900.Data.DataManagement
             }
         }
 
-        public ExcavatorReviewTask3(IWorkflowArgs args)
+        public ExcavatorFirstReviewTask(IWorkflowArgs args)
             : base(args)
         {
         }

@@ -7,14 +7,14 @@ using Brimeto.SCS900.Resources;
 
 namespace Brimeto.SCS900.Data.DataManagement
 {
-    class ExcavatorReviewTask4 : Framework.Workflow.WorkflowPanelTask
+    class ExcavatorSecondReviewTask : Framework.Workflow.WorkflowPanelTask
     {
         public override NLSmartString TaskName
         {
             get { return Resources.SCS900Strings.Lbl_Excavator_Review; }
         }
 
-        public ExcavatorReviewTask4(Framework.Workflow.IWorkflowArgs args)
+        public ExcavatorSecondReviewTask(Framework.Workflow.IWorkflowArgs args)
             : base(args)
         {
         }
