@@ -4,7 +4,6 @@ using Brimeto.SCS900.Framework;
 using Brimeto.SCS900.Framework.Workflow;
 using Brimeto.SCS900.Framework.WorkflowArgs;
 using Brimeto.SCS900.Resources;
-using ExcavatorCorWorkflow2 = ExcavatorCorWorkflow;
 
 
 namespace Brimeto.SCS900.Data.DataManagement
@@ -51,7 +50,7 @@ namespace Brimeto.SCS900.Data.DataManagement
 			SecondCalibrationLinkage secondCalibrationLinkage = new SecondCalibrationLinkage(base.Args);
 			ExcavatorThirdCalibrationWorkflow excavatorThirdCalibrationWorkflow = new ExcavatorThirdCalibrationWorkflow(base.Args);
 			new ExcavatorCorWorkflow(base.Args);
-			new ExcavatorCorWorkflow2(base.Args);
+			new ExcavatorCorWorkflow(base.Args);
 			new ExcavatorCorTask(base.Args);
 			PointCaptureStep pointCaptureStep = new PointCaptureStep(base.Args);
 			MeasureUsbPanelTask measureUsbPanelTask = new MeasureUsbPanelTask(base.Args);
