@@ -500,27 +500,27 @@ namespace Brimeto.SCS900.Data.DataManagement
 
             if (MeasureupSettings.Excavator_VAboom_indicator.IntValue == 0)
             {
-                var labelLengthB1TO_Sd = UIFactory.CreateStaticTextControl();
-                var labelLengthB1TO_SdVal = UIFactory.CreateStaticTextControl();
+                var labelAB1Sd = UIFactory.CreateStaticTextControl();
+                var labelAB1SdVal = UIFactory.CreateStaticTextControl();
                 //Labels
-                labelLengthB1TO_Sd.StaticTextLabel = SCS900Strings.Lbl_Excavator_Review_ab1_Sd;
-                labelLengthB1TO_Sd.IsMultiLine = true;
+                labelAB1Sd.StaticTextLabel = SCS900Strings.Lbl_Excavator_Review_ab1_Sd;
+                labelAB1Sd.IsMultiLine = true;
 
-                labelLengthB1TO_SdVal.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(ab1_to_Sd);
+                labelAB1SdVal.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(ab1_to_Sd);
 
-                panel.AddControl(labelLengthB1TO_Sd);
-                panel.AddControl(labelLengthB1TO_SdVal);
+                panel.AddControl(labelAB1Sd);
+                panel.AddControl(labelAB1SdVal);
 
-                var laniceStaticText = UIFactory.CreateStaticTextControl();
-                var laniceStaticTextVal = UIFactory.CreateStaticTextControl();
+                var labelBB1Sd = UIFactory.CreateStaticTextControl();
+                var labelBB1SdVal = UIFactory.CreateStaticTextControl();
 
                 //Labels
-                laniceStaticText.StaticTextLabel = SCS900Strings.Lbl_Excavator_Review_bb1_Sd;
-                laniceStaticText.IsMultiLine = true;
-                laniceStaticTextVal.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(bb1_to_Sd);
+                labelBB1Sd.StaticTextLabel = SCS900Strings.Lbl_Excavator_Review_bb1_Sd;
+                labelBB1Sd.IsMultiLine = true;
+                labelBB1SdVal.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(bb1_to_Sd);
 
-                panel.AddControl(laniceStaticText);
-                panel.AddControl(laniceStaticTextVal);
+                panel.AddControl(labelBB1Sd);
+                panel.AddControl(labelBB1SdVal);
 
 
                 var above_b1_to_b = UIFactory.CreateStaticTextControl();
@@ -561,15 +561,15 @@ namespace Brimeto.SCS900.Data.DataManagement
                     panel.AddControl(labelLengthBGLaserCatcher);
                     panel.AddControl(labelLengthBGLaserCatcherVal);
 
-                    var labelLengthBB1 = UIFactory.CreateStaticTextControl();
-                    var labelLengthBB1Val = UIFactory.CreateStaticTextControl();
+                    var labelLengthLToB = UIFactory.CreateStaticTextControl();
+                    var labelLengthLToBVal = UIFactory.CreateStaticTextControl();
 
-                    labelLengthBB1.StaticTextLabel = SCS900Strings.Lbl_Excavator_Review_Lenght_L_to_B;
-                    labelLengthBB1.IsMultiLine = true;
-                    labelLengthBB1Val.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(lenght_l_to_b);
+                    labelLengthLToB.StaticTextLabel = SCS900Strings.Lbl_Excavator_Review_Lenght_L_to_B;
+                    labelLengthLToB.IsMultiLine = true;
+                    labelLengthLToBVal.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(lenght_l_to_b);
 
-                    panel.AddControl(labelLengthBB1);
-                    panel.AddControl(labelLengthBB1Val);
+                    panel.AddControl(labelLengthLToB);
+                    panel.AddControl(labelLengthLToBVal);
                 }
             }
             if (MeasureupSettings.Excavator_VAboom_indicator.IntValue == 1)
@@ -584,25 +584,25 @@ namespace Brimeto.SCS900.Data.DataManagement
                 panel.AddControl(labelLengthATrack);
                 panel.AddControl(labelLengthATrackVal);
             }
-            var labelPREPERNDICULARAB = UIFactory.CreateStaticTextControl();
-            var labelPREPERNDICULARABVal = UIFactory.CreateStaticTextControl();
+            var labelABSd = UIFactory.CreateStaticTextControl();
+            var labelABSdVal = UIFactory.CreateStaticTextControl();
 
-            labelPREPERNDICULARAB.StaticTextLabel = SCS900Strings.Lbl_Excavator_Review_ab_Sd;
-            labelPREPERNDICULARAB.IsMultiLine = true;
-            labelPREPERNDICULARABVal.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(preperndicular_ab_sd);
+            labelABSd.StaticTextLabel = SCS900Strings.Lbl_Excavator_Review_ab_Sd;
+            labelABSd.IsMultiLine = true;
+            labelABSdVal.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(preperndicular_ab_sd);
 
-            panel.AddControl(labelPREPERNDICULARAB);
-            panel.AddControl(labelPREPERNDICULARABVal);
+            panel.AddControl(labelABSd);
+            panel.AddControl(labelABSdVal);
 
-            var labelLENGHTBA1_VERTICAL = UIFactory.CreateStaticTextControl();
-            var labelLENGHTBA1_VERTICALVal = UIFactory.CreateStaticTextControl();
+            var labelBAVertical = UIFactory.CreateStaticTextControl();
+            var labelBAVerticalVal = UIFactory.CreateStaticTextControl();
 
-            labelLENGHTBA1_VERTICAL.StaticTextLabel = SCS900Strings.Lbl_Excavator_Review_ba_vertical;
-            labelLENGHTBA1_VERTICAL.IsMultiLine = true;
-            labelLENGHTBA1_VERTICALVal.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(vertical_ba);
+            labelBAVertical.StaticTextLabel = SCS900Strings.Lbl_Excavator_Review_ba_vertical;
+            labelBAVertical.IsMultiLine = true;
+            labelBAVerticalVal.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(vertical_ba);
 
-            panel.AddControl(labelLENGHTBA1_VERTICAL);
-            panel.AddControl(labelLENGHTBA1_VERTICALVal);
+            panel.AddControl(labelBAVertical);
+            panel.AddControl(labelBAVerticalVal);
 
             if (MeasureupSettings.Current_or_NextGen_system.IntValue == 1)
             {
@@ -615,46 +615,46 @@ namespace Brimeto.SCS900.Data.DataManagement
                 panel.AddControl(labelBoomSensor_A_Length);
                 panel.AddControl(labelBoomSensor_A_LengthVal);
                 var labelBoomSensor_B_Length = UIFactory.CreateStaticTextControl();
-                var labelBoomSensor_B_Length_labelBoomSensor_B_Length = UIFactory.CreateStaticTextControl();
+                var labelBoomSensor_B_LengthVal = UIFactory.CreateStaticTextControl();
                 //Labels
                 labelBoomSensor_B_Length.StaticTextLabel = SCS900Strings.Lbl_Excavator_Review_BoomSensor_B_Length;
                 labelBoomSensor_B_Length.IsMultiLine = true;
-                labelBoomSensor_B_Length_labelBoomSensor_B_Length.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(boomSensor_B_Length);
+                labelBoomSensor_B_LengthVal.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(boomSensor_B_Length);
                 panel.AddControl(labelBoomSensor_B_Length);
-                panel.AddControl(labelBoomSensor_B_Length_labelBoomSensor_B_Length);
+                panel.AddControl(labelBoomSensor_B_LengthVal);
             }
-            var labelStickCatcherB1 = UIFactory.CreateStaticTextControl();
-            var labelStickCatcherB1Val = UIFactory.CreateStaticTextControl();
+            var labelBGSd = UIFactory.CreateStaticTextControl();
+            var labelBGSdVal = UIFactory.CreateStaticTextControl();
 
-            labelStickCatcherB1.StaticTextLabel = SCS900Strings.Lbl_Excavator_Review_bg_Sd;
-            labelStickCatcherB1.IsMultiLine = true;
-            labelStickCatcherB1Val.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(length_bg_sd);
+            labelBGSd.StaticTextLabel = SCS900Strings.Lbl_Excavator_Review_bg_Sd;
+            labelBGSd.IsMultiLine = true;
+            labelBGSdVal.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(length_bg_sd);
 
-            panel.AddControl(labelStickCatcherB1);
-            panel.AddControl(labelStickCatcherB1Val);
+            panel.AddControl(labelBGSd);
+            panel.AddControl(labelBGSdVal);
 
             if (MeasureupSettings.Current_or_NextGen_system.IntValue == 1)
             {
                 //StickSensor_B_Length
-                var labelUpperLaderB1 = UIFactory.CreateStaticTextControl();
-                var labelUpperLaderB1Val = UIFactory.CreateStaticTextControl();
+                var labelStickSensorBLength = UIFactory.CreateStaticTextControl();
+                var labelStickSensorBLengthVal = UIFactory.CreateStaticTextControl();
 
-                labelUpperLaderB1.StaticTextLabel = SCS900Strings.Lbl_Excavator_Review_StickSensor_B_Length;
-                labelUpperLaderB1.IsMultiLine = true;
-                labelUpperLaderB1Val.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(stickSensor_B_Length);
+                labelStickSensorBLength.StaticTextLabel = SCS900Strings.Lbl_Excavator_Review_StickSensor_B_Length;
+                labelStickSensorBLength.IsMultiLine = true;
+                labelStickSensorBLengthVal.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(stickSensor_B_Length);
 
-                panel.AddControl(labelUpperLaderB1);
-                panel.AddControl(labelUpperLaderB1Val);
+                panel.AddControl(labelStickSensorBLength);
+                panel.AddControl(labelStickSensorBLengthVal);
 
-                var labelPreperLaser = UIFactory.CreateStaticTextControl();
-                var labelPreperLaserVal = UIFactory.CreateStaticTextControl();
+                var labelPerpendicularBGToStickSensor = UIFactory.CreateStaticTextControl();
+                var labelPerpendicularBGToStickSensorVal = UIFactory.CreateStaticTextControl();
 
-                labelPreperLaser.StaticTextLabel = SCS900Strings.Lbl_Excavator_Review_Perpendicular_Length_LineBG_to_StickSensor;
-                labelPreperLaser.IsMultiLine = true;
-                labelPreperLaserVal.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(perpendicular_bg_to_StickSensor);
+                labelPerpendicularBGToStickSensor.StaticTextLabel = SCS900Strings.Lbl_Excavator_Review_Perpendicular_Length_LineBG_to_StickSensor;
+                labelPerpendicularBGToStickSensor.IsMultiLine = true;
+                labelPerpendicularBGToStickSensorVal.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(perpendicular_bg_to_StickSensor);
 
-                panel.AddControl(labelPreperLaser);
-                panel.AddControl(labelPreperLaserVal);
+                panel.AddControl(labelPerpendicularBGToStickSensor);
+                panel.AddControl(labelPerpendicularBGToStickSensorVal);
             }
 
             var labelbgVERTICAL = UIFactory.CreateStaticTextControl();
@@ -677,45 +677,45 @@ namespace Brimeto.SCS900.Data.DataManagement
             panel.AddControl(labeldgSd);
             panel.AddControl(labeldgSdVal);
 
-            var labelLengthABIC = UIFactory.CreateStaticTextControl();
-            var labelLengthABICVal = UIFactory.CreateStaticTextControl();
+            var labelDFSd = UIFactory.CreateStaticTextControl();
+            var labelDFSdVal = UIFactory.CreateStaticTextControl();
 
-            labelLengthABIC.StaticTextLabel = SCS900Strings.Lbl_Excavator_Review_df_Sd;
-            labelLengthABIC.IsMultiLine = true;
-            labelLengthABICVal.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(length_df_sd);
+            labelDFSd.StaticTextLabel = SCS900Strings.Lbl_Excavator_Review_df_Sd;
+            labelDFSd.IsMultiLine = true;
+            labelDFSdVal.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(length_df_sd);
 
-            panel.AddControl(labelLengthABIC);
-            panel.AddControl(labelLengthABICVal);
+            panel.AddControl(labelDFSd);
+            panel.AddControl(labelDFSdVal);
 
-            var labelBgor = UIFactory.CreateStaticTextControl();
-            var labelBgorVal = UIFactory.CreateStaticTextControl();
+            var labelFHSd = UIFactory.CreateStaticTextControl();
+            var labelFHSdVal = UIFactory.CreateStaticTextControl();
 
-            labelBgor.StaticTextLabel = SCS900Strings.Lbl_Excavator_Review_fh_Sd;
-            labelBgor.IsMultiLine = true;
-            labelBgorVal.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(length_fh_sd);
+            labelFHSd.StaticTextLabel = SCS900Strings.Lbl_Excavator_Review_fh_Sd;
+            labelFHSd.IsMultiLine = true;
+            labelFHSdVal.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(length_fh_sd);
 
-            panel.AddControl(labelBgor);
-            panel.AddControl(labelBgorVal);
+            panel.AddControl(labelFHSd);
+            panel.AddControl(labelFHSdVal);
 
-            var labelLengthFSdGh = UIFactory.CreateStaticTextControl();
-            var labelLengthFSdGhVal = UIFactory.CreateStaticTextControl();
+            var labelGHSd = UIFactory.CreateStaticTextControl();
+            var labelGHSdVal = UIFactory.CreateStaticTextControl();
 
-            labelLengthFSdGh.StaticTextLabel = SCS900Strings.Lbl_Excavator_Review_gh_Sd;
-            labelLengthFSdGh.IsMultiLine = true;
-            labelLengthFSdGhVal.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(length_gh_sd);
+            labelGHSd.StaticTextLabel = SCS900Strings.Lbl_Excavator_Review_gh_Sd;
+            labelGHSd.IsMultiLine = true;
+            labelGHSdVal.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(length_gh_sd);
 
-            panel.AddControl(labelLengthFSdGh);
-            panel.AddControl(labelLengthFSdGhVal);
+            panel.AddControl(labelGHSd);
+            panel.AddControl(labelGHSdVal);
 
-            var labelHorizontalBR1 = UIFactory.CreateStaticTextControl();
-            var labelHorizontalBR1Val = UIFactory.CreateStaticTextControl();
+            var labelFGSd = UIFactory.CreateStaticTextControl();
+            var labelFGSdVal = UIFactory.CreateStaticTextControl();
 
-            labelHorizontalBR1.StaticTextLabel = SCS900Strings.Lbl_Excavator_Review_fg_Sd;
-            labelHorizontalBR1.IsMultiLine = true;
-            labelHorizontalBR1Val.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(length_fg_sd);
+            labelFGSd.StaticTextLabel = SCS900Strings.Lbl_Excavator_Review_fg_Sd;
+            labelFGSd.IsMultiLine = true;
+            labelFGSdVal.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(length_fg_sd);
 
-            panel.AddControl(labelHorizontalBR1);
-            panel.AddControl(labelHorizontalBR1Val);
+            panel.AddControl(labelFGSd);
+            panel.AddControl(labelFGSdVal);
 
             if (MeasureupSettings.Current_or_NextGen_system.IntValue == 1)
             {
@@ -730,15 +730,15 @@ namespace Brimeto.SCS900.Data.DataManagement
                 panel.AddControl(BucketSensor_D_LengthValue);
             }
 
-            var labelLengthAA1 = UIFactory.CreateStaticTextControl();
-            var labelLengthAA1Val = UIFactory.CreateStaticTextControl();
+            var labelFGVertical = UIFactory.CreateStaticTextControl();
+            var labelFGVerticalVal = UIFactory.CreateStaticTextControl();
 
-            labelLengthAA1.StaticTextLabel = SCS900Strings.Lbl_Excavator_Review_fg_vertical;
-            labelLengthAA1.IsMultiLine = true;
-            labelLengthAA1Val.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(Triangle_En);
+            labelFGVertical.StaticTextLabel = SCS900Strings.Lbl_Excavator_Review_fg_vertical;
+            labelFGVertical.IsMultiLine = true;
+            labelFGVerticalVal.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(Triangle_En);
 
-            panel.AddControl(labelLengthAA1);
-            panel.AddControl(labelLengthAA1Val);
+            panel.AddControl(labelFGVertical);
+            panel.AddControl(labelFGVerticalVal);
 
             var labelgjSd = UIFactory.CreateStaticTextControl();
             var labelgjSdVal = UIFactory.CreateStaticTextControl();
@@ -750,15 +750,15 @@ namespace Brimeto.SCS900.Data.DataManagement
             panel.AddControl(labelgjSd);
             panel.AddControl(labelgjSdVal);
 
-            var labelSd1VERTICAL = UIFactory.CreateStaticTextControl();
-            var labelSd1VERTICALVal = UIFactory.CreateStaticTextControl();
+            var labelFDVertical = UIFactory.CreateStaticTextControl();
+            var labelFDVerticalVal = UIFactory.CreateStaticTextControl();
 
-            labelSd1VERTICAL.StaticTextLabel = SCS900Strings.Lbl_Excavator_Review_fd_vertical;
-            labelSd1VERTICAL.IsMultiLine = true;
-            labelSd1VERTICALVal.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(Triangle_Gb);
+            labelFDVertical.StaticTextLabel = SCS900Strings.Lbl_Excavator_Review_fd_vertical;
+            labelFDVertical.IsMultiLine = true;
+            labelFDVerticalVal.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(Triangle_Gb);
 
-            panel.AddControl(labelSd1VERTICAL);
-            panel.AddControl(labelSd1VERTICALVal);
+            panel.AddControl(labelFDVertical);
+            panel.AddControl(labelFDVerticalVal);
 
             return true;
         }
