@@ -37,10 +37,10 @@ namespace Brimeto.SCS900.Data.DataManagement
         /// the point is above or below. For example, 10.2 and 9.7 give 0.5 either way. Unlike
         /// ComputeDistance, the result is not rounded.
         /// </summary>
-        private double ComputeElevation(double fielPoint_z, double toPoint_z)
+        private double ComputeHeightDifference(double fromPoint_z, double toPoint_z)
         {
             double dz;
-            dz = toPoint_z - fielPoint_z;
+            dz = toPoint_z - fromPoint_z;
 
             if (dz < 0)
             {
@@ -177,14 +177,14 @@ namespace Brimeto.SCS900.Data.DataManagement
                 double dist_LaserCatcher = Math.Cos(startAngle_LaserCatcher) * Math.Sqrt(((PointMeasureTask.StoredPoint09.y - PointMeasureTask.StoredPoint02.y) * (PointMeasureTask.StoredPoint09.y - PointMeasureTask.StoredPoint02.y)) + ((PointMeasureTask.StoredPoint09.x - PointMeasureTask.StoredPoint02.x) * (PointMeasureTask.StoredPoint09.x - PointMeasureTask.StoredPoint02.x)));
 
                 double horizontal_B_to_Catcher = ComputeDistancediff(dist_A_Sd, dist_LaserCatcher);
-                double vertical_B_to_Catcher = ComputeElevation(PointMeasureTask.CheckPointSeventeen.z, PointMeasureTask.StoredPoint09.z);
-                // Both legs come from ComputeDistancediff and ComputeElevation, which never return
-                // a negative, so Atan2 here always gives an angle from 0 to pi/2 whatever side the
-                // catcher is on.
+                double vertical_B_to_Catcher = ComputeHeightDifference(PointMeasureTask.CheckPointSeventeen.z, PointMeasureTask.StoredPoint09.z);
+                // Both legs come from ComputeDistancediff and ComputeHeightDifference, which never
+                // return a negative, so Atan2 here always gives an angle from 0 to pi/2 whatever side
+                // the catcher is on.
                 double Catcher_angle = Math.Atan2(vertical_B_to_Catcher, horizontal_B_to_Catcher);
 
                 double horizontal_B_to_G = ComputeDistancediff(dist_A_Sd, dist_B_Sg);
-                double vertical_B_to_G = ComputeElevation(PointMeasureTask.CheckPointSeventeen.z, PointMeasureTask.CheckPointTwentyOne.z);
+                double vertical_B_to_G = ComputeHeightDifference(PointMeasureTask.CheckPointSeventeen.z, PointMeasureTask.CheckPointTwentyOne.z);
                 double Stick_angle = Math.Atan2(vertical_B_to_G, horizontal_B_to_G);
 
                 double Bucket_delta_angle = 0.0;
@@ -230,11 +230,11 @@ namespace Brimeto.SCS900.Data.DataManagement
                 double dist_Stick_B = Math.Cos(startAngle_StickSensor) * Math.Sqrt(((PointMeasureTask.StoredPoint07.y - PointMeasureTask.StoredPoint02.y) * (PointMeasureTask.StoredPoint07.y - PointMeasureTask.StoredPoint02.y)) + ((PointMeasureTask.StoredPoint07.x - PointMeasureTask.StoredPoint02.x) * (PointMeasureTask.StoredPoint07.x - PointMeasureTask.StoredPoint02.x)));
 
                 double horizontal_B_to_BoomB = ComputeDistancediff(dist_A_Sd, dist_Boom_B);
-                double vertical_B_to_BoomB = ComputeElevation(PointMeasureTask.CheckPointSeventeen.z, PointMeasureTask.StoredPoint06.z);
+                double vertical_B_to_BoomB = ComputeHeightDifference(PointMeasureTask.CheckPointSeventeen.z, PointMeasureTask.StoredPoint06.z);
                 double BoomSensor_angle = Math.Atan2(vertical_B_to_BoomB, horizontal_B_to_BoomB);
 
                 double horizontal_B_to_G = ComputeDistancediff(dist_A_Sd, dist_B_Sg);
-                double vertical_B_to_G = ComputeElevation(PointMeasureTask.CheckPointSeventeen.z, PointMeasureTask.CheckPointTwentyOne.z);
+                double vertical_B_to_G = ComputeHeightDifference(PointMeasureTask.CheckPointSeventeen.z, PointMeasureTask.CheckPointTwentyOne.z);
                 double Stick_angle = Math.Atan2(vertical_B_to_G, horizontal_B_to_G);
 
                 double delta_angle = 0.0;
@@ -273,11 +273,11 @@ namespace Brimeto.SCS900.Data.DataManagement
                     vaBoomSensor_B1_Length = ComputeDistance(dist_VAboomSensor, dist_B_Boom, PointMeasureTask.StoredPoint08.z, PointMeasureTask.CheckPointEighteen.z);
 
                     double horizontal_B1_to_VAboom = ComputeDistancediff(dist_B_Boom, dist_VAboomSensor);
-                    double vertical_B1_to_VAboom = ComputeElevation(PointMeasureTask.CheckPointEighteen.z, PointMeasureTask.StoredPoint08.z);
+                    double vertical_B1_to_VAboom = ComputeHeightDifference(PointMeasureTask.CheckPointEighteen.z, PointMeasureTask.StoredPoint08.z);
                     double VAboom_angle = Math.Atan2(vertical_B1_to_VAboom, horizontal_B1_to_VAboom);
 
                     double horizontal_A_to_B1 = ComputeDistancediff(dist_A_Boom, dist_B_Boom);
-                    double vertical_A_to_B1 = ComputeElevation(PointMeasureTask.CheckPointSixteen.z, PointMeasureTask.CheckPointEighteen.z);
+                    double vertical_A_to_B1 = ComputeHeightDifference(PointMeasureTask.CheckPointSixteen.z, PointMeasureTask.CheckPointEighteen.z);
                     double Boom_angle = Math.Atan2(vertical_A_to_B1, horizontal_A_to_B1);
 
                     double VAboom_delta_angle = Math.Abs(VAboom_angle - Boom_angle);
@@ -288,11 +288,11 @@ namespace Brimeto.SCS900.Data.DataManagement
                     double perpendicular_ab1_to_VAboomSensor = length_B1_to_VAboom * Math.Sin(VAboom_delta_angle);
 
                     double horizontal_B1_to_BoomSensor = ComputeDistancediff(dist_B_Boom, dist_Boom_A);
-                    double vertical_B1_to_BoomSensor = ComputeElevation(PointMeasureTask.CheckPointEighteen.z, PointMeasureTask.StoredPoint05.z);
+                    double vertical_B1_to_BoomSensor = ComputeHeightDifference(PointMeasureTask.CheckPointEighteen.z, PointMeasureTask.StoredPoint05.z);
                     double BoomSensor_B1_angle = Math.Atan2(vertical_B1_to_BoomSensor, horizontal_B1_to_BoomSensor);
 
                     double horizontal_B1_to_B = ComputeDistancediff(dist_B_Boom, dist_A_Sd);
-                    double vertical_B1_to_B = ComputeElevation(PointMeasureTask.CheckPointEighteen.z, PointMeasureTask.CheckPointSeventeen.z);
+                    double vertical_B1_to_B = ComputeHeightDifference(PointMeasureTask.CheckPointEighteen.z, PointMeasureTask.CheckPointSeventeen.z);
                     double B1_to_B_angle = Math.Atan2(vertical_B1_to_B, horizontal_B1_to_B);
 
                     double BoomSensor_delta_angle = Math.Abs(BoomSensor_B1_angle - B1_to_B_angle);
@@ -352,7 +352,7 @@ namespace Brimeto.SCS900.Data.DataManagement
                     double dist_C = Math.Cos(startAngle_C) * Math.Sqrt(((PointMeasureTask.StoredPoint12.y - PointMeasureTask.StoredPoint02.y) * (PointMeasureTask.StoredPoint12.y - PointMeasureTask.StoredPoint02.y)) + ((PointMeasureTask.StoredPoint12.x - PointMeasureTask.StoredPoint02.x) * (PointMeasureTask.StoredPoint12.x - PointMeasureTask.StoredPoint02.x)));
 
                     double horizontal_A_to_A1 = ComputeDistancediff(dist_A_Boom, dist_A1);
-                    double vertical_A_to_A1 = ComputeElevation(PointMeasureTask.CheckPointSixteen.z, PointMeasureTask.StoredPoint10.z);
+                    double vertical_A_to_A1 = ComputeHeightDifference(PointMeasureTask.CheckPointSixteen.z, PointMeasureTask.StoredPoint10.z);
                     double lenght_A_to_A3 = ComputeDistance(dist_A_Boom, dist_A3, PointMeasureTask.CheckPointSixteen.z, PointMeasureTask.StoredPoint11.z);
                     double lenght_A3_to_R = ComputeDistance(dist_A3, dist_R, PointMeasureTask.StoredPoint11.z, PointMeasureTask.StoredPoint13.z);
                     double lenght_A3_to_B = ComputeDistance(dist_A3, dist_A_Sd, PointMeasureTask.StoredPoint11.z, PointMeasureTask.CheckPointSeventeen.z);
@@ -467,7 +467,7 @@ namespace Brimeto.SCS900.Data.DataManagement
             // These lengths are always shown, whatever the options. Each one combines a distance
             // along the heading with a z difference, so any sideways offset from the heading line
             // is dropped.
-            double preperndicular_ab_sd = ComputeDistance(dist_A_Boom, dist_A_Sd, PointMeasureTask.CheckPointSixteen.z, PointMeasureTask.CheckPointSeventeen.z);
+            double length_ab_sd = ComputeDistance(dist_A_Boom, dist_A_Sd, PointMeasureTask.CheckPointSixteen.z, PointMeasureTask.CheckPointSeventeen.z);
             double length_bg_sd = ComputeDistance(dist_A_Sd, dist_B_Sg, PointMeasureTask.CheckPointSeventeen.z, PointMeasureTask.CheckPointTwentyOne.z);
             double length_dg_sd = ComputeDistance(dist_B_Sd, dist_B_Sg, PointMeasureTask.CheckPointNineteen.z, PointMeasureTask.CheckPointTwentyOne.z);
             double length_df_sd = ComputeDistance(dist_B_Sd, dist_A_Sg, PointMeasureTask.CheckPointNineteen.z, PointMeasureTask.CheckPointTwenty.z);
@@ -482,20 +482,20 @@ namespace Brimeto.SCS900.Data.DataManagement
             {
                 ab1_to_Sd = ComputeDistance(dist_A_Boom, dist_B_Boom, PointMeasureTask.CheckPointSixteen.z, PointMeasureTask.CheckPointEighteen.z);
                 bb1_to_Sd = ComputeDistance(dist_B_Boom, dist_A_Sd, PointMeasureTask.CheckPointEighteen.z, PointMeasureTask.CheckPointSeventeen.z);
-                Triangle_Boom_Z = ComputeElevation(PointMeasureTask.CheckPointSixteen.z, PointMeasureTask.CheckPointEighteen.z);
-                Triangle_Bucket_Z = ComputeElevation(PointMeasureTask.CheckPointEighteen.z, PointMeasureTask.CheckPointSeventeen.z);
+                Triangle_Boom_Z = ComputeHeightDifference(PointMeasureTask.CheckPointSixteen.z, PointMeasureTask.CheckPointEighteen.z);
+                Triangle_Bucket_Z = ComputeHeightDifference(PointMeasureTask.CheckPointEighteen.z, PointMeasureTask.CheckPointSeventeen.z);
             }
 
-            double vertical_ba = ComputeElevation(PointMeasureTask.CheckPointSixteen.z, PointMeasureTask.CheckPointSeventeen.z);
-            double vertical_bg = ComputeElevation(PointMeasureTask.CheckPointSeventeen.z, PointMeasureTask.CheckPointTwentyOne.z);
-            double Triangle_Gb = ComputeElevation(PointMeasureTask.CheckPointTwenty.z, PointMeasureTask.CheckPointNineteen.z);
-            double Triangle_En = ComputeElevation(PointMeasureTask.CheckPointTwenty.z, PointMeasureTask.CheckPointTwentyOne.z);
+            double vertical_ba = ComputeHeightDifference(PointMeasureTask.CheckPointSixteen.z, PointMeasureTask.CheckPointSeventeen.z);
+            double vertical_bg = ComputeHeightDifference(PointMeasureTask.CheckPointSeventeen.z, PointMeasureTask.CheckPointTwentyOne.z);
+            double vertical_fd = ComputeHeightDifference(PointMeasureTask.CheckPointTwenty.z, PointMeasureTask.CheckPointNineteen.z);
+            double vertical_fg = ComputeHeightDifference(PointMeasureTask.CheckPointTwenty.z, PointMeasureTask.CheckPointTwentyOne.z);
 
             // Point 15 is read only with the VA boom indicator at 1. The label on line 512 uses
             // the same check.
             if (MeasureupSettings.Excavator_VAboom_indicator.IntValue == 1)
             {
-                vertical_Atrack_above_A1 = ComputeElevation(PointMeasureTask.CheckPointSixteen.z, PointMeasureTask.StoredPoint15.z);
+                vertical_Atrack_above_A1 = ComputeHeightDifference(PointMeasureTask.CheckPointSixteen.z, PointMeasureTask.StoredPoint15.z);
             }
 
             if (MeasureupSettings.Excavator_VAboom_indicator.IntValue == 0)
@@ -589,7 +589,7 @@ namespace Brimeto.SCS900.Data.DataManagement
 
             labelABSd.StaticTextLabel = SCS900Strings.Lbl_Excavator_Review_ab_Sd;
             labelABSd.IsMultiLine = true;
-            labelABSdVal.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(preperndicular_ab_sd);
+            labelABSdVal.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(length_ab_sd);
 
             panel.AddControl(labelABSd);
             panel.AddControl(labelABSdVal);
@@ -735,7 +735,7 @@ namespace Brimeto.SCS900.Data.DataManagement
 
             labelFGVertical.StaticTextLabel = SCS900Strings.Lbl_Excavator_Review_fg_vertical;
             labelFGVertical.IsMultiLine = true;
-            labelFGVerticalVal.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(Triangle_En);
+            labelFGVerticalVal.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(vertical_fg);
 
             panel.AddControl(labelFGVertical);
             panel.AddControl(labelFGVerticalVal);
@@ -755,7 +755,7 @@ namespace Brimeto.SCS900.Data.DataManagement
 
             labelFDVertical.StaticTextLabel = SCS900Strings.Lbl_Excavator_Review_fd_vertical;
             labelFDVertical.IsMultiLine = true;
-            labelFDVerticalVal.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(Triangle_Gb);
+            labelFDVerticalVal.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(vertical_fd);
 
             panel.AddControl(labelFDVertical);
             panel.AddControl(labelFDVerticalVal);
