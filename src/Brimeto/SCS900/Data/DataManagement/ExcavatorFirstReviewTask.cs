@@ -169,7 +169,7 @@ namespace Brimeto.SCS900.Data.DataManagement
             double dist_E_Sg = Math.Cos(startAngle_BucketSensorF) * Math.Sqrt(((PointMeasureTask.CheckPointTwentyThree.y - PointMeasureTask.StoredPoint02.y) * (PointMeasureTask.CheckPointTwentyThree.y - PointMeasureTask.StoredPoint02.y)) + ((PointMeasureTask.CheckPointTwentyThree.x - PointMeasureTask.StoredPoint02.x) * (PointMeasureTask.CheckPointTwentyThree.x - PointMeasureTask.StoredPoint02.x)));
 
             // This whole block runs only when the indicator is 0. Otherwise the two catcher values
-            // stay 0.0, and they are displayed only under the same check on line 487.
+            // stay 0.0, and they are displayed only under the same check further down.
             if (MeasureupSettings.Excavator_Laser_Catcher_indicator.IntValue == 0)
             {
                 // Laser catcher
@@ -211,8 +211,8 @@ namespace Brimeto.SCS900.Data.DataManagement
                 // Only the size of the offset is kept.
                 if (perpendicular_bg_to_LaserCatcher < 0) perpendicular_bg_to_LaserCatcher = perpendicular_bg_to_LaserCatcher * (-1);
 
-                // This is the same call as the length on line 173, so both labels always show
-                // equal numbers.
+                // This is the same call as length_B_to_Catcher above, so the two values are always
+                // equal.
                 lenght_l_to_b = ComputeDistance(dist_LaserCatcher, dist_A_Sd, PointMeasureTask.StoredPoint09.z, PointMeasureTask.CheckPointSeventeen.z);
             }
             // The generation setting 1 gates every sensor length below. When it is any other value
@@ -264,8 +264,8 @@ namespace Brimeto.SCS900.Data.DataManagement
                 // It is only displayed inside that block.
                 double vaBoomSensor_B1_Length = 0.0;
 
-                // This is the same condition as line 122, so dist_B_Boom has already been computed
-                // when this block uses it.
+                // This is the same condition as the dist_B_Boom block further up, so dist_B_Boom has
+                // already been computed when this block uses it.
                 if (MeasureupSettings.Excavator_VAboom_indicator.IntValue == 0)
                 {
                     double startAngle_VAboomSensor = Math.Atan2((PointMeasureTask.StoredPoint08.y - PointMeasureTask.StoredPoint02.y), (PointMeasureTask.StoredPoint08.x - PointMeasureTask.StoredPoint02.x)) - theta;
@@ -282,9 +282,9 @@ namespace Brimeto.SCS900.Data.DataManagement
 
                     double VAboom_delta_angle = Math.Abs(VAboom_angle - Boom_angle);
                     double length_B1_to_VAboom = ComputeDistance(dist_VAboomSensor, dist_B_Boom, PointMeasureTask.StoredPoint08.z, PointMeasureTask.CheckPointEighteen.z);
-                    // This offset is not made non-negative, unlike the ones on lines 175 and 211.
-                    // It stays non-negative here only because the delta is an absolute value, and
-                    // Sin is non-negative for angles from 0 to pi.
+                    // This offset is not made non-negative, unlike the catcher and stick sensor
+                    // ones above. It stays non-negative here only because the delta is an absolute
+                    // value, and Sin is non-negative for angles from 0 to pi.
                     double perpendicular_ab1_to_VAboomSensor = length_B1_to_VAboom * Math.Sin(VAboom_delta_angle);
 
                     double horizontal_B1_to_BoomSensor = ComputeDistancediff(dist_B_Boom, dist_Boom_A);
@@ -297,8 +297,8 @@ namespace Brimeto.SCS900.Data.DataManagement
 
                     double BoomSensor_delta_angle = Math.Abs(BoomSensor_B1_angle - B1_to_B_angle);
                     double length_B1_to_BoomSensor = ComputeDistance(dist_Boom_A, dist_B_Boom, PointMeasureTask.StoredPoint05.z, PointMeasureTask.CheckPointEighteen.z);
-                    // The same reasoning as line 236 applies: both angles lie from 0 to pi/2, so
-                    // their absolute difference keeps Sin non-negative.
+                    // The same reasoning as for the VA boom offset above applies: both angles lie
+                    // from 0 to pi/2, so their absolute difference keeps Sin non-negative.
                     double perpendicular_bb1_to_BoomSensor = length_B1_to_BoomSensor * Math.Sin(BoomSensor_delta_angle);
 
                     var labelLineAB1VAboomSensor = UIFactory.CreateStaticTextControl();
@@ -476,8 +476,8 @@ namespace Brimeto.SCS900.Data.DataManagement
             double length_gj_sd = ComputeDistance(dist_B_Sg, dist_E_Sg, PointMeasureTask.CheckPointTwentyOne.z, PointMeasureTask.CheckPointTwentyThree.z);
             double length_fg_sd = ComputeDistance(dist_A_Sg, dist_B_Sg, PointMeasureTask.CheckPointTwenty.z, PointMeasureTask.CheckPointTwentyOne.z);
 
-            // This uses the same condition as line 122. When the indicator is not 0, dist_B_Boom
-            // stays 0.0, so this block must not run.
+            // This uses the same condition as the dist_B_Boom block at the top. When the indicator
+            // is not 0, dist_B_Boom stays 0.0, so this block must not run.
             if (MeasureupSettings.Excavator_VAboom_indicator.IntValue == 0)
             {
                 ab1_to_Sd = ComputeDistance(dist_A_Boom, dist_B_Boom, PointMeasureTask.CheckPointSixteen.z, PointMeasureTask.CheckPointEighteen.z);
@@ -491,8 +491,8 @@ namespace Brimeto.SCS900.Data.DataManagement
             double vertical_fd = ComputeHeightDifference(PointMeasureTask.CheckPointTwenty.z, PointMeasureTask.CheckPointNineteen.z);
             double vertical_fg = ComputeHeightDifference(PointMeasureTask.CheckPointTwenty.z, PointMeasureTask.CheckPointTwentyOne.z);
 
-            // Point 15 is read only with the VA boom indicator at 1. The label on line 512 uses
-            // the same check.
+            // Point 15 is read only with the VA boom indicator at 1. The label that shows it further
+            // down uses the same check.
             if (MeasureupSettings.Excavator_VAboom_indicator.IntValue == 1)
             {
                 vertical_Atrack_above_A1 = ComputeHeightDifference(PointMeasureTask.CheckPointSixteen.z, PointMeasureTask.StoredPoint15.z);
