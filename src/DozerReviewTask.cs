@@ -44,48 +44,48 @@ internal class DozerReviewTask : WorkflowPanelTask
         // control and three value controls, fills the values from one PointMeasureTask check
         // point, and adds all four to the panel. The right-side groups A to D come before the
         // left-side groups A to D.
-        IGCStaticTextControl caField = UIFactory.CreateStaticTextControl();
-        IGCStaticTextControl caFieldX = UIFactory.CreateStaticTextControl();
-        IGCStaticTextControl caFieldY = UIFactory.CreateStaticTextControl();
-        IGCStaticTextControl caFieldZ = UIFactory.CreateStaticTextControl();
+        IGCStaticTextControl arField = UIFactory.CreateStaticTextControl();
+        IGCStaticTextControl arFieldX = UIFactory.CreateStaticTextControl();
+        IGCStaticTextControl arFieldY = UIFactory.CreateStaticTextControl();
+        IGCStaticTextControl arFieldZ = UIFactory.CreateStaticTextControl();
         // The label comes from a shared string resource. The task name above still uses the
         // excavator review string.
-        caField.StaticTextLabel = SCS900Strings.Lbl_Label_Dozer_AR_x_y_z;
-        caField.IsMultiLine = true;
+        arField.StaticTextLabel = SCS900Strings.Lbl_Label_Dozer_AR_x_y_z;
+        arField.IsMultiLine = true;
 
         // The point-to-label pairing does not follow the numbering of the check points: AR shows
         // CheckPointEleven, BR shows Eight, CR shows Nine, DR shows Ten, AL shows Fifteen, BL
         // shows Twelve, CL shows Thirteen and DL shows Fourteen. Keep each label with its point
         // when editing any group. Each coordinate is read once here, when the panel is built, and
         // nothing in this class updates the text afterwards.
-        caFieldX.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.FormattedNumberOnly).ToString(PointMeasureTask.CheckPointEleven.x);
-        caFieldY.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.FormattedNumberOnly).ToString(PointMeasureTask.CheckPointEleven.y);
-        caFieldZ.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.FormattedNumberOnly).ToString(PointMeasureTask.CheckPointEleven.z);
+        arFieldX.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.FormattedNumberOnly).ToString(PointMeasureTask.CheckPointEleven.x);
+        arFieldY.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.FormattedNumberOnly).ToString(PointMeasureTask.CheckPointEleven.y);
+        arFieldZ.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.FormattedNumberOnly).ToString(PointMeasureTask.CheckPointEleven.z);
 
         // Controls appear in the order they are added. Each group adds its label control first and
         // then the X, Y and Z values, so adding them out of sequence would separate the values
         // from their heading.
-        panel.AddControl(caField);
-        panel.AddControl(caFieldX);
-        panel.AddControl(caFieldY);
-        panel.AddControl(caFieldZ);
+        panel.AddControl(arField);
+        panel.AddControl(arFieldX);
+        panel.AddControl(arFieldY);
+        panel.AddControl(arFieldZ);
 
-        IGCStaticTextControl cbField = UIFactory.CreateStaticTextControl();
-        IGCStaticTextControl cbFieldX = UIFactory.CreateStaticTextControl();
-        IGCStaticTextControl cbFieldY = UIFactory.CreateStaticTextControl();
-        IGCStaticTextControl cbFieldZ = UIFactory.CreateStaticTextControl();
-        cbField.StaticTextLabel = SCS900Strings.Lbl_Label_Dozer_BR_x_y_z;
-        cbField.IsMultiLine = true;
+        IGCStaticTextControl brField = UIFactory.CreateStaticTextControl();
+        IGCStaticTextControl brFieldX = UIFactory.CreateStaticTextControl();
+        IGCStaticTextControl brFieldY = UIFactory.CreateStaticTextControl();
+        IGCStaticTextControl brFieldZ = UIFactory.CreateStaticTextControl();
+        brField.StaticTextLabel = SCS900Strings.Lbl_Label_Dozer_BR_x_y_z;
+        brField.IsMultiLine = true;
 
         // BR takes its coordinates from CheckPointEight, not from the point that follows AR's.
-        cbFieldX.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.FormattedNumberOnly).ToString(PointMeasureTask.CheckPointEight.x);
-        cbFieldY.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.FormattedNumberOnly).ToString(PointMeasureTask.CheckPointEight.y);
-        cbFieldZ.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.FormattedNumberOnly).ToString(PointMeasureTask.CheckPointEight.z);
+        brFieldX.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.FormattedNumberOnly).ToString(PointMeasureTask.CheckPointEight.x);
+        brFieldY.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.FormattedNumberOnly).ToString(PointMeasureTask.CheckPointEight.y);
+        brFieldZ.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.FormattedNumberOnly).ToString(PointMeasureTask.CheckPointEight.z);
 
-        panel.AddControl(cbField);
-        panel.AddControl(cbFieldX);
-        panel.AddControl(cbFieldY);
-        panel.AddControl(cbFieldZ);
+        panel.AddControl(brField);
+        panel.AddControl(brFieldX);
+        panel.AddControl(brFieldY);
+        panel.AddControl(brFieldZ);
 
         IGCStaticTextControl crField = UIFactory.CreateStaticTextControl();
         IGCStaticTextControl crFieldX = UIFactory.CreateStaticTextControl();
@@ -103,23 +103,23 @@ internal class DozerReviewTask : WorkflowPanelTask
         panel.AddControl(crFieldY);
         panel.AddControl(crFieldZ);
 
-        IGCStaticTextControl cdField = UIFactory.CreateStaticTextControl();
-        IGCStaticTextControl cdFieldX = UIFactory.CreateStaticTextControl();
-        IGCStaticTextControl cdFieldY = UIFactory.CreateStaticTextControl();
-        IGCStaticTextControl cdFieldZ = UIFactory.CreateStaticTextControl();
-        cdField.StaticTextLabel = SCS900Strings.Lbl_Label_Dozer_DR_x_y_z;
-        cdField.IsMultiLine = true;
+        IGCStaticTextControl drField = UIFactory.CreateStaticTextControl();
+        IGCStaticTextControl drFieldX = UIFactory.CreateStaticTextControl();
+        IGCStaticTextControl drFieldY = UIFactory.CreateStaticTextControl();
+        IGCStaticTextControl drFieldZ = UIFactory.CreateStaticTextControl();
+        drField.StaticTextLabel = SCS900Strings.Lbl_Label_Dozer_DR_x_y_z;
+        drField.IsMultiLine = true;
 
         // DR closes the right side with CheckPointTen, so the right-side points used are Eight to
         // Eleven.
-        cdFieldX.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.FormattedNumberOnly).ToString(PointMeasureTask.CheckPointTen.x);
-        cdFieldY.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.FormattedNumberOnly).ToString(PointMeasureTask.CheckPointTen.y);
-        cdFieldZ.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.FormattedNumberOnly).ToString(PointMeasureTask.CheckPointTen.z);
+        drFieldX.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.FormattedNumberOnly).ToString(PointMeasureTask.CheckPointTen.x);
+        drFieldY.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.FormattedNumberOnly).ToString(PointMeasureTask.CheckPointTen.y);
+        drFieldZ.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.FormattedNumberOnly).ToString(PointMeasureTask.CheckPointTen.z);
 
-        panel.AddControl(cdField);
-        panel.AddControl(cdFieldX);
-        panel.AddControl(cdFieldY);
-        panel.AddControl(cdFieldZ);
+        panel.AddControl(drField);
+        panel.AddControl(drFieldX);
+        panel.AddControl(drFieldY);
+        panel.AddControl(drFieldZ);
 
         IGCStaticTextControl alField = UIFactory.CreateStaticTextControl();
         IGCStaticTextControl alFieldX = UIFactory.CreateStaticTextControl();
@@ -155,39 +155,37 @@ internal class DozerReviewTask : WorkflowPanelTask
         panel.AddControl(blFieldY);
         panel.AddControl(blFieldZ);
 
-        IGCStaticTextControl ccField = UIFactory.CreateStaticTextControl();
-        IGCStaticTextControl ccFieldX = UIFactory.CreateStaticTextControl();
-        IGCStaticTextControl ccFieldY = UIFactory.CreateStaticTextControl();
-        IGCStaticTextControl ccFieldZ = UIFactory.CreateStaticTextControl();
-        ccField.StaticTextLabel = SCS900Strings.Lbl_Label_Dozer_CL_x_y_z;
-        ccField.IsMultiLine = true;
+        IGCStaticTextControl clField = UIFactory.CreateStaticTextControl();
+        IGCStaticTextControl clFieldX = UIFactory.CreateStaticTextControl();
+        IGCStaticTextControl clFieldY = UIFactory.CreateStaticTextControl();
+        IGCStaticTextControl clFieldZ = UIFactory.CreateStaticTextControl();
+        clField.StaticTextLabel = SCS900Strings.Lbl_Label_Dozer_CL_x_y_z;
+        clField.IsMultiLine = true;
 
-        ccFieldX.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.FormattedNumberOnly).ToString(PointMeasureTask.CheckPointThirteen.x);
-        ccFieldY.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.FormattedNumberOnly).ToString(PointMeasureTask.CheckPointThirteen.y);
-        ccFieldZ.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.FormattedNumberOnly).ToString(PointMeasureTask.CheckPointThirteen.z);
+        clFieldX.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.FormattedNumberOnly).ToString(PointMeasureTask.CheckPointThirteen.x);
+        clFieldY.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.FormattedNumberOnly).ToString(PointMeasureTask.CheckPointThirteen.y);
+        clFieldZ.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.FormattedNumberOnly).ToString(PointMeasureTask.CheckPointThirteen.z);
 
-        panel.AddControl(ccField);
-        panel.AddControl(ccFieldX);
-        panel.AddControl(ccFieldY);
-        panel.AddControl(ccFieldZ);
+        panel.AddControl(clField);
+        panel.AddControl(clFieldX);
+        panel.AddControl(clFieldY);
+        panel.AddControl(clFieldZ);
 
-        // The dc* names hold the DL point, which is CheckPointFourteen, in line with the label set
-        // below.
-        IGCStaticTextControl dcField = UIFactory.CreateStaticTextControl();
-        IGCStaticTextControl dcFieldX = UIFactory.CreateStaticTextControl();
-        IGCStaticTextControl dcFieldY = UIFactory.CreateStaticTextControl();
-        IGCStaticTextControl dcFieldZ = UIFactory.CreateStaticTextControl();
-        dcField.StaticTextLabel = SCS900Strings.Lbl_Label_Dozer_DL_x_y_z;
-        dcField.IsMultiLine = true;
+        IGCStaticTextControl dlField = UIFactory.CreateStaticTextControl();
+        IGCStaticTextControl dlFieldX = UIFactory.CreateStaticTextControl();
+        IGCStaticTextControl dlFieldY = UIFactory.CreateStaticTextControl();
+        IGCStaticTextControl dlFieldZ = UIFactory.CreateStaticTextControl();
+        dlField.StaticTextLabel = SCS900Strings.Lbl_Label_Dozer_DL_x_y_z;
+        dlField.IsMultiLine = true;
 
-        dcFieldX.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.FormattedNumberOnly).ToString(PointMeasureTask.CheckPointFourteen.x);
-        dcFieldY.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.FormattedNumberOnly).ToString(PointMeasureTask.CheckPointFourteen.y);
-        dcFieldZ.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.FormattedNumberOnly).ToString(PointMeasureTask.CheckPointFourteen.z);
+        dlFieldX.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.FormattedNumberOnly).ToString(PointMeasureTask.CheckPointFourteen.x);
+        dlFieldY.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.FormattedNumberOnly).ToString(PointMeasureTask.CheckPointFourteen.y);
+        dlFieldZ.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.FormattedNumberOnly).ToString(PointMeasureTask.CheckPointFourteen.z);
 
-        panel.AddControl(dcField);
-        panel.AddControl(dcFieldX);
-        panel.AddControl(dcFieldY);
-        panel.AddControl(dcFieldZ);
+        panel.AddControl(dlField);
+        panel.AddControl(dlFieldX);
+        panel.AddControl(dlFieldY);
+        panel.AddControl(dlFieldZ);
 
         // Returning true reports that the panel was built. No step here can fail, because the
         // method only reads existing values and creates display controls.
