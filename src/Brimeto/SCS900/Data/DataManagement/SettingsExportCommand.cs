@@ -183,7 +183,7 @@ namespace Brimeto.SCS900.Data.DataManagement
                         double distanceS01To25 = 0;
                         if (!PointMeasureTask.IsAutoRecordEnabled)
                         {
-                            distanceS01To25 = distancestepThree(PointMeasureTask.StoredPoint01, PointMeasureTask.CheckPointTwentyFive);
+                            distanceS01To25 = Distance3D(PointMeasureTask.StoredPoint01, PointMeasureTask.CheckPointTwentyFive);
                         }
 
                         double distanceS05To16 = 0, distanceS06To17 = 0, distanceS07To19 = 0, distanceS05To17 = 0;
@@ -313,33 +313,33 @@ namespace Brimeto.SCS900.Data.DataManagement
                                 WritePoint(writer, "RightBucketCorner", PointMeasureTask.StoredPoint03);
                                 WritePoint(writer, "BucketBottomCatcherRef", PointMeasureTask.StoredPoint01);
                                 WritePoint(writer, "boom", PointMeasureTask.CheckPointTwentyFive);
-                                WriteAngle(writer, "Blade_Angle_0to360", distance16To17);
-                                WriteAngle(writer, "Blade_Angle_gt90_lt90", distance17To21);
-                                WriteAngle(writer, "Blade_Pitch", distance19To21);
-                                WriteAngle(writer, "Blade_Rotation", distance19To20);
-                                WriteAngle(writer, "Slope_X", distance20To22);
-                                WriteAngle(writer, "Slope_Y", distance20To21);
-                                WriteAngle(writer, "Bucket_Tip_Angle", distance21To22);
-                                WriteAngle(writer, "bucket3point", distance21To23);
-                                WriteAngle(writer, "dist_cnx_cnw", distance24To23);
-                                WriteAngle(writer, "bucketPOINT", distanceS01To25);
+                                WriteValue(writer, "Blade_Angle_0to360", distance16To17);
+                                WriteValue(writer, "Blade_Angle_gt90_lt90", distance17To21);
+                                WriteValue(writer, "Blade_Pitch", distance19To21);
+                                WriteValue(writer, "Blade_Rotation", distance19To20);
+                                WriteValue(writer, "Slope_X", distance20To22);
+                                WriteValue(writer, "Slope_Y", distance20To21);
+                                WriteValue(writer, "Bucket_Tip_Angle", distance21To22);
+                                WriteValue(writer, "bucket3point", distance21To23);
+                                WriteValue(writer, "dist_cnx_cnw", distance24To23);
+                                WriteValue(writer, "bucketPOINT", distanceS01To25);
                                 if (MeasureupSettings.Excavator_VAboom_indicator.IntValue == 0)
                                 {
-                                    WriteAngle(writer, "offsLH_S3", distance16To18);
-                                    WriteAngle(writer, "slopeBoomRoll", distance18To17);
-                                    WriteAngle(writer, "Pitch_Boom", height16To18);
-                                    WriteAngle(writer, "bucket", height18To17);
+                                    WriteValue(writer, "offsLH_S3", distance16To18);
+                                    WriteValue(writer, "slopeBoomRoll", distance18To17);
+                                    WriteValue(writer, "Pitch_Boom", height16To18);
+                                    WriteValue(writer, "bucket", height18To17);
                                 }
                                 if (MeasureupSettings.Excavator_Laser_Catcher_indicator.IntValue == 0)
                                 {
-                                    WriteAngle(writer, "Lateral_Catcher_Offset", catcherLateralOffset);
-                                    WriteAngle(writer, "Bucket_Bottom_Catcher_Offset", catcherDistance);
+                                    WriteValue(writer, "Lateral_Catcher_Offset", catcherLateralOffset);
+                                    WriteValue(writer, "Bucket_Bottom_Catcher_Offset", catcherDistance);
                                 }
-                                WriteAngle(writer, "Swing_Boom_Offset", height16To17);
-                                WriteAngle(writer, "dz_cnq_cnu", height17To21);
-                                WriteAngle(writer, "dz_cnt_cns", height20To19);
-                                WriteAngle(writer, "dz_cnt_cnu", height20To21);
-                                WriteAngle(writer, "dz_cnp_coq", height16ToS15);
+                                WriteValue(writer, "Swing_Boom_Offset", height16To17);
+                                WriteValue(writer, "dz_cnq_cnu", height17To21);
+                                WriteValue(writer, "dz_cnt_cns", height20To19);
+                                WriteValue(writer, "dz_cnt_cnu", height20To21);
+                                WriteValue(writer, "dz_cnp_coq", height16ToS15);
 
                                 WritePoint(writer, "pl_BMB", PointMeasureTask.StoredPoint16);
                                 WritePoint(writer, "pl_BMT", PointMeasureTask.StoredPoint17);
@@ -348,11 +348,11 @@ namespace Brimeto.SCS900.Data.DataManagement
                                 WritePoint(writer, "vpl_SS3", PointMeasureTask.StoredPoint21);
                                 WritePoint(writer, "pl_SS4", PointMeasureTask.StoredPoint22);
                                 WritePoint(writer, "pl_SS5", PointMeasureTask.StoredPoint23);
-                                WriteAngle(writer, "cutterOnMercedeHT", distance16To17);
-                                WriteAngle(writer, "mercedeOnMercedeHT", distance17To21);
-                                WriteAngle(writer, "africanoOnMercedeHT", distance19To21);
-                                WriteAngle(writer, "boomOnSCSBoomHT", distance19To20);
-                                WriteAngle(writer, "cutterOnAfricanoHT", distance20To21);
+                                WriteValue(writer, "cutterOnMercedeHT", distance16To17);
+                                WriteValue(writer, "mercedeOnMercedeHT", distance17To21);
+                                WriteValue(writer, "africanoOnMercedeHT", distance19To21);
+                                WriteValue(writer, "boomOnSCSBoomHT", distance19To20);
+                                WriteValue(writer, "cutterOnAfricanoHT", distance20To21);
 
                                 WritePoint(writer, "mx_BMB", PointMeasureTask.StoredPoint24);
                                 WritePoint(writer, "mx_BMT", PointMeasureTask.StoredPoint25);
@@ -361,11 +361,11 @@ namespace Brimeto.SCS900.Data.DataManagement
                                 WritePoint(writer, "mx_SS3", PointMeasureTask.StoredPoint29);
                                 WritePoint(writer, "mx_SS4", PointMeasureTask.StoredPoint30);
                                 WritePoint(writer, "mx_SS5", PointMeasureTask.StoredPoint31);
-                                WriteAngle(writer, "cutterOnMexicanoHT", distance16To17);
-                                WriteAngle(writer, "mexicanoOnMexicanoHT", distance17To21);
-                                WriteAngle(writer, "africanoOnAfricanoHT", distance19To21);
-                                WriteAngle(writer, "cogvpl_SS1_SS1OnMexicano", distance19To20);
-                                WriteAngle(writer, "cogpl_SS2_SS2OnAfricano", distance20To21);
+                                WriteValue(writer, "cutterOnMexicanoHT", distance16To17);
+                                WriteValue(writer, "mexicanoOnMexicanoHT", distance17To21);
+                                WriteValue(writer, "africanoOnAfricanoHT", distance19To21);
+                                WriteValue(writer, "cogvpl_SS1_SS1OnMexicano", distance19To20);
+                                WriteValue(writer, "cogpl_SS2_SS2OnAfricano", distance20To21);
 
                                 WritePoint(writer, "af_BMB", PointMeasureTask.StoredPoint32);
                                 WritePoint(writer, "af_BMT", PointMeasureTask.StoredPoint33);
@@ -380,15 +380,15 @@ namespace Brimeto.SCS900.Data.DataManagement
                                     WritePoint(writer, "cog_vpl_SS1", PointMeasureTask.StoredPoint05);
                                     WritePoint(writer, "cog_pl_SS2", PointMeasureTask.StoredPoint06);
                                     WritePoint(writer, "cog_pl_SS3", PointMeasureTask.StoredPoint07);
-                                    WriteAngle(writer, "cogvpl_SS1OnSCSCutterHT", distanceS05To16);
-                                    WriteAngle(writer, "cogpl_SS2OnMercedeHT", distanceS06To17);
-                                    WriteAngle(writer, "cogpl_SS3OnAfricanoHT", distanceS07To19);
-                                    WriteAngle(writer, "cogvpl_SS1OnMercedeHT", distanceS05To17);
-                                    WriteAngle(writer, "catcher", lateralOffsetS06);
+                                    WriteValue(writer, "cogvpl_SS1OnSCSCutterHT", distanceS05To16);
+                                    WriteValue(writer, "cogpl_SS2OnMercedeHT", distanceS06To17);
+                                    WriteValue(writer, "cogpl_SS3OnAfricanoHT", distanceS07To19);
+                                    WriteValue(writer, "cogvpl_SS1OnMercedeHT", distanceS05To17);
+                                    WriteValue(writer, "catcher", lateralOffsetS06);
                                     if (MeasureupSettings.Excavator_VAboom_indicator.IntValue == 0)
                                     {
-                                        WriteAngle(writer, "offsLH_S3ctr", lateralOffsetS08);
-                                        WriteAngle(writer, "slopeBoomRoll_S2ctr", lateralOffsetS05);
+                                        WriteValue(writer, "offsLH_S3ctr", lateralOffsetS08);
+                                        WriteValue(writer, "slopeBoomRoll_S2ctr", lateralOffsetS05);
                                     }
                                     if (MeasureupSettings.Excavator_Automation_Indicator.IntValue == 0)
                                     {
@@ -397,16 +397,16 @@ namespace Brimeto.SCS900.Data.DataManagement
                                         WritePoint(writer, "plr_S3", PointMeasureTask.StoredPoint12);
                                         WritePoint(writer, "plr_S4", PointMeasureTask.StoredPoint13);
                                         WritePoint(writer, "plr_S5", PointMeasureTask.StoredPoint14);
-                                        WriteAngle(writer, "slopeBoomRoll_SS1_S1", offsetS10To16);
-                                        WriteAngle(writer, "rotationBoomOn_S5", heightS10To16);
-                                        WriteAngle(writer, "angle_BoomSlopeRoll_S1_S2", distance16ToS11);
-                                        WriteAngle(writer, "angle_BoomInclination_S3_S4", distanceS11ToS13);
-                                        WriteAngle(writer, "angle_BucketRotation_S4_S5", distanceS11To17);
-                                        WriteAngle(writer, "angle_BucketSlopeRoll_S3_S5", distance17ToS14);
-                                        WriteAngle(writer, "angle_BucketMeasSlopeRoll_MS", distanceS13To17);
-                                        WriteAngle(writer, "angle_BucketMeasRotation_MR", distanceS12To19);
-                                        WriteAngle(writer, "angle_BucketRotation_S4_bucket", distanceS14To21);
-                                        WriteAngle(writer, "angle_BucketRotation_S5_bucket", distanceS12To21);
+                                        WriteValue(writer, "slopeBoomRoll_SS1_S1", offsetS10To16);
+                                        WriteValue(writer, "rotationBoomOn_S5", heightS10To16);
+                                        WriteValue(writer, "angle_BoomSlopeRoll_S1_S2", distance16ToS11);
+                                        WriteValue(writer, "angle_BoomInclination_S3_S4", distanceS11ToS13);
+                                        WriteValue(writer, "angle_BucketRotation_S4_S5", distanceS11To17);
+                                        WriteValue(writer, "angle_BucketSlopeRoll_S3_S5", distance17ToS14);
+                                        WriteValue(writer, "angle_BucketMeasSlopeRoll_MS", distanceS13To17);
+                                        WriteValue(writer, "angle_BucketMeasRotation_MR", distanceS12To19);
+                                        WriteValue(writer, "angle_BucketRotation_S4_bucket", distanceS14To21);
+                                        WriteValue(writer, "angle_BucketRotation_S5_bucket", distanceS12To21);
                                     }
                                 }
                                 writer.WriteEndElement();
@@ -551,7 +551,7 @@ namespace Brimeto.SCS900.Data.DataManagement
             return ret_val;
         }
 
-        private double distancestepThree(NLLocation a, NLLocation b)
+        private double Distance3D(NLLocation a, NLLocation b)
         {
             double result = Math.Sqrt(Math.Pow(Convert.ToDouble(a.x) - Convert.ToDouble(b.x), 2) + Math.Pow(Convert.ToDouble(a.y) - Convert.ToDouble(b.y), 2) + Math.Pow(Convert.ToDouble(a.z) - Convert.ToDouble(b.z), 2));
 
@@ -581,7 +581,7 @@ namespace Brimeto.SCS900.Data.DataManagement
             return ret_val;
         }
 
-        private void WriteAngle(XmlWriter writer, string name, double value)
+        private void WriteValue(XmlWriter writer, string name, double value)
         {
             writer.WriteStartElement(name);
             writer.WriteElementString(name, value.ToString());
