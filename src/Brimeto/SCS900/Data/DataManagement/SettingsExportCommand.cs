@@ -553,7 +553,7 @@ namespace Brimeto.SCS900.Data.DataManagement
 
         private double Distance3D(NLLocation a, NLLocation b)
         {
-            double result = Math.Sqrt(Math.Pow(Convert.ToDouble(a.x) - Convert.ToDouble(b.x), 2) + Math.Pow(Convert.ToDouble(a.y) - Convert.ToDouble(b.y), 2) + Math.Pow(Convert.ToDouble(a.z) - Convert.ToDouble(b.z), 2));
+            double result = Math.Sqrt(Math.Pow(a.x - b.x, 2) + Math.Pow(a.y - b.y, 2) + Math.Pow(a.z - b.z, 2));
 
             if (result < 0)
             {
