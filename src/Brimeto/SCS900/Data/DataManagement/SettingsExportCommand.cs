@@ -524,13 +524,11 @@ namespace Brimeto.SCS900.Data.DataManagement
             double z = z2 - z1;
             double x;
             double len;
-            double dist;
 
             x = x2 - x1;
             len = Math.Sqrt(x * x + z * z);
 
-            dist = Math.Round(len, 3);
-            return dist;
+            return Math.Round(len, 3);
         }
 
         private double DeltaX(double x1, double x2)
