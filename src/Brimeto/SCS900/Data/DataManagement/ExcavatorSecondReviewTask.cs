@@ -799,14 +799,13 @@ namespace Brimeto.SCS900.Data.DataManagement
         private double GetSlopeDistance(double horizontal1, double horizontal2, double elevation1, double elevation2)
         {
             double s = horizontal2 - horizontal1;
-            double t = 0, v = 0, x = 0;
+            double t = 0, v = 0;
             t = elevation2 - elevation1;
             v = Math.Sqrt(s * s + t * t);
             // Rounding here means every slope length shown or used later carries at most 3
             // decimals. The perpendicular offsets multiply such a rounded length by a sine, so
             // they inherit that rounding.
-            x = Math.Round(v, 3);
-            return x;
+            return Math.Round(v, 3);
         }
 
         /// <summary>
