@@ -19,7 +19,7 @@ internal class MeasureupPanelTask : WorkflowPanelTask
     private IGCComboBoxControl m_Excavator_Laser_Catcher_Indicator;
     private IGCComboBoxControl m_CurbMountingSide;
     private IGCComboBoxControl m_CurbManufacturer;
-    private IGCComboBoxControl m_ComboBoxManufacturer;
+    private IGCComboBoxControl m_ComboBoxMachineType;
     private IGCComboBoxControl m_MeasureupOption;
     private IGCEditableTextControl m_Description;
 
@@ -236,37 +236,37 @@ internal class MeasureupPanelTask : WorkflowPanelTask
 
     void AddDevice(IGCExpandablePanel panel, IGCUIFactory UIFactory)
     {
-        m_ComboBoxManufacturer = UIFactory.CreateComboBoxControl();
+        m_ComboBoxMachineType = UIFactory.CreateComboBoxControl();
 
-        m_ComboBoxManufacturer.LabelText = SCS900Strings.Lbl_MachineType;
+        m_ComboBoxMachineType.LabelText = SCS900Strings.Lbl_MachineType;
 
-        m_ComboBoxManufacturer.AddItem(SCS900Strings.Lbl_ConcretePaver);
-        m_ComboBoxManufacturer.AddItem(SCS900Strings.Lbl_PlacerSpreader);
-        m_ComboBoxManufacturer.AddItem(SCS900Strings.Lbl_Excavator);
-        m_ComboBoxManufacturer.AddItem(SCS900Strings.Lbl_CurbandGutter);
-        m_ComboBoxManufacturer.AddItem(SCS900Strings.Lbl_Dozer);
+        m_ComboBoxMachineType.AddItem(SCS900Strings.Lbl_ConcretePaver);
+        m_ComboBoxMachineType.AddItem(SCS900Strings.Lbl_PlacerSpreader);
+        m_ComboBoxMachineType.AddItem(SCS900Strings.Lbl_Excavator);
+        m_ComboBoxMachineType.AddItem(SCS900Strings.Lbl_CurbandGutter);
+        m_ComboBoxMachineType.AddItem(SCS900Strings.Lbl_Dozer);
 
-        Set(m_ComboBoxManufacturer, MeasureupSettings.Machine.IntValue);
-        SetIntParamValue(MeasureupSettings.Machine, m_ComboBoxManufacturer.SelectedIndex);
-        m_ComboBoxManufacturer.VisibleInLayout = true;
+        Set(m_ComboBoxMachineType, MeasureupSettings.Machine.IntValue);
+        SetIntParamValue(MeasureupSettings.Machine, m_ComboBoxMachineType.SelectedIndex);
+        m_ComboBoxMachineType.VisibleInLayout = true;
 
         if (MeasureupSettings.Machine.IntValue < 0)
         {
             if (MeasureupSettings.Manufacturer.IntValue < 0)
             {
-                m_ComboBoxManufacturer.AddItem(SCS900Strings.Lbl_SelectType);
-                m_ComboBoxManufacturer.SelectedIndex = 5;
+                m_ComboBoxMachineType.AddItem(SCS900Strings.Lbl_SelectType);
+                m_ComboBoxMachineType.SelectedIndex = 5;
             }
             else
             {
-                m_ComboBoxManufacturer.SelectedIndex = 0;
+                m_ComboBoxMachineType.SelectedIndex = 0;
             }
         }
 
-        m_ComboBoxManufacturer.OnSelectedItemChanged += OnMachineChange;
-        m_ComboBoxManufacturer.OnBeforeShowDropDown += cbMachineType_OnBeforeShowDropDown;
+        m_ComboBoxMachineType.OnSelectedItemChanged += OnMachineChange;
+        m_ComboBoxMachineType.OnBeforeShowDropDown += cbMachineType_OnBeforeShowDropDown;
 
-        panel.AddControl(m_ComboBoxManufacturer);
+        panel.AddControl(m_ComboBoxMachineType);
     }
 
     void AddMachinePropControls(IGCExpandablePanel panel, IGCUIFactory UIFactory)
@@ -288,13 +288,13 @@ internal class MeasureupPanelTask : WorkflowPanelTask
 
         Set(m_CurbManufacturer, MeasureupSettings.Manufacturer.IntValue);
         SetIntParamValue(MeasureupSettings.Manufacturer, m_CurbManufacturer.SelectedIndex);
-        m_CurbManufacturer.VisibleInLayout = m_ComboBoxManufacturer.SelectedIndex == 3;
+        m_CurbManufacturer.VisibleInLayout = m_ComboBoxMachineType.SelectedIndex == 3;
         m_CurbManufacturer.OnSelectedItemChanged += cbManufacturer_OnSelectedItemChanged;
         m_CurbManufacturer.OnBeforeShowDropDown += cbManufacturer_OnBeforeShowDropDown;
 
         Set(m_ExcavatorManufacturer, MeasureupSettings.Manufacturer.IntValue);
         SetIntParamValue(MeasureupSettings.Manufacturer, m_ExcavatorManufacturer.SelectedIndex);
-        m_ExcavatorManufacturer.VisibleInLayout = m_ComboBoxManufacturer.SelectedIndex == 2;
+        m_ExcavatorManufacturer.VisibleInLayout = m_ComboBoxMachineType.SelectedIndex == 2;
         m_ExcavatorManufacturer.OnSelectedItemChanged += cbManufacturer_OnSelectedItemChanged;
         m_ExcavatorManufacturer.OnBeforeShowDropDown += cbManufacturer_OnBeforeShowDropDown;
 
@@ -304,7 +304,7 @@ internal class MeasureupPanelTask : WorkflowPanelTask
         m_Current_or_NextGen_system.AddItem(SCS900Strings.Lbl_System_Generation_EarthWork);
 
         Set(m_Current_or_NextGen_system, MeasureupSettings.Current_or_NextGen_system.IntValue);
-        m_Current_or_NextGen_system.VisibleInLayout = m_ComboBoxManufacturer.SelectedIndex == 2;
+        m_Current_or_NextGen_system.VisibleInLayout = m_ComboBoxMachineType.SelectedIndex == 2;
         m_Current_or_NextGen_system.OnSelectedItemChanged += System_OnSelectedItemChanged;
         m_Current_or_NextGen_system.OnBeforeShowDropDown += cbSystem_OnBeforeShowDropDown;
 
@@ -315,7 +315,7 @@ internal class MeasureupPanelTask : WorkflowPanelTask
         m_QuickCuppler.AddItem(SCS900Strings.Lbl_No);
 
         Set(m_QuickCuppler, MeasureupSettings.QuickCuppler.IntValue);
-        m_QuickCuppler.VisibleInLayout = m_ComboBoxManufacturer.SelectedIndex == 2;
+        m_QuickCuppler.VisibleInLayout = m_ComboBoxMachineType.SelectedIndex == 2;
         m_QuickCuppler.OnSelectedItemChanged += QA_OnSelectedItemChanged;
         m_QuickCuppler.OnBeforeShowDropDown += cbQuickCuppler_OnBeforeShowDropDown;
 
@@ -326,7 +326,7 @@ internal class MeasureupPanelTask : WorkflowPanelTask
         m_ExcavatorAutomation.AddItem(SCS900Strings.Lbl_No);
 
         Set(m_ExcavatorAutomation, MeasureupSettings.Excavator_Automation_Indicator.IntValue);
-        m_ExcavatorAutomation.VisibleInLayout = m_ComboBoxManufacturer.SelectedIndex == 2;
+        m_ExcavatorAutomation.VisibleInLayout = m_ComboBoxMachineType.SelectedIndex == 2;
         m_ExcavatorAutomation.OnSelectedItemChanged += Automation_OnSelectedItemChanged;
         m_ExcavatorAutomation.OnBeforeShowDropDown += cbAutomation_OnBeforeShowDropDown;
 
@@ -337,7 +337,7 @@ internal class MeasureupPanelTask : WorkflowPanelTask
         m_Excavator_VA_boom.AddItem(SCS900Strings.Lbl_No);
 
         Set(m_Excavator_VA_boom, MeasureupSettings.Excavator_VAboom_indicator.IntValue);
-        m_Excavator_VA_boom.VisibleInLayout = m_ComboBoxManufacturer.SelectedIndex == 2;
+        m_Excavator_VA_boom.VisibleInLayout = m_ComboBoxMachineType.SelectedIndex == 2;
         m_Excavator_VA_boom.OnSelectedItemChanged += VAboom_OnSelectedItemChanged;
         m_Excavator_VA_boom.OnBeforeShowDropDown += cbVAboom_OnBeforeShowDropDown;
 
@@ -349,7 +349,7 @@ internal class MeasureupPanelTask : WorkflowPanelTask
 
         Set(m_Excavator_Laser_Catcher_Indicator,
              MeasureupSettings.Excavator_Laser_Catcher_indicator.IntValue);
-        m_Excavator_Laser_Catcher_Indicator.VisibleInLayout = m_ComboBoxManufacturer.SelectedIndex == 2;
+        m_Excavator_Laser_Catcher_Indicator.VisibleInLayout = m_ComboBoxMachineType.SelectedIndex == 2;
         m_Excavator_Laser_Catcher_Indicator.OnSelectedItemChanged += LaserCatchers_OnSelected;
         m_Excavator_Laser_Catcher_Indicator.OnBeforeShowDropDown += cbLaserCatcher_OnBeforeShowDropDown;
 
@@ -360,12 +360,12 @@ internal class MeasureupPanelTask : WorkflowPanelTask
         m_CurbMountingSide.AddItem(SCS900Strings.Lbl_Right);
 
         Set(m_CurbMountingSide, MeasureupSettings.Curb_n_Gutter_Mounting_side.IntValue);
-        m_CurbMountingSide.VisibleInLayout = m_ComboBoxManufacturer.SelectedIndex == 3;
+        m_CurbMountingSide.VisibleInLayout = m_ComboBoxMachineType.SelectedIndex == 3;
         m_CurbMountingSide.OnSelectedItemChanged += cbMountingSide_OnSelectedItemChanged;
         m_CurbMountingSide.OnBeforeShowDropDown += cbMountingSide_OnBeforeShowDropDown;
 
         Set(m_PaverManufacturer, MeasureupSettings.Manufacturer.IntValue);
-        m_PaverManufacturer.VisibleInLayout = m_ComboBoxManufacturer.SelectedIndex == 0;
+        m_PaverManufacturer.VisibleInLayout = m_ComboBoxMachineType.SelectedIndex == 0;
 
         if (m_PaverManufacturer.VisibleInLayout && MeasureupSettings.Manufacturer.IntValue < 0)
         {
@@ -401,7 +401,7 @@ internal class MeasureupPanelTask : WorkflowPanelTask
         Set(m_MeasureupOption, MeasureupSettings.Measureup.IntValue);
         SetIntParamValue(MeasureupSettings.Measureup, m_MeasureupOption.SelectedIndex);
 
-        m_MeasureupOption.VisibleInLayout = m_ComboBoxManufacturer.SelectedIndex == 0
+        m_MeasureupOption.VisibleInLayout = m_ComboBoxMachineType.SelectedIndex == 0
                                         && m_PaverManufacturer.SelectedIndex >= 0
                                         && m_PaverManufacturer.SelectedIndex < 3;
 
@@ -445,7 +445,7 @@ internal class MeasureupPanelTask : WorkflowPanelTask
 
     void cbMachineType_OnBeforeShowDropDown(object sender, EventArgs e)
     {
-        ToggleComboBoxOptions(m_ComboBoxManufacturer, 5);
+        ToggleComboBoxOptions(m_ComboBoxMachineType, 5);
     }
 
     void cbManufacturer_OnBeforeShowDropDown(object sender, EventArgs e)
@@ -509,7 +509,7 @@ internal class MeasureupPanelTask : WorkflowPanelTask
 
     void cbManufacturer_OnSelectedMMODBIchanged(object sender, EventArgs e)
     {
-        int dbi = m_ComboBoxManufacturer.SelectedIndex > 0 ? 0 : m_MeasureupOption.SelectedIndex;
+        int dbi = m_ComboBoxMachineType.SelectedIndex > 0 ? 0 : m_MeasureupOption.SelectedIndex;
 
         bool change = MeasureupSettings.Measureup.IntValue != dbi;
 
@@ -680,25 +680,25 @@ internal class MeasureupPanelTask : WorkflowPanelTask
 
     void OnMachineChange(object sender, EventArgs e)
     {
-        bool change = (MeasureupSettings.Machine.IntValue != m_ComboBoxManufacturer.SelectedIndex);
+        bool change = (MeasureupSettings.Machine.IntValue != m_ComboBoxMachineType.SelectedIndex);
 
         if (change)
         {
-            SetIntParamValue(MeasureupSettings.Machine, m_ComboBoxManufacturer.SelectedIndex);
+            SetIntParamValue(MeasureupSettings.Machine, m_ComboBoxMachineType.SelectedIndex);
 
-            if (m_ComboBoxManufacturer.SelectedIndex == 0)
+            if (m_ComboBoxMachineType.SelectedIndex == 0)
             {
                 Setup_PaverManufacturer_screen();
                 return;
             }
 
-            if (m_ComboBoxManufacturer.SelectedIndex == 3)
+            if (m_ComboBoxMachineType.SelectedIndex == 3)
             {
                 Setup_CurbManufacturer_screen();
                 return;
             }
 
-            if (m_ComboBoxManufacturer.SelectedIndex == 2)
+            if (m_ComboBoxMachineType.SelectedIndex == 2)
             {
                 Setup_ExcavatorManufacturer_screen();
                 return;
@@ -709,9 +709,9 @@ internal class MeasureupPanelTask : WorkflowPanelTask
             return;
         }
 
-        if (m_ComboBoxManufacturer.SelectedIndex == 0)
+        if (m_ComboBoxMachineType.SelectedIndex == 0)
         {
-            SetIntParamValue(ChangeTargetArgs.IndicateMachineType, m_ComboBoxManufacturer.SelectedIndex);
+            SetIntParamValue(ChangeTargetArgs.IndicateMachineType, m_ComboBoxMachineType.SelectedIndex);
 
             if (m_PaverManufacturer.SelectedIndex < 0)
             {
@@ -728,7 +728,7 @@ internal class MeasureupPanelTask : WorkflowPanelTask
             return;
         }
 
-        if (m_ComboBoxManufacturer.SelectedIndex == 2)
+        if (m_ComboBoxMachineType.SelectedIndex == 2)
         {
             if (m_PaverManufacturer.SelectedIndex < 0 || m_PaverManufacturer.SelectedIndex == 0)
             {
@@ -738,7 +738,7 @@ internal class MeasureupPanelTask : WorkflowPanelTask
             return;
         }
 
-        if (m_ComboBoxManufacturer.SelectedIndex == 3)
+        if (m_ComboBoxMachineType.SelectedIndex == 3)
         {
             if (m_PaverManufacturer.SelectedIndex < 0 || m_MeasureupOption.SelectedIndex < 0)
             {
@@ -748,7 +748,7 @@ internal class MeasureupPanelTask : WorkflowPanelTask
             return;
         }
 
-        if (m_ComboBoxManufacturer.SelectedIndex == 4)
+        if (m_ComboBoxMachineType.SelectedIndex == 4)
         {
             if (m_PaverManufacturer.SelectedIndex < 0 || m_PaverManufacturer.SelectedIndex == 0)
             {
@@ -806,18 +806,18 @@ internal class MeasureupPanelTask : WorkflowPanelTask
         SetIntParamValue(MeasureupSettings.Measureup, -1);
         ClearTargetSettings();
 
-        m_ComboBoxManufacturer.VisibleInLayout = m_ComboBoxManufacturer.Visible = true;
+        m_ComboBoxMachineType.VisibleInLayout = m_ComboBoxMachineType.Visible = true;
         m_PaverManufacturer.VisibleInLayout = m_PaverManufacturer.Visible = false;
         m_MeasureupOption.VisibleInLayout = m_MeasureupOption.Visible = false;
 
         m_PaverManufacturer.SelectedIndex = -1;
         m_MeasureupOption.SelectedIndex = -1;
-        ToggleComboBoxOptions(m_ComboBoxManufacturer, 2);
+        ToggleComboBoxOptions(m_ComboBoxMachineType, 2);
 
         m_panel.RefreshDisplay();
 
-        m_ComboBoxManufacturer.SelectedIndex = 0;
-        m_ComboBoxManufacturer.OpenComboBox();
+        m_ComboBoxMachineType.SelectedIndex = 0;
+        m_ComboBoxMachineType.OpenComboBox();
     }
 
     void Setup_ExcavatorManufacturer_screen()
@@ -1035,34 +1035,34 @@ internal class MeasureupPanelTask : WorkflowPanelTask
         bool result = true;
 
         SetParamValue(MeasureupSettings.Description, m_Description.ValueText);
-        SetIntParamValue(MeasureupSettings.Machine, m_ComboBoxManufacturer.SelectedIndex);
+        SetIntParamValue(MeasureupSettings.Machine, m_ComboBoxMachineType.SelectedIndex);
 
         if (MeasureupSettings.Machine.IntValue == 0)
         {
             SetIntParamValue(MeasureupSettings.Manufacturer, m_PaverManufacturer.SelectedIndex);
             SetIntParamValue(MeasureupSettings.Measureup,
-            m_ComboBoxManufacturer.SelectedIndex > 0 ? 0 : m_MeasureupOption.SelectedIndex);
+            m_ComboBoxMachineType.SelectedIndex > 0 ? 0 : m_MeasureupOption.SelectedIndex);
         }
         else if (MeasureupSettings.Machine.IntValue == 2)
         {
             SetIntParamValue(MeasureupSettings.Manufacturer, m_ExcavatorManufacturer.SelectedIndex);
 
             SetIntParamValue(MeasureupSettings.Measureup,
-            m_ComboBoxManufacturer.SelectedIndex > 0 ? 0 : m_MeasureupOption.SelectedIndex);
+            m_ComboBoxMachineType.SelectedIndex > 0 ? 0 : m_MeasureupOption.SelectedIndex);
         }
         else if (MeasureupSettings.Machine.IntValue == 3)
         {
             SetIntParamValue(MeasureupSettings.Manufacturer, m_PaverManufacturer.SelectedIndex);
 
             SetIntParamValue(MeasureupSettings.Measureup,
-            m_ComboBoxManufacturer.SelectedIndex > 0 ? 0 : m_MeasureupOption.SelectedIndex);
+            m_ComboBoxMachineType.SelectedIndex > 0 ? 0 : m_MeasureupOption.SelectedIndex);
         }
         else
         {
             SetIntParamValue(MeasureupSettings.Manufacturer, -1);
 
             SetIntParamValue(MeasureupSettings.Measureup,
-            m_ComboBoxManufacturer.SelectedIndex > 0 ? 0 : m_MeasureupOption.SelectedIndex);
+            m_ComboBoxMachineType.SelectedIndex > 0 ? 0 : m_MeasureupOption.SelectedIndex);
         }
 
         return result;
@@ -1075,19 +1075,19 @@ internal class MeasureupPanelTask : WorkflowPanelTask
 
     protected override bool OnAction()
     {
-        bool machineSelected = m_ComboBoxManufacturer.SelectedIndex == 0 ||
-                               m_ComboBoxManufacturer.SelectedIndex == 1 ||
-                               m_ComboBoxManufacturer.SelectedIndex == 2 ||
-                               m_ComboBoxManufacturer.SelectedIndex == 3 ||
-                               m_ComboBoxManufacturer.SelectedIndex == 4;
+        bool machineSelected = m_ComboBoxMachineType.SelectedIndex == 0 ||
+                               m_ComboBoxMachineType.SelectedIndex == 1 ||
+                               m_ComboBoxMachineType.SelectedIndex == 2 ||
+                               m_ComboBoxMachineType.SelectedIndex == 3 ||
+                               m_ComboBoxMachineType.SelectedIndex == 4;
 
         bool manufacturerSelected =
             (m_PaverManufacturer.SelectedIndex >= 0 && m_PaverManufacturer.SelectedIndex < 3) ||
-            m_ComboBoxManufacturer.SelectedIndex > 0;
+            m_ComboBoxMachineType.SelectedIndex > 0;
 
         bool dbiSelected =
             (m_MeasureupOption.SelectedIndex >= 0 && m_MeasureupOption.SelectedIndex < 2) ||
-            m_ComboBoxManufacturer.SelectedIndex > 0;
+            m_ComboBoxMachineType.SelectedIndex > 0;
 
         bool quickCupplerSelected = true;
         bool systemSelected = true;
@@ -1159,8 +1159,8 @@ internal class MeasureupPanelTask : WorkflowPanelTask
     {
         m_Description.LostTextFocus -= lbl_description_OnLostTextFocus;
 
-        m_ComboBoxManufacturer.OnSelectedItemChanged -= OnMachineChange;
-        m_ComboBoxManufacturer.OnBeforeShowDropDown -= cbMachineType_OnBeforeShowDropDown;
+        m_ComboBoxMachineType.OnSelectedItemChanged -= OnMachineChange;
+        m_ComboBoxMachineType.OnBeforeShowDropDown -= cbMachineType_OnBeforeShowDropDown;
         m_PaverManufacturer.OnSelectedItemChanged -= cbManufacturer_OnSelectedItemChanged;
         m_PaverManufacturer.OnBeforeShowDropDown -= cbManufacturer_OnBeforeShowDropDown;
         m_MeasureupOption.OnSelectedItemChanged -= cbManufacturer_OnSelectedMMODBIchanged;
