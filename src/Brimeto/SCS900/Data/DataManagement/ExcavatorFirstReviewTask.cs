@@ -122,8 +122,8 @@ namespace Brimeto.SCS900.Data.DataManagement
             double bucketSensor_D_Length = 0.0;
             double ab1_to_Sd = 0.0;
             double bb1_to_Sd = 0.0;
-            double Triangle_Boom_Z = 0.0;
-            double Triangle_Bucket_Z = 0.0;
+            double vertical_b1_above_a = 0.0;
+            double vertical_b_above_b1 = 0.0;
             double vertical_Atrack_above_A1 = 0.0;
 
             // Reference direction of the machine
@@ -482,8 +482,8 @@ namespace Brimeto.SCS900.Data.DataManagement
             {
                 ab1_to_Sd = ComputeDistance(dist_A_Boom, dist_B_Boom, PointMeasureTask.CheckPointSixteen.z, PointMeasureTask.CheckPointEighteen.z);
                 bb1_to_Sd = ComputeDistance(dist_B_Boom, dist_A_Sd, PointMeasureTask.CheckPointEighteen.z, PointMeasureTask.CheckPointSeventeen.z);
-                Triangle_Boom_Z = ComputeHeightDifference(PointMeasureTask.CheckPointSixteen.z, PointMeasureTask.CheckPointEighteen.z);
-                Triangle_Bucket_Z = ComputeHeightDifference(PointMeasureTask.CheckPointEighteen.z, PointMeasureTask.CheckPointSeventeen.z);
+                vertical_b1_above_a = ComputeHeightDifference(PointMeasureTask.CheckPointSixteen.z, PointMeasureTask.CheckPointEighteen.z);
+                vertical_b_above_b1 = ComputeHeightDifference(PointMeasureTask.CheckPointEighteen.z, PointMeasureTask.CheckPointSeventeen.z);
             }
 
             double vertical_ba = ComputeHeightDifference(PointMeasureTask.CheckPointSixteen.z, PointMeasureTask.CheckPointSeventeen.z);
@@ -529,7 +529,7 @@ namespace Brimeto.SCS900.Data.DataManagement
                 above_b1_to_b.StaticTextLabel = SCS900Strings.Lbl_Excavator_Review_b_above_b1;
                 above_b1_to_b.IsMultiLine = true;
 
-                above_b1_to_bVal.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(Triangle_Bucket_Z);
+                above_b1_to_bVal.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(vertical_b_above_b1);
 
                 panel.AddControl(above_b1_to_b);
                 panel.AddControl(above_b1_to_bVal);
@@ -541,7 +541,7 @@ namespace Brimeto.SCS900.Data.DataManagement
                 above_a_to_b1.StaticTextLabel = SCS900Strings.Lbl_Excavator_Review_b1_above_a;
                 above_a_to_b1.IsMultiLine = true;
 
-                above_a_to_b1Val.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(Triangle_Boom_Z);
+                above_a_to_b1Val.StaticText = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.eRoundFormat).ToString(vertical_b1_above_a);
 
                 panel.AddControl(above_a_to_b1);
                 panel.AddControl(above_a_to_b1Val);
