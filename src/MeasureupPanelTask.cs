@@ -44,17 +44,17 @@ internal class MeasureupPanelTask : WorkflowPanelTask
 
         SetIntParamValue(MeasureupSettings.Target_AVG_Indicator, 1);
 
-        ReOKPropControls(panel, UIFactory);
-        AddDevice(panel, UIFactory);
+        AddDescriptionControls(panel, UIFactory);
+        AddMachineTypeControl(panel, UIFactory);
         AddMachinePropControls(panel, UIFactory);
-        MMOInfoAddPropControls(panel, UIFactory);
+        AddMeasureupOptionControl(panel, UIFactory);
 
         return true;
     }
 
     #region Description Panel
 
-    private void ReOKPropControls(IGCExpandablePanel panel, IGCUIFactory UIFactory)
+    private void AddDescriptionControls(IGCExpandablePanel panel, IGCUIFactory UIFactory)
     {
         m_Description = UIFactory.CreateEditableTextControl();
 
@@ -234,7 +234,7 @@ internal class MeasureupPanelTask : WorkflowPanelTask
 
     #region Device Add
 
-    void AddDevice(IGCExpandablePanel panel, IGCUIFactory UIFactory)
+    void AddMachineTypeControl(IGCExpandablePanel panel, IGCUIFactory UIFactory)
     {
         m_ComboBoxMachineType = UIFactory.CreateComboBoxControl();
 
@@ -391,7 +391,7 @@ internal class MeasureupPanelTask : WorkflowPanelTask
 
     #region DBI Panel
 
-    void MMOInfoAddPropControls(IGCExpandablePanel panel, IGCUIFactory UIFactory)
+    void AddMeasureupOptionControl(IGCExpandablePanel panel, IGCUIFactory UIFactory)
     {
         m_MeasureupOption = UIFactory.CreateComboBoxControl();
         m_MeasureupOption.LabelText = SCS900Strings.Lbl_DBI;
@@ -411,7 +411,7 @@ internal class MeasureupPanelTask : WorkflowPanelTask
             m_MeasureupOption.SelectedIndex = 2;
         }
 
-        m_MeasureupOption.OnSelectedItemChanged += cbManufacturer_OnSelectedMMODBIchanged;
+        m_MeasureupOption.OnSelectedItemChanged += cbMeasureupOption_OnSelectedItemChanged;
         m_MeasureupOption.OnBeforeShowDropDown += cbMMO_OnBeforeShowDropDown;
 
         panel.AddControl(m_MeasureupOption);
@@ -507,7 +507,7 @@ internal class MeasureupPanelTask : WorkflowPanelTask
 
     #region Selection Changes
 
-    void cbManufacturer_OnSelectedMMODBIchanged(object sender, EventArgs e)
+    void cbMeasureupOption_OnSelectedItemChanged(object sender, EventArgs e)
     {
         int dbi = m_ComboBoxMachineType.SelectedIndex > 0 ? 0 : m_MeasureupOption.SelectedIndex;
 
@@ -539,7 +539,7 @@ internal class MeasureupPanelTask : WorkflowPanelTask
 
     void Automation_OnSelectedItemChanged(object sender, EventArgs e)
     {
-        SaveAutogrademplugin();
+        SaveAutomation();
     }
 
     private void cbMountingSide_OnSelectedItemChanged(object sender, EventArgs e)
@@ -587,7 +587,7 @@ internal class MeasureupPanelTask : WorkflowPanelTask
         Setup_LaserCatcher_screen();
     }
 
-    void SaveAutogrademplugin()
+    void SaveAutomation()
     {
         bool change = (MeasureupSettings.Excavator_Automation_Indicator.IntValue !=
                         m_ExcavatorAutomation.SelectedIndex);
@@ -1163,7 +1163,7 @@ internal class MeasureupPanelTask : WorkflowPanelTask
         m_ComboBoxMachineType.OnBeforeShowDropDown -= cbMachineType_OnBeforeShowDropDown;
         m_PaverManufacturer.OnSelectedItemChanged -= cbManufacturer_OnSelectedItemChanged;
         m_PaverManufacturer.OnBeforeShowDropDown -= cbManufacturer_OnBeforeShowDropDown;
-        m_MeasureupOption.OnSelectedItemChanged -= cbManufacturer_OnSelectedMMODBIchanged;
+        m_MeasureupOption.OnSelectedItemChanged -= cbMeasureupOption_OnSelectedItemChanged;
         m_MeasureupOption.OnBeforeShowDropDown -= cbMMO_OnBeforeShowDropDown;
     }
 
