@@ -488,13 +488,13 @@ internal class MeasureupPanelTask : WorkflowPanelTask
         ToggleComboBoxOptions(m_CurbMountingSide, 2);
     }
 
-    void ToggleComboBoxOptions(IGCComboBoxControl m_ComboBox, int m_ComboBoxCount)
+    void ToggleComboBoxOptions(IGCComboBoxControl comboBox, int itemCount)
     {
-        if (m_ComboBox.Items.Count() > m_ComboBoxCount)
+        if (comboBox.Items.Count() > itemCount)
         {
-            m_ComboBox.SelectedIndex = 0;
-            m_ComboBox.RemoveItem(SCS900Strings.Lbl_SelectType);
-            m_ComboBox.Update();
+            comboBox.SelectedIndex = 0;
+            comboBox.RemoveItem(SCS900Strings.Lbl_SelectType);
+            comboBox.Update();
         }
     }
 
