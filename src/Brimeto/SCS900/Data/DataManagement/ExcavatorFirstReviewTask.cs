@@ -60,19 +60,19 @@ namespace Brimeto.SCS900.Data.DataManagement
         /// </summary>
         private double ComputeDistancediff(double fromPoint_x, double toPoint_x)
         {
-            double dz;
-            dz = toPoint_x - fromPoint_x;
+            double dx;
+            dx = toPoint_x - fromPoint_x;
 
-            if (dz < 0)
+            if (dx < 0)
             {
-                dz = dz * -1;
+                dx = dx * -1;
             }
             else
             {
-                return (dz);
+                return (dx);
             }
 
-            return (dz);
+            return (dx);
         }
 
         /// <summary>
