@@ -23,12 +23,20 @@ public class WorkflowJobTests
 	}
 
 	[Fact]
-	public void EmptyRootDataFolderIsRefusedWithTheCodesError()
+	public void AnEmptyOrUncreatableRootDataFolderIsRefusedWithTheCodesError()
 	{
 		Session session = new Session().Run("EnterRootDataFolderWorkflow", "2", "", "cancel", "quit");
 
 		Assert.Contains("Error: Err_NotAValidValue", session.Output);
 		Assert.Contains("cancelled", session.Output);
+		Assert.Equal(session.DataFolder, AllSiteSettings.ProjectPath);
+
+		// A folder under a file can't be made: the panel stays with the same error.
+		string file = session.WriteFile("notes.txt", "x");
+		int firstStart = session.Output.Length;
+		session.Run("EnterRootDataFolderWorkflow", "2 " + Path.Combine(file, "Projects"), "", "cancel", "quit");
+		Assert.Contains("Error: Err_NotAValidValue", session.Output.Substring(firstStart));
+		Assert.Contains("cancelled", session.Output.Substring(firstStart));
 		Assert.Equal(session.DataFolder, AllSiteSettings.ProjectPath);
 	}
 

@@ -67,10 +67,17 @@ namespace Brimeto.SCS900.Data.DataManagement
 			string projectPath = fileLocationCntrl.ValueText.ToString();
 
 			// Directory creation happens during validation, so the folder exists before
-			// ProjectPath is set; an invalid or inaccessible path throws here instead of returning
-			// an error message.
-			if (!Directory.Exists(projectPath))
-				Directory.CreateDirectory(projectPath);
+			// ProjectPath is set; a path that can't be made is refused with the same error.
+			try
+			{
+				if (!Directory.Exists(projectPath))
+					Directory.CreateDirectory(projectPath);
+			}
+			catch
+			{
+				errorMsg = SCS900Strings.Err_NotAValidValue;
+				return false;
+			}
 
 			// Saved only after the directory is known to exist or has just been created.
 			AllSiteSettings.ProjectPath = projectPath;
