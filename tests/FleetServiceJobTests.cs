@@ -123,7 +123,10 @@ public class FleetServiceJobTests
 	{
 		Register(m_Device);
 		using (StartService())
-			WithSettings().Run(() => WaitFor(() => Kept(1).Count > 0 && Kept(5).Count > 0), "quit");
+			WithSettings().Run(() => { WaitFor(() => Kept(1).Count > 0 && Kept(5).Count > 0); Thread.Sleep(1000); }, "quit");
+
+		// At once, and once more for the configuration's wake; the next only in a minute.
+		Assert.InRange(Kept(1).Count, 1, 2);
 
 		JObject location = Kept(1)[0];
 		Assert.Equal(m_Device, (string)location["fromId"]);

@@ -206,7 +206,7 @@ namespace Brimeto.SCS900.Data.DataManagement
 			{
 				this.Synchronize();
 				// Wait until woken up, timeout triggering client send
-				signalledEventIndex = NLEventWaitHandle.WaitAny(ewhs, this.autoSendLocationEventInterval);
+				signalledEventIndex = NLEventWaitHandle.WaitAny(ewhs, this.autoSendLocationEventInterval * 1000);
 			}
 			while (signalledEventIndex != 0);	// Until termination signal
 		}

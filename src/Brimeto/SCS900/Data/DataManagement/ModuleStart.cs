@@ -216,14 +216,14 @@ namespace Brimeto.SCS900.Data.DataManagement
 		/// <summary>
 		/// Starts the device heartbeat as the host does: the event client, registered for the module
 		/// (IEventServicesClient), sends the device's configuration and position to the fleet service
-		/// (TccArgs) every minute (WaitAny counts milliseconds), or at once when they change.
+		/// (TccArgs) every minute, or at once when they change.
 		/// </summary>
 		private static void StartEventServices(IApplication application)
 		{
 			IApplicationLogger logger = application.GetApplicationLogger("EventServices");
 			EventServicesClient events = new EventServicesClient();
 			events.Initialize(new TAMEventDataStore(logger), logger, TccArgs.GetDeviceId(application), application.ControllerSerialNumber,
-				string.Empty, application.PlatformInternalName, 60 * 1000);
+				string.Empty, application.PlatformInternalName, 60);
 			application.ServiceContainer.Register<IEventServicesClient>(events);
 
 			string[] position = TccArgs.Position.StringValue.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
