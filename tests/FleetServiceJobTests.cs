@@ -99,7 +99,7 @@ public class FleetServiceJobTests
 			CreatedByDeviceIdVal = Environment.MachineName, CreatedByCrewNameVal = "crew 1", CreatorVal = User, UpdaterVal = User,
 			CreationDateVal = new DateTime(2024, 5, 1, 10, 30, 15, 250, DateTimeKind.Local), UpdateDateVal = new DateTime(2024, 5, 2, 8, 0, 5, 125, DateTimeKind.Local),
 			ProjectID = Guid.NewGuid(), ObjectID = Guid.NewGuid(), SyncID = Guid.NewGuid(), LocationLat = 0.829, LocationLong = 0.144, LocationHeight = 420.5,
-			SubjectVal = subject, ContentVal = "cut 0.12 m over tolerance", SeverityVal = "High", StatusVal = "Open", Photos = photos, TagsVal = new string[0]
+			SubjectVal = subject, ContentVal = "cut 0.12 m over tolerance", SeverityVal = "High", StatusVal = "Open", Photos = photos, TagsVal = new[] { "ramp" }
 		};
 	}
 
@@ -186,6 +186,7 @@ public class FleetServiceJobTests
 			JObject posted = JObject.Parse(File.ReadAllText(Path.Combine(m_Kept, "issues", issueId.ToString(), "issue.json")));
 			Assert.Equal("Crack at the ramp", (string)posted["subject"]);
 			Assert.Equal(m_Device, (string)posted["deviceId"]);
+			Assert.Equal(new[] { "ramp" }, posted["tags"].Select(t => (string)t));
 			Assert.Equal(new[] { 0.144, 0.829, 420.5 }, posted["geometry"]["coordinates"].Select(c => (double)c));
 		}
 	}

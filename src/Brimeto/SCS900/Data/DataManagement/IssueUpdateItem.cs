@@ -45,6 +45,12 @@ namespace Brimeto.SCS900.Data.DataManagement
         private string _state;
 
         /// <summary>
+        /// The issue tags.
+        /// </summary>
+        [JsonProperty("tags", DefaultValueHandling = DefaultValueHandling.Ignore)]
+        private string[] _tags;
+
+        /// <summary>
         /// Gets the issue location. This is the location of the issue in world space.
         /// </summary>
         public LocationItem Location => _geometry;
@@ -139,6 +145,7 @@ namespace Brimeto.SCS900.Data.DataManagement
             ObjectId = objectIdVal;
             Severity = severityVal;
             State = statusVal;
+            _tags = tagsVal;
         }
     }
 }
