@@ -15,7 +15,8 @@
 // file attached to an issue, with attachment.json. "TAMVerbs.SyncThumbs" gives the attachments of the
 // ids asked for as PNG thumbnails ("size" pixels at most, 96 unless asked), a part each of a
 // multipart answer. The client's multipart posts carry no boundary (its boundary text is hidden): the
-// file part runs from its headers to the short text parts that follow it, each after a blank line.
+// file part runs from its headers to the two value parts (its file name and name) that follow it, each
+// after a blank line.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -236,7 +237,7 @@ public sealed class FleetService : LocalService
 		}
 	}
 
-	/// <summary>The file of a post as the client frames it: its headers, a blank line, the file, then its text parts.</summary>
+	/// <summary>The file of a post as the client frames it: its headers, a blank line, the file, then its two value parts.</summary>
 	private static byte[] ReadFilePart(byte[] body, out string fileName)
 	{
 		string text = Encoding.GetEncoding("ISO-8859-1").GetString(body);
@@ -247,7 +248,7 @@ public sealed class FleetService : LocalService
 		fileName = name.Groups[1].Value;
 		int end = text.EndsWith("\r\n", StringComparison.Ordinal) ? text.Length - 2 : text.Length;
 		Match part;
-		while ((part = Regex.Match(text.Substring(0, end), "\r\n\r\n[A-Za-z]+\\z", RegexOptions.RightToLeft)).Success && part.Index > headers)
+		for (int values = 0; values < 2 && (part = Regex.Match(text.Substring(0, end), "\r\n\r\n[^\r\n]*\\z", RegexOptions.RightToLeft)).Success && part.Index > headers; values++)
 			end = part.Index;
 		byte[] data = new byte[end - headers - 4];
 		Array.Copy(body, headers + 4, data, 0, data.Length);

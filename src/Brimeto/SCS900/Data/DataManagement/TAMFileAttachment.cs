@@ -62,7 +62,7 @@ namespace Brimeto.SCS900.Data.DataManagement
             }
             else
             {
-                string postData = string.Format("\r\n{0}", boundary, body);
+                string postData = string.Format("\r\n{1}", boundary, body);
                 formDataStream.Write(Encoding.GetBytes(postData), 0, Encoding.GetByteCount(postData));
             }
 
