@@ -121,6 +121,14 @@ public class PointManagerTests
 		PointManagerWorkflowArgs.ControlPointsOnly.SetBoolValue(true);
 		manager.UpdateCurrentFilter();
 		Assert.Equal(new[] { "A2", "P1", "Z3" }, Names(manager).OrderBy(name => name));
+
+		// A staked-out point is read in with the staked-out points.
+		PointManagerWorkflowArgs.ControlPointsOnly.SetBoolValue(false);
+		PointManagerSettingsArgs.ShowStakeoutPoints.SetBoolValue(true);
+		manager.UpdateCurrentFilter();
+		Assert.True(Db.SetAttributeValue(Db.CreateJobPoint(new NLLocation(1990, 1000, 10), "K1"), PointAttributes.DataGroup, jobDataGroup.Stakeout));
+		manager.UpdateSortedPointList();
+		Assert.Equal(new[] { "K1", "M1", "S1" }, Names(manager).OrderBy(name => name));
 	}
 
 	private static string[] Names(PointItemCollection items)
@@ -168,6 +176,9 @@ public class PointManagerTests
 		Assert.Equal(1, Db.GetDuplicatePointCount());
 		Assert.Equal(1000.5, Db.GetPointByName("P1").Location.y);
 		Assert.Equal(new[] { "P1", "A2", "p1" }, FileNames());
+		// Deleting the set-aside duplicate leaves the name to its point.
+		Assert.True(manager.DeletePointItem(Row(manager, "p1")));
+		Assert.Equal(1000.5, Db.GetPointByName("P1").Location.y);
 
 		Assert.True(manager.SavePoint(Edit(Row(manager, "M1"), ColumnType.PointName, "A2")));
 		Assert.Equal("A2", measured.Name);

@@ -1111,7 +1111,7 @@ namespace Brimeto.SCS900.Data.DataManagement
 
                 if (PointManagerSettingsArgs.ShowStakeoutPoints.BoolValue)
                 {
-                    CommonFilter = CommonFilter | PointTypeFilter.StakeoutPoints;
+                    CommonFilter = CommonFilter | PointTypeFilter.StakedOutPoints;
                 }
 
                 return CommonFilter;
