@@ -114,7 +114,7 @@ namespace Brimeto.SCS900.Data.DataManagement
                 CachedPoints.Remove(point);
                 ExtraPoints.Remove(point);
                 var name = point[PointAttributes.Name];
-                if (name != null)
+                if (name != null && LocationIndex.GetData(new CaseInsensitiveName(name as string)) == point)
                 {
                     LocationIndex.Remove(new CaseInsensitiveName(name as string));
                 }
