@@ -148,5 +148,11 @@ public class JobDatabaseTests
 		Db.RenameDuplicatePoints();
 		Assert.Equal(new[] { "B7", "R1p1" }, File.ReadAllLines(second).Select(l => l.Split(',')[0]).ToArray());
 		Assert.Contains("R1p1", Db.GetControlPoints(new NLExtents()).Select(p => p.Name));
+
+		// Each of several duplicates of one name gets its own new name.
+		string third = session.WriteFile("Twice.cl2", "z3,7,8,CP,,9", "z3,9,10,CP,,11");
+		LoadControlPoints(third);
+		Db.RenameDuplicatePoints();
+		Assert.Equal(new[] { "R1z3", "R2z3" }, File.ReadAllLines(third).Select(l => l.Split(',')[0]).ToArray());
 	}
 }

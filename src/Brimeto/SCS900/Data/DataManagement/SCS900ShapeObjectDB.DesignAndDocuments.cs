@@ -269,7 +269,7 @@ namespace Brimeto.SCS900.Data.DataManagement
                             newShapePoint = new ControlShapePoint(doc, point.Location, sNewPointName,
                                 point[PointAttributes.Description] as string);
 
-                        unique[point.Name] = newShapePoint;
+                        unique[sNewPointName] = newShapePoint;
                     }
                 }
                 if(unique.Count != 0)
