@@ -119,8 +119,15 @@ public class PointJobTests
 	public void ALineChosenAsReferenceGivesTheStationsAndOffsetsOfTheMeasuredPoints()
 	{
 		// Kerb runs 100 north from (2000, 1000), then 100 east; stations start at 0, offsets are negative to the left.
+		// An earlier line's offset and start station don't carry over to it.
 		Session session = new Session();
-		session.Run(() => { OpenJob(session); SaveLine("Kerb", new NLLocation(2000, 1000, 10), new NLLocation(2000, 1100, 10), new NLLocation(2100, 1100, 10)); },
+		session.Run(() =>
+			{
+				OpenJob(session);
+				SaveLine("Kerb", new NLLocation(2000, 1000, 10), new NLLocation(2000, 1100, 10), new NLLocation(2100, 1100, 10));
+				ReferenceLineSettingArgs.LineHOffset.SetDoubleValue(2);
+				ReferenceLineSettingArgs.LineStartStation.SetDoubleValue(1000);
+			},
 			new[] { "MapScreenWorkflow", "hold 2000.5 1050", "Lbl_SelectAsReferenceLine", "next" }
 				.Concat(Measure("1050 1990 10", "West")).Concat(Measure("1040 2012.5 10", "East")).Concat(Measure("1110 2050 10", "North"))
 				.Concat(new[] { "MapScreenWorkflow", "hold 2000.5 1050", "Value_UnselectReferenceLine", "next" }).Concat(Measure("1050 1995 10", "Later"))

@@ -85,8 +85,10 @@ namespace Brimeto.SCS900.Data.DataManagement
             if (null == alignment)
             {
                 var segment = new SCS900PolyAlignment(referenceLine);
-                if (false == segment.SetParameters(ReferenceLineSettingArgs.LineHOffset.DoubleValue, 0,
-                    ReferenceLineSettingArgs.LineStartStation.DoubleValue, true))
+                // A line other than an alignment starts at its origin with no offset, as the settings are set below.
+                bool isAlignmentLine = referenceLine.Type == PolylineType.AlignmentLine;
+                if (false == segment.SetParameters(isAlignmentLine ? ReferenceLineSettingArgs.LineHOffset.DoubleValue : 0, 0,
+                    isAlignmentLine ? ReferenceLineSettingArgs.LineStartStation.DoubleValue : referenceLine.StationOrigin, true))
                 {
                     uiFactory.ShowErrorMessage(SCS900Strings.Msg_UnableToOffsetSegments);
                     return false;
