@@ -515,7 +515,7 @@ namespace Brimeto.SCS900.Data.DataManagement
             attributes[PointAttributes.CutFill] = cf;
 
             SaveCutFillTolerances(attributes, WorkflowArgs.MeasurementSettingWorkflowArgs.HighTolerance.DoubleValue, WorkflowArgs.MeasurementSettingWorkflowArgs.LowTolerance.DoubleValue,
-                CompareThicknessCutFillToTolerances(cf.dCutFill));
+                cf.dCutFill == MISSING_VALUE ? jobReportTolerance.DEFAULT : CompareThicknessCutFillToTolerances(cf.dCutFill));
         }
 
         public static void SaveDeviceDetails(IDeviceData deviceData, IShapeAttributeMap attributes)
