@@ -167,8 +167,8 @@ namespace Brimeto.SCS900.Data.DataManagement
         protected void SelectFile(IGCSelectFileControl selectFileControl)
         {
             IWorkflow w = WorkflowManager.Instance.CreateWorkflow(WORKFLOW_TYPE.WF_SELECT_FILE);
-            w.Args.SetData(StrConst.IGSmartSiteWorkflow_FileExtExtractor, selectFileControl.FilterDescriptions);
-            w.Args.SetData(StrConst.IGSmartSiteWorkflow_FilterDescriptions, selectFileControl.FilterExtensions);
+            w.Args.SetData(StrConst.IGSmartSiteWorkflow_FileExtExtractor, selectFileControl.FilterExtensions);
+            w.Args.SetData(StrConst.IGSmartSiteWorkflow_FilterDescriptions, selectFileControl.FilterDescriptions);
 
             string initialPath = ImportPointsWorkflowArgs.ImportFilePath.StringValue;
             if (string.IsNullOrEmpty(initialPath))
