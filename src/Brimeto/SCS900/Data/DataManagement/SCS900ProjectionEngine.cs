@@ -810,7 +810,7 @@ namespace Brimeto.SCS900.Data.DataManagement
 
             if (moveToEnd)
             {
-                Match matchResult = Regex.Match(line, @"^H1234567812345678C01([0-9]{2})", RegexOptions.None);
+                Match matchResult = Regex.Match(line, @"^H1234567812345678C01(?<length>[0-9]{2})", RegexOptions.None);
 
                 if (matchResult.Success)
                 {
