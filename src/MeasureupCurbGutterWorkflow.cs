@@ -154,14 +154,14 @@ internal class MeasureupCurbGutterWorkflow : PointMeasureTask
 			errorMsg = SCS900Strings.Err_NeedAllPoints;
 			return false;
 		}
-		double firstSpacing = Math.Pow(Math.Pow(StoredPoint46.x - StoredPoint47.x, 2.0) + Math.Pow(StoredPoint46.y - StoredPoint47.y, 2.0) + Math.Pow(StoredPoint46.z - StoredPoint47.z, 2.0), 2.0);
+		double firstSpacing = Math.Sqrt(Math.Pow(StoredPoint46.x - StoredPoint47.x, 2.0) + Math.Pow(StoredPoint46.y - StoredPoint47.y, 2.0) + Math.Pow(StoredPoint46.z - StoredPoint47.z, 2.0));
 		double minimumSpacing = 0.75;
 		if (firstSpacing < minimumSpacing)
 		{
 			errorMsg = SCS900Strings.Err_MRP_V1;
 			return false;
 		}
-		if (Math.Pow(Math.Pow(StoredPoint46.x - StoredPoint48.x, 2.0) + Math.Pow(StoredPoint46.y - StoredPoint48.y, 2.0) + Math.Pow(StoredPoint46.z - StoredPoint48.z, 2.0), 2.0) < 0.75)
+		if (Math.Sqrt(Math.Pow(StoredPoint46.x - StoredPoint48.x, 2.0) + Math.Pow(StoredPoint46.y - StoredPoint48.y, 2.0) + Math.Pow(StoredPoint46.z - StoredPoint48.z, 2.0)) < 0.75)
 		{
 			errorMsg = SCS900Strings.Err_MRP_V2;
 			return false;

@@ -167,7 +167,7 @@ public class MeasureupJobTests
 		Session session = NewSession();
 		session.Run(() => SetUp(session), new[] { "MeasureupWorkflow", "1 CG", "3 Lbl_CurbandGutter", "4 Lbl_Wirtgen", "5 Lbl_Left", "", "", "" }
 			.Concat(Shots("0", "10 20 3", "1", "10 22 3")).Concat(new[] { "" })
-			.Concat(Shots("0", "12 20 1", "1", "12 21 1", "2", "12 22 1.5")).Concat(new[] { "", "", "quit" }).ToArray());
+			.Concat(Shots("0", "12 20 1", "1", "12 20.9 1", "2", "12 22 1.5")).Concat(new[] { "", "", "quit" }).ToArray()); // the first two 0.9 apart, 0.75 needed
 
 		XDocument settings = XDocument.Load(CardFile(session, "GradeControl_Settings.xml"));
 		Assert.Equal(new[] { "Description", "Date", "DSI", "DSA", "DES", "S", "P" }, settings.Root.Elements().Select(e => e.Name.LocalName));
