@@ -102,6 +102,9 @@ public class PointImportRulesTests
 			StyleGuide comma = Guide(StyleGuideFileSeparators.Comma, name: StyleGuideSchemaHelper.STYLE_GUIDE_NAME);
 			PointImportErrorInfo error;
 			Assert.Equal("P1", Import(WriteFile("q.csv", "P1;1;2;3;A"), comma, false, out error).Single().PointName);
+			// and writes with semicolons what it reads so
+			Assert.True(Importer.ExportFile(Path.Combine(m_Folder, "back"), comma, new List<IGCPoint> { new ControlShapePoint(null, new NLLocation(2000.25, 1000.5, 10.5), "P2", "BM") }, out exportError));
+			Assert.Equal(new NLLocation(2000.25, 1000.5, 10.5), Import(Path.Combine(m_Folder, "back.csv"), comma, false, out error).Single().Location);
 		}
 		finally
 		{

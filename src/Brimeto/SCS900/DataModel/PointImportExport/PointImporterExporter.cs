@@ -288,7 +288,7 @@ namespace Brimeto.SCS900.DataModel.PointImportExport
 						{
 							if(sCurrentNumberSeparator == cDEFAULT_SEPARATOR.ToString() && styleGuide.Name == StyleGuideSchemaHelper.STYLE_GUIDE_NAME)
 							{
-								sHeaderLine += " " + styleGuideDataTypes.ToString();
+								sHeaderLine += ";" + styleGuideDataTypes.ToString();
 							}
 							else
 							{
@@ -338,7 +338,7 @@ namespace Brimeto.SCS900.DataModel.PointImportExport
 							{
 								if (sCurrentNumberSeparator == cDEFAULT_SEPARATOR.ToString() && styleGuide.Name == StyleGuideSchemaHelper.STYLE_GUIDE_NAME)
 								{
-									sLineToWrite += " " + column;
+									sLineToWrite += ";" + column;
 								}
 								else
 								{
