@@ -286,7 +286,7 @@ class StyleGuideDefinitionTask : WorkflowPanelTask
 				continue;
 			}
 
-			if (ShowMessageBox(SCS900Strings.Warning_StyleGuideExistsFormat(StyleGuideNameControl.ValueText), MessageBoxType.OkCancel) == MessageBoxResultType.OK)
+			if (ShowMessageBox(SCS900Strings.Warning_StyleGuideExistsFormat(StyleGuideNameControl.ValueText), MessageBoxType.OkCancel) != MessageBoxResultType.OK)
 			{
 				return false;
 			}

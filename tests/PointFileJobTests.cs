@@ -48,7 +48,8 @@ public class PointFileJobTests
 	public void StyleGuideDefinedAtTheImportIsSavedAndOfferedAfterARestart()
 	{
 		Session session = new Session();
-		session.Run(Lines("ImportPointsWorkflow", DefineGuide("SemiGuide", 2, "txt", "Point", "Easting", "Northing"), "cancel", "quit"));
+		// a second definition under the same name replaces the first once its warning is confirmed with OK
+		session.Run(Lines("ImportPointsWorkflow", DefineGuide("SemiGuide", 1, "csv", "Point"), DefineGuide("SemiGuide", 2, "txt", "Point", "Easting", "Northing"), "ok", "cancel", "quit"));
 		int firstStart = session.Output.Length;
 		session.Run("ImportPointsWorkflow", "cancel", "quit");
 
