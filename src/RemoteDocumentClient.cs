@@ -337,6 +337,8 @@ using Brimeto.SCS900.Data.DataManagement;
                 if (entry.IsActive)
                 {
                     WebRequest activeRequest = WebRequest.Create(String.Format("{0}/api/documents/{1}/entries/{2}/active", VerityArgs.URL.StringValue, fakeGcmDocumentId, entry.Code));
+                    if (token != null)
+                        activeRequest.Headers.Add("Authorization: Bearer " + token.FileName);
                     WebResponse activeResponse = activeRequest.GetResponse();
                     string activeFilePath = Path.Combine(entryFolder, entry.Code + ".active");
 
@@ -348,6 +350,8 @@ using Brimeto.SCS900.Data.DataManagement;
                 if (entry.FirstIndex > 0)
                 {
                     WebRequest firstRequest = WebRequest.Create(String.Format("{0}/api/documents/{1}/entries/{2}/first", VerityArgs.URL.StringValue, fakeGcmDocumentId, entry.Code));
+                    if (token != null)
+                        firstRequest.Headers.Add("Authorization: Bearer " + token.FileName);
                     WebResponse firstResponse = firstRequest.GetResponse();
                     string firstFilePath = Path.Combine(entryFolder, entry.Code + ".first");
 
@@ -359,6 +363,8 @@ using Brimeto.SCS900.Data.DataManagement;
                 if (entry.LastIndex > 0)
                 {
                     WebRequest lastRequest = WebRequest.Create(String.Format("{0}/api/documents/{1}/entries/{2}/last", VerityArgs.URL.StringValue, fakeGcmDocumentId, entry.Code));
+                    if (token != null)
+                        lastRequest.Headers.Add("Authorization: Bearer " + token.FileName);
                     WebResponse lastResponse = lastRequest.GetResponse();
                     string lastFilePath = Path.Combine(entryFolder, entry.Code + ".rvt");
 

@@ -8,8 +8,8 @@
 // IFC; details.json the document's unit settings (as the client reads them); entries/<code>/ an entry,
 // with the files "active", "first" and "last".
 // POST /oauth/token takes username and password (form-encoded) and gives a bearer token (refused with
-// 401 for other credentials); the listings, the details and the files of /verity/api/ ask for the
-// token. The entry files of /api/documents/ are served without one, as the client asks for them.
+// 401 for other credentials); the listings, the details and the files of /verity/api/ and
+// /api/documents/ ask for the token.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -64,17 +64,17 @@ public sealed class DocumentService : LocalService
 				Send(response, 404, "no such user");
 			return;
 		}
+		if (!IsAuthorized(request))
+		{
+			Send(response, 401, "unauthorized");
+			return;
+		}
 		bool entries = path.Length >= 4 && Is(path, "api", "documents") && path[3] == "entries";
 		if (entries && path.Length == 6)
 		{
 			string entry = Document(path[2]) == null ? null : Path.Combine(m_Folder, path[2], "entries", path[4]);
 			bool known = entry != null && Directory.Exists(entry) && Path.GetFileName(entry) == path[4] && s_EntryFiles.Contains(path[5]);
 			SendFile(response, known ? Path.Combine(entry, path[5]) : null);
-			return;
-		}
-		if (!IsAuthorized(request))
-		{
-			Send(response, 401, "unauthorized");
 			return;
 		}
 
