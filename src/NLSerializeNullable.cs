@@ -30,7 +30,7 @@ internal class NonFiniteFloatConverter : JsonConverter
         }
 
         var s = serializer.Deserialize<string>(reader);
-        if (s == JsonConvert.NaN)
+        if (s == JsonConvert.NaN || s == string.Empty)
         {
             return NLConstants.MissingDoubleValue;
         }

@@ -327,6 +327,16 @@ public class FleetServiceJobTests
 	}
 
 	[Fact]
+	public void TheClientReadsBackTheMissingNumberItWrites()
+	{
+		new Session().Run("quit");
+		using (TamApiClient client = new TamApiClient(new FakeLogger(), Url, new NLManualResetEvent(false)))
+		{
+			Assert.Equal(NLConstants.MissingDoubleValue, client.Deserialize<double>(client.Serialize(double.NaN)));
+		}
+	}
+
+	[Fact]
 	public void AnUpdatedIssueKeepsItsIdAndCountsAsSentOnceItHasAPhoto()
 	{
 		string photo = Photo("ramp.png", new byte[] { 0x89, 0x50, 0x4E, 0x47 });
