@@ -327,12 +327,13 @@ public class FleetServiceJobTests
 	}
 
 	[Fact]
-	public void TheClientReadsBackTheMissingNumberItWrites()
+	public void TheClientReadsBackTheMissingNumberItWritesAndNamesAColorByItsValue()
 	{
 		new Session().Run("quit");
 		using (TamApiClient client = new TamApiClient(new FakeLogger(), Url, new NLManualResetEvent(false)))
 		{
 			Assert.Equal(NLConstants.MissingDoubleValue, client.Deserialize<double>(client.Serialize(double.NaN)));
+			Assert.Equal("\"BLUE\"", client.Serialize(System.Drawing.Color.FromArgb(0, 0, 255)));
 		}
 	}
 

@@ -8,7 +8,7 @@ namespace Brimeto.SCS900.Data.DataManagement
         #region private fields
 
         private static System.Collections.Generic.Dictionary<string, Color> toColor;
-        private static System.Collections.Generic.Dictionary<Color, string> fromColor;
+        private static System.Collections.Generic.Dictionary<int, string> fromColor;
         private static readonly NamedColor[] colorPairs = new NamedColor[] 
             { 
                 new NamedColor() { Caption = @"AliceBlue", DisplayColor = Color.AliceBlue },
@@ -156,18 +156,18 @@ namespace Brimeto.SCS900.Data.DataManagement
         static ColorJsonConverter()
         {
             toColor = new Dictionary<string, Color>(colorPairs.Length);
-            fromColor = new Dictionary<Color, string>(colorPairs.Length);
+            fromColor = new Dictionary<int, string>(colorPairs.Length);
 
             foreach (NamedColor pair in colorPairs)
             {
                 string str = pair.Caption.ToUpper();
                 toColor.Add( str, pair.DisplayColor );
-                fromColor[pair.DisplayColor] = str;
+                fromColor[pair.DisplayColor.ToArgb()] = str;
             }
         }
         protected override string EnumToString(Color color)
         {
-            return color.ToArgb() != 0 ? fromColor[color] : fromColor[Color.Black];
+            return color.ToArgb() != 0 ? fromColor[color.ToArgb()] : fromColor[Color.Black.ToArgb()];
         }
 
         protected override Color StringToEnum(string value)
