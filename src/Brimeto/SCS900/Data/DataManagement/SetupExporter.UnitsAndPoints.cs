@@ -169,7 +169,7 @@ internal partial class SetupExporter
                     {
                         for (int s = 0; s < ReductionList.Count; ++s)
                         {
-                            CreateTargetElement(tempTsSetup, (int)ReductionList[s]);
+                            can.AppendChild(AddNodeWithId(CreateTargetElement(tempTsSetup, (int)ReductionList[s])));
 
                             ulong lastRecord = LastRecordNumber;
                             int version = 0;
@@ -181,7 +181,7 @@ internal partial class SetupExporter
                                 step = ExportStep.Setup;
                             }
 
-                            CreatePointElement(station, cachedNorthing, cachedEasting, ReductionTotal, EnvironmentCount, lastRecord, step, ExportFlag.None, 0, 0);
+                            can.AppendChild(AddNodeWithId(CreatePointElement(station, cachedNorthing, cachedEasting, ReductionTotal, EnvironmentCount, lastRecord, step, ExportFlag.None, 0, 0)));
                             RegisterSetupPoint(station, LastRecordNumber);
                         }
                     }
