@@ -32,7 +32,7 @@ internal partial class SetupExporter
       if (eStep == ExportStep.Station)
         element.AppendChild(this.CreateShotElement(tsSetupPoint.dHA, tsSetupPoint.dVA, tsSetupPoint.dSD, iSerialTotalElevations, iSerialTotalElevations, iTotalElevationMaskElv));
       else
-        this.CreateDirectionElement(tsSetupPoint.dHA, tsSetupPoint.dVA, tsSetupPoint.dSD, eFace);
+        element.AppendChild(this.CreateDirectionElement(tsSetupPoint.dHA, tsSetupPoint.dVA, tsSetupPoint.dSD, eFace));
       element.AppendChild(this.CreateTextElement("DATE", this.FormatId(ulMeasuredDate)));
       element.AppendChild(this.CreateTextElement("TIME", this.FormatId(ulMeasuredTime)));
       element.AppendChild(this.CreateTextElement("LOCAL_TIME_DIFFERENCE", this.FormatId(ulTimeOffset)));
