@@ -91,12 +91,12 @@ internal partial class SetupExporter
             XmlNode surfaceNode = document.CreateElement(StringXorCodec.ApplyXor("", 60321));
             surfaceNode.AppendChild(CreateTextElement(StringXorCodec.ApplyXor("", 61890), designSurface.wzDesignName));
             surfaceNode.AppendChild(CreateTextElement(StringXorCodec.ApplyXor("", 60343), FormatNumber(designSurface.dDesignOffset)));
-            XmlNode emptyNode = document.CreateElement(StringXorCodec.ApplyXor("", 58652));
-            surfaceNode.AppendChild(CreateTextElement(StringXorCodec.ApplyXor("", 60083), FormatNumber(cutFill.dCutFill)));
+            XmlNode deltaNode = document.CreateElement(StringXorCodec.ApplyXor("", 58652));
+            deltaNode.AppendChild(CreateTextElement(StringXorCodec.ApplyXor("", 60083), FormatNumber(cutFill.dCutFill)));
             return new XmlNode[]
             {
                 surfaceNode,
-                emptyNode
+                deltaNode
             };
         }
 
