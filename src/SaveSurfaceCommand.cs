@@ -592,7 +592,7 @@ internal class SaveSurfaceCommand : SynchronousCommand
     {
       if (this.IsCancelled || failed)
       {
-        if (System.IO.Directory.Exists(savingPath))
+        if (!directoryExists && System.IO.Directory.Exists(savingPath))
           System.IO.Directory.Delete(savingPath, true);
       }
       else
