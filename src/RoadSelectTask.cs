@@ -71,7 +71,7 @@ internal class RoadSelectTask : ListSelectionTask
 				if (defaultRoadPolyline != null
 					&& road.ToString().CompareTo(defaultRoadPolyline.ToString()) == 0)
 				{
-					ListBox.SelectedIndex = i;
+					ListBox.SelectedIndex = ListBox.RowCount - 1;
 				}
 			}
 		}
