@@ -40,7 +40,11 @@ namespace Brimeto.SCS900.Data.DataManagement
                 {
                     try
                     {
-                        ProcessFile(new FileInfo(strSource), Path.GetDirectoryName(file));
+                        if (false == ProcessFile(new FileInfo(strSource), Path.GetDirectoryName(file)))
+                        {
+                            errorMsg = SCS900Strings.Err_FailCopyFileToCardFormat((NLSmartString)NLSmartString.FromFixedText("Coordinate Sys."));
+                            return false;
+                        }
 
                     }
                     catch
