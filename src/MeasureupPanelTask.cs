@@ -287,13 +287,15 @@ internal class MeasureupPanelTask : WorkflowPanelTask
         m_CurbManufacturer.AddItem(SCS900Strings.Lbl_Wirtgen);
 
         Set(m_CurbManufacturer, MeasureupSettings.Manufacturer.IntValue);
-        SetIntParamValue(MeasureupSettings.Manufacturer, m_CurbManufacturer.SelectedIndex);
+        if (m_ComboBoxMachineType.SelectedIndex == 3)
+            SetIntParamValue(MeasureupSettings.Manufacturer, m_CurbManufacturer.SelectedIndex);
         m_CurbManufacturer.VisibleInLayout = m_ComboBoxMachineType.SelectedIndex == 3;
         m_CurbManufacturer.OnSelectedItemChanged += cbManufacturer_OnSelectedItemChanged;
         m_CurbManufacturer.OnBeforeShowDropDown += cbManufacturer_OnBeforeShowDropDown;
 
         Set(m_ExcavatorManufacturer, MeasureupSettings.Manufacturer.IntValue);
-        SetIntParamValue(MeasureupSettings.Manufacturer, m_ExcavatorManufacturer.SelectedIndex);
+        if (m_ComboBoxMachineType.SelectedIndex == 2)
+            SetIntParamValue(MeasureupSettings.Manufacturer, m_ExcavatorManufacturer.SelectedIndex);
         m_ExcavatorManufacturer.VisibleInLayout = m_ComboBoxMachineType.SelectedIndex == 2;
         m_ExcavatorManufacturer.OnSelectedItemChanged += cbManufacturer_OnSelectedItemChanged;
         m_ExcavatorManufacturer.OnBeforeShowDropDown += cbManufacturer_OnBeforeShowDropDown;
