@@ -115,7 +115,7 @@ internal class ExcavatorCorTask : PointMeasureTask
         if (InstrumentsInterface.TheInstruments.GetCurrentPrismType() == PrismTypes.RoundPrism360)
         {
             InstrumentsInterface.TheInstruments.SetMeasureMode(false, InstrumentsInterface.PrismModes.DEFAULT, 4);
-            InstrumentsInterface.TheInstruments.SetTargetId(ChangeTargetArgs.TargetID.IntValue, InstrumentsInterface.PrismModes.NO_PRISM);
+            InstrumentsInterface.TheInstruments.SetTargetId(ChangeTargetArgs.TargetID.IntValue, InstrumentsInterface.PrismModes.DEFAULT);
             InstrumentsInterface.TheInstruments.SetCurrentPrismType(PrismTypes.RoundPrism360);
         }
         else if (InstrumentsInterface.TheInstruments.GetCurrentPrismType() == PrismTypes.Sensor)

@@ -23,7 +23,7 @@ namespace Brimeto.SCS900.Driver.Instrument
 		/// <summary>How the instrument searches for and tracks its target.</summary>
 		public enum PrismModes
 		{
-			ACQUIRE_RIGHT_PRISM, ANY, Active, Active360, ActiveLongRange, ActiveTarget, ActiveTarget360, ActiveTrack, Antti22, CLEAR_TARGET, CyclopsMode, DEFAULT, DETAIL, DefaultMode, Frame, Mini360, Mini360Collinear, MultiTrack, NO_PRISM, New360LatestMode, New360Mode, NoPrism, PCH115, Passive, Prism, Prism360, PrismLeica, SemiActive, Standard, TARGET_CROSS_HAIRS, TARGET_DEFAULT, TrackerMode
+			ACQUIRE_RIGHT_PRISM, ANY, Active, Active360, ActiveLongRange, ActiveTarget, ActiveTarget360, ActiveTrack, Antti22, CLEAR_TARGET, CyclopsMode, DEFAULT, DETAIL, DefaultMode, Frame, Mini360, Mini360Collinear, MultiTrack, New360LatestMode, New360Mode, NoPrism, PCH115, Passive, Prism, Prism360, PrismLeica, SemiActive, Standard, TARGET_CROSS_HAIRS, TARGET_DEFAULT, TrackerMode
 		}
 
 		/// <summary>The instrument's station: where it stands.</summary>
