@@ -153,7 +153,7 @@ internal class ExcavatorCorWorkflow : PointMeasureTask
 
         if (prismType == PrismTypes.ActiveTarget)
         {
-            InstrumentsInterface.TheInstruments.SetMeasureMode(false, InstrumentsInterface.PrismModes.Standard, 4);
+            InstrumentsInterface.TheInstruments.SetMeasureMode(false, InstrumentsInterface.PrismModes.ActiveTarget, 4);
             InstrumentsInterface.TheInstruments.SetTargetId(ChangeTargetArgs.TargetID.IntValue, InstrumentsInterface.PrismModes.ActiveTarget);
             InstrumentsInterface.TheInstruments.SetCurrentPrismType(PrismTypes.ActiveTarget);
         }
