@@ -186,7 +186,7 @@ internal class TamApiClient : RestClient2
             if (fileNum > 0)
                 json.Append(",");
 
-            json.Append(file_paths[fileNum]);
+            json.Append(JsonConvert.ToString(file_paths[fileNum]));
         }
 
         json.Append("]}");
