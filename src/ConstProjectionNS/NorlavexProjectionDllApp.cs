@@ -172,7 +172,7 @@ public class NorlavexProjectionDllApp : IDisposable {
     NativeMethods.__SetGeodataDirectoryOverride(swigCPtr, pGeodataPath);
   }
 
-  public uint GetDatabaseFileName(System.String pCsdFileName, uint dwSize) {
+  public uint GetDatabaseFileName(StringBuilder pCsdFileName, uint dwSize) {
     return NativeMethods.__GetDatabaseFileName(swigCPtr, pCsdFileName, dwSize);
   }
 

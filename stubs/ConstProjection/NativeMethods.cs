@@ -415,9 +415,8 @@ namespace ConstProjectionNS
 
 		public static void __SetGeodataDirectoryOverride(IntPtr p, string pGeodataPath) => s_GeodataDirectory = pGeodataPath;
 
-		/// <summary>The length the database file's name needs (a System.String cannot take it back).</summary>
-		public static uint __GetDatabaseFileName(IntPtr p, string pCsdFileName, uint dwSize)
-			=> (uint)(s_DatabaseFile ?? "").Length + 1;
+		public static uint __GetDatabaseFileName(IntPtr p, StringBuilder pCsdFileName, uint dwSize)
+			=> Out(pCsdFileName, s_DatabaseFile ?? "", dwSize);
 
 		public static void __UnInitializeNorlavexProjectionDll(IntPtr p)
 		{
