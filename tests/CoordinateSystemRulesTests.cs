@@ -28,13 +28,16 @@ public class CoordinateSystemRulesTests
 	public void AZoneWithoutADatumShowsTheDatumsAndTakesTheOneChosen()
 	{
 		Session session = CoordinateSystemJobTests.NewSession();
+		File.WriteAllText(Path.Combine(Directory.CreateDirectory(Path.Combine(session.DataFolder, "geodata")).FullName, "EGM96.ggf"), "");
 		session.Open(() => CoordinateSystemJobTests.MakeSite("S1"),
-			"1 S1", "", "1 W1", "", "", "SelectFromCsdWorkflow", "1 Local", "3 ED 1950", "", "quit");
+			"1 S1", "", "1 W1", "", "", "SelectFromCsdWorkflow", "1 Local", "2 Mercator", "3 ED 1950", "", "quit");
 
 		Assert.Contains("[2] combo Lbl_CoordSysZone: Transverse Mercator\n      1. Transverse Mercator\n      2. Mercator\n"
 			+ "[3] combo Lbl_Datum: \n      1. WGS 1984\n      2. ETRS 1989\n      3. DHDN\n      4. ED 1950\n", session.Output.Replace("\r", ""));
+		Assert.Contains("[4] combo Lbl_CoordSysGeoid: Item_NoGeoidModel\n", session.Output.Substring(session.Output.IndexOf("[2] combo Lbl_CoordSysZone: Mercator")).Replace("\r", "")); // the zone has no geoid: none is chosen, and none is missing
+		Assert.DoesNotContain("message:", session.Output);
 		TDSPROJECTION_COORDSYSTEM_STRUCT cs = CoordinateSystemJobTests.ReadDc(Path.Combine(CoordinateSystemJobTests.SitePath(session, "S1"), "S1.dc"));
-		Assert.Equal("Local/Transverse Mercator/ED 1950", cs.wzZoneGroupName + "/" + cs.wzZoneName + "/" + cs.wzDatumName);
+		Assert.Equal("Local/Mercator/ED 1950", cs.wzZoneGroupName + "/" + cs.wzZoneName + "/" + cs.wzDatumName);
 		Assert.Equal(-87, cs.dTranslateX);
 	}
 

@@ -279,7 +279,7 @@ namespace Brimeto.SCS900.Data.DataManagement
 					Title = geoidNames[i],
 					Text = geoidFiles[i]
 				});
-				if (geoidNames[i].IndexOf(geoidName.ToString(), StringComparison.InvariantCultureIgnoreCase) >= 0 || geoidFiles[i].IndexOf(geoidName.ToString(), StringComparison.InvariantCultureIgnoreCase) >= 0)
+				if (geoidName.Length > 0 && (geoidNames[i].IndexOf(geoidName.ToString(), StringComparison.InvariantCultureIgnoreCase) >= 0 || geoidFiles[i].IndexOf(geoidName.ToString(), StringComparison.InvariantCultureIgnoreCase) >= 0))
 				{
 					geoidComboBox.SelectedIndex = i + 1;
 					found = true;
@@ -288,7 +288,10 @@ namespace Brimeto.SCS900.Data.DataManagement
 			}
 			if (!found)
 			{
-				base.ShowErrorMessage(SCS900Strings.Err_UnableToFindGeoidFileFormat((NLSmartString)NLSmartString.FromFixedText(geoidName.ToString())));
+				if (geoidName.Length > 0)
+				{
+					base.ShowErrorMessage(SCS900Strings.Err_UnableToFindGeoidFileFormat((NLSmartString)NLSmartString.FromFixedText(geoidName.ToString())));
+				}
 				geoidComboBox.SelectedIndex = 0;
 			}
 			base.RefreshPanelDisplay();
