@@ -1583,7 +1583,7 @@ namespace Brimeto.SCS900.Data.DataManagement
     private bool ExportRecords()
     {
       String filePath = Path.Combine( WOSettings.Instance.OutputPath,
-          this.Args.GetData( ExportMeasureDataWorkflowArgs.EXPORT_FILE_NAME ) as String ) + ".record";
+          this.Args.GetData( ExportMeasureDataWorkflowArgs.EXPORT_FILE_NAME ) as String ) + "{0}.record";
 
       var useSingleCulture = GCDocumentManager.Instance.Application.GetOptionFlag("ExportMeasureData.MpkRecSetPntsCultureToENUS", true);
       if (useSingleCulture)
