@@ -343,7 +343,7 @@ namespace Brimeto.SCS900.Data.DataManagement
 
         protected FileStream OpenCallBackStream(string fileName, bool openReadOnly)
         {
-            FileMode mode = FileMode.Truncate;
+            FileMode mode = FileMode.Open;
             if (!openReadOnly)
             {
                 mode = FileMode.Append;
