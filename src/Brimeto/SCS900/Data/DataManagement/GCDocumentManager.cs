@@ -221,10 +221,8 @@ namespace Brimeto.SCS900.Data.DataManagement
     {
       string strWOOutputPath = System.IO.Path.Combine(woPath, "Output");
 			
-      WorkOrderOutputPath = strWOOutputPath;
-
       logger = new GCTaskLogger();
-      if (false == logger.Open(sitePath, site, WorkOrderOutputPath, workOrder))
+      if (false == logger.Open(sitePath, site, strWOOutputPath, workOrder))
         return false;
 
       return true;
@@ -233,6 +231,7 @@ namespace Brimeto.SCS900.Data.DataManagement
     public bool OpenTaskLogs(string sitePath, string site, string woPath, string workOrder)
     {
       GCTaskLogger taskLogger;
+      WorkOrderOutputPath = System.IO.Path.Combine(woPath, "Output");
       if (false == createTaskLogger(sitePath, site, woPath, workOrder, out taskLogger))
         return false;
 
