@@ -74,6 +74,7 @@ public class SiteJobTests
 			Assert.Contains("(Log_CreateDesign, Log_LineworkFile, " + SiteMap(session) + ", )", text);
 			Assert.Equal(2, Regex.Matches(text, Regex.Escape("(Log_OpenWOSection, Lbl_WorkOrderName, WO1, )")).Count);
 		}
+		Assert.Empty(Directory.GetFiles(site, "Bridge_*.txt")); // no log a display language while multi-language printouts are off
 	}
 
 	[Fact]

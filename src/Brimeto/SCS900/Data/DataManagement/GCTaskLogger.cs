@@ -282,7 +282,7 @@ namespace Brimeto.SCS900.Data.DataManagement
 			{
 				return false;
 			}
-			if (!GCDocumentManager.Instance.Application.GetOptionFlag("EnableMultiLanguagPrintouts3", false))
+			if (GCDocumentManager.Instance.Application.GetOptionFlag("EnableMultiLanguagPrintouts3", false))
 			{
 				foreach (IApplicationLanguage current in GCDocumentManager.Instance.Application.LanguageController.DisplayLanguages)
 				{
