@@ -164,6 +164,12 @@ public class PointManagerTests
 		Assert.False(manager.MoveNextPoint());
 		Assert.True(manager.MovePreviousPoint());
 		Assert.Equal("P1", manager.GetCurrentPoint().pointRecord.Name);
+
+		// Deleting the last point makes the one before it current.
+		Assert.True(manager.MoveNextPoint());
+		Assert.True(manager.DeletePointItem(manager.GetCurrentPoint()));
+		Assert.True(manager.MovePreviousPoint());
+		Assert.Equal("M1", manager.GetCurrentPoint().pointRecord.Name);
 	}
 
 	[Fact]

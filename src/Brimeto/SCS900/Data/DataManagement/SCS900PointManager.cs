@@ -999,7 +999,7 @@ namespace Brimeto.SCS900.Data.DataManagement
         /// <returns>True if point deleted, false otherwise</returns>
         public bool DeletePointItem(IPointItem item)
         {
-            CurrentPoint = GetNextPoint() as PointItem;
+            CurrentPoint = (GetNextPoint() ?? GetPreviousPoint()) as PointItem;
 
             PointItem shapePoint = item as PointItem;
 
