@@ -63,6 +63,17 @@ public class PointRulesTests
 	}
 
 	[Fact]
+	public void EditDataOfAPointWithoutATargetHeightOffersOnlyTheElevation()
+	{
+		Session session = new Session();
+		session.Run(() => { PointJobTests.OpenJob(session); Assert.True(Db.SetAttributeValue(Db.CreateJobPoint(new NLLocation(200, 100, 50), "Gate"), PointAttributes.DataGroup, jobDataGroup.GPS)); },
+			"MapScreenWorkflow", "hold 200 100", "Lbl_EditData", "2 Lbl_AntennaTargetHeight", "3 1.5", "", "next", "quit");
+
+		Assert.Contains("1. Lbl_AntennaTargetHeight (disabled)", session.Output);
+		Assert.Equal(new NLLocation(200, 100, 1.5), Db.GetPointByName("Gate").Location);
+	}
+
+	[Fact]
 	public void ATargetHeightChangeIsAppliedOnceThoughATakenNameWasRefusedFirst()
 	{
 		Session session = new Session();

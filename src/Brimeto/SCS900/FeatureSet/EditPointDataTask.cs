@@ -124,8 +124,8 @@ namespace Brimeto.SCS900.FeatureSet
                 m_OptionControl.SelectedIndex = 1;
             }
 
-            // if the point has no elevation, only the elevation option can be used
-            if (NLConstants.IsMissingValue(m_Point.Location.z))
+            // if the point has no elevation or no antenna/target height, only the elevation option can be used
+            if (NLConstants.IsMissingValue(m_Point.Location.z) || !m_bUseAntennaTargetHeight)
             {
                 m_OptionControl.EnableRadioButton(0, false);
                 m_OptionControl.SelectedIndex = 1;
