@@ -87,7 +87,7 @@ public class IniParser
 
           {
 
-            keyPair = strLine.Split(new Char[] { '=' });
+            keyPair = strLine.Split(new Char[] { '=' }, 2);
 
 
 

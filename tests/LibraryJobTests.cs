@@ -10,7 +10,7 @@ public class LibraryJobTests
 	public void IniParserReadsSectionsAndTypedSettings()
 	{
 		string path = Path.GetTempFileName();
-		File.WriteAllText(path, "top=1\n[Site]\nName=North\nScale=0.9996\nCount=12\nShown=0\nBad=x\n");
+		File.WriteAllText(path, "top=1\n[Site]\nName=North\nScale=0.9996\nCount=12\nShown=0\nBad=x\nNote=cut=0.12\n");
 		IniParser ini = new IniParser(path);
 
 		string name = null;
@@ -21,6 +21,8 @@ public class LibraryJobTests
 		Assert.True(ini.GetSetting("ROOT", "top", ref top) && top);
 		Assert.True(ini.GetSetting("Site", "Name", ref name));
 		Assert.Equal("North", name);
+		Assert.True(ini.GetSetting("Site", "Note", ref name));
+		Assert.Equal("cut=0.12", name);
 		Assert.True(ini.GetSetting("Site", "Scale", ref scale));
 		Assert.Equal(0.9996, scale);
 		Assert.True(ini.GetSetting("Site", "Count", ref count));
