@@ -52,6 +52,8 @@ public class LibraryJobTests
 		string encoded = qp.EncodeFromBytes(data, 0, data.Length);
 		Assert.Contains("=3D=C3=A9", encoded);
 		Assert.Equal("=\n", encoded.Substring(75, 2));
+		Assert.Equal("line 1\nline 2\n", qp.EncodeFromBytes(Encoding.ASCII.GetBytes("line 1\nline 2"), 0, 13));
+		Assert.Equal("line 1\nline 2\n", qp.EncodeFromBytes(Encoding.ASCII.GetBytes("line 1\r\nline 2"), 0, 14));
 
 		MimeCode binary = MimeCodeManager.Instance.GetCode("binary");
 		Assert.Equal("abc", binary.EncodeFromBytes(Encoding.ASCII.GetBytes("xabc"), 1, 3));

@@ -152,7 +152,7 @@ namespace MIME
                 }
             }
             strQP.Replace("=\r\n", "=\n", 0, strQP.Length);		// ソフト改行を"="付きで出力
-            strQP.Replace("\n", "=\r\n", 0, strQP.Length);		// 改行を文字列"\r\n"に変換
+            strQP.Replace("\r\n", "\n", 0, strQP.Length);		// 改行"\r\n"を"\n"に変換
 
             if (strQP.Length > 0)									// ソフト改行対策
                 strQP.Replace("=\r\n", "=\r", strQP.Length - 1, 1);
