@@ -26,13 +26,13 @@ internal class NonFiniteFloatConverter : JsonConverter
 
         if (token == JsonToken.Null)
         {
-            return NLConstants.MissingDoubleValue;
+            return (objectType == typeof(double)) ? (object)NLConstants.MissingDoubleValue : (float)NLConstants.MissingDoubleValue;
         }
 
         var s = serializer.Deserialize<string>(reader);
         if (s == JsonConvert.NaN || s == string.Empty)
         {
-            return NLConstants.MissingDoubleValue;
+            return (objectType == typeof(double)) ? (object)NLConstants.MissingDoubleValue : (float)NLConstants.MissingDoubleValue;
         }
         
         if (objectType == typeof(double))

@@ -333,6 +333,7 @@ public class FleetServiceJobTests
 		using (TamApiClient client = new TamApiClient(new FakeLogger(), Url, new NLManualResetEvent(false)))
 		{
 			Assert.Equal(NLConstants.MissingDoubleValue, client.Deserialize<double>(client.Serialize(double.NaN)));
+			Assert.Equal((float)NLConstants.MissingDoubleValue, client.Deserialize<float>(client.Serialize(float.NaN)));
 			Assert.Equal("\"BLUE\"", client.Serialize(System.Drawing.Color.FromArgb(0, 0, 255)));
 		}
 	}
