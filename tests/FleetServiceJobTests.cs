@@ -327,6 +327,18 @@ public class FleetServiceJobTests
 	}
 
 	[Fact]
+	public void TheIssuesLoginPutsTheOrganizationInPlaceOfTheUrlsSegment()
+	{
+		new Session().Run("quit");
+		using (StartService())
+		{
+			TAMIssueDataStore issues = new TAMIssueDataStore(new FakeLogger(), Org, "", "");
+			issues.LoginToServer(User, Password, "http://127.0.0.1:" + m_Port + "/t/weh/tam/api/", new NLManualResetEvent(false));
+			Assert.True(issues.IsLoggedIntoServer);
+		}
+	}
+
+	[Fact]
 	public void TheClientReadsBackTheMissingNumberItWritesAndNamesAColorByItsValue()
 	{
 		new Session().Run("quit");

@@ -124,7 +124,7 @@ namespace Brimeto.SCS900.Data.DataManagement
             string url = tamURL;
             if(tamURL.Contains("/t/weh/"))
             {
-                string urlNew = tamURL.Replace("/t/weh/", this.Organization.Trim());
+                string urlNew = tamURL.Replace("/t/weh/", "/" + this.Organization.Trim() + "/");
                 url = urlNew;
             }
 
