@@ -338,6 +338,52 @@ public class FleetServiceJobTests
 		}
 	}
 
+	/// <summary>A store that keeps the configurations uploaded and runs an action during the first upload.</summary>
+	private class UploadingStore : IEventDataStore
+	{
+		public readonly List<EventConfigurationUpdate> Uploaded = new List<EventConfigurationUpdate>();
+		public Action DuringFirstUpload;
+		public string Organization { get; set; }
+		public string ServerId { get; set; }
+		public bool IsLoggedIn { get { return true; } }
+		public bool IsLoggedIntoServer { get { return true; } }
+		public bool IsInOfflineMode { get { return false; } }
+		public NLSmartString LastError { get { return null; } }
+		public void LoginToServer(string userName, string password, string organization, string serverURL, NLManualResetEvent cancelEvent) { }
+		public void Logout() { }
+		public bool UploadLocation(NLManualResetEvent cancelEvent, EventLocationUpdate updateInfo) { return true; }
+		public bool UploadConfiguration(NLManualResetEvent cancelEvent, EventConfigurationUpdate updateInfo)
+		{
+			lock (Uploaded)
+				Uploaded.Add(updateInfo);
+			Action action = DuringFirstUpload;
+			DuringFirstUpload = null;
+			if (action != null)
+				action();
+			return true;
+		}
+	}
+
+	[Fact]
+	public void ADesignUpdatedWhileTheConfigurationIsUploadingIsSentNext()
+	{
+		UploadingStore store = new UploadingStore();
+		EventServicesClient client = new EventServicesClient();
+		client.Initialize(store, new FakeLogger(), m_Device, "", "", "", 60);
+		client.UpdateOSConfiguration(new EventOSInfo { OSName = "Unix", OSVersion = "1" });
+		store.DuringFirstUpload = () => client.UpdateDesignTaskConfiguration(new EventDesignTask { Designs = new[] { "Ramp" } });
+		client.Start();
+		try
+		{
+			WaitFor(() => { lock (store.Uploaded) return store.Uploaded.Any(u => u.DesignTask != null); });
+		}
+		finally
+		{
+			client.Stop();
+		}
+		Assert.Equal(new[] { "Ramp" }, store.Uploaded.Last().DesignTask.Value.Designs);
+	}
+
 	[Fact]
 	public void TheClientReadsBackTheMissingNumberItWritesAndNamesAColorByItsValue()
 	{

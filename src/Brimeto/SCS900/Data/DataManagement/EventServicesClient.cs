@@ -299,13 +299,20 @@ namespace Brimeto.SCS900.Data.DataManagement
 			if (this.pendingConfiguration.DesignTask != null)
 				this.logger.Log(LoggingLevels.Uncategorized, "- No design task data provided.");
 
-			this.pendingConfiguration.AssetOrDeviceId = this.DeviceId;
-			this.pendingConfiguration.ObservedTime = DateTime.Now;
+			EventConfigurationUpdate sentUpdate;
+			lock (this.syncRoot)
+			{
+				this.pendingConfiguration.AssetOrDeviceId = this.DeviceId;
+				this.pendingConfiguration.ObservedTime = DateTime.Now;
+				sentUpdate = this.pendingConfiguration;
+			}
 
-			if (!this.dataStore.UploadConfiguration(terminationEvent, this.pendingConfiguration))
+			if (!this.dataStore.UploadConfiguration(terminationEvent, sentUpdate))
 				return false;
 
-			this.pendingConfiguration = new EventConfigurationUpdate();
+			lock (this.syncRoot)
+				if (this.pendingConfiguration.Equals(sentUpdate))
+					this.pendingConfiguration = new EventConfigurationUpdate();
 
 			return true;
 		}
@@ -362,7 +369,7 @@ namespace Brimeto.SCS900.Data.DataManagement
 			if ((this.sentConfiguration.OSVersion != null) && (this.sentConfiguration.OSVersion == osVersion))
 				return;
 
-			this.pendingConfiguration.OSVersion = osVersion;
+			lock (this.syncRoot) { this.pendingConfiguration.OSVersion = osVersion; }
 			this.WakeClient();
 		}
 
@@ -373,7 +380,7 @@ namespace Brimeto.SCS900.Data.DataManagement
 			if ((this.sentConfiguration.InstalledSoftware != null) && (this.sentConfiguration.InstalledSoftware == softwareVersion))
 				return;
 
-			this.pendingConfiguration.InstalledSoftware = softwareVersion;
+			lock (this.syncRoot) { this.pendingConfiguration.InstalledSoftware = softwareVersion; }
 			this.WakeClient();
 		}
 
@@ -387,7 +394,7 @@ namespace Brimeto.SCS900.Data.DataManagement
 			if ((this.sentConfiguration.DesignTask != null) && (this.sentConfiguration.DesignTask == designTask))
 				return;
 
-			this.pendingConfiguration.DesignTask = designTask;
+			lock (this.syncRoot) { this.pendingConfiguration.DesignTask = designTask; }
 			this.WakeClient();
 		}
 
