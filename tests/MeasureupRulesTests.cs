@@ -85,6 +85,23 @@ public class MeasureupRulesTests
 	}
 
 	[Fact]
+	public void AVaBoomSensorSideWithoutItsBoomPivotIsRefusedThoughAnEarlierMeasureupLeftOne()
+	{
+		Session session = MeasureupJobTests.NewSession();
+		string[] head = { "MeasureupWorkflow", "1 EX", "3 Lbl_Excavator", "4 1", "5 Lbl_No", "6 Lbl_System_Generation_EarthWork", "7 Lbl_No", "8 Lbl_Yes", "9 Lbl_No", "", "", "" };
+		string[] linkage = MeasureupJobTests.Excavator("EX").Skip(12).ToArray();
+		// the other three sensor points (regions 1 to 3), not the boom pivot (region 0)
+		string[] sensors = { "1 1", "1000.1 2005.5 11.5", "1 2", "1000.1 2006.5 10.5", "1 3", "1000.1 2007.2 10", "" };
+		session.Run(() =>
+		{
+			MeasureupJobTests.SetUp(session);
+			PointMeasureTask.StoredPoint08 = new NLLocation(2002.5, 1000.1, 11);
+		}, head.Concat(linkage).Concat(new[] { "" }).Concat(sensors).ToArray());
+
+		Assert.Contains("Error: Err_NeedAllPoints\n== Task_Measureup / Task_Measure_Excavator_with_Sensor_Side", session.Output.Replace("\r", ""));
+	}
+
+	[Fact]
 	public void TheSecondLinkageRoundGoesIntoTheReviewAndTheSettingsOrIsSkipped()
 	{
 		string[] second = MeasureupJobTests.Shots("0", "1001 2003 12", "1", "1001 2005 11", "2", "1001 2000 10", "3", "1001 2002 10",

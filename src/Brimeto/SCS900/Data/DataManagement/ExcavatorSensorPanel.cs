@@ -352,6 +352,7 @@ namespace Brimeto.SCS900.Data.DataManagement
             StoredPoint05 = null;
             StoredPoint06 = null;
             StoredPoint07 = null;
+            StoredPoint08 = null;
         }
         //---------------------------------------------------------------------------------------
         /**
@@ -452,7 +453,7 @@ namespace Brimeto.SCS900.Data.DataManagement
          */
         protected override bool OnValidateData(out NLSmartString errorMsg)
         {
-            if (StoredPoint05 == null || StoredPoint06 == null || StoredPoint07 == null)
+            if (StoredPoint05 == null || StoredPoint06 == null || StoredPoint07 == null || (MeasureupSettings.Excavator_VAboom_indicator.IntValue == 0 && StoredPoint08 == null))
             {
                 errorMsg = SCS900Strings.Err_NeedAllPoints;
                 return false;
