@@ -1054,7 +1054,7 @@ internal class MeasureupPanelTask : WorkflowPanelTask
         }
         else if (MeasureupSettings.Machine.IntValue == 3)
         {
-            SetIntParamValue(MeasureupSettings.Manufacturer, m_PaverManufacturer.SelectedIndex);
+            SetIntParamValue(MeasureupSettings.Manufacturer, m_CurbManufacturer.SelectedIndex);
 
             SetIntParamValue(MeasureupSettings.Measureup,
             m_ComboBoxMachineType.SelectedIndex > 0 ? 0 : m_MeasureupOption.SelectedIndex);

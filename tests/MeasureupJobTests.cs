@@ -173,6 +173,7 @@ public class MeasureupJobTests
 		Assert.Equal(new[] { "Description", "Date", "DSI", "DSA", "DES", "S", "P" }, settings.Root.Elements().Select(e => e.Name.LocalName));
 		Assert.Equal(1.5, Number(Element(settings, "DES"), "z"));
 		Assert.Equal(22, Number(Element(settings, "P"), "x"));
+		Assert.Equal(1, MeasureupSettings.Manufacturer.IntValue); // Wirtgen, the second of the curb's manufacturers
 	}
 
 	[Fact]
