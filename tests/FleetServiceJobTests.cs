@@ -333,7 +333,7 @@ public class FleetServiceJobTests
 		using (StartService())
 		{
 			TAMIssueDataStore issues = new TAMIssueDataStore(new FakeLogger(), Org, "", "");
-			issues.LoginToServer(User, Password, "http://127.0.0.1:" + m_Port + "/t/weh/tam/api/", new NLManualResetEvent(false));
+			issues.LoginToServer(User, Password, Url.Replace(ObservationToken, "t/weh"), new NLManualResetEvent(false));
 			Assert.True(issues.IsLoggedIntoServer);
 		}
 	}
