@@ -292,7 +292,7 @@ internal class StakeoutLineSettingsPanel : WorkflowPanelTask
 		SetParamBoolValue(LineIsBelow, verticalSideCombo.SelectedIndex == 1);
 		SetIntParamValue(LineGenerateTangents, (createNodesCombo.SelectedIndex == 0) ? 1 : 0);
 		SetIntParamValue(StakeLineElevation, (int)((StakeLineElevationMethod)elevationMethodCombo.SelectedItem).Value);
-		if (lineElevationText != null)
+		if (StakeLineElevation.IntValue == (int)StakeLineElevations.UserEntered)
 		{
 			SetParamValue(UserEnteredLineElev, lineElevationText.ValueText);
 			if (Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.Elevation).FromString(lineElevationText.ValueText.ToString()) == NLConstants.MissingDoubleValue)

@@ -5,7 +5,7 @@ using Brimeto.SCS900.Driver.Instrument;
 using Brimeto.SCS900.Framework.WorkflowArgs;
 using Xunit;
 
-/// <summary>The rules the settings workflows rest on: the fixed-time interval, missing and surface offsets, the line's distances.</summary>
+/// <summary>The rules the settings workflows rest on: the fixed-time interval, missing and surface offsets, the line's distances and elevation.</summary>
 public class SettingsRulesTests
 {
 	[Fact]
@@ -60,5 +60,16 @@ public class SettingsRulesTests
 		Assert.Equal(3, session.Output.Split(new[] { "Error: Err_NotAValidValue\n== Workflow_StkOutLineSettings" }, System.StringSplitOptions.None).Length - 1);
 		Assert.Contains("cancelled", session.Output);
 		Assert.Equal(0, StakeoutSettingArgs.LineVOffset.DoubleValue);
+	}
+
+	[Fact]
+	public void AnEmptyLineElevationIsRefusedOnlyWhenTheLineTakesTheUserEnteredElevation()
+	{
+		Session session = SettingsJobTests.OpenWorkOrder("GetStakeoutLineParamsWorkflow", "8 UserEntered", "9", "8 Tilted", "",
+			"GetCheckLineParamsWorkflow", "8 User", "9", "8 None", "");
+
+		Assert.DoesNotContain("EnterLineElevation", session.Output);
+		Assert.Equal((int)StakeoutSettingArgs.StakeLineElevations.Tilted, StakeoutSettingArgs.StakeLineElevation.IntValue);
+		Assert.Equal((int)CheckSettingArgs.CheckLineElevations.None, CheckSettingArgs.CheckLineElevation.IntValue);
 	}
 }

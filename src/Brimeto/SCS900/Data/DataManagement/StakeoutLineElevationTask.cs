@@ -271,7 +271,7 @@ namespace Brimeto.SCS900
 					base.SetParamBoolValue(CheckSettingArgs.LineIsBelow, this.vOffsetDirectionCombo.SelectedIndex == 1);
 					base.SetIntParamValue(CheckSettingArgs.LineGenerateTangents, (this.createNodesCombo.SelectedIndex == 0) ? 1 : 0);
 					base.SetIntParamValue(CheckSettingArgs.CheckLineElevation, (int)((NLEnumFormatWrapper<CheckSettingArgs.CheckLineElevations>)(CheckSettingArgs.CheckLineElevationMethod)this.elevationMethodCombo.SelectedItem).Value);
-					if (this.lineElevationText != null)
+					if (CheckSettingArgs.CheckLineElevation.IntValue == (int)CheckSettingArgs.CheckLineElevations.User)
 					{
 						base.SetParamValue(CheckSettingArgs.UserEnteredLineElev, this.lineElevationText.ValueText);
 						IDoubleFormatter elevationFormatter = Formatters.Instance.GetDoubleFormatter(DoubleFormatTypes.VerticalDistance);
