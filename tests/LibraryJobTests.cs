@@ -52,6 +52,8 @@ public class LibraryJobTests
 		string encoded = qp.EncodeFromBytes(data, 0, data.Length);
 		Assert.Contains("=3D=C3=A9", encoded);
 		Assert.Equal("=\n", encoded.Substring(75, 2));
+		byte[] wrapped = Encoding.UTF8.GetBytes(new string('a', 74) + "é");
+		Assert.Equal(new string('a', 74) + "=\n=C3=A9\n", qp.EncodeFromBytes(wrapped, 0, wrapped.Length));
 		Assert.Equal("line 1\nline 2\n", qp.EncodeFromBytes(Encoding.ASCII.GetBytes("line 1\nline 2"), 0, 13));
 		Assert.Equal("line 1\nline 2\n", qp.EncodeFromBytes(Encoding.ASCII.GetBytes("line 1\r\nline 2"), 0, 14));
 

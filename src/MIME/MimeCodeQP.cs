@@ -189,6 +189,10 @@ namespace MIME
                         {
                             LineEnd -= 2;
                         }
+                        else if (strLine[LineEnd - 1] == '=')
+                        {
+                            LineEnd -= 1;
+                        }
 
                         MemOut.Append(strLine.Substring(LineBgn, LineEnd - LineBgn));
                         MemOut.Append("=\n");		// ソフト改行
