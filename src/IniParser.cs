@@ -105,13 +105,13 @@ public class IniParser
 
             sectionPair.Section = currentRoot;
 
-            sectionPair.Key = keyPair[0];
+            sectionPair.Key = keyPair[0].Trim();
 
 
 
             if (keyPair.Length > 1)
 
-              value = keyPair[1];
+              value = keyPair[1].Trim();
 
 
 

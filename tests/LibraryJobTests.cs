@@ -10,7 +10,7 @@ public class LibraryJobTests
 	public void IniParserReadsSectionsAndTypedSettings()
 	{
 		string path = Path.GetTempFileName();
-		File.WriteAllText(path, "top=1\n[Site]\nName=North\nScale=0.9996\nCount=12\nShown=0\nBad=x\nNote=cut=0.12\n");
+		File.WriteAllText(path, "top=1\n[Site]\nName=North\nScale=0.9996\nCount=12\nShown=0\nBad=x\nNote=cut=0.12\nNorth = 12.5\n");
 		IniParser ini = new IniParser(path);
 
 		string name = null;
@@ -25,6 +25,8 @@ public class LibraryJobTests
 		Assert.Equal("cut=0.12", name);
 		Assert.True(ini.GetSetting("Site", "Scale", ref scale));
 		Assert.Equal(0.9996, scale);
+		Assert.True(ini.GetSetting("Site", "North", ref name));
+		Assert.Equal("12.5", name);
 		Assert.True(ini.GetSetting("Site", "Count", ref count));
 		Assert.Equal(12, count);
 		Assert.True(ini.GetSetting("Site", "Shown", ref shown));
