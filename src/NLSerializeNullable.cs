@@ -95,7 +95,7 @@ internal class Iso8601DateTimeConverter : JsonConverter
 
     public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
     {
-        var v = value == null ? string.Empty : ((DateTime)value).ToString("yyyy-MM-dd HH:mm:ss.fffZ");
+        var v = value == null ? string.Empty : ((DateTime)value).ToUniversalTime().ToString("yyyy-MM-dd HH:mm:ss.fffZ", CultureInfo.InvariantCulture);
         writer.WriteValue(v);
     }
 }
