@@ -155,7 +155,7 @@ namespace Brimeto.SCS900.Data.DataManagement
 
                 foreach (var fileName in fileNames)
                 {
-                    if (fileName.ToLower().EndsWith(".tfm"))
+                    if (fileName.ToLower().EndsWith(".tfm") && localizationGridFile.Equals(Path.GetFileName(fileName), StringComparison.CurrentCultureIgnoreCase))
                     {
                         localizationGridFilePath = fileName;
                         break;
