@@ -187,6 +187,44 @@ public class MeasureupRulesTests
 	}
 
 	[Fact]
+	public void ANextGenerationExcavatorWithAVaBoomWritesItsSensorsDistancesAndTheStickSensorsSideOffset()
+	{
+		Session session = MeasureupJobTests.NewSession();
+		session.Run(() =>
+		{
+			MeasureupJobTests.SetUp(session);
+			MeasureupSettings.Machine.SetIntValue(2);
+			MeasureupSettings.Current_or_NextGen_system.SetIntValue(1);
+			MeasureupSettings.Excavator_Automation_Indicator.SetIntValue(1);
+			MeasureupSettings.Excavator_VAboom_indicator.SetIntValue(0);
+			MeasureupSettings.Excavator_Laser_Catcher_indicator.SetIntValue(1);
+			// the axis along x; the sensors 3 m above A (S05), 3 m above B (S06) and 4 m above D (S07)
+			PointMeasureTask.StoredPoint02 = new NLLocation(0, 0, 0);
+			PointMeasureTask.StoredPoint03 = new NLLocation(10, 0, 0);
+			PointMeasureTask.CheckPointSixteen = new NLLocation(1, 0, 5);
+			PointMeasureTask.CheckPointSeventeen = new NLLocation(3, 0, 4);
+			PointMeasureTask.CheckPointEighteen = new NLLocation(2, 0, 4.5);
+			PointMeasureTask.CheckPointNineteen = new NLLocation(5, 0, 3);
+			PointMeasureTask.CheckPointTwenty = new NLLocation(4, -1, 3.5);
+			PointMeasureTask.CheckPointTwentyOne = new NLLocation(6, 0, 2);
+			PointMeasureTask.CheckPointTwentyTwo = new NLLocation(7, 0, 1);
+			PointMeasureTask.CheckPointTwentyThree = new NLLocation(8, 0, 1);
+			PointMeasureTask.StoredPoint05 = new NLLocation(1, 0, 8);
+			PointMeasureTask.StoredPoint06 = new NLLocation(3, 0, 7);
+			PointMeasureTask.StoredPoint07 = new NLLocation(5, 0, 7);
+			PointMeasureTask.StoredPoint08 = new NLLocation(1, 0, 6);
+			PointMeasureTask.IsAutoRecordEnabled = true;
+			Assert.True(new SettingsExportCommand(new MeasureUsbPanelTask(new MeasureupSettings())).Run());
+		});
+
+		XElement settings = XDocument.Load(Path.Combine(session.RemovableFolder, "_Excavator_Settings.xml")).Root;
+		System.Func<string, double> value = name => double.Parse(settings.Element(name).Element(name).Value, CultureInfo.InvariantCulture);
+		Assert.Equal(new double[] { 3, 3, 4 }, new[] { value("cogvpl_SS1OnSCSCutterHT"), value("cogpl_SS2OnMercedeHT"), value("cogpl_SS3OnAfricanoHT") });
+		// 3 m from B, across line B-G (2 m down over 3 m)
+		Assert.Equal(9 / System.Math.Sqrt(13), value("catcher"), 6);
+	}
+
+	[Fact]
 	public void TheLaserCatchersSideOffsetIsItsDistanceFromLineBGWhicheverWayTheMachineFaces()
 	{
 		Session session = MeasureupJobTests.NewSession();

@@ -231,13 +231,13 @@ namespace Brimeto.SCS900.Data.DataManagement
                                 distanceS12To19 = Distance(offsetS12, offset19, PointMeasureTask.StoredPoint12.z, PointMeasureTask.CheckPointNineteen.z);
                                 distanceS14To21 = Distance(offsetS14, offset21, PointMeasureTask.StoredPoint14.z, PointMeasureTask.CheckPointTwentyOne.z);
                                 distanceS12To21 = Distance(offsetS12, offset21, PointMeasureTask.StoredPoint12.z, PointMeasureTask.CheckPointTwentyOne.z);
-                                distanceS05To16 = Distance(offsetS05, offset16, PointMeasureTask.StoredPoint05.z, PointMeasureTask.CheckPointSixteen.z);
-                                distanceS06To17 = Distance(offsetS06, offset17, PointMeasureTask.StoredPoint06.z, PointMeasureTask.CheckPointSeventeen.z);
-                                distanceS07To19 = Distance(offsetS07, offset19, PointMeasureTask.StoredPoint07.z, PointMeasureTask.CheckPointNineteen.z);
-                                distanceS05To17 = Distance(offsetS05, offset17, PointMeasureTask.StoredPoint05.z, PointMeasureTask.CheckPointSeventeen.z);
-                                double distanceS06ToMercede = Distance(offsetS06, offset17, PointMeasureTask.StoredPoint06.z, PointMeasureTask.CheckPointSeventeen.z);
-                                lateralOffsetS06 = distanceS06ToMercede * Math.Sin(angleBetweenS06);
                             }
+                            distanceS05To16 = Distance(offsetS05, offset16, PointMeasureTask.StoredPoint05.z, PointMeasureTask.CheckPointSixteen.z);
+                            distanceS06To17 = Distance(offsetS06, offset17, PointMeasureTask.StoredPoint06.z, PointMeasureTask.CheckPointSeventeen.z);
+                            distanceS07To19 = Distance(offsetS07, offset19, PointMeasureTask.StoredPoint07.z, PointMeasureTask.CheckPointNineteen.z);
+                            distanceS05To17 = Distance(offsetS05, offset17, PointMeasureTask.StoredPoint05.z, PointMeasureTask.CheckPointSeventeen.z);
+                            double distanceS06ToMercede = Distance(offsetS06, offset17, PointMeasureTask.StoredPoint06.z, PointMeasureTask.CheckPointSeventeen.z);
+                            lateralOffsetS06 = distanceS06ToMercede * Math.Sin(angleBetweenS06);
                         }
 
                         double distance16To17 = Distance(offset16, offset17, PointMeasureTask.CheckPointSixteen.z, PointMeasureTask.CheckPointSeventeen.z);
