@@ -162,10 +162,9 @@ internal partial class SetupExporter
             element.AppendChild(document.CreateElement(StringXorCodec.ApplyXor("", 57387)));
             element.AppendChild(CreateTextElement(StringXorCodec.ApplyXor("", 60146), GetPointTypeName(mode)));
 
-            RegisterSetupPoint(currentPoint, ReductionTotal);
-
             rootNode.AppendChild(AddNodeWithId(element));
             ReductionTotal = LastRecordNumber;
+            RegisterSetupPoint(currentPoint, ReductionTotal);
         }
         #endregion
     }
