@@ -76,7 +76,7 @@ internal partial class SetupExporter
 
         private string FormatNumber(double value)
         {
-            return value.ToString(StringXorCodec.ApplyXor("0.000000000", 63683));
+            return value.ToString(StringXorCodec.ApplyXor("0.000000000", 63683), System.Globalization.CultureInfo.InvariantCulture);
         }
 
         private string ScaleFactorText
