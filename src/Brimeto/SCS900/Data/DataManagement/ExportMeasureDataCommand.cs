@@ -228,7 +228,7 @@ namespace Brimeto.SCS900.Data.DataManagement
               if( o != null )
               {
                 dopInfo = (JOB_GPS_RAW_DOP_DATA)o;
-                pdop = FormatVerticalDistance( dopInfo.dPdop );
+                pdop = FormatDouble( dopInfo.dPdop, false, false, 3 );
               }
 
               JOB_GPS_TIME_DATA timeInfo = new JOB_GPS_TIME_DATA();

@@ -451,7 +451,7 @@ namespace Brimeto.SCS900.DataModel.PointImportExport
 					if (point[PointAttributes.GpsRawDopData] != null)
 					{
 						JOB_GPS_RAW_DOP_DATA rawData = (JOB_GPS_RAW_DOP_DATA)point[PointAttributes.GpsRawDopData];
-						value = FormatVerticalDistance(rawData.dPdop).ToString();
+						value = FormatDouble(rawData.dPdop, true, false, 3).ToString();
 					}
 					break;
 				case StyleGuideDataTypes.ObservationTime:
