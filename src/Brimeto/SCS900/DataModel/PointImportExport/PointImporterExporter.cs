@@ -411,7 +411,7 @@ namespace Brimeto.SCS900.DataModel.PointImportExport
 					if (point[PointAttributes.TsRawData] != null)
 					{
 						JOB_TS_RAW_DATA rawData = (JOB_TS_RAW_DATA)point[PointAttributes.TsRawData];
-						value = FormatHorizontalDistance(rawData.dSD).ToString();
+						value = FormatHorizontalDistance(NLConstants.IsMissingValue(rawData.dSD) ? rawData.dSD : rawData.dSD * Math.Sin(rawData.dVA)).ToString();
 					}
 					break;
 				case StyleGuideDataTypes.TargetHeight:
