@@ -48,6 +48,7 @@ namespace Brimeto.SCS900.Data.DataManagement
         string qaFormat = ",{0},{1},{2},{3},{4},{5},{6},{7},{8},{9},{10},{11},{12},{13},{14},{15},{16},{17},{18},{19},{20},{21},{22},{23},{24},{25},{26},{27},{28},{29},{30},{31},{32},{33},{34},{35},{36},{37},{38},{39},{40},{41},{42},{43},{44},{45},{46},{47},{48},{49},{50},{51},{52},{53},{54},{55},{56},{57},{58},{59},{60},{61},{62},{63},{64}";
 
         string decimalSeparator = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
+        string separator = decimalSeparator == "," ? ";" : ",";
         if( decimalSeparator == "," )
         {
           pointFormat = pointFormat.Replace( ",", ";" );
@@ -518,27 +519,27 @@ namespace Brimeto.SCS900.Data.DataManagement
                           {
                             FXLDoubleAttribute dblAttr = (FXLDoubleAttribute)attr;
                             if( !dblAttr.IsUserValueEmpty() && dblAttr.GetUserValue() != NLConstants.MissingDoubleValue )
-                              line += "," + FormatDouble( dblAttr.GetUserValue(), false, false, dblAttr.m_nPrecision );
+                              line += separator + FormatDouble( dblAttr.GetUserValue(), false, false, dblAttr.m_nPrecision );
                             else
-                              line += ",";
+                              line += separator;
                             break;
                           }
                           case FXLAttribute.AttributeType.INTEGER:
                           {
                             FXLIntegerAttribute intAttr = (FXLIntegerAttribute)attr;
                             if( !intAttr.IsUserValueEmpty() && intAttr.GetUserValue() != int.MinValue )
-                              line += "," + intAttr.GetUserValue();
+                              line += separator + intAttr.GetUserValue();
                             else
-                              line += ",";
+                              line += separator;
                             break;
                           }
                           case FXLAttribute.AttributeType.STRING:
                           {
                             FXLStringAttribute strAttr = (FXLStringAttribute)attr;
                             if( !strAttr.IsUserValueEmpty() )
-                              line += "," + strAttr.GetUserValue();
+                              line += separator + strAttr.GetUserValue();
                             else
-                              line += ",";
+                              line += separator;
 
                             break;
                           }
@@ -546,45 +547,45 @@ namespace Brimeto.SCS900.Data.DataManagement
                           {
                             FXLFileAttribute fileAttr = (FXLFileAttribute)attr;
                             if( !fileAttr.IsUserValueEmpty() )
-                              line += "," + fileAttr.GetUserValue();
+                              line += separator + fileAttr.GetUserValue();
                             else
-                              line += ",";
+                              line += separator;
                             break;
                           }
                           case FXLAttribute.AttributeType.PHOTO:
                           {
                             FXLPhotoAttribute photoAttr = (FXLPhotoAttribute)attr;
                             if( !photoAttr.IsUserValueEmpty() )
-                              line += "," + photoAttr.GetUserValue();
+                              line += separator + photoAttr.GetUserValue();
                             else
-                              line += ",";
+                              line += separator;
                             break;
                           }
                           case FXLAttribute.AttributeType.LIST:
                           {
                             FXLListAttribute listAttr = (FXLListAttribute)attr;
                             if( !listAttr.IsUserValueEmpty() )
-                              line += "," + listAttr.GetUserValue();
+                              line += separator + listAttr.GetUserValue();
                             else
-                              line += ",";
+                              line += separator;
                             break;
                           }
                           case FXLAttribute.AttributeType.DATE:
                           {
                             FXLDateAttribute dateAttr = (FXLDateAttribute)attr;
                             if( !dateAttr.IsUserValueEmpty() )
-                              line += "," + dateAttr.GetUserTextValue();
+                              line += separator + dateAttr.GetUserTextValue();
                             else
-                              line += ",";
+                              line += separator;
                             break;
                           }
                           case FXLAttribute.AttributeType.TIME:
                           {
                             FXLTimeAttribute timeAttr = (FXLTimeAttribute)attr;
                             if( !timeAttr.IsUserValueEmpty() )
-                              line += "," + timeAttr.GetUserTextValue();
+                              line += separator + timeAttr.GetUserTextValue();
                             else
-                              line += ",";
+                              line += separator;
                             break;
                           }
                           default:
