@@ -1,6 +1,15 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Text;
+using System.Threading;
+using Brimeto.Notelib.Units;
 using Brimeto.SCS900.Data.DataManagement;
+using Brimeto.SCS900.Data.JobData;
+using Brimeto.SCS900.DataModel.PointImportExport;
+using Brimeto.SCS900.Framework.Data;
 using Brimeto.SCS900.Framework.WorkflowArgs;
 using Xunit;
 
@@ -76,5 +85,52 @@ public class ExportRulesTests
 		Assert.True(new ExportMeasureDataCommand(new ExportMeasureDataTask(args)).Run());
 		Assert.Equal(new[] { "DFIX CP1;900;1900;45;CP", "S Kerb0;1000;2000;10;", "S Kerb1;1100;2000;10.5;", "S Gate;1000;2000;50.5;TOPO", "S Post;1010.25;2000;51;TOPO" },
 			File.ReadAllLines(file));
+	}
+
+	[Fact]
+	public void PdopHasNoUnitTheHorizontalDistanceIsLevelledAndTheFxlValuesTakeTheSemicolonsOfACommaDecimalCulture()
+	{
+		// Gate: a GNSS PDOP of 2.5 and a feature attribute; shot from the origin to (1000, 2000, 50.5): 2236.068 m level
+		Session session = CoordinateSystemJobTests.NewSession();
+		ExportJobTests.Export(session, null);
+		SCS900ShapeObjectDB db = SCS900ShapeObjectDB.Instance;
+		IGCPoint gate = db.GetPointByName("Gate");
+		db.SetAttributeValue(gate, PointAttributes.ReceiverInfo, new JOB_RECEIVER_INFO());
+		db.SetAttributeValue(gate, PointAttributes.GpsRawDopData, new JOB_GPS_RAW_DOP_DATA { dPdop = 2.5 });
+		FxlCodeAttribute code = new FxlCodeAttribute(new FxlCode("Kerb", false, 1));
+		code.AddAttribute(new FXLStringAttribute("Granite"));
+		((FxlJobFileHandler)db.GetJobFxlHandler()).EditFxlCodeToPointRecord((GCJobPoint)gate, code);
+		ExportMeasureDataWorkflowArgs args = new ExportMeasureDataWorkflowArgs();
+		string file = Path.Combine(session.DataFolder, "W1.csv");
+		args.SetData(ExportMeasureDataWorkflowArgs.EXPORT_FILE_NAME, file);
+		ExportMeasureDataWorkflowArgs.ExportDataType.SetIntValue((int)ExportMeasureDataWorkflowArgs.ExportFormat.CSV);
+		ExportMeasureDataWorkflowArgs.ExportPointsToCSVIncludeQAData.SetBoolValue(true);
+		ExportMeasureDataWorkflowArgs.ExportPointsToCSVIncludeFXLData.SetBoolValue(true);
+		StyleGuide guide = new StyleGuide(new StyleGuideSettings { Name = "G", FileExtension = "txt", Separator = StyleGuideFileSeparators.Comma },
+			new List<StyleGuideItem> { new StyleGuideItem(StyleGuideDataTypes.HorizontalDistance, 1, "", ""), new StyleGuideItem(StyleGuideDataTypes.PDOP, 2, "", "") });
+		PointExportErrors error;
+		CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+		OpenWOWorkflowArgs.SurveyUnit.SetIntValue((int)SurveyUnits.InternationalFeet);
+		try
+		{
+			Assert.True(new PointImporterExporter(Encoding.UTF8, null, null, null).ExportFile(Path.Combine(session.DataFolder, "P"), guide, new List<IGCPoint> { gate }, out error));
+			Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+			Assert.True(new ExportMeasureDataCommand(new ExportMeasureDataTask(args)).Run());
+		}
+		finally
+		{
+			Thread.CurrentThread.CurrentCulture = culture;
+			OpenWOWorkflowArgs.SurveyUnit.ResetValue();
+		}
+		string[] columns = File.ReadAllLines(file).Single(l => l.StartsWith("Gate;")).Split(';');
+		// a file that may not be written (here a folder) is the export's write error
+		Directory.CreateDirectory(Path.Combine(session.DataFolder, "dir.csv"));
+		args.SetData(ExportMeasureDataWorkflowArgs.EXPORT_FILE_NAME, Path.Combine(session.DataFolder, "dir.csv"));
+		Assert.False(new ExportMeasureDataCommand(new ExportMeasureDataTask(args)).Run());
+		Assert.Equal("2.5", columns[53]);
+		Assert.Equal(new[] { "", "Granite" }, columns.Skip(69));
+		string[] point = File.ReadAllLines(Path.Combine(session.DataFolder, "P.txt"))[1].Split(',');
+		Assert.Equal(Math.Sqrt(5e6) / 0.3048, double.Parse(point[0], CultureInfo.InvariantCulture), 6);
+		Assert.Equal("2.5", point[1]);
 	}
 }

@@ -147,6 +147,12 @@ public class PointImportRulesTests
 		Assert.Equal(PointImportErrors.MissingNorthing, ImportError(path, pointOnly, true));
 		PointImportErrorInfo error;
 		Assert.Equal("P1", Import(path, pointOnly, false, out error).Single().PointName);
+
+		// a file that may not be written (here a folder) is the export's write error
+		Directory.CreateDirectory(Path.Combine(m_Folder, "dir.csv"));
+		PointExportErrors exportError;
+		Assert.False(Importer.ExportFile(Path.Combine(m_Folder, "dir"), Guide(StyleGuideFileSeparators.Comma), new List<IGCPoint>(), out exportError));
+		Assert.Equal(PointExportErrors.ErrorFileWrite, exportError);
 	}
 
 	[Fact]

@@ -602,7 +602,7 @@ namespace Brimeto.SCS900.Data.DataManagement
           sw.WriteLine( line );
         }
       }
-      catch( IOException iex )
+      catch( Exception iex ) when( iex is IOException || iex is UnauthorizedAccessException )
       {
         if( iex is FileNotFoundException )
         {
@@ -1436,7 +1436,7 @@ namespace Brimeto.SCS900.Data.DataManagement
         writer = new SCS900DxfUnmanaged.NativeDxfWriter( dxfFile, filename, false, false );
         writer.WriteToFile();
       }
-      catch ( IOException iex )
+      catch ( Exception iex ) when ( iex is IOException || iex is UnauthorizedAccessException )
       {
         if ( iex is FileNotFoundException )
         {

@@ -351,7 +351,7 @@ namespace Brimeto.SCS900.DataModel.PointImportExport
 					}
 				}
 			}
-			catch (IOException e)
+			catch (Exception e) when (e is IOException || e is UnauthorizedAccessException)
 			{
 				if (e is FileNotFoundException) {error = PointExportErrors.ErrorFileNotFound;}
 				else if (e is DirectoryNotFoundException) {error = PointExportErrors.ErrorDirectoryNotFound;}
