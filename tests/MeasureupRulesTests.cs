@@ -102,6 +102,18 @@ public class MeasureupRulesTests
 	}
 
 	[Fact]
+	public void AnExcavatorLeftWithoutItsManufacturerIsAskedItsSensorsOnTheTargetPanelThroughToTheLaserCatcher()
+	{
+		Session session = MeasureupJobTests.NewSession();
+		string[] head = { "MeasureupWorkflow", "1 EX", "3 Lbl_Excavator", "", "5 Lbl_No", "6 Lbl_System_Generation_GCS900", "7 Lbl_No", "8 Lbl_No", "9 Lbl_No", "" };
+		// the target panel asks again: quick coupler, system, automation, VA boom (Yes), laser catcher
+		string output = Run(session, head.Concat(new[] { "", "", "3 Lbl_System_Generation_GCS900", "4 Lbl_No", "5 Lbl_Yes", "6 Lbl_No", "", "cancel", "quit" }));
+
+		Assert.Contains("[6] combo Lbl_Excavator_Laser_Catcher: Lbl_No\n      1. Lbl_Yes\n      2. Lbl_No\n== Task_Measureup / AveragingModeSettingsTask", output);
+		Assert.Equal(0, MeasureupSettings.Excavator_VAboom_indicator.IntValue);
+	}
+
+	[Fact]
 	public void TheSecondLinkageRoundGoesIntoTheReviewAndTheSettingsOrIsSkipped()
 	{
 		string[] second = MeasureupJobTests.Shots("0", "1001 2003 12", "1", "1001 2005 11", "2", "1001 2000 10", "3", "1001 2002 10",

@@ -597,12 +597,12 @@ get { return (((this.machineTypeCombo.SelectedIndex == 2) ? Brimeto.SCS900.Resou
 				this.automationCombo.OnSelectedItemChanged += this.OnAutomationChanged;
 				this.automationCombo.OnBeforeShowDropDown += this.OnAutomationDropDown;
 				this.vaBoomCombo = factory.CreateComboBoxControl();
-				this.vaBoomCombo.LabelText = Brimeto.SCS900.Resources.SCS900Strings.Lbl_System_Generation;
+				this.vaBoomCombo.LabelText = Brimeto.SCS900.Resources.SCS900Strings.Lbl_Excavator_VAboom;
 				this.vaBoomCombo.AddItem(Brimeto.SCS900.Resources.SCS900Strings.Lbl_Yes);
 				this.vaBoomCombo.AddItem(Brimeto.SCS900.Resources.SCS900Strings.Lbl_No);
 				this.vaBoomCombo.SelectedIndex = MeasureupSettings.Manufacturer.IntValue;
 				this.vaBoomCombo.VisibleInLayout = false;
-				this.vaBoomCombo.OnSelectedItemChanged += this.OnSystemGenerationChanged;
+				this.vaBoomCombo.OnSelectedItemChanged += this.OnVaBoomChanged;
 				this.vaBoomCombo.OnBeforeShowDropDown += this.OnSystemGenerationDropDown;
 				this.laserCatcherCombo = factory.CreateComboBoxControl();
 				this.laserCatcherCombo.LabelText = Brimeto.SCS900.Resources.SCS900Strings.Lbl_Excavator_Laser_Catcher;
@@ -791,6 +791,12 @@ get { return (((this.machineTypeCombo.SelectedIndex == 2) ? Brimeto.SCS900.Resou
 		private void OnAutomationDropDown(object sender, EventArgs e)
 		{
 			this.RemoveSelectPrompt(this.automationCombo, 3);
+		}
+		
+		private void OnVaBoomChanged(object sender, EventArgs e)
+		{
+			this.SetIntParamValue(MeasureupSettings.Excavator_VAboom_indicator, this.vaBoomCombo.SelectedIndex);
+			this.ShowLaserCatcher();
 		}
 		
 		private void OnLaserCatcherChanged(object sender, EventArgs e)
@@ -1179,10 +1185,10 @@ get { return (((this.machineTypeCombo.SelectedIndex == 2) ? Brimeto.SCS900.Resou
 			this.systemGenerationCombo.VisibleInLayout = this.systemGenerationCombo.Visible = true;
 			this.quickCouplerCombo.VisibleInLayout = this.quickCouplerCombo.Visible = true;
 			this.excavatorManufacturerCombo.VisibleInLayout = this.excavatorManufacturerCombo.Visible = true;
-			this.vaBoomCombo.SelectedIndex = -1;
-			this.RemoveSelectPrompt(this.vaBoomCombo, 2);
+			this.laserCatcherCombo.SelectedIndex = -1;
+			this.RemoveSelectPrompt(this.laserCatcherCombo, 2);
 			this.expandablePanel.RefreshDisplay();
-			this.vaBoomCombo.OpenComboBox();
+			this.laserCatcherCombo.OpenComboBox();
 		}
 		
 		private void ShowMachineType()
