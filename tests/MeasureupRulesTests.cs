@@ -114,6 +114,28 @@ public class MeasureupRulesTests
 	}
 
 	[Fact]
+	public void ThePaversTargetPanelShowsAndKeepsTheSavedTargetIdAndHeight()
+	{
+		Session session = MeasureupJobTests.NewSession();
+		session.Run(() =>
+		{
+			MeasureupJobTests.SetUp(session);
+			MeasureupSettings.Machine.SetIntValue(0);
+			MeasureupSettings.Manufacturer.SetIntValue(0);
+			MeasureupSettings.Measureup.SetIntValue(1);
+			MeasureupSettings.LeftTargetId.SetIntValue(3);
+			MeasureupSettings.RightTargetId.SetIntValue(4);
+			TsSetupArgs.LastAveragingModeHt.SetDoubleValue(1.5);
+		}, "MeasureupWorkflow", "", "", "cancel", "quit");
+
+		Assert.Contains("[3] combo Lbl_LeftTargetID: 3\n", session.Output.Replace("\r", ""));
+		Assert.Contains("combo Lbl_RightTargetID: 4\n", session.Output.Replace("\r", ""));
+		Assert.Contains("[7] edit Lbl_TargetHeight: 1.500 m\n", session.Output.Replace("\r", ""));
+		Assert.Equal(3, MeasureupSettings.LeftTargetId.IntValue);
+		Assert.Equal(4, MeasureupSettings.RightTargetId.IntValue);
+	}
+
+	[Fact]
 	public void TheSecondLinkageRoundGoesIntoTheReviewAndTheSettingsOrIsSkipped()
 	{
 		string[] second = MeasureupJobTests.Shots("0", "1001 2003 12", "1", "1001 2005 11", "2", "1001 2000 10", "3", "1001 2002 10",

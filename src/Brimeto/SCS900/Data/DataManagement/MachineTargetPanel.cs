@@ -364,7 +364,7 @@ get { return (((this.machineTypeCombo.SelectedIndex == 2) ? Brimeto.SCS900.Resou
 			this.targetHeightText = UIFactory.CreateEditableTextControl(true);
 			
 			this.targetHeightText.ValueWidthType = UIControlWidthType.Long;
-			double doubleValue = 0.0D;
+			double doubleValue = Brimeto.SCS900.Framework.WorkflowArgs.TsSetupArgs.LastAveragingModeHt.DoubleValue;
 			IDoubleFormatter formatter = Brimeto.SCS900.Framework.Converter.Formatters.Instance.GetDoubleFormatter(Brimeto.SCS900.Framework.Converter.DoubleFormatTypes.AbsoluteHorizontalDistance);
 			if ((Brimeto.SCS900.Framework.WorkflowArgs.ChangeTargetArgs.ChangeTargetType.IntValue == 14)) {
 				this.targetHeightText.LabelText = Brimeto.SCS900.Resources.SCS900Strings.lbl_SlopeHeight;
@@ -1286,7 +1286,9 @@ get { return (((this.machineTypeCombo.SelectedIndex == 2) ? Brimeto.SCS900.Resou
 		private void ShowLeftTargetId()
 		{
 			this.leftTargetIdCombo.VisibleInLayout = this.leftTargetIdCombo.Visible = true;
-			this.leftTargetIdCombo.SelectedIndex = 8;
+			if ((this.leftTargetIdCombo.SelectedIndex < 0)) {
+				this.leftTargetIdCombo.SelectedIndex = 8;
+			}
 			this.expandablePanel.RefreshDisplay();
 		}
 		
@@ -1305,7 +1307,9 @@ get { return (((this.machineTypeCombo.SelectedIndex == 2) ? Brimeto.SCS900.Resou
 		private void ShowRightTargetId()
 		{
 			this.rightTargetIdCombo.VisibleInLayout = this.rightTargetIdCombo.Visible = true;
-			this.rightTargetIdCombo.SelectedIndex = 9;
+			if ((this.rightTargetIdCombo.SelectedIndex < 0)) {
+				this.rightTargetIdCombo.SelectedIndex = 9;
+			}
 			this.expandablePanel.RefreshDisplay();
 		}
 
