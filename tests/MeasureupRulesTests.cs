@@ -17,6 +17,30 @@ public class MeasureupRulesTests
 		return session.Output.Replace("\r", "");
 	}
 
+	/// <summary>
+	/// Exports an excavator's settings to the memory card after the job is set up and <paramref name="measured"/>
+	/// has set its options and points; the settings file's root.
+	/// </summary>
+	private static XElement ExcavatorSettings(System.Action measured)
+	{
+		Session session = MeasureupJobTests.NewSession();
+		session.Run(() =>
+		{
+			MeasureupJobTests.SetUp(session);
+			MeasureupSettings.Machine.SetIntValue(2);
+			measured();
+			PointMeasureTask.IsAutoRecordEnabled = true;
+			Assert.True(new SettingsExportCommand(new MeasureUsbPanelTask(new MeasureupSettings())).Run());
+		});
+		return XDocument.Load(Path.Combine(session.RemovableFolder, "_Excavator_Settings.xml")).Root;
+	}
+
+	/// <summary>The value of the settings' element <paramref name="name"/>, kept in its element of the same name.</summary>
+	private static double Value(XElement settings, string name)
+	{
+		return double.Parse(settings.Element(name).Element(name).Value, CultureInfo.InvariantCulture);
+	}
+
 	private static string[] Paver(string two, string three)
 	{
 		return new[] { "MeasureupWorkflow", "1 PV", "3 Lbl_ConcretePaver", "4 Lbl_Gomaco", "5 Lbl_DBIOption", "", "", "" }
@@ -186,11 +210,8 @@ public class MeasureupRulesTests
 	[Fact]
 	public void TheExcavatorsDistancesRunAlongItsAxisAndLeaveItsSideOffsetsOut()
 	{
-		Session session = MeasureupJobTests.NewSession();
-		session.Run(() =>
+		XElement settings = ExcavatorSettings(() =>
 		{
-			MeasureupJobTests.SetUp(session);
-			MeasureupSettings.Machine.SetIntValue(2);
 			MeasureupSettings.Excavator_VAboom_indicator.SetIntValue(1);
 			MeasureupSettings.Excavator_Laser_Catcher_indicator.SetIntValue(1);
 			MeasureupSettings.Current_or_NextGen_system.SetIntValue(0);
@@ -206,28 +227,21 @@ public class MeasureupRulesTests
 			PointMeasureTask.CheckPointTwentyThree = new NLLocation(8, 0, 1);
 			PointMeasureTask.CheckPointTwentyFour = new NLLocation(9, 0, 1);
 			PointMeasureTask.StoredPoint15 = new NLLocation(2, 0, 1);
-			PointMeasureTask.IsAutoRecordEnabled = true;
-			Assert.True(new SettingsExportCommand(new MeasureUsbPanelTask(new MeasureupSettings())).Run());
 		});
 
-		XElement settings = XDocument.Load(Path.Combine(session.RemovableFolder, "_Excavator_Settings.xml")).Root;
-		System.Func<string, double> value = name => double.Parse(settings.Element(name).Element(name).Value, CultureInfo.InvariantCulture);
-		Assert.Equal(2.236, value("Blade_Angle_0to360"));
-		Assert.Equal(3.606, value("Blade_Angle_gt90_lt90"));
-		Assert.Equal(1.118, value("Blade_Rotation"));
-		Assert.Equal(1, value("Swing_Boom_Offset"), 9);
-		Assert.Equal(4, value("dz_cnp_coq"), 9);
+		Assert.Equal(2.236, Value(settings, "Blade_Angle_0to360"));
+		Assert.Equal(3.606, Value(settings, "Blade_Angle_gt90_lt90"));
+		Assert.Equal(1.118, Value(settings, "Blade_Rotation"));
+		Assert.Equal(1, Value(settings, "Swing_Boom_Offset"), 9);
+		Assert.Equal(4, Value(settings, "dz_cnp_coq"), 9);
 		Assert.Null(PointMeasureTask.CheckPointSixteen);
 	}
 
 	[Fact]
 	public void ANextGenerationExcavatorWithAVaBoomWritesItsSensorsDistancesAndTheStickSensorsSideOffset()
 	{
-		Session session = MeasureupJobTests.NewSession();
-		session.Run(() =>
+		XElement settings = ExcavatorSettings(() =>
 		{
-			MeasureupJobTests.SetUp(session);
-			MeasureupSettings.Machine.SetIntValue(2);
 			MeasureupSettings.Current_or_NextGen_system.SetIntValue(1);
 			MeasureupSettings.Excavator_Automation_Indicator.SetIntValue(1);
 			MeasureupSettings.Excavator_VAboom_indicator.SetIntValue(0);
@@ -247,25 +261,18 @@ public class MeasureupRulesTests
 			PointMeasureTask.StoredPoint06 = new NLLocation(3, 0, 7);
 			PointMeasureTask.StoredPoint07 = new NLLocation(5, 0, 7);
 			PointMeasureTask.StoredPoint08 = new NLLocation(1, 0, 6);
-			PointMeasureTask.IsAutoRecordEnabled = true;
-			Assert.True(new SettingsExportCommand(new MeasureUsbPanelTask(new MeasureupSettings())).Run());
 		});
 
-		XElement settings = XDocument.Load(Path.Combine(session.RemovableFolder, "_Excavator_Settings.xml")).Root;
-		System.Func<string, double> value = name => double.Parse(settings.Element(name).Element(name).Value, CultureInfo.InvariantCulture);
-		Assert.Equal(new double[] { 3, 3, 4 }, new[] { value("cogvpl_SS1OnSCSCutterHT"), value("cogpl_SS2OnMercedeHT"), value("cogpl_SS3OnAfricanoHT") });
+		Assert.Equal(new double[] { 3, 3, 4 }, new[] { Value(settings, "cogvpl_SS1OnSCSCutterHT"), Value(settings, "cogpl_SS2OnMercedeHT"), Value(settings, "cogpl_SS3OnAfricanoHT") });
 		// 3 m from B, across line B-G (2 m down over 3 m)
-		Assert.Equal(9 / System.Math.Sqrt(13), value("catcher"), 6);
+		Assert.Equal(9 / System.Math.Sqrt(13), Value(settings, "catcher"), 6);
 	}
 
 	[Fact]
 	public void TheLaserCatchersSideOffsetIsItsDistanceFromLineBGWhicheverWayTheMachineFaces()
 	{
-		Session session = MeasureupJobTests.NewSession();
-		session.Run(() =>
+		XElement settings = ExcavatorSettings(() =>
 		{
-			MeasureupJobTests.SetUp(session);
-			MeasureupSettings.Machine.SetIntValue(2);
 			MeasureupSettings.Excavator_VAboom_indicator.SetIntValue(1);
 			MeasureupSettings.Excavator_Laser_Catcher_indicator.SetIntValue(0);
 			MeasureupSettings.Current_or_NextGen_system.SetIntValue(0);
@@ -281,11 +288,8 @@ public class MeasureupRulesTests
 			PointMeasureTask.CheckPointTwentyTwo = new NLLocation(3, 0, 1);
 			PointMeasureTask.CheckPointTwentyThree = new NLLocation(2, 0, 1);
 			PointMeasureTask.StoredPoint15 = new NLLocation(8, 0, 1);
-			PointMeasureTask.IsAutoRecordEnabled = true;
-			Assert.True(new SettingsExportCommand(new MeasureUsbPanelTask(new MeasureupSettings())).Run());
 		});
 
-		XElement settings = XDocument.Load(Path.Combine(session.RemovableFolder, "_Excavator_Settings.xml")).Root;
 		// 2.236 m from B, at atan(1/2) + atan(2/3) to line B-G
 		Assert.Equal(2.236 * 7 / System.Math.Sqrt(65), double.Parse(settings.Element("Lateral_Catcher_Offset").Value, CultureInfo.InvariantCulture), 6);
 	}
