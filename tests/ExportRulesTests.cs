@@ -4,7 +4,6 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
-using System.Threading;
 using Brimeto.Notelib.Units;
 using Brimeto.SCS900.Data.DataManagement;
 using Brimeto.SCS900.Data.JobData;
@@ -109,17 +108,14 @@ public class ExportRulesTests
 		StyleGuide guide = new StyleGuide(new StyleGuideSettings { Name = "G", FileExtension = "txt", Separator = StyleGuideFileSeparators.Comma },
 			new List<StyleGuideItem> { new StyleGuideItem(StyleGuideDataTypes.HorizontalDistance, 1, "", ""), new StyleGuideItem(StyleGuideDataTypes.PDOP, 2, "", "") });
 		PointExportErrors error;
-		CultureInfo culture = Thread.CurrentThread.CurrentCulture;
 		OpenWOWorkflowArgs.SurveyUnit.SetIntValue((int)SurveyUnits.InternationalFeet);
 		try
 		{
 			Assert.True(new PointImporterExporter(Encoding.UTF8, null, null, null).ExportFile(Path.Combine(session.DataFolder, "P"), guide, new List<IGCPoint> { gate }, out error));
-			Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
-			Assert.True(new ExportMeasureDataCommand(new ExportMeasureDataTask(args)).Run());
+			Session.InCulture("de-DE", () => Assert.True(new ExportMeasureDataCommand(new ExportMeasureDataTask(args)).Run()));
 		}
 		finally
 		{
-			Thread.CurrentThread.CurrentCulture = culture;
 			OpenWOWorkflowArgs.SurveyUnit.ResetValue();
 		}
 		string[] columns = File.ReadAllLines(file).Single(l => l.StartsWith("Gate;")).Split(';');

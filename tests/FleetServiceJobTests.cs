@@ -151,16 +151,8 @@ public class FleetServiceJobTests
 			Assert.Equal(m_Device, store.GetAssetMatchingUniqueId(m_Device).AssetUniqueId);
 			Assert.Null(store.GetAssetMatchingUniqueId("other-" + m_Device));
 			EventDesignTask design = new EventDesignTask { StartTime = new DateTime(2024, 5, 1, 7, 0, 0, DateTimeKind.Utc), Designs = new[] { "Ramp", "Ramp 2" } };
-			System.Globalization.CultureInfo culture = Thread.CurrentThread.CurrentCulture;
-			Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("th-TH");
-			try
-			{
-				Assert.True(store.UploadConfiguration(new NLManualResetEvent(false), new EventConfigurationUpdate { AssetOrDeviceId = m_Device, ObservedTime = DateTime.Now, DesignTask = design }));
-			}
-			finally
-			{
-				Thread.CurrentThread.CurrentCulture = culture;
-			}
+			Session.InCulture("th-TH", () => Assert.True(store.UploadConfiguration(new NLManualResetEvent(false),
+				new EventConfigurationUpdate { AssetOrDeviceId = m_Device, ObservedTime = DateTime.Now, DesignTask = design })));
 			store.Logout();
 			Assert.False(store.IsLoggedIntoServer);
 		}

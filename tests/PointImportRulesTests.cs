@@ -1,9 +1,7 @@
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
-using System.Threading;
 using Brimeto.Notelib;
 using Brimeto.Notelib.Units;
 using Brimeto.SCS900.Data.DataManagement;
@@ -88,9 +86,7 @@ public class PointImportRulesTests
 	[Fact]
 	public void CommaSeparatorIsRefusedWhereTheDecimalSeparatorIsAComma()
 	{
-		CultureInfo culture = Thread.CurrentThread.CurrentCulture;
-		Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
-		try
+		Session.InCulture("de-DE", () =>
 		{
 			string path = WriteFile("p.csv", "P1,1,2,3,A");
 			Assert.Equal(PointImportErrors.InvalidSeparator, ImportError(path, Guide(StyleGuideFileSeparators.Comma), false));
@@ -105,11 +101,7 @@ public class PointImportRulesTests
 			// and writes with semicolons what it reads so
 			Assert.True(Importer.ExportFile(Path.Combine(m_Folder, "back"), comma, new List<IGCPoint> { new ControlShapePoint(null, new NLLocation(2000.25, 1000.5, 10.5), "P2", "BM") }, out exportError));
 			Assert.Equal(new NLLocation(2000.25, 1000.5, 10.5), Import(Path.Combine(m_Folder, "back.csv"), comma, false, out error).Single().Location);
-		}
-		finally
-		{
-			Thread.CurrentThread.CurrentCulture = culture;
-		}
+		});
 	}
 
 	[Fact]

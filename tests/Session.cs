@@ -1,5 +1,7 @@
 using System;
+using System.Globalization;
 using System.IO;
+using System.Threading;
 using Brimeto.SCS900.Data.DataManagement;
 using Xunit;
 
@@ -88,5 +90,20 @@ internal sealed class Session
 			ModuleStart.OpenLastWorkOrder(m_Output);
 			opened();
 		});
+	}
+
+	/// <summary>Runs the action in the culture named, then sets the thread's culture back.</summary>
+	public static void InCulture(string name, Action action)
+	{
+		CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+		Thread.CurrentThread.CurrentCulture = new CultureInfo(name);
+		try
+		{
+			action();
+		}
+		finally
+		{
+			Thread.CurrentThread.CurrentCulture = culture;
+		}
 	}
 }
